@@ -1,0 +1,7 @@
+using FairyGUI;
+using UnityEngine;
+using Window = FairyGUI.Window;
+
+public class BaseWindow
+{
+}

@@ -1,0 +1,6 @@
+/*
+ * Declares a delegate type for callbacks that take no arguments and return nothing.
+ */
+namespace Caltevia.Utils {
+    public delegate void Callback();
+}

@@ -1,0 +1,8 @@
+namespace Gravity.ColorRoad
+{
+    public class IAPData
+    {
+        public string ID;
+        public ItemReferenceData Item;
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Gravity;
+using Gravity.ColorRoad;
+
+namespace Gravity.ColorRoad
+{
+}

@@ -1,0 +1,24 @@
+using System.Collections;
+using UnityEngine;
+
+namespace Gravity.ColorRoad {
+  public class WaitForRealSeconds : IEnumerator
+  {
+    private float end;
+    public object Current { get { return null; } }
+    public WaitForRealSeconds(float seconds)
+    {
+      end = Time.realtimeSinceStartup + seconds;
+    }
+
+    public bool MoveNext()
+    {
+      return Time.realtimeSinceStartup < end;
+    }
+
+    public void Reset()
+    {
+    }
+  }
+
+}

@@ -1,0 +1,10 @@
+using HyperCasual;
+using UnityEngine;
+
+/// <summary>
+/// Holds no behaviour.
+/// </summary>
+public class GravityController : MonoBehaviour
+{
+
+}

@@ -1,0 +1,10 @@
+/*
+ * Declares whether the best score is the highest value or the least value.
+ */
+namespace HyperCasual.User
+{
+    public enum BestIs
+    {
+        Highest, Least
+    } 
+}

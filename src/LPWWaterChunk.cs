@@ -1,0 +1,9 @@
+/*
+ * An empty component with no fields or behaviour.
+ */
+using UnityEngine;
+
+public class LPWWaterChunk : MonoBehaviour
+{
+
+}

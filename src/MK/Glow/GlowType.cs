@@ -1,0 +1,13 @@
+/*
+ * Declares the two glow types, Selective and Fullscreen; Selective is the default value.
+ */
+using UnityEngine;
+using UnityEngine.Rendering;
+
+namespace  MK.Glow {
+
+    public enum GlowType {
+        Selective,
+        Fullscreen
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.Rendering;
+
+public class MenuTool {
+
+
+}

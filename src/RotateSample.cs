@@ -1,0 +1,11 @@
+/*
+ * Turns its object a quarter turn on x and back, looping forever.
+ */
+using UnityEngine;
+
+public class RotateSample : MonoBehaviour 
+{
+	void Start () {
+		iTween.RotateBy(gameObject, iTween.Hash("x", .25, "easeType", "easeInOutBack", "loopType", "pingPong", "delay", .4));
+	}
+}

@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Asset listing sprite paths gathered per folder, recursively when requested.
+/// </summary>
+public class SpriteTableConfig : ScriptableObject
+{
+    [Serializable]
+    public class Item
+    {
+        public string folderPath;
+        public bool recursive;
+        public List<string> spritePathList = new List<string>();
+    }
+
+    public List<Item> itemList = new List<Item>();
+}
