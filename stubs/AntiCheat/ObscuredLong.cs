@@ -1,0 +1,32 @@
+// Stand-in for Anti-Cheat Toolkit: ObscuredLong, a long kept XOR-ed with a random key (global namespace, as PlayerMessage sees it without a using).
+using System;
+
+[Serializable]
+public struct ObscuredLong : IEquatable<ObscuredLong>, IComparable<ObscuredLong>, IFormattable
+{
+    static readonly Random rng = new Random();
+    long currentCryptoKey;
+    long hiddenValue;
+
+    ObscuredLong(long value)
+    {
+        lock (rng) currentCryptoKey = rng.NextInt64();
+        hiddenValue = value ^ currentCryptoKey;
+    }
+
+    public static long Encrypt(long value, long key) => value ^ key;
+    public static long Decrypt(long value, long key) => value ^ key;
+    public long GetDecrypted() => hiddenValue ^ currentCryptoKey;
+
+    public static implicit operator ObscuredLong(long value) => new ObscuredLong(value);
+    public static implicit operator long(ObscuredLong value) => value.GetDecrypted();
+    public static ObscuredLong operator ++(ObscuredLong v) => new ObscuredLong(v.GetDecrypted() + 1);
+    public static ObscuredLong operator --(ObscuredLong v) => new ObscuredLong(v.GetDecrypted() - 1);
+
+    public bool Equals(ObscuredLong other) => GetDecrypted() == other.GetDecrypted();
+    public override bool Equals(object obj) => obj is ObscuredLong o ? Equals(o) : obj is long l && GetDecrypted() == l;
+    public override int GetHashCode() => GetDecrypted().GetHashCode();
+    public int CompareTo(ObscuredLong other) => GetDecrypted().CompareTo(other.GetDecrypted());
+    public override string ToString() => GetDecrypted().ToString();
+    public string ToString(string format, IFormatProvider provider) => GetDecrypted().ToString(format, provider);
+}

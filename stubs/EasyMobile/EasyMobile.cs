@@ -1,0 +1,40 @@
+// Stand-in for Easy Mobile: the runtime manager and advertising calls; ad networks are not here, so no ad is ever ready or shown.
+using System;
+
+namespace EasyMobile
+{
+    public enum BannerAdPosition { Top, Bottom, TopLeft, TopRight, BottomLeft, BottomRight }
+
+    public class BannerAdSize
+    {
+        public int Width { get; } public int Height { get; }
+        public bool IsSmartBanner { get; }
+        public BannerAdSize(int width, int height) { Width = width; Height = height; }
+        BannerAdSize(bool smart) { IsSmartBanner = smart; }
+        public static readonly BannerAdSize Banner = new BannerAdSize(320, 50);
+        public static readonly BannerAdSize SmartBanner = new BannerAdSize(true);
+    }
+
+    public static class RuntimeManager
+    {
+        static bool initialized;
+        public static bool IsInitialized() => initialized;
+        public static void Init() { initialized = true; }
+    }
+
+    public static class Advertising
+    {
+        public static event Action InterstitialAdCompleted, RewardedAdCompleted, RewardedAdSkipped;
+        public static bool IsBannerShown { get; private set; }
+        public static bool IsInterstitialAdReady() => false;
+        public static bool IsRewardedAdReady() => false;
+        public static void ShowBannerAd(BannerAdPosition position) { }
+        public static void ShowBannerAd(BannerAdPosition position, BannerAdSize size) { }
+        public static void HideBannerAd() { IsBannerShown = false; }
+        public static void DestroyBannerAd() { IsBannerShown = false; }
+        public static void LoadInterstitialAd() { }
+        public static void ShowInterstitialAd() { }
+        public static void LoadRewardedAd() { }
+        public static void ShowRewardedAd() { }
+    }
+}

@@ -1,0 +1,72 @@
+// Stand-in for FairyGUI: events (EventContext, InputEvent, EventListener and its callbacks).
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace FairyGUI
+{
+    public delegate void EventCallback0();
+    public delegate void EventCallback1(EventContext context);
+
+    public class InputEvent
+    {
+        public float x, y;
+        public int touchId, button, clickCount;
+        public KeyCode keyCode;
+        public char character;
+        public bool isDoubleClick => clickCount > 1;
+        public Vector2 position => new Vector2(x, y);
+    }
+
+    public class EventContext
+    {
+        public object sender;
+        public object initiator;
+        public string type;
+        public object data;
+        public InputEvent inputEvent = new InputEvent();
+        internal bool stopped, prevented;
+        public bool isDefaultPrevented => prevented;
+        public void StopPropagation() { stopped = true; }
+        public void PreventDefault() { prevented = true; }
+        public void CaptureTouch() { }
+    }
+
+    public class EventListener
+    {
+        readonly List<System.Delegate> _calls = new List<System.Delegate>();
+        public readonly object owner;
+        public readonly string type;
+        public EventListener(object owner, string type) { this.owner = owner; this.type = type; }
+
+        public bool isEmpty => _calls.Count == 0;
+        public void Add(EventCallback1 callback) { if (!_calls.Contains(callback)) _calls.Add(callback); }
+        public void Add(EventCallback0 callback) { if (!_calls.Contains(callback)) _calls.Add(callback); }
+        public void Remove(EventCallback1 callback) { _calls.Remove(callback); }
+        public void Remove(EventCallback0 callback) { _calls.Remove(callback); }
+        public void Set(EventCallback1 callback) { _calls.Clear(); if (callback != null) _calls.Add(callback); }
+        public void Set(EventCallback0 callback) { _calls.Clear(); if (callback != null) _calls.Add(callback); }
+        public void Clear() { _calls.Clear(); }
+
+        public bool Call() => Call(null);
+        public bool Call(object data)
+        {
+            var ctx = new EventContext { initiator = owner, type = type, data = data };
+            Dispatch(ctx);
+            if (type == "onClick" && owner is GObject g) g.BubbleClick(ctx);
+            return ctx.prevented;
+        }
+        public bool BroadcastCall(object data = null) => Call(data);
+        public bool BubbleCall(object data = null) => Call(data);
+
+        internal void Dispatch(EventContext ctx)
+        {
+            if (owner is GObject g && g.isDisposed) return;
+            ctx.sender = owner;
+            foreach (var d in _calls.ToArray())
+            {
+                if (d is EventCallback1 c1) c1(ctx);
+                else ((EventCallback0)d)();
+            }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the Unity Logs Viewer (Reporter): the viewer component; OnGUIDraw draws nothing.
+using UnityEngine;
+
+public class Reporter : MonoBehaviour
+{
+    public bool show;
+    public void OnGUIDraw() { }
+}

@@ -1,0 +1,114 @@
+// Stand-in for the Spine Unity runtime: the skeleton data asset, renderer and animation components (nothing is drawn; animations advance on the frame loop).
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Spine.Unity
+{
+    public class SkeletonDataAsset : ScriptableObject
+    {
+        public AtlasPage[] atlasPages = new AtlasPage[0];
+        public float defaultMix;
+        public float defaultAnimationDuration = SkeletonData.DefaultDuration;
+        SkeletonData data;
+        public SkeletonData GetSkeletonData(bool quiet) => data ??= new SkeletonData(name);
+        public void Clear() { data = null; }
+    }
+
+    public class MeshGenerator
+    {
+        public bool useClipping = true;
+        public int VertexCount => 0;
+        public void Begin() { }
+            }
+
+    // The interfaces that src/Spine declares cannot be named here (src builds on this project, not the reverse).
+    public class SkeletonRenderer : MonoBehaviour
+    {
+        public delegate void SkeletonRendererDelegate(SkeletonRenderer skeletonRenderer);
+        public event SkeletonRendererDelegate OnRebuild;
+        public SkeletonDataAsset skeletonDataAsset;
+        public string initialSkinName;
+        public bool initialFlipX, initialFlipY;
+        [System.NonSerialized] public bool valid;
+        [System.NonSerialized] public Skeleton skeleton;
+        protected readonly MeshGenerator meshGenerator = new MeshGenerator();
+
+        public SkeletonDataAsset SkeletonDataAsset => skeletonDataAsset;
+        public Skeleton Skeleton { get { Initialize(false); return skeleton; } }
+
+        public virtual void Awake() => Initialize(false);
+
+        public virtual void ClearState() { skeleton = null; valid = false; }
+
+        public virtual void Initialize(bool overwrite)
+        {
+            if (valid && !overwrite) return;
+            ClearState();
+            var data = skeletonDataAsset != null ? skeletonDataAsset.GetSkeletonData(false) : new SkeletonData(name);
+            skeleton = new Skeleton(data) { ScaleX = initialFlipX ? -1f : 1f, ScaleY = initialFlipY ? -1f : 1f };
+            if (!string.IsNullOrEmpty(initialSkinName)) skeleton.SetSkin(initialSkinName);
+            valid = true;
+            OnRebuild?.Invoke(this);
+        }
+
+    }
+
+    public class SkeletonAnimation : SkeletonRenderer
+    {
+        static readonly List<SkeletonAnimation> live = new List<SkeletonAnimation>();
+        static bool hooked;
+
+        [System.NonSerialized] Spine.AnimationState animationState;
+        [SerializeField] protected string _animationName;
+        public bool loop;
+        public float timeScale = 1f;
+
+        // Made with the skeleton on first use, so it is there before Awake as well.
+        public Spine.AnimationState state { get { Initialize(false); return animationState; } }
+        public Spine.AnimationState AnimationState => state;
+
+        public string AnimationName
+        {
+            get { var e = state.GetCurrent(0); return e?.Animation.Name; }
+            set
+            {
+                _animationName = value;
+                if (string.IsNullOrEmpty(value)) state.ClearTrack(0);
+                else if (AnimationName != value) state.SetAnimation(0, value, loop);
+            }
+        }
+
+        public override void ClearState() { base.ClearState(); animationState = null; }
+
+        public override void Initialize(bool overwrite)
+        {
+            if (valid && !overwrite) return;
+            base.Initialize(overwrite);
+            animationState = new Spine.AnimationState(skeleton.Data);
+            if (!string.IsNullOrEmpty(_animationName)) animationState.SetAnimation(0, _animationName, loop);
+            Hook();
+            if (!live.Contains(this)) live.Add(this);
+        }
+
+        public void Update(float deltaTime)
+        {
+            if (!valid) return;
+            animationState.Update(deltaTime * timeScale);
+        }
+
+        static void Hook()
+        {
+            if (hooked) return;
+            hooked = true;
+            EngineLoop.Frame += Tick;
+            EngineLoop.Resetting += () => live.Clear();
+        }
+
+        static void Tick()
+        {
+            live.RemoveAll(a => a == null);
+            foreach (var a in live.ToArray())
+                if (a != null && a.isActiveAndEnabled) a.Update(Time.deltaTime);
+        }
+    }
+}

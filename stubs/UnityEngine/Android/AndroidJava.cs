@@ -1,0 +1,57 @@
+// Stand-in for the Unity engine: the Java bridge (no device here, so every call answers with a default value) and iOS device info.
+using System;
+
+namespace UnityEngine
+{
+    public class AndroidJavaObject : IDisposable
+    {
+        public string className { get; }
+        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+        static T Default<T>() => default;
+        public void Call(string methodName, params object[] args) { }
+        public T Call<T>(string methodName, params object[] args) => Default<T>();
+        public void CallStatic(string methodName, params object[] args) { }
+        public T CallStatic<T>(string methodName, params object[] args) => Default<T>();
+        public T Get<T>(string fieldName) => Default<T>();
+        public void Set<T>(string fieldName, T val) { }
+        public T GetStatic<T>(string fieldName) => Default<T>();
+        public void SetStatic<T>(string fieldName, T val) { }
+        public IntPtr GetRawObject() => IntPtr.Zero;
+        public IntPtr GetRawClass() => IntPtr.Zero;
+        public void Dispose() { }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className) { }
+    }
+
+    public class AndroidJavaProxy
+    {
+        public readonly AndroidJavaClass javaInterface;
+        public AndroidJavaProxy(string javaInterface) { this.javaInterface = new AndroidJavaClass(javaInterface); }
+        public virtual AndroidJavaObject Invoke(string methodName, object[] args) => null;
+    }
+
+    public static class AndroidJNI
+    {
+        public static int AttachCurrentThread() => 0;
+        public static int DetachCurrentThread() => 0;
+    }
+}
+
+namespace UnityEngine.iOS
+{
+    public enum DeviceGeneration { Unknown = 0, iPhone5 = 19, iPhone6 = 25, iPhoneX = 38, iPhoneUnknown = 10001, iPadUnknown = 10002 }
+
+    public static class Device
+    {
+        public static DeviceGeneration generation => DeviceGeneration.Unknown;
+        public static string systemVersion => "";
+        public static string vendorIdentifier => SystemInfo.deviceUniqueIdentifier;
+        public static string advertisingIdentifier => "";
+        public static bool advertisingTrackingEnabled => false;
+        public static void SetNoBackupFlag(string path) { }
+        public static void RequestStoreReview() { }
+    }
+}

@@ -1,0 +1,256 @@
+// Stand-in for the Unity engine: Time, Debug, Application, Screen, Input, PlayerPrefs, Resources and the script attributes.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+
+namespace UnityEngine
+{
+    public static class Time
+    {
+        static float scale = 1f;
+        public static float deltaTime { get; private set; }
+        public static float unscaledDeltaTime { get; private set; }
+        public static float time { get; private set; }
+        public static float unscaledTime { get; private set; }
+        public static float realtimeSinceStartup => unscaledTime;
+        public static float timeSinceLevelLoad => time - levelLoadTime;
+        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedTime => time;
+        public static float smoothDeltaTime => deltaTime;
+        public static int frameCount { get; private set; }
+        public static float timeScale { get => scale; set => scale = Math.Max(0f, value); }
+        static float levelLoadTime;
+        internal static void Advance(float dt)
+        {
+            unscaledDeltaTime = dt; deltaTime = dt * scale;
+            unscaledTime += dt; time += deltaTime; frameCount++;
+        }
+        internal static void LevelLoaded() => levelLoadTime = time;
+        internal static void Restart() { scale = 1f; deltaTime = unscaledDeltaTime = time = unscaledTime = levelLoadTime = 0f; frameCount = 0; }
+    }
+
+    public static class Debug
+    {
+        static readonly object gate = new object();
+        public static bool isDebugBuild => true;
+        public static bool developerConsoleVisible { get; set; }
+        static void Write(string prefix, object message)
+        {
+            lock (gate) { Console.Out.WriteLine(prefix + (message ?? "Null")); Console.Out.Flush(); }
+        }
+        public static void Log(object message) => Write("", message);
+        public static void Log(object message, Object context) => Write("", message);
+        public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args));
+        public static void LogFormat(Object context, string format, params object[] args) => Write("", string.Format(format, args));
+        public static void LogWarning(object message) => Write("Warning: ", message);
+        public static void LogWarning(object message, Object context) => Write("Warning: ", message);
+        public static void LogWarningFormat(string format, params object[] args) => Write("Warning: ", string.Format(format, args));
+        public static void LogError(object message) => Write("Error: ", message);
+        public static void LogError(object message, Object context) => Write("Error: ", message);
+        public static void LogErrorFormat(string format, params object[] args) => Write("Error: ", string.Format(format, args));
+        public static void LogException(Exception exception) => Write("Exception: ", exception);
+        public static void LogException(Exception exception, Object context) => Write("Exception: ", exception);
+        public static void Assert(bool condition) { if (!condition) Write("Assertion failed", ""); }
+        public static void Assert(bool condition, object message) { if (!condition) Write("Assertion failed: ", message); }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f) { }
+        public static void Break() { }
+    }
+
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
+    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum SystemLanguage { Chinese = 6, English = 10, French = 14, German = 15, Japanese = 22, Korean = 23, Portuguese = 28, Russian = 30, Spanish = 34, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
+    public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
+
+    public static class Application
+    {
+        static string Dir(string variable, string fallback)
+        {
+            var d = Environment.GetEnvironmentVariable(variable);
+            if (string.IsNullOrEmpty(d)) d = Path.Combine(Directory.GetCurrentDirectory(), fallback);
+            Directory.CreateDirectory(d);
+            return d;
+        }
+        // The desktop player; a test may set another platform.
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
+        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+        public static string persistentDataPath => Dir("GAME_PERSISTENT_PATH", "PersistentData");
+        public static string streamingAssetsPath => Dir("GAME_STREAMING_PATH", "StreamingAssets");
+        public static string dataPath => Dir("GAME_DATA_PATH", "Data");
+        public static string temporaryCachePath => Dir("GAME_CACHE_PATH", "Cache");
+        public static bool isEditor => false;
+        public static bool isPlaying => true;
+        public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
+        public static string version => "1.0";
+        public static string identifier => "com.game.collection";
+        public static string productName => "Game";
+        public static int targetFrameRate { get; set; } = 60;
+        public static bool runInBackground { get; set; }
+        public static ThreadPriority backgroundLoadingPriority { get; set; }
+        public static bool isQuitting { get; private set; }
+        public static event Action quitting;
+        public static void Quit() { isQuitting = true; Debug.Log("Application.Quit"); quitting?.Invoke(); }
+        public static void OpenURL(string url) => Debug.Log("Application.OpenURL " + url);
+    }
+
+    public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
+    public static class Screen
+    {
+        public static int width { get; set; } = 1080;
+        public static int height { get; set; } = 1920;
+        public static float dpi => 320f;
+        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
+        public static int sleepTimeout { get; set; }
+        public static bool fullScreen { get; set; }
+        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+    }
+    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+
+    public static class PlayerPrefs
+    {
+        static Dictionary<string, string> values;
+        static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt");
+        static Dictionary<string, string> Values
+        {
+            get
+            {
+                if (values != null) return values;
+                values = new Dictionary<string, string>();
+                if (File.Exists(FilePath))
+                    foreach (var line in File.ReadAllLines(FilePath))
+                    {
+                        var p = line.Split('\t');
+                        if (p.Length == 2) values[Decode(p[0])] = Decode(p[1]);
+                    }
+                return values;
+            }
+        }
+        static string Encode(string s) => Convert.ToBase64String(Encoding.UTF8.GetBytes(s));
+        static string Decode(string s) => Encoding.UTF8.GetString(Convert.FromBase64String(s));
+        static void Set(string key, string v) { Values[key] = v; Save(); }
+        public static void Save() => File.WriteAllLines(FilePath, Values.Select(kv => Encode(kv.Key) + "\t" + Encode(kv.Value)));
+        // Drops the cached values so the file is read again, as a new run of the program would.
+        public static void Reload() => values = null;
+        public static void SetInt(string key, int value) => Set(key, "i" + value);
+        public static void SetFloat(string key, float value) => Set(key, "f" + value.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
+        public static void SetString(string key, string value) => Set(key, "s" + value);
+        public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) && v[0] == 'i' && int.TryParse(v.Substring(1), out var r) ? r : defaultValue;
+        public static float GetFloat(string key, float defaultValue = 0f) => Values.TryGetValue(key, out var v) && v[0] == 'f' && float.TryParse(v.Substring(1), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var r) ? r : defaultValue;
+        public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) && v[0] == 's' ? v.Substring(1) : defaultValue;
+        public static bool HasKey(string key) => Values.ContainsKey(key);
+        public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
+        public static void DeleteAll() { Values.Clear(); Save(); }
+    }
+
+    public class TextAsset : Object
+    {
+        readonly byte[] data;
+        public TextAsset() : this("") { }
+        public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
+        internal TextAsset(byte[] bytes) { data = bytes; }
+        public string text => Encoding.UTF8.GetString(data).TrimStart('\uFEFF');
+        public byte[] bytes => data;
+        public override string ToString() => text;
+    }
+
+    public class ResourceRequest : AsyncOperation { public Object asset { get; internal set; } }
+
+    public static class Resources
+    {
+        static readonly string[] textExtensions = { ".txt", ".json", ".xml", ".csv", ".bytes", ".html", ".htm", ".yaml", ".fnt" };
+        public static string Root => Path.Combine(AppContext.BaseDirectory, "Resources");
+
+        static string FindFile(string path)
+        {
+            var full = Path.Combine(Root, path.Replace('\\', '/'));
+            var dir = Path.GetDirectoryName(full);
+            if (!Directory.Exists(dir)) return null;
+            var name = Path.GetFileName(full);
+            return Directory.GetFiles(dir).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == name) ?? (File.Exists(full) ? full : null);
+        }
+
+        public static Object Load(string path) => Load(path, typeof(Object));
+        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
+        public static Object Load(string path, Type type)
+        {
+            var file = FindFile(path);
+            if (file != null && (type == typeof(TextAsset) || (type == typeof(Object) && textExtensions.Contains(Path.GetExtension(file).ToLowerInvariant()))))
+                return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileNameWithoutExtension(file) };
+            if (type == typeof(TextAsset)) return null;
+            // Art is not here: anything else is a blank placeholder of the asked type.
+            return Placeholder(type == typeof(Object) ? typeof(GameObject) : type, Path.GetFileName(path));
+        }
+
+        public static Object Placeholder(Type type, string name)
+        {
+            if (type == typeof(GameObject)) return GameObject.CreateAsset(name);
+            if (typeof(Component).IsAssignableFrom(type)) return GameObject.CreateAsset(name).AddComponent(type);
+            if (typeof(ScriptableObject).IsAssignableFrom(type)) return ScriptableObject.CreateInstance(type);
+            if (type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null && type.GetConstructors(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).All(c => c.GetParameters().Length > 0)) return null;
+            var o = (Object)Activator.CreateInstance(type, true);
+            o.name = name;
+            return o;
+        }
+
+        public static T[] LoadAll<T>(string path) where T : Object
+        {
+            var dir = Path.Combine(Root, path);
+            if (!Directory.Exists(dir)) return new T[0];
+            return Directory.GetFiles(dir).Select(f => Load<T>(Path.Combine(path, Path.GetFileNameWithoutExtension(f)))).Where(x => x != null).ToArray();
+        }
+        public static Object[] LoadAll(string path) => LoadAll<Object>(path);
+        public static ResourceRequest LoadAsync(string path) => LoadAsync<Object>(path);
+        public static ResourceRequest LoadAsync<T>(string path) where T : Object
+        {
+            var r = new ResourceRequest { asset = Load<T>(path) };
+            r.Finish();
+            return r;
+        }
+        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Finish(); return op; }
+        public static void UnloadAsset(Object asset) { }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
+    public abstract class PropertyAttribute : Attribute { public int order { get; set; } }
+    public sealed class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
+    public sealed class TooltipAttribute : PropertyAttribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
+    public sealed class SpaceAttribute : PropertyAttribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
+    public sealed class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
+    public sealed class MultilineAttribute : PropertyAttribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
+    public sealed class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute() { } public TextAreaAttribute(int min, int max) { } }
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class RequireComponent : Attribute
+    {
+        public Type m_Type0, m_Type1, m_Type2;
+        public RequireComponent(Type t) { m_Type0 = t; }
+        public RequireComponent(Type t, Type t2) { m_Type0 = t; m_Type1 = t2; }
+        public RequireComponent(Type t, Type t2, Type t3) { m_Type0 = t; m_Type1 = t2; m_Type2 = t3; }
+    }
+    public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } public AddComponentMenu(string menuName, int order) { } }
+    public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } public ContextMenu(string itemName, bool isValidateFunction) { } }
+    public sealed class ContextMenuItemAttribute : PropertyAttribute { public ContextMenuItemAttribute(string name, string function) { } }
+    public sealed class CreateAssetMenuAttribute : Attribute { public string fileName { get; set; } public string menuName { get; set; } public int order { get; set; } }
+    public sealed class DisallowMultipleComponent : Attribute { }
+    public sealed class ExecuteInEditMode : Attribute { }
+    public sealed class ExecuteAlways : Attribute { }
+    public sealed class SelectionBase : Attribute { }
+    public sealed class ImageEffectOpaque : Attribute { }
+    public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute { public RuntimeInitializeOnLoadMethodAttribute() { } public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType t) { } }
+    public enum RuntimeInitializeLoadType { AfterSceneLoad, BeforeSceneLoad }
+}
+
+namespace UnityEngine.Serialization
+{
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+    public sealed class FormerlySerializedAsAttribute : Attribute { public FormerlySerializedAsAttribute(string oldName) { } }
+}
+
+namespace AOT
+{
+    [AttributeUsage(AttributeTargets.Method)]
+    public sealed class MonoPInvokeCallbackAttribute : Attribute { public MonoPInvokeCallbackAttribute(Type type) { } }
+}

@@ -1,0 +1,117 @@
+// Stand-in for UnityEngine: Mathf and Random (System.Random inside).
+using System;
+
+namespace UnityEngine
+{
+    public static class Mathf
+    {
+        public const float PI = MathF.PI;
+        public const float Infinity = float.PositiveInfinity;
+        public const float NegativeInfinity = float.NegativeInfinity;
+        public const float Deg2Rad = MathF.PI / 180f;
+        public const float Rad2Deg = 180f / MathF.PI;
+        public const float Epsilon = float.Epsilon;
+
+        public static float Sin(float f) => MathF.Sin(f);
+        public static float Cos(float f) => MathF.Cos(f);
+        public static float Tan(float f) => MathF.Tan(f);
+        public static float Asin(float f) => MathF.Asin(f);
+        public static float Acos(float f) => MathF.Acos(f);
+        public static float Atan(float f) => MathF.Atan(f);
+        public static float Atan2(float y, float x) => MathF.Atan2(y, x);
+        public static float Sqrt(float f) => MathF.Sqrt(f);
+        public static float Pow(float f, float p) => MathF.Pow(f, p);
+        public static float Exp(float p) => MathF.Exp(p);
+        public static float Log(float f) => MathF.Log(f);
+        public static float Log(float f, float b) => MathF.Log(f, b);
+        public static float Log10(float f) => MathF.Log10(f);
+        public static float Abs(float f) => MathF.Abs(f);
+        public static int Abs(int v) => Math.Abs(v);
+        public static float Min(float a, float b) => a < b ? a : b;
+        public static int Min(int a, int b) => a < b ? a : b;
+        public static float Min(params float[] v) { if (v.Length == 0) return 0f; float m = v[0]; foreach (var f in v) if (f < m) m = f; return m; }
+        public static int Min(params int[] v) { if (v.Length == 0) return 0; int m = v[0]; foreach (var f in v) if (f < m) m = f; return m; }
+        public static float Max(float a, float b) => a > b ? a : b;
+        public static int Max(int a, int b) => a > b ? a : b;
+        public static float Max(params float[] v) { if (v.Length == 0) return 0f; float m = v[0]; foreach (var f in v) if (f > m) m = f; return m; }
+        public static int Max(params int[] v) { if (v.Length == 0) return 0; int m = v[0]; foreach (var f in v) if (f > m) m = f; return m; }
+        public static float Sign(float f) => f >= 0f ? 1f : -1f;
+        // Unity rounds halves to even, as Math.Round does by default.
+        public static float Round(float f) => MathF.Round(f);
+        public static int RoundToInt(float f) => (int)MathF.Round(f);
+        public static float Floor(float f) => MathF.Floor(f);
+        public static int FloorToInt(float f) => (int)MathF.Floor(f);
+        public static float Ceil(float f) => MathF.Ceiling(f);
+        public static int CeilToInt(float f) => (int)MathF.Ceiling(f);
+        public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
+        public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
+        public static float Clamp01(float v) => v < 0f ? 0f : v > 1f ? 1f : v;
+        public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
+        public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
+        public static float InverseLerp(float a, float b, float v) => a != b ? Clamp01((v - a) / (b - a)) : 0f;
+        public static float LerpAngle(float a, float b, float t) { float d = Repeat(b - a, 360f); if (d > 180f) d -= 360f; return a + d * Clamp01(t); }
+        public static float DeltaAngle(float cur, float target) { float d = Repeat(target - cur, 360f); return d > 180f ? d - 360f : d; }
+        public static float MoveTowards(float cur, float target, float maxDelta) => Abs(target - cur) <= maxDelta ? target : cur + Sign(target - cur) * maxDelta;
+        public static float MoveTowardsAngle(float cur, float target, float maxDelta)
+        {
+            float d = DeltaAngle(cur, target);
+            return -maxDelta < d && d < maxDelta ? target : MoveTowards(cur, cur + d, maxDelta);
+        }
+        public static float SmoothStep(float from, float to, float t) { t = Clamp01(t); t = t * t * (3f - 2f * t); return from + (to - from) * t; }
+        public static float Repeat(float t, float length) => Clamp(t - MathF.Floor(t / length) * length, 0f, length);
+        public static float PingPong(float t, float length) { t = Repeat(t, length * 2f); return length - Abs(t - length); }
+        public static bool Approximately(float a, float b) => Abs(b - a) < Max(1e-6f * Max(Abs(a), Abs(b)), float.Epsilon * 8f);
+        public static bool IsPowerOfTwo(int v) => v > 0 && (v & (v - 1)) == 0;
+        public static int NextPowerOfTwo(int v) { int p = 1; while (p < v) p <<= 1; return p; }
+    }
+
+    public static class Random
+    {
+        static System.Random rng = new System.Random();
+        static readonly object gate = new object();
+
+        public static void InitState(int seed) { lock (gate) rng = new System.Random(seed); }
+
+        static double Next() { lock (gate) return rng.NextDouble(); }
+
+        // The float cast can reach 1, so both ends are included, as in Unity.
+        public static float value => (float)Next();
+
+        public static float Range(float min, float max) => min + (max - min) * value;
+
+        // Upper bound excluded; equal bounds give min.
+        public static int Range(int min, int max)
+        {
+            if (min == max) return min;
+            long lo = Math.Min(min, max), span = Math.Abs((long)max - min);
+            long r = (long)(Next() * span);
+            if (r >= span) r = span - 1;
+            return min < max ? (int)(lo + r) : (int)(max + 1 + r);
+        }
+
+        public static Vector2 insideUnitCircle
+        {
+            get { while (true) { var v = new Vector2(Range(-1f, 1f), Range(-1f, 1f)); if (v.sqrMagnitude <= 1f) return v; } }
+        }
+
+        public static Vector3 insideUnitSphere
+        {
+            get { while (true) { var v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); if (v.sqrMagnitude <= 1f) return v; } }
+        }
+
+        public static Vector3 onUnitSphere
+        {
+            get { while (true) { var v = insideUnitSphere; if (v.sqrMagnitude > 1e-6f) return v.normalized; } }
+        }
+
+        public static Quaternion rotation => Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f));
+
+        public static Color ColorHSV(float hueMin = 0f, float hueMax = 1f, float saturationMin = 0f, float saturationMax = 1f,
+            float valueMin = 0f, float valueMax = 1f, float alphaMin = 1f, float alphaMax = 1f)
+        {
+            var c = Color.HSVToRGB(Mathf.Lerp(hueMin, hueMax, value), Mathf.Lerp(saturationMin, saturationMax, value), Mathf.Lerp(valueMin, valueMax, value), true);
+            c.a = Mathf.Lerp(alphaMin, alphaMax, value);
+            return c;
+        }
+    }
+}

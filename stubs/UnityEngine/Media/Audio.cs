@@ -1,0 +1,81 @@
+// Stand-in for the Unity engine: audio clips, sources and the listener; playback is timed but silent.
+using System;
+
+namespace UnityEngine
+{
+    public enum AudioRolloffMode { Logarithmic, Linear, Custom }
+    public enum AudioDataLoadState { Unloaded, Loading, Loaded, Failed }
+    public enum AudioType { UNKNOWN = 0, ACC = 1, AIFF = 2, MPEG = 13, OGGVORBIS = 14, WAV = 20 }
+
+    public class AudioClip : Object
+    {
+        public float length { get; set; }
+        public int frequency { get; set; } = 44100;
+        public int channels { get; set; } = 2;
+        public int samples => (int)(length * frequency);
+        public AudioDataLoadState loadState => AudioDataLoadState.Loaded;
+        public bool LoadAudioData() => true;
+        public bool UnloadAudioData() => true;
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+            => new AudioClip { name = name, channels = channels, frequency = frequency, length = frequency > 0 ? (float)lengthSamples / frequency : 0f };
+    }
+
+    public class AudioSource : Behaviour
+    {
+        bool playing, paused;
+        float startedAt, pausedAt;
+        public AudioClip clip { get; set; }
+        public float volume { get; set; } = 1f;
+        public float pitch { get; set; } = 1f;
+        public bool mute { get; set; }
+        public bool loop { get; set; }
+        public bool playOnAwake { get; set; } = true;
+        public int priority { get; set; } = 128;
+        public float spatialBlend { get; set; }
+        public float panStereo { get; set; }
+        public float minDistance { get; set; } = 1f;
+        public float maxDistance { get; set; } = 500f;
+        public AudioRolloffMode rolloffMode { get; set; }
+        public bool ignoreListenerPause { get; set; }
+        public bool ignoreListenerVolume { get; set; }
+        public bool bypassEffects { get; set; }
+
+        float Now => Time.unscaledTime;
+        float Elapsed => ((paused ? pausedAt : Now) - startedAt) * Math.Abs(pitch);
+        public bool isPlaying
+        {
+            get
+            {
+                if (!playing || paused || clip == null) return false;
+                if (!loop && Elapsed >= clip.length) { playing = false; return false; }
+                return true;
+            }
+        }
+        public float time
+        {
+            get { if (!playing || clip == null) return 0f; float e = Elapsed; return loop && clip.length > 0f ? e % clip.length : Math.Min(e, clip.length); }
+            set { startedAt = (paused ? pausedAt : Now) - value / Math.Max(1e-6f, Math.Abs(pitch)); }
+        }
+        public int timeSamples
+        {
+            get => clip == null ? 0 : (int)(time * clip.frequency);
+            set { if (clip != null && clip.frequency > 0) time = (float)value / clip.frequency; }
+        }
+
+        public void Play() { playing = true; paused = false; startedAt = Now; }
+        public void Play(ulong delay) => Play();
+        public void PlayDelayed(float delay) { Play(); startedAt = Now + delay; }
+        public void PlayOneShot(AudioClip clip) { }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { }
+        public void Stop() { playing = false; paused = false; }
+        public void Pause() { if (playing && !paused) { paused = true; pausedAt = Now; } }
+        public void UnPause() { if (paused) { paused = false; startedAt += Now - pausedAt; } }
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f) { }
+    }
+
+    public class AudioListener : Behaviour
+    {
+        public static float volume { get; set; } = 1f;
+        public static bool pause { get; set; }
+    }
+}

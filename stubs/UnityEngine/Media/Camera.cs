@@ -1,0 +1,96 @@
+// Stand-in for the Unity engine: Camera with a real projection between world, viewport and screen.
+using System;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+    [Flags] public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
+
+    public class Camera : Behaviour
+    {
+        float? fixedAspect;
+        public bool orthographic { get; set; }
+        public float orthographicSize { get; set; } = 5f;
+        public float fieldOfView { get; set; } = 60f;
+        public float nearClipPlane { get; set; } = 0.3f;
+        public float farClipPlane { get; set; } = 1000f;
+        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
+        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
+        public float depth { get; set; }
+        public int cullingMask { get; set; } = -1;
+        public DepthTextureMode depthTextureMode { get; set; }
+        public RenderTexture targetTexture { get; set; }
+        public bool allowHDR { get; set; }
+        public bool allowMSAA { get; set; }
+        public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
+        public Rect pixelRect
+        {
+            get { var r = rect; return new Rect(r.x * Screen.width, r.y * Screen.height, r.width * Screen.width, r.height * Screen.height); }
+            set => rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height);
+        }
+        public int pixelWidth => (int)pixelRect.width;
+        public int pixelHeight => (int)pixelRect.height;
+        public float aspect { get => fixedAspect ?? (pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f); set => fixedAspect = value; }
+        public void ResetAspect() => fixedAspect = null;
+
+        public static Camera main
+        {
+            get
+            {
+                var all = allCameras;
+                return all.FirstOrDefault(c => c.CompareTag("MainCamera"));
+            }
+        }
+        public static Camera current => main;
+        public static Camera[] allCameras => Object.FindObjectsOfType<Camera>().Where(c => c.enabled).ToArray();
+        public static int allCamerasCount => allCameras.Length;
+
+        public Matrix4x4 worldToCameraMatrix => Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse;
+        public Matrix4x4 cameraToWorldMatrix => Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one);
+
+        Vector3 ToLocal(Vector3 world) => Quaternion.Inverse(transform.rotation) * (world - transform.position);
+        Vector3 ToWorld(Vector3 local) => transform.position + transform.rotation * local;
+        // Half extents of the view at distance z (one unit ahead for perspective).
+        Vector2 HalfView(float z)
+        {
+            float h = orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * z;
+            return new Vector2(h * aspect, h);
+        }
+
+        public Vector3 WorldToViewportPoint(Vector3 position)
+        {
+            var l = ToLocal(position);
+            var half = HalfView(l.z);
+            if (Mathf.Abs(half.y) < 1e-12f) return new Vector3(0.5f, 0.5f, l.z);
+            return new Vector3(l.x / half.x * 0.5f + 0.5f, l.y / half.y * 0.5f + 0.5f, l.z);
+        }
+        public Vector3 ViewportToWorldPoint(Vector3 position)
+        {
+            var half = HalfView(position.z);
+            return ToWorld(new Vector3((position.x - 0.5f) * 2f * half.x, (position.y - 0.5f) * 2f * half.y, position.z));
+        }
+        public Vector3 WorldToScreenPoint(Vector3 position) => ViewportToScreenPoint(WorldToViewportPoint(position));
+        public Vector3 ScreenToWorldPoint(Vector3 position) => ViewportToWorldPoint(ScreenToViewportPoint(position));
+        public Vector3 ViewportToScreenPoint(Vector3 p)
+        {
+            var r = pixelRect;
+            return new Vector3(r.x + p.x * r.width, r.y + p.y * r.height, p.z);
+        }
+        public Vector3 ScreenToViewportPoint(Vector3 p)
+        {
+            var r = pixelRect;
+            return new Vector3(r.width > 0 ? (p.x - r.x) / r.width : 0f, r.height > 0 ? (p.y - r.y) / r.height : 0f, p.z);
+        }
+        public Ray ViewportPointToRay(Vector3 p)
+        {
+            var near = ViewportToWorldPoint(new Vector3(p.x, p.y, nearClipPlane));
+            if (orthographic) return new Ray(near, transform.forward);
+            var far = ViewportToWorldPoint(new Vector3(p.x, p.y, 1f));
+            return new Ray(near, far - transform.position);
+        }
+        public Ray ScreenPointToRay(Vector3 p) => ViewportPointToRay(ScreenToViewportPoint(p));
+
+        public void Render() { }
+    }
+}

@@ -1,0 +1,177 @@
+// Stand-in for the Unity engine: fonts, immediate-mode GUI and gizmos (no-ops), handheld vibration and system info.
+using System;
+
+namespace UnityEngine
+{
+    public class Font : Object
+    {
+        public Font() { }
+        public Font(string name) { this.name = name; }
+        public int fontSize { get; set; } = 14;
+        public bool dynamic => true;
+        public Material material { get; set; }
+        public string[] fontNames { get; set; } = new string[0];
+        public bool HasCharacter(char c) => true;
+        public void RequestCharactersInTexture(string characters, int size = 0, FontStyle style = FontStyle.Normal) { }
+        public static Font CreateDynamicFontFromOSFont(string fontname, int size) => new Font(fontname) { fontSize = size };
+        public static string[] GetOSInstalledFontNames() => new string[0];
+    }
+
+    public class GUIContent
+    {
+        public string text, tooltip;
+        public Texture image;
+        public static GUIContent none => new GUIContent("");
+        public GUIContent() { text = ""; }
+        public GUIContent(string text) { this.text = text; }
+        public GUIContent(string text, string tooltip) { this.text = text; this.tooltip = tooltip; }
+        public GUIContent(Texture image) { this.image = image; text = ""; }
+    }
+
+    public class GUIStyle
+    {
+        public Font font;
+        public int fontSize;
+        public FontStyle fontStyle;
+        public bool wordWrap, richText = true;
+        public GUIStyleState normal = new GUIStyleState();
+        public GUIStyle() { }
+        public GUIStyle(GUIStyle other) { font = other.font; fontSize = other.fontSize; fontStyle = other.fontStyle; wordWrap = other.wordWrap; }
+        public static GUIStyle none => new GUIStyle();
+        public Vector2 CalcSize(GUIContent content) => new Vector2((content?.text?.Length ?? 0) * Math.Max(1, fontSize) * 0.6f, Math.Max(1, fontSize) * 1.2f);
+    }
+    public class GUIStyleState { public Color textColor = Color.black; public Texture2D background; }
+
+    public class GUISkin : ScriptableObject
+    {
+        public Font font;
+        public GUIStyle box = new GUIStyle(), button = new GUIStyle(), label = new GUIStyle(), textField = new GUIStyle(), textArea = new GUIStyle(), window = new GUIStyle(), toggle = new GUIStyle();
+    }
+
+    public sealed class GUILayoutOption { internal GUILayoutOption() { } }
+
+    // Nothing is drawn and nothing is clicked: controls return what they were given.
+    public static class GUI
+    {
+        public delegate void WindowFunction(int id);
+        static GUISkin s;
+        public static GUISkin skin { get => s ??= ScriptableObject.CreateInstance<GUISkin>(); set => s = value; }
+        public static Color color { get; set; } = Color.white;
+        public static Color backgroundColor { get; set; } = Color.white;
+        public static Color contentColor { get; set; } = Color.white;
+        public static bool enabled { get; set; } = true;
+        public static int depth { get; set; }
+        public static bool changed { get; set; }
+        public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
+        public static void Label(Rect r, string text) { }
+        public static void Label(Rect r, string text, GUIStyle style) { }
+        public static void Label(Rect r, GUIContent c) { }
+        public static void Box(Rect r, string text) { }
+        public static void Box(Rect r, GUIContent c) { }
+        public static void DrawTexture(Rect r, Texture t) { }
+        public static bool Button(Rect r, string text) => false;
+        public static bool Button(Rect r, string text, GUIStyle style) => false;
+        public static bool Button(Rect r, GUIContent c) => false;
+        public static bool Toggle(Rect r, bool value, string text) => value;
+        public static string TextField(Rect r, string text) => text;
+        public static string TextArea(Rect r, string text) => text;
+        public static float HorizontalSlider(Rect r, float value, float left, float right) => value;
+        public static Rect Window(int id, Rect r, WindowFunction func, string title) => r;
+        public static void DragWindow() { }
+        public static void DragWindow(Rect r) { }
+        public static void BeginGroup(Rect r) { }
+        public static void EndGroup() { }
+        public static Vector2 BeginScrollView(Rect position, Vector2 scroll, Rect view) => scroll;
+        public static void EndScrollView() { }
+        public static void FocusControl(string name) { }
+        public static void SetNextControlName(string name) { }
+    }
+
+    public static class GUILayout
+    {
+        public static GUILayoutOption Width(float w) => new GUILayoutOption();
+        public static GUILayoutOption Height(float h) => new GUILayoutOption();
+        public static GUILayoutOption MinWidth(float w) => new GUILayoutOption();
+        public static GUILayoutOption MaxWidth(float w) => new GUILayoutOption();
+        public static GUILayoutOption MinHeight(float h) => new GUILayoutOption();
+        public static GUILayoutOption MaxHeight(float h) => new GUILayoutOption();
+        public static GUILayoutOption ExpandWidth(bool e) => new GUILayoutOption();
+        public static GUILayoutOption ExpandHeight(bool e) => new GUILayoutOption();
+        public static void Label(string text, params GUILayoutOption[] o) { }
+        public static void Label(string text, GUIStyle style, params GUILayoutOption[] o) { }
+        public static void Label(Texture image, params GUILayoutOption[] o) { }
+        public static void Label(GUIContent c, params GUILayoutOption[] o) { }
+        public static void Box(string text, params GUILayoutOption[] o) { }
+        public static bool Button(string text, params GUILayoutOption[] o) => false;
+        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] o) => false;
+        public static bool Button(GUIContent c, params GUILayoutOption[] o) => false;
+        public static bool Button(Texture image, params GUILayoutOption[] o) => false;
+        public static bool Toggle(bool value, string text, params GUILayoutOption[] o) => value;
+        public static string TextField(string text, params GUILayoutOption[] o) => text;
+        public static string TextField(string text, int maxLength, params GUILayoutOption[] o) => text;
+        public static string TextArea(string text, params GUILayoutOption[] o) => text;
+        public static float HorizontalSlider(float value, float left, float right, params GUILayoutOption[] o) => value;
+        public static int Toolbar(int selected, string[] texts, params GUILayoutOption[] o) => selected;
+        public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] o) => selected;
+        public static void Space(float pixels) { }
+        public static void FlexibleSpace() { }
+        public static void BeginHorizontal(params GUILayoutOption[] o) { }
+        public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] o) { }
+        public static void EndHorizontal() { }
+        public static void BeginVertical(params GUILayoutOption[] o) { }
+        public static void BeginVertical(GUIStyle style, params GUILayoutOption[] o) { }
+        public static void EndVertical() { }
+        public static void BeginArea(Rect r) { }
+        public static void EndArea() { }
+        public static Vector2 BeginScrollView(Vector2 scroll, params GUILayoutOption[] o) => scroll;
+        public static void EndScrollView() { }
+        public static Rect Window(int id, Rect r, GUI.WindowFunction func, string text, params GUILayoutOption[] o) => r;
+    }
+
+    public static class Gizmos
+    {
+        public static Color color { get; set; } = Color.white;
+        public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
+        public static void DrawLine(Vector3 from, Vector3 to) { }
+        public static void DrawRay(Vector3 from, Vector3 direction) { }
+        public static void DrawWireCube(Vector3 center, Vector3 size) { }
+        public static void DrawCube(Vector3 center, Vector3 size) { }
+        public static void DrawWireSphere(Vector3 center, float radius) { }
+        public static void DrawSphere(Vector3 center, float radius) { }
+        public static void DrawIcon(Vector3 center, string name, bool allowScaling = true) { }
+    }
+
+    public static class Handheld
+    {
+        public static void Vibrate() { }
+        public static void PlayFullScreenMovie(string path) { }
+        public static void SetActivityIndicatorStyle(int style) { }
+        public static void StartActivityIndicator() { }
+        public static void StopActivityIndicator() { }
+    }
+
+    public enum DeviceType { Unknown, Handheld, Console, Desktop }
+    public enum OperatingSystemFamily { Other, MacOSX, Windows, Linux }
+
+    public static class SystemInfo
+    {
+        static string id;
+        public const string unsupportedIdentifier = "n/a";
+        // A stable identifier for this machine, made from the host name.
+        public static string deviceUniqueIdentifier => id ??= StableId(Environment.MachineName);
+        static string StableId(string s) { unchecked { ulong h = 1469598103934665603UL; foreach (char c in s) h = (h ^ c) * 1099511628211UL; return h.ToString("x16"); } }
+        public static string deviceModel => "PC";
+        public static string deviceName => Environment.MachineName;
+        public static DeviceType deviceType => DeviceType.Desktop;
+        public static string operatingSystem => Environment.OSVersion.ToString();
+        public static OperatingSystemFamily operatingSystemFamily => OperatingSystemFamily.Linux;
+        public static int systemMemorySize => 8192;
+        public static int graphicsMemorySize => 1024;
+        public static string graphicsDeviceName => "Null Device";
+        public static int processorCount => Environment.ProcessorCount;
+        public static string processorType => "x86_64";
+        public static bool supportsVibration => false;
+        public static bool supportsShadows => true;
+        public static int maxTextureSize => 8192;
+    }
+}

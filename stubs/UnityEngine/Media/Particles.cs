@@ -1,0 +1,140 @@
+// Stand-in for the Unity engine: ParticleSystem with its play state, timing and settings; no particles are drawn.
+using System;
+
+namespace UnityEngine
+{
+    public enum ParticleSystemStopBehavior { StopEmittingAndClear, StopEmitting }
+    public enum ParticleSystemSimulationSpace { Local, World, Custom }
+    public enum ParticleSystemScalingMode { Hierarchy, Local, Shape }
+    public enum ParticleSystemRenderMode { Billboard, Stretch, HorizontalBillboard, VerticalBillboard, Mesh }
+    public enum ParticleSystemCurveMode { Constant, Curve, TwoCurves, TwoConstants }
+    public enum ParticleSystemGradientMode { Color, Gradient, TwoColors, TwoGradients, RandomColor }
+
+    public struct MinMaxCurve
+    {
+        public ParticleSystemCurveMode mode;
+        public float constant, constantMin, constantMax, curveMultiplier;
+        public MinMaxCurve(float constant) { mode = ParticleSystemCurveMode.Constant; this.constant = constantMin = constantMax = constant; curveMultiplier = 1f; }
+        public MinMaxCurve(float min, float max) { mode = ParticleSystemCurveMode.TwoConstants; constant = max; constantMin = min; constantMax = max; curveMultiplier = 1f; }
+        public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
+        public float Evaluate(float time) => mode == ParticleSystemCurveMode.TwoConstants ? (constantMin + constantMax) * 0.5f : constant;
+    }
+
+    public struct MinMaxGradient
+    {
+        public ParticleSystemGradientMode mode;
+        public Color color, colorMin, colorMax;
+        public MinMaxGradient(Color color) { mode = ParticleSystemGradientMode.Color; this.color = colorMin = colorMax = color; }
+        public MinMaxGradient(Color min, Color max) { mode = ParticleSystemGradientMode.TwoColors; color = max; colorMin = min; colorMax = max; }
+        public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient(color);
+    }
+
+    public class ParticleSystem : Component
+    {
+        internal float duration_ = 5f, simulationSpeed_ = 1f;
+        internal bool loop_ = true, playOnAwake_ = true;
+        internal int maxParticles_ = 1000;
+        internal MinMaxCurve startLifetime_ = 5f, startSpeed_ = 5f, startSize_ = 1f, startRotation_ = 0f, startDelay_ = 0f, gravityModifier_ = 0f, rateOverTime_ = 10f;
+        internal MinMaxGradient startColor_ = Color.white;
+        internal ParticleSystemSimulationSpace space_;
+        internal bool emissionOn = true;
+        bool playing, paused;
+        float simTime;
+        int emitted;
+        int lastFrame;
+
+        public struct MainModule
+        {
+            readonly ParticleSystem ps;
+            internal MainModule(ParticleSystem ps) { this.ps = ps; }
+            public float duration { get => ps.duration_; set => ps.duration_ = value; }
+            public bool loop { get => ps.loop_; set => ps.loop_ = value; }
+            public bool playOnAwake { get => ps.playOnAwake_; set => ps.playOnAwake_ = value; }
+            public int maxParticles { get => ps.maxParticles_; set => ps.maxParticles_ = value; }
+            public float simulationSpeed { get => ps.simulationSpeed_; set => ps.simulationSpeed_ = value; }
+            public MinMaxCurve startLifetime { get => ps.startLifetime_; set => ps.startLifetime_ = value; }
+            public MinMaxCurve startSpeed { get => ps.startSpeed_; set => ps.startSpeed_ = value; }
+            public MinMaxCurve startSize { get => ps.startSize_; set => ps.startSize_ = value; }
+            public MinMaxCurve startRotation { get => ps.startRotation_; set => ps.startRotation_ = value; }
+            public MinMaxCurve startDelay { get => ps.startDelay_; set => ps.startDelay_ = value; }
+            public MinMaxCurve gravityModifier { get => ps.gravityModifier_; set => ps.gravityModifier_ = value; }
+            public MinMaxGradient startColor { get => ps.startColor_; set => ps.startColor_ = value; }
+            public ParticleSystemSimulationSpace simulationSpace { get => ps.space_; set => ps.space_ = value; }
+        }
+
+        public struct EmissionModule
+        {
+            readonly ParticleSystem ps;
+            internal EmissionModule(ParticleSystem ps) { this.ps = ps; }
+            public bool enabled { get => ps.emissionOn; set => ps.emissionOn = value; }
+            public MinMaxCurve rateOverTime { get => ps.rateOverTime_; set => ps.rateOverTime_ = value; }
+        }
+
+        public MainModule main => new MainModule(this);
+        public EmissionModule emission => new EmissionModule(this);
+
+        public Color startColor { get => startColor_.color; set => startColor_ = value; }
+        public float startSize { get => startSize_.constant; set => startSize_ = value; }
+        public float startSpeed { get => startSpeed_.constant; set => startSpeed_ = value; }
+        public float startLifetime { get => startLifetime_.constant; set => startLifetime_ = value; }
+        public float duration => duration_;
+        public bool loop { get => loop_; set => loop_ = value; }
+        public bool playOnAwake { get => playOnAwake_; set => playOnAwake_ = value; }
+        public float playbackSpeed { get => simulationSpeed_; set => simulationSpeed_ = value; }
+
+        // Simulated time advances with the game clock while playing.
+        void Advance()
+        {
+            if (lastFrame == Time.frameCount) return;
+            if (playing && !paused) simTime += Time.deltaTime * simulationSpeed_ * (lastFrame == 0 ? 0f : Time.frameCount - lastFrame);
+            lastFrame = Time.frameCount;
+        }
+        bool Emitting => playing && (loop_ || simTime < duration_ + startDelay_.constant);
+        public float time { get { Advance(); return loop_ && duration_ > 0f ? simTime % duration_ : Math.Min(simTime, duration_); } set { Advance(); simTime = value; } }
+        public bool isEmitting { get { Advance(); return Emitting && !paused; } }
+        public bool isPlaying { get { Advance(); return playing && !paused && (loop_ || simTime < duration_ + startDelay_.constant + startLifetime_.constant); } }
+        public bool isPaused => paused;
+        public bool isStopped => !playing && !paused;
+        public bool IsAlive(bool withChildren = true) => isPlaying || particleCount > 0;
+        public int particleCount
+        {
+            get
+            {
+                Advance();
+                int byRate = Emitting && emissionOn ? (int)(Math.Min(simTime, startLifetime_.constant) * rateOverTime_.constant) : 0;
+                return Math.Min(maxParticles_, byRate + emitted);
+            }
+        }
+
+        ParticleSystem[] Family(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this };
+        public void Play() => Play(true);
+        public void Play(bool withChildren) { foreach (var p in Family(withChildren)) p.Start(); }
+        void Start() { Advance(); if (!playing || !Emitting) { simTime = 0f; emitted = 0; } playing = true; paused = false; }
+        public void Stop() => Stop(true);
+        public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior = ParticleSystemStopBehavior.StopEmitting)
+        {
+            foreach (var p in Family(withChildren)) { p.Advance(); p.playing = false; p.paused = false; if (stopBehavior == ParticleSystemStopBehavior.StopEmittingAndClear) p.emitted = 0; }
+        }
+        public void Pause(bool withChildren = true) { foreach (var p in Family(withChildren)) { p.Advance(); if (p.playing) p.paused = true; } }
+        public void Clear(bool withChildren = true) { foreach (var p in Family(withChildren)) p.emitted = 0; }
+        public void Emit(int count) { emitted = Math.Min(maxParticles_, emitted + count); }
+        public void Simulate(float t, bool withChildren = true, bool restart = true, bool fixedTimeStep = true)
+        {
+            foreach (var p in Family(withChildren))
+            {
+                p.Advance();
+                if (restart) { p.simTime = 0f; p.emitted = 0; }
+                p.simTime += t;
+                p.playing = true; p.paused = true;
+            }
+        }
+    }
+
+    public class ParticleSystemRenderer : Renderer
+    {
+        public ParticleSystemRenderMode renderMode { get; set; }
+        public Mesh mesh { get; set; }
+        public Material trailMaterial { get; set; }
+        public float maxParticleSize { get; set; } = 0.5f;
+    }
+}

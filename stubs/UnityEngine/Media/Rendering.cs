@@ -1,0 +1,330 @@
+// Stand-in for the Unity engine: renderers, materials, shaders, textures, sprites, meshes and lights that keep state and draw nothing.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.Rendering;
+
+namespace UnityEngine.Rendering
+{
+    public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
+    public enum AmbientMode { Skybox = 0, Trilight = 1, Flat = 3, Custom = 4 }
+}
+
+namespace UnityEngine
+{
+    public enum FilterMode { Point, Bilinear, Trilinear }
+    public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
+    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum SpriteMeshType { FullRect, Tight }
+    public enum LightType { Spot, Directional, Point, Area }
+    public enum LightShadows { None, Hard, Soft }
+    public enum FogMode { Linear = 1, Exponential, ExponentialSquared }
+
+    public class Shader : Object
+    {
+        static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
+        public Shader() { }
+        Shader(string name) { this.name = name; }
+        public static Shader Find(string name) => new Shader(name);
+        public static int PropertyToID(string name)
+        {
+            lock (ids) { if (!ids.TryGetValue(name, out int id)) ids[name] = id = ids.Count + 1; return id; }
+        }
+        internal static string NameOf(int id) { lock (ids) return ids.FirstOrDefault(kv => kv.Value == id).Key ?? "#" + id; }
+        public bool isSupported => true;
+        public int renderQueue => 2000;
+    }
+
+    public class Material : Object
+    {
+        readonly Dictionary<string, object> props = new Dictionary<string, object>();
+        readonly HashSet<string> keywords = new HashSet<string>();
+        public Shader shader { get; set; }
+        public int renderQueue { get; set; } = -1;
+        public bool enableInstancing { get; set; }
+
+        public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
+        public Material(Material source)
+        {
+            shader = source.shader; name = source.name; renderQueue = source.renderQueue;
+            foreach (var kv in source.props) props[kv.Key] = kv.Value;
+            foreach (var k in source.keywords) keywords.Add(k);
+        }
+        public Material() : this(Shader.Find("Standard")) { }
+
+        T Get<T>(string key, T fallback) => props.TryGetValue(key, out var v) && v is T t ? t : fallback;
+
+        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
+        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
+        public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
+        public Vector2 mainTextureScale { get => GetTextureScale("_MainTex"); set => SetTextureScale("_MainTex", value); }
+        public string[] shaderKeywords { get => keywords.ToArray(); set { keywords.Clear(); foreach (var k in value) keywords.Add(k); } }
+
+        public void SetColor(string name, Color value) => props[name] = value;
+        public void SetColor(int id, Color value) => SetColor(Shader.NameOf(id), value);
+        public Color GetColor(string name) => Get(name, Color.white);
+        public Color GetColor(int id) => GetColor(Shader.NameOf(id));
+        public void SetFloat(string name, float value) => props[name] = value;
+        public void SetFloat(int id, float value) => SetFloat(Shader.NameOf(id), value);
+        public float GetFloat(string name) => Get(name, 0f);
+        public float GetFloat(int id) => GetFloat(Shader.NameOf(id));
+        public void SetInt(string name, int value) => props[name] = (float)value;
+        public void SetInt(int id, int value) => SetInt(Shader.NameOf(id), value);
+        public int GetInt(string name) => (int)Get(name, 0f);
+        public int GetInt(int id) => GetInt(Shader.NameOf(id));
+        public void SetVector(string name, Vector4 value) => props[name] = value;
+        public void SetVector(int id, Vector4 value) => SetVector(Shader.NameOf(id), value);
+        public Vector4 GetVector(string name) => Get(name, Vector4.zero);
+        public Vector4 GetVector(int id) => GetVector(Shader.NameOf(id));
+        public void SetTexture(string name, Texture value) => props[name] = value;
+        public void SetTexture(int id, Texture value) => SetTexture(Shader.NameOf(id), value);
+        public Texture GetTexture(string name) => Get<Texture>(name, null);
+        public Texture GetTexture(int id) => GetTexture(Shader.NameOf(id));
+        public void SetTextureOffset(string name, Vector2 value) => props[name + "_ST_offset"] = value;
+        public Vector2 GetTextureOffset(string name) => Get(name + "_ST_offset", Vector2.zero);
+        public void SetTextureScale(string name, Vector2 value) => props[name + "_ST_scale"] = value;
+        public Vector2 GetTextureScale(string name) => Get(name + "_ST_scale", Vector2.one);
+        public void SetMatrix(string name, Matrix4x4 value) => props[name] = value;
+        public bool HasProperty(string name) => props.ContainsKey(name) || name == "_Color" || name == "_MainTex";
+        public bool HasProperty(int id) => HasProperty(Shader.NameOf(id));
+        public void EnableKeyword(string k) => keywords.Add(k);
+        public void DisableKeyword(string k) => keywords.Remove(k);
+        public bool IsKeywordEnabled(string k) => keywords.Contains(k);
+        public void CopyPropertiesFromMaterial(Material m) { foreach (var kv in m.props) props[kv.Key] = kv.Value; }
+        public void Lerp(Material a, Material b, float t) => color = Color.Lerp(a.color, b.color, t);
+    }
+
+    public class Texture : Object
+    {
+        public virtual int width { get; set; }
+        public virtual int height { get; set; }
+        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
+        public TextureWrapMode wrapMode { get; set; }
+        public int anisoLevel { get; set; } = 1;
+        public Vector2 texelSize => new Vector2(width > 0 ? 1f / width : 0f, height > 0 ? 1f / height : 0f);
+    }
+
+    public class Texture2D : Texture
+    {
+        Color[] pixels;
+        public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
+        public static Texture2D whiteTexture => Filled(Color.white);
+        public static Texture2D blackTexture => Filled(Color.black);
+        static Texture2D Filled(Color c) { var t = new Texture2D(4, 4); for (int i = 0; i < 16; i++) t.pixels[i] = c; return t; }
+        public Texture2D(int width, int height) { this.width = width; this.height = height; pixels = new Color[Math.Max(0, width * height)]; }
+        public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { this.format = format; }
+        public Color GetPixel(int x, int y) => pixels.Length == 0 ? Color.clear : pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
+        public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
+        public Color[] GetPixels() => (Color[])pixels.Clone();
+        public void SetPixels(Color[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }
+        public void Apply() { }
+        public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false) { }
+        public bool Resize(int w, int h) { width = w; height = h; pixels = new Color[w * h]; return true; }
+        public bool LoadImage(byte[] data) => data != null && data.Length > 0;
+        public byte[] EncodeToPNG() => new byte[0];
+    }
+
+    public class RenderTexture : Texture
+    {
+        public int depth { get; set; }
+        public static RenderTexture active { get; set; }
+        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
+        public bool Create() => true;
+        public void Release() { }
+        public bool IsCreated() => true;
+        public static RenderTexture GetTemporary(int width, int height, int depth = 0) => new RenderTexture(width, height, depth);
+        public static void ReleaseTemporary(RenderTexture rt) { }
+    }
+
+    public class Sprite : Object
+    {
+        public Texture2D texture { get; private set; }
+        public Rect rect { get; private set; }
+        public Rect textureRect => rect;
+        public Vector2 pivot { get; private set; }
+        public float pixelsPerUnit { get; private set; } = 100f;
+        public Vector4 border { get; private set; }
+        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f));
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f, uint extrude = 0, SpriteMeshType meshType = SpriteMeshType.Tight, Vector4 border = default)
+            => new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, border = border, name = texture != null ? texture.name : "" };
+    }
+
+    public class Mesh : Object
+    {
+        Vector3[] verts = new Vector3[0];
+        public Vector3[] vertices { get => (Vector3[])verts.Clone(); set => verts = value != null ? (Vector3[])value.Clone() : new Vector3[0]; }
+        public int[] triangles { get; set; } = new int[0];
+        public Vector2[] uv { get; set; } = new Vector2[0];
+        public Vector2[] uv2 { get; set; } = new Vector2[0];
+        public Vector3[] normals { get; set; } = new Vector3[0];
+        public Vector4[] tangents { get; set; } = new Vector4[0];
+        public Color[] colors { get; set; } = new Color[0];
+        public Color32[] colors32 { get; set; } = new Color32[0];
+        public Bounds bounds { get; set; }
+        public int vertexCount => verts.Length;
+        public int subMeshCount { get; set; } = 1;
+        public bool isReadable => true;
+        public void Clear() { verts = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; normals = new Vector3[0]; colors = new Color[0]; colors32 = new Color32[0]; }
+        public void SetVertices(List<Vector3> v) => vertices = v.ToArray();
+        public void SetTriangles(int[] t, int submesh) => triangles = t;
+        public void SetTriangles(List<int> t, int submesh) => triangles = t.ToArray();
+        public void SetUVs(int channel, List<Vector2> u) { if (channel == 0) uv = u.ToArray(); else uv2 = u.ToArray(); }
+        public void SetColors(List<Color> c) => colors = c.ToArray();
+        public void RecalculateBounds()
+        {
+            if (verts.Length == 0) { bounds = new Bounds(); return; }
+            var b = new Bounds(verts[0], Vector3.zero);
+            foreach (var v in verts) b.Encapsulate(v);
+            bounds = b;
+        }
+        public void RecalculateNormals()
+        {
+            var n = new Vector3[verts.Length];
+            var t = triangles;
+            for (int i = 0; i + 2 < t.Length; i += 3)
+            {
+                var f = Vector3.Cross(verts[t[i + 1]] - verts[t[i]], verts[t[i + 2]] - verts[t[i]]);
+                n[t[i]] += f; n[t[i + 1]] += f; n[t[i + 2]] += f;
+            }
+            for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
+            normals = n;
+        }
+        public void RecalculateTangents() { tangents = new Vector4[verts.Length]; }
+        public void MarkDynamic() { }
+        public void UploadMeshData(bool markNoLongerReadable) { }
+    }
+
+    public class MeshFilter : Component
+    {
+        Mesh own;
+        public Mesh sharedMesh { get; set; }
+        public Mesh mesh
+        {
+            get { if (own == null) { own = sharedMesh != null ? Instantiate(sharedMesh) : new Mesh(); sharedMesh = own; } return own; }
+            set { own = value; sharedMesh = value; }
+        }
+    }
+
+    public class Renderer : Component
+    {
+        Material[] shared = new Material[0];
+        bool[] owned = new bool[0];
+        public bool enabled { get; set; } = true;
+        public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
+        public bool receiveShadows { get; set; } = true;
+        public int sortingOrder { get; set; }
+        public string sortingLayerName { get; set; } = "Default";
+        public int sortingLayerID { get; set; }
+        public bool isVisible => enabled && gameObject != null && gameObject.activeInHierarchy;
+        public virtual Bounds bounds => new Bounds(transform.position, transform.lossyScale);
+
+        public Material sharedMaterial { get => shared.Length > 0 ? shared[0] : null; set => sharedMaterials = new[] { value }; }
+        public Material[] sharedMaterials { get => (Material[])shared.Clone(); set { shared = value != null ? (Material[])value.Clone() : new Material[0]; owned = new bool[shared.Length]; } }
+        // Reading material(s) gives this renderer its own copies, as the engine does.
+        public Material material
+        {
+            get { if (shared.Length == 0) { shared = new[] { new Material() }; owned = new[] { true }; } Own(0); return shared[0]; }
+            set { if (shared.Length == 0) { shared = new Material[1]; owned = new bool[1]; } shared[0] = value; owned[0] = true; }
+        }
+        public Material[] materials
+        {
+            get { for (int i = 0; i < shared.Length; i++) Own(i); return (Material[])shared.Clone(); }
+            set { shared = value != null ? (Material[])value.Clone() : new Material[0]; owned = Enumerable.Repeat(true, shared.Length).ToArray(); }
+        }
+        void Own(int i)
+        {
+            if (owned[i]) return;
+            owned[i] = true;
+            if (shared[i] != null) { var m = new Material(shared[i]); m.name = shared[i].name + " (Instance)"; shared[i] = m; }
+        }
+        public void SetPropertyBlock(MaterialPropertyBlock block) { }
+        public void GetPropertyBlock(MaterialPropertyBlock block) { }
+    }
+
+    public class MaterialPropertyBlock
+    {
+        public void SetColor(string name, Color c) { }
+        public void SetFloat(string name, float f) { }
+        public void Clear() { }
+    }
+
+    public class MeshRenderer : Renderer { }
+    public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh { get; set; } }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite { get; set; }
+        public Color color { get; set; } = Color.white;
+        public bool flipX { get; set; }
+        public bool flipY { get; set; }
+        public Vector2 size { get; set; } = Vector2.one;
+    }
+
+    public class LineRenderer : Renderer
+    {
+        Vector3[] points = new Vector3[0];
+        public float startWidth { get; set; } = 1f;
+        public float endWidth { get; set; } = 1f;
+        public Color startColor { get; set; } = Color.white;
+        public Color endColor { get; set; } = Color.white;
+        public bool useWorldSpace { get; set; } = true;
+        public int positionCount { get => points.Length; set => Array.Resize(ref points, value); }
+        public void SetPosition(int i, Vector3 p) => points[i] = p;
+        public Vector3 GetPosition(int i) => points[i];
+        public void SetPositions(Vector3[] p) { points = (Vector3[])p.Clone(); }
+    }
+
+    public class TrailRenderer : Renderer
+    {
+        public float time { get; set; } = 5f;
+        public float startWidth { get; set; } = 1f;
+        public float endWidth { get; set; } = 1f;
+        public float widthMultiplier { get; set; } = 1f;
+        public Color startColor { get; set; } = Color.white;
+        public Color endColor { get; set; } = Color.white;
+        public bool emitting { get; set; } = true;
+        public float minVertexDistance { get; set; } = 0.1f;
+        public bool autodestruct { get; set; }
+        public void Clear() { }
+    }
+
+    public class Light : Behaviour
+    {
+        public LightType type { get; set; } = LightType.Directional;
+        public Color color { get; set; } = Color.white;
+        public float intensity { get; set; } = 1f;
+        public float range { get; set; } = 10f;
+        public float spotAngle { get; set; } = 30f;
+        public LightShadows shadows { get; set; }
+        public float shadowStrength { get; set; } = 1f;
+        public int cullingMask { get; set; } = -1;
+    }
+
+    public class Skybox : Behaviour { public Material material { get; set; } }
+
+    public static class RenderSettings
+    {
+        public static Color ambientLight { get; set; } = new Color(0.2f, 0.2f, 0.2f, 1f);
+        public static Color ambientSkyColor { get => ambientLight; set => ambientLight = value; }
+        public static AmbientMode ambientMode { get; set; }
+        public static float ambientIntensity { get; set; } = 1f;
+        public static Material skybox { get; set; }
+        public static bool fog { get; set; }
+        public static Color fogColor { get; set; } = Color.gray;
+        public static float fogDensity { get; set; } = 0.01f;
+        public static float fogStartDistance { get; set; }
+        public static float fogEndDistance { get; set; } = 300f;
+        public static FogMode fogMode { get; set; } = FogMode.ExponentialSquared;
+    }
+
+    public static class QualitySettings
+    {
+        public static int vSyncCount { get; set; }
+        public static int antiAliasing { get; set; }
+        public static int pixelLightCount { get; set; } = 4;
+        public static string[] names => new[] { "Low", "Medium", "High" };
+        static int level = 2;
+        public static int GetQualityLevel() => level;
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) => level = index;
+    }
+}

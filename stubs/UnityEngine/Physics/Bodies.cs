@@ -1,0 +1,268 @@
+// Stand-in for the Unity engine: Rigidbody, colliders, physic materials and collision data (bounds-based, no solver).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
+    public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
+    public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic, ContinuousSpeculative }
+    public enum PhysicMaterialCombine { Average, Minimum = 2, Multiply = 1, Maximum = 3 }
+
+    [Flags]
+    public enum RigidbodyConstraints
+    {
+        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
+        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
+        FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+    }
+
+    public class PhysicMaterial : Object
+    {
+        public float bounciness, dynamicFriction = 0.6f, staticFriction = 0.6f;
+        public PhysicMaterialCombine bounceCombine, frictionCombine;
+        public PhysicMaterial() { }
+        public PhysicMaterial(string name) { this.name = name; }
+    }
+
+    public class Rigidbody : Component
+    {
+        Vector3 v, w;
+        internal Vector3 pendingForce, pendingAccel;
+        internal bool sleeping;
+        public float mass = 1f, drag, angularDrag = 0.05f, maxAngularVelocity = 7f, sleepThreshold = 0.005f;
+        public bool useGravity = true, isKinematic, detectCollisions = true, freezeRotation;
+        public RigidbodyConstraints constraints;
+        public RigidbodyInterpolation interpolation;
+        public CollisionDetectionMode collisionDetectionMode;
+        public Vector3 centerOfMass, inertiaTensor = Vector3.one;
+
+        public Vector3 velocity { get => v; set { v = value; sleeping = false; } }
+        public Vector3 angularVelocity { get => w; set { w = value; sleeping = false; } }
+        public Vector3 position { get => transform.position; set => transform.position = value; }
+        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
+        public Vector3 worldCenterOfMass => transform.TransformPoint(centerOfMass);
+
+        public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
+        public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddForce(new Vector3(x, y, z), mode);
+        public void AddForce(Vector3 force, ForceMode mode)
+        {
+            if (isKinematic) return;
+            sleeping = false;
+            float m = mass > 0f ? mass : 1f;
+            switch (mode)
+            {
+                case ForceMode.Force: pendingForce += force / m; break;
+                case ForceMode.Acceleration: pendingAccel += force; break;
+                case ForceMode.Impulse: v += force / m; break;
+                default: v += force; break;
+            }
+        }
+        public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) => AddForce(transform.TransformDirection(force), mode);
+        public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force) => AddForce(force, mode);
+        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
+        {
+            if (isKinematic) return;
+            sleeping = false;
+            float m = mass > 0f ? mass : 1f;
+            float dt = Time.fixedDeltaTime;
+            switch (mode)
+            {
+                case ForceMode.Force: w += torque / m * dt; break;
+                case ForceMode.Acceleration: w += torque * dt; break;
+                case ForceMode.Impulse: w += torque / m; break;
+                default: w += torque; break;
+            }
+        }
+        public void AddTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddTorque(new Vector3(x, y, z), mode);
+        public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force) => AddTorque(transform.TransformDirection(torque), mode);
+
+        // Pushes away from the centre with a force that falls off linearly to zero at the radius.
+        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0f, ForceMode mode = ForceMode.Force)
+        {
+            var center = transform.position;
+            var from = explosionPosition - Vector3.up * upwardsModifier;
+            var dir = center - from;
+            float dist = (center - explosionPosition).magnitude;
+            if (explosionRadius > 0f && dist > explosionRadius) return;
+            float scale = explosionRadius > 0f ? 1f - dist / explosionRadius : 1f;
+            dir = dir.sqrMagnitude < 1e-8f ? Vector3.up : dir.normalized;
+            AddForce(dir * explosionForce * scale, mode);
+        }
+
+        public void MovePosition(Vector3 position) { transform.position = position; }
+        public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
+        public void Sleep() { sleeping = true; v = Vector3.zero; w = Vector3.zero; }
+        public void WakeUp() { sleeping = false; }
+        public bool IsSleeping() => sleeping;
+        public Vector3 GetPointVelocity(Vector3 worldPoint) => v + Vector3.Cross(w, worldPoint - transform.position);
+        public void ResetCenterOfMass() { centerOfMass = Vector3.zero; }
+        public void ResetInertiaTensor() { inertiaTensor = Vector3.one; }
+
+        internal void Integrate(float dt, Vector3 gravity)
+        {
+            if (isKinematic || sleeping) { pendingForce = pendingAccel = Vector3.zero; return; }
+            var nv = v + (pendingForce + pendingAccel) * dt;
+            if (useGravity) nv += gravity * dt;
+            pendingForce = pendingAccel = Vector3.zero;
+            if (drag > 0f) nv *= 1f / (1f + drag * dt);
+            if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) nv.x = 0f;
+            if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) nv.y = 0f;
+            if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) nv.z = 0f;
+            v = nv;
+            if (v.sqrMagnitude > 0f) transform.position += v * dt;
+            var nw = w;
+            if (angularDrag > 0f) nw *= 1f / (1f + angularDrag * dt);
+            if (freezeRotation) nw = Vector3.zero;
+            if ((constraints & RigidbodyConstraints.FreezeRotationX) != 0) nw.x = 0f;
+            if ((constraints & RigidbodyConstraints.FreezeRotationY) != 0) nw.y = 0f;
+            if ((constraints & RigidbodyConstraints.FreezeRotationZ) != 0) nw.z = 0f;
+            if (maxAngularVelocity > 0f && nw.magnitude > maxAngularVelocity) nw = nw.normalized * maxAngularVelocity;
+            w = nw;
+            float angle = w.magnitude * dt * Mathf.Rad2Deg;
+            if (angle > 0f) transform.rotation = Quaternion.AngleAxis(angle, w.normalized) * transform.rotation;
+        }
+    }
+
+    public class Collider : Component
+    {
+        bool isEnabled = true;
+        public bool isTrigger;
+        public float contactOffset = 0.01f;
+        public PhysicMaterial material { get; set; }
+        public PhysicMaterial sharedMaterial { get => material; set => material = value; }
+        public bool enabled { get => isEnabled; set => isEnabled = value; }
+        public Rigidbody attachedRigidbody => gameObject != null ? gameObject.GetComponentInParent<Rigidbody>() : null;
+        public virtual Bounds bounds => WorldBox(Vector3.zero, Vector3.one);
+
+        internal bool Live => !destroyed && isEnabled && gameObject != null && gameObject.activeInHierarchy;
+
+        // World-space axis-aligned box around a local box given by centre and size.
+        protected Bounds WorldBox(Vector3 center, Vector3 size)
+        {
+            var t = transform;
+            var h = size * 0.5f;
+            Vector3 min = Vector3.positiveInfinity, max = Vector3.negativeInfinity;
+            for (int i = 0; i < 8; i++)
+            {
+                var p = t.TransformPoint(center + new Vector3((i & 1) == 0 ? -h.x : h.x, (i & 2) == 0 ? -h.y : h.y, (i & 4) == 0 ? -h.z : h.z));
+                min = Vector3.Min(min, p); max = Vector3.Max(max, p);
+            }
+            var b = new Bounds();
+            b.SetMinMax(min, max);
+            return b;
+        }
+        protected float MaxScale()
+        {
+            var s = transform.lossyScale;
+            return Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
+        }
+
+        public Vector3 ClosestPointOnBounds(Vector3 position)
+        {
+            var b = bounds;
+            return Vector3.Min(Vector3.Max(position, b.min), b.max);
+        }
+        public Vector3 ClosestPoint(Vector3 position) => ClosestPointOnBounds(position);
+        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+        {
+            hitInfo = default;
+            if (!Physics.RayBox(ray.origin, ray.direction, bounds, out float t, out Vector3 n) || t > maxDistance) return false;
+            hitInfo = new RaycastHit { point = ray.origin + ray.direction.normalized * t, normal = n, distance = t, collider = this };
+            return true;
+        }
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center, size = Vector3.one;
+        public override Bounds bounds => WorldBox(center, size);
+    }
+
+    public class SphereCollider : Collider
+    {
+        public Vector3 center;
+        public float radius = 0.5f;
+        public override Bounds bounds
+        {
+            get { float r = radius * MaxScale(); return new Bounds(transform.TransformPoint(center), new Vector3(r, r, r) * 2f); }
+        }
+    }
+
+    public class CapsuleCollider : Collider
+    {
+        public Vector3 center;
+        public float radius = 0.5f, height = 2f;
+        public int direction = 1;
+        public override Bounds bounds
+        {
+            get
+            {
+                var size = new Vector3(radius * 2f, radius * 2f, radius * 2f);
+                float len = Mathf.Max(height, radius * 2f);
+                if (direction == 0) size.x = len; else if (direction == 2) size.z = len; else size.y = len;
+                return WorldBox(center, size);
+            }
+        }
+    }
+
+    public class MeshCollider : Collider
+    {
+        public Mesh sharedMesh;
+        public bool convex;
+        public override Bounds bounds => sharedMesh != null ? WorldBox(sharedMesh.bounds.center, sharedMesh.bounds.size) : WorldBox(Vector3.zero, Vector3.one);
+    }
+
+    public struct ContactPoint
+    {
+        public Vector3 point, normal;
+        public float separation;
+        public Collider thisCollider, otherCollider;
+    }
+
+    public class Collision
+    {
+        internal ContactPoint[] contactList = new ContactPoint[0];
+        public Collider collider { get; internal set; }
+        public Rigidbody rigidbody { get; internal set; }
+        public Vector3 relativeVelocity { get; internal set; }
+        public Vector3 impulse { get; internal set; }
+        public GameObject gameObject => collider != null ? collider.gameObject : null;
+        public Transform transform => collider != null ? collider.transform : null;
+        public ContactPoint[] contacts => contactList;
+        public int contactCount => contactList.Length;
+        public ContactPoint GetContact(int index) => contactList[index];
+        public int GetContacts(ContactPoint[] buffer)
+        {
+            int n = Math.Min(buffer.Length, contactList.Length);
+            Array.Copy(contactList, buffer, n);
+            return n;
+        }
+    }
+
+    public struct RaycastHit
+    {
+        public Vector3 point, normal;
+        public float distance;
+        public Collider collider;
+        public Transform transform => collider != null ? collider.transform : null;
+        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
+    }
+
+    public struct LayerMask
+    {
+        static readonly Dictionary<int, string> builtIn = new Dictionary<int, string> { { 0, "Default" }, { 1, "TransparentFX" }, { 2, "Ignore Raycast" }, { 4, "Water" }, { 5, "UI" } };
+        public int value { get; set; }
+        public static implicit operator int(LayerMask m) => m.value;
+        public static implicit operator LayerMask(int v) => new LayerMask { value = v };
+        public static string LayerToName(int layer) => builtIn.TryGetValue(layer, out var n) ? n : "";
+        public static int NameToLayer(string name) { foreach (var kv in builtIn) if (kv.Value == name) return kv.Key; return -1; }
+        public static int GetMask(params string[] names)
+        {
+            int m = 0;
+            foreach (var n in names) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
+            return m;
+        }
+    }
+}

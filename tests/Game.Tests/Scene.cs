@@ -1,0 +1,28 @@
+using System;
+using System.IO;
+using Play;
+using UnityEngine;
+using Xunit;
+
+// Every test starts from an empty engine and its own save folder, as a fresh run of the program would.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    public abstract class Scene : IDisposable
+    {
+        protected Scene()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("GAME_PERSISTENT_PATH", dir);
+            PlayerPrefs.Reload();
+            EngineLoop.Reset();
+        }
+
+        protected static T Start<T>() where T : Component => (T)Host.Start(typeof(T).FullName);
+        protected static T Add<T>(GameObject go) where T : Component => Host.Add<T>(go);
+        protected static void Frames(int n) => Host.Frames(n);
+
+        public void Dispose() => EngineLoop.Reset();
+    }
+}
