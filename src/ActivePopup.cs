@@ -5,6 +5,7 @@
  */
 using UnityEngine;
 using HyperCasual.User;
+using AchievementSystem = HyperCasual.User.AchievementSystem;
 using DG.Tweening;
 
 // This script is singleton that stands an active popup of achievement.

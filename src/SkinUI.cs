@@ -5,6 +5,7 @@ using System.Linq;
 using DG.Tweening;
 using HyperCasual;
 using HyperCasual.User;
+using AchievementSystem = HyperCasual.User.AchievementSystem;
 using UniRx;
 using UniRx.Triggers;
 using UnityEngine;

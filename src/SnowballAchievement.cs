@@ -5,6 +5,8 @@ using UniRx;
 using HyperCasual;
 using HyperCasual.User.AchievementSystem;
 using HyperCasual.User;
+using Achievement = HyperCasual.User.AchievementSystem.Achievement;
+using AchievementManager = HyperCasual.User.AchievementSystem.AchievementManager;
 
 /// <summary>
 /// 実績一覧
@@ -36,14 +38,14 @@ public class SnowballAchievement : SingletonMonoBehaviour<SnowballAchievement>
         achievementManager = AchievementManager.Get("__Default");
         ScoreManager score = SingletonMonoBehaviour<ScoreManager>.Instance;
         UserDataManager userData = SettingsObject<UserDataManager>.Instance;
-        SkinGroup skins = SettingsObject<SkinManager>.Instance.GetSkinGroup("Character");
+        SkinGroup skins = SettingsObject<HyperCasual.User.SkinManager>.Instance.GetSkinGroup("Character");
 
         // Links the skin with the given name in the Character group to an achievement, so
         // unlocking the achievement can unlock that skin. The name must match a skin name exactly,
         // or the lookup finds nothing.
         System.Action<string, Achievement> record = (name, ac) => {
             Skin target = skins.Skins.Find(a => a.Name == name);
-            SettingsObject<SkinManager>.Instance.TryConnectAchievementAndSkin(target, ac);
+            SettingsObject<HyperCasual.User.SkinManager>.Instance.TryConnectAchievementAndSkin(target, ac);
         };
         
         //ログインしたのが次の日

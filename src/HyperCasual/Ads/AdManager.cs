@@ -159,8 +159,8 @@ namespace HyperCasual.Ads
 			return DateTime.Now - datetimeOnLastRewardSuccess;
 		}
 		/// <summary>
-		/// Runs once; later calls return at once. IsInitedAds is reset to false here and nothing
-		/// shown sets it true, so every show call ends with NotInitedYet until it is set elsewhere.
+		/// Runs once; later calls return at once. IsInitedAds turns true once InitAdUnits has made
+		/// the ad units.
 		/// </summary>
 		public void Init()
 		{
@@ -208,10 +208,31 @@ namespace HyperCasual.Ads
 		public void InitAdUnits()
 		{
             Debug.Log("Init Ads");
+			banner = new BannerAdContainer();
+			interstitial = new InterstitialAdContainer();
+			rewardBasedVideo = new RewardedVideoAdContainer();
+			banner.Init();
+			interstitial.Init();
+			rewardBasedVideo.Init();
+			AddAdsListeners();
+			IsInitedAds = true;
+			interstitial.Load();
+			rewardBasedVideo.Load();
+			if (showsBannerOnOpen)
+			{
+				ShowBanner();
+			}
 		}
 		
 		private void AddAdsListeners()
 		{
+			Advertising.InterstitialAdCompleted += () => OnInterstitialDismissed(this, EventArgs.Empty);
+			Advertising.RewardedAdCompleted += () =>
+			{
+				reward = new AdReward(rewardKey, 1f);
+				OnRewardedVideoClosed(this, EventArgs.Empty);
+			};
+			Advertising.RewardedAdSkipped += () => OnRewardedVideoClosed(this, EventArgs.Empty);
 		}
 		public void ShowBanner(Action onSuccess = null, Action<Error> onFailure = null)
 		{
@@ -325,7 +346,7 @@ namespace HyperCasual.Ads
 		}
 		public bool IsInterstitialLoaded()
 		{
-			return interstitial != null && interstitial.IsLoaded;
+			return interstitial != null && (interstitial.IsLoaded || Advertising.IsInterstitialAdReady());
 		}
 		public void ShowInterstitial(Action onSuccess = null, Action<Error> onFailure = null)
 		{

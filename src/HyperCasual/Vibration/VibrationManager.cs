@@ -7,6 +7,7 @@
  * choice lasts across launches.
  */
 using UnityEngine;
+using IOUtility = HyperCasual.User.Platforms.IOUtility;
 
 namespace HyperCasual.Vibration
 {

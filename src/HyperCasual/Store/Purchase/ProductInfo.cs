@@ -1,0 +1,9 @@
+/*
+ * What the store tells of one product.
+ */
+namespace HyperCasual.Store.Purchase
+{
+    public class ProductInfo
+    {
+    }
+}
