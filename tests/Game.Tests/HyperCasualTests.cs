@@ -82,8 +82,14 @@ namespace Game.Tests
         [Fact]
         public void AdManagerGatesAdsByConditionsAndTheNetworkHasNoAd()
         {
+            var controller = Start<AdController>();
+            Frames(1);
             var ads = SettingsObject<AdManager>.Instance;
             Assert.True(ads.IsInitedAds);
+            var flow = new List<string>();
+            controller.ShowRewardWhenGetExtendLife(() => flow.Add("life"), () => flow.Add("no life"));
+            controller.ShowIntersticialWhenGameEnd(() => flow.Add("to title"));
+            Assert.Equal(new[] { "no life", "to title" }, flow);
             var errors = new List<AdManager.Error>();
             // The default rule lets an interstitial through (no ad for 30 s), then the stand-in network has none ready.
             Assert.True(ads.ShouldShowAd("default_interstitial"));
@@ -238,12 +244,14 @@ namespace Game.Tests
         [Fact]
         public void VibrationIsSwitchedOffAndStaysOff()
         {
+            var settings = Start<SettingManager>();
             var vibration = SettingsObject<VibrationManager>.Instance;
             Assert.True(vibration.Vibrate(VibrationManager.VibrationType.ImpactLight));
-            vibration.SetEnable(false);
+            settings.RPEnableVibration.Value = false;
             Assert.False(vibration.Vibrate(VibrationManager.VibrationType.UnityVibrate));
             NewRun();
             Assert.False(SettingsObject<VibrationManager>.Instance.Enable);
+            Assert.False(Start<SettingManager>().RPEnableVibration.Value);
         }
     }
 }
