@@ -6,7 +6,7 @@ namespace FairyGUI
 {
     public enum RelationType { Left_Left, Left_Center, Left_Right, Center_Center, Right_Left, Right_Center, Right_Right, Top_Top, Top_Middle, Top_Bottom, Middle_Middle, Bottom_Top, Bottom_Middle, Bottom_Bottom, Width, Height, LeftExt_Left, LeftExt_Right, RightExt_Left, RightExt_Right, TopExt_Top, TopExt_Bottom, BottomExt_Top, BottomExt_Bottom, Size }
 
-    public class GObject
+    public partial class GObject
     {
         static uint _nextId;
         public readonly string id = "_n" + (_nextId++);
@@ -115,6 +115,7 @@ namespace FairyGUI
             if (isDisposed) return;
             RemoveFromParent();
             isDisposed = true;
+            GTween.Kill(this);
             if (this is GComponent c) foreach (var ch in c.ChildList.ToArray()) ch.Dispose();
         }
 

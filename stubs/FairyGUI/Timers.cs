@@ -25,7 +25,7 @@ namespace FairyGUI
             if (_hooked) return;
             _hooked = true;
             EngineLoop.Frame += () => _inst?.Update();
-            EngineLoop.Resetting += () => { _inst = null; GRoot.ResetAll(); UIPackage.ResetAll(); };
+            EngineLoop.Resetting += () => { _inst = null; GTweener.ResetAll(); GRoot.ResetAll(); UIPackage.ResetAll(); };
         }
 
         Entry Find(TimerCallback callback)

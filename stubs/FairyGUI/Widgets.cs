@@ -53,22 +53,13 @@ namespace FairyGUI
         public double min { get => _min; set => _min = (float)value; }
         public double max { get => _max; set => _max = (float)value; }
         public double value { get => _value; set { KillTween(); _value = (float)value; } }
-        TimerCallback _tween;
-        void KillTween() { if (_tween != null) { Timers.inst.Remove(_tween); _tween = null; } }
+        GTweener _tween;
+        void KillTween() { _tween?.Kill(); _tween = null; }
         public GTweener TweenValue(double value, float duration)
         {
             KillTween();
-            float from = _value, to = (float)value, t = 0;
-            var tw = new GTweener();
-            _tween = p =>
-            {
-                t += Time.deltaTime;
-                float k = duration <= 0 ? 1 : Mathf.Clamp01(t / duration);
-                _value = from + (to - from) * k;
-                if (k >= 1) { KillTween(); tw.Complete(); }
-            };
-            Timers.inst.AddUpdate(_tween);
-            return tw;
+            float from = _value, to = (float)value;
+            return _tween = new GTweener(this, duration, k => _value = from + (to - from) * k);
         }
         public void Update(double newValue) { _value = (float)newValue; }
     }
@@ -233,12 +224,4 @@ namespace FairyGUI
 
     // What a lookup gives where the package's object is missing: it is every widget type at once.
     public sealed class GStandIn : GGroup { }
-
-    public class GTweener
-    {
-        System.Action _done;
-        bool _completed;
-        public GTweener OnComplete(System.Action callback) { if (_completed) callback?.Invoke(); else _done += callback; return this; }
-        internal void Complete() { _completed = true; _done?.Invoke(); _done = null; }
-    }
 }
