@@ -5,7 +5,7 @@ namespace DG.Tweening
 {
     public enum Ease
     {
-        Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InCubic, OutCubic,
+        Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InCubic, OutCubic,
         InQuint, OutQuint, InExpo, OutExpo, OutElastic, InBack, OutBack, OutBounce
     }
 }

@@ -9,7 +9,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
     public enum LoopType { Restart, Yoyo, Incremental }
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+    public enum RotateMode { Fast, FastBeyond360 }
 
     public abstract class Tween
     {
@@ -186,11 +186,7 @@ namespace DG.Tweening
                 if (!t.active) continue;
                 if (t.TargetGone()) { Remove(t); continue; }
                 try { t.Update(t.independent ? Time.unscaledDeltaTime : Time.deltaTime); }
-                catch (Exception e)
-                {
-                    Debug.LogWarning("DOTween: a tween's target or callback failed, the tween is killed: " + e);
-                    Remove(t);
-                }
+                catch (Exception e) { EngineLoop.Errors.Add(e); Debug.LogException(e); Remove(t); }
             }
         }
 

@@ -122,6 +122,7 @@ namespace FairyGUI
         public void DisableSound() { }
 
         public static GObject FindByPath(string path) => HostAccess.FindByPath(path);
+        public static bool ClickPath(string path) => HostAccess.Click(path);
         internal static void ResetAll() { _inst = new GRoot(); UIContentScaler.scaleFactor = 1; UIContentScaler.scaleLevel = 0; Stage.Reset(); }
     }
 
@@ -261,10 +262,12 @@ namespace FairyGUI
             }
             return null;
         }
+        // Clicks as a player would: false (and no click) when the object or a parent is hidden or not touchable.
         public static bool Click(string path)
         {
             var o = FindByPath(path);
             if (o == null || o.isDisposed) return false;
+            for (var p = o; p != null; p = p.parent) if (!p.visible || !p.touchable) return false;
             o.onClick.Call();
             return true;
         }

@@ -67,7 +67,7 @@ namespace FairyGUI
                 repeat = e.repeat;
                 if (!catchCallbackExceptions) { e.callback(e.param); continue; }
                 try { e.callback(e.param); }
-                catch (System.Exception ex) { Debug.LogException(ex); }
+                catch (System.Exception ex) { EngineLoop.Errors.Add(ex); Debug.LogException(ex); }
             }
         }
     }

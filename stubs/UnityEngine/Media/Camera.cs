@@ -93,4 +93,29 @@ namespace UnityEngine
 
         public void Render() { }
     }
+
+    public static class GeometryUtility
+    {
+        // Left, right, bottom, top, near and far planes, each facing into the view volume.
+        public static Plane[] CalculateFrustumPlanes(Camera camera)
+        {
+            float n = camera.nearClipPlane, f = camera.farClipPlane;
+            Vector3 V(float x, float y, float z) => camera.ViewportToWorldPoint(new Vector3(x, y, z));
+            Vector3 nbl = V(0, 0, n), nbr = V(1, 0, n), ntl = V(0, 1, n), ntr = V(1, 1, n);
+            Vector3 fbl = V(0, 0, f), fbr = V(1, 0, f), ftl = V(0, 1, f), ftr = V(1, 1, f);
+            var inside = V(0.5f, 0.5f, (n + f) * 0.5f);
+            Plane P(Vector3 a, Vector3 b, Vector3 c) { var p = new Plane(a, b, c); return p.GetSide(inside) ? p : p.flipped; }
+            return new[] { P(nbl, fbl, ftl), P(nbr, fbr, ftr), P(nbl, nbr, fbr), P(ntl, ntr, ftr), P(nbl, nbr, ntr), P(fbl, fbr, ftr) };
+        }
+        public static bool TestPlanesAABB(Plane[] planes, Bounds bounds)
+        {
+            foreach (var p in planes)
+            {
+                var e = bounds.extents;
+                float r = e.x * Mathf.Abs(p.normal.x) + e.y * Mathf.Abs(p.normal.y) + e.z * Mathf.Abs(p.normal.z);
+                if (p.GetDistanceToPoint(bounds.center) < -r) return false;
+            }
+            return true;
+        }
+    }
 }

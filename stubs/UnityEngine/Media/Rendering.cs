@@ -288,6 +288,21 @@ namespace UnityEngine
         public void Clear() { }
     }
 
+    public enum TextAlignment { Left, Center, Right }
+
+    public class TextMesh : Component
+    {
+        public string text { get; set; } = "";
+        public Font font { get; set; }
+        public int fontSize { get; set; }
+        public FontStyle fontStyle { get; set; }
+        public float characterSize { get; set; } = 1f;
+        public float lineSpacing { get; set; } = 1f;
+        public TextAlignment alignment { get; set; }
+        public Color color { get; set; } = Color.white;
+        public bool richText { get; set; } = true;
+    }
+
     public class Light : Behaviour
     {
         public LightType type { get; set; } = LightType.Directional;
