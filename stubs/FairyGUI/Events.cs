@@ -12,7 +12,6 @@ namespace FairyGUI
         public float x, y;
         public int touchId, button, clickCount;
         public KeyCode keyCode;
-        public char character;
         public bool isDoubleClick => clickCount > 1;
         public Vector2 position => new Vector2(x, y);
     }
@@ -28,7 +27,6 @@ namespace FairyGUI
         public bool isDefaultPrevented => prevented;
         public void StopPropagation() { stopped = true; }
         public void PreventDefault() { prevented = true; }
-        public void CaptureTouch() { }
     }
 
     public class EventListener
@@ -55,8 +53,6 @@ namespace FairyGUI
             if (type == "onClick" && owner is GObject g) g.BubbleClick(ctx);
             return ctx.prevented;
         }
-        public bool BroadcastCall(object data = null) => Call(data);
-        public bool BubbleCall(object data = null) => Call(data);
 
         internal void Dispatch(EventContext ctx)
         {

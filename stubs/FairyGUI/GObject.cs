@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace FairyGUI
 {
-    public enum RelationType { Left_Left, Left_Center, Left_Right, Center_Center, Right_Left, Right_Center, Right_Right, Top_Top, Top_Middle, Top_Bottom, Middle_Middle, Bottom_Top, Bottom_Middle, Bottom_Bottom, Width, Height, LeftExt_Left, LeftExt_Right, RightExt_Left, RightExt_Right, TopExt_Top, TopExt_Bottom, BottomExt_Top, BottomExt_Bottom, Size }
+    public enum RelationType { Left_Left, Center_Center, Right_Right, Top_Top, Middle_Middle, Bottom_Bottom, Width, Height, Size }
 
     public partial class GObject
     {
@@ -29,8 +29,6 @@ namespace FairyGUI
         public float width { get => _width; set => SetSize(value, _height); }
         public float height { get => _height; set => SetSize(_width, value); }
         public Vector2 size { get => new Vector2(_width, _height); set => SetSize(value.x, value.y); }
-        public float actualWidth => _width * _scaleX;
-        public float actualHeight => _height * _scaleY;
         public void SetSize(float wv, float hv) { SetSize(wv, hv, false); }
         public void SetSize(float wv, float hv, bool ignorePivot)
         {
@@ -42,34 +40,20 @@ namespace FairyGUI
                 foreach (var ch in c.ChildList)
                     if (ch._relTarget == this) ch.SetSize(ch._width + dw, ch._height + dh);
         }
-        public float initWidth => _width;
-        public float initHeight => _height;
 
         public float scaleX { get => _scaleX; set => _scaleX = value; }
         public float scaleY { get => _scaleY; set => _scaleY = value; }
         public Vector2 scale { get => new Vector2(_scaleX, _scaleY); set { _scaleX = value.x; _scaleY = value.y; } }
         public void SetScale(float sx, float sy) { _scaleX = sx; _scaleY = sy; }
         public Vector2 pivot;
-        public bool pivotAsAnchor;
-        public float pivotX { get => pivot.x; set => pivot = new Vector2(value, pivot.y); }
-        public float pivotY { get => pivot.y; set => pivot = new Vector2(pivot.x, value); }
-        public void SetPivot(float px, float py, bool asAnchor = false) { pivot = new Vector2(px, py); pivotAsAnchor = asAnchor; }
+        public void SetPivot(float px, float py, bool asAnchor = false) { pivot = new Vector2(px, py); }
         public float rotation { get => _rotation; set => _rotation = value; }
-        public float rotationX, rotationY;
-        public Vector2 skew;
         public float alpha { get => _alpha; set => _alpha = value; }
         public bool visible = true;
-        public bool internalVisible => visible;
-        public bool onStage { get { GObject o = this; while (o.parent != null) o = o.parent; return o is GRoot; } }
         public bool touchable = true;
         public bool grayed;
         public bool enabled { get => !grayed && touchable; set { grayed = !value; touchable = value; } }
         public int sortingOrder;
-        public string tooltips;
-        public bool draggable;
-        public object displayObject;
-        public GGroup group;
-        public string resourceURL => packageItemName;
 
         // shared widget state (text, icon/url, colour, fill, progress, selection)
         protected string _text = "";
@@ -106,8 +90,6 @@ namespace FairyGUI
             for (int i = stack.Count - 1; i >= 0; i--) { var o = stack[i]; pt = new Vector2((pt.x - o._x) / (o._scaleX == 0 ? 1 : o._scaleX), (pt.y - o._y) / (o._scaleY == 0 ? 1 : o._scaleY)); }
             return pt;
         }
-        public Vector2 LocalToRoot(Vector2 pt, GRoot r = null) => LocalToGlobal(pt);
-        public Vector2 RootToLocal(Vector2 pt, GRoot r = null) => GlobalToLocal(pt);
 
         public void RemoveFromParent() { if (parent != null) parent.RemoveChild(this); }
         public virtual void Dispose()
@@ -121,17 +103,12 @@ namespace FairyGUI
 
         public GComponent asCom => this as GComponent;
         public GButton asButton => this as GButton;
-        public GLabel asLabel => this as GLabel;
         public GProgressBar asProgress => this as GProgressBar;
-        public GSlider asSlider => this as GSlider;
-        public GComboBox asComboBox => this as GComboBox;
         public GList asList => this as GList;
         public GTextField asTextField => this as GTextField;
-        public GRichTextField asRichTextField => this as GRichTextField;
         public GTextInput asTextInput => this as GTextInput;
         public GLoader asLoader => this as GLoader;
         public GImage asImage => this as GImage;
-        public GMovieClip asMovieClip => this as GMovieClip;
         public GGraph asGraph => this as GGraph;
         public GGroup asGroup => this as GGroup;
 
@@ -144,23 +121,13 @@ namespace FairyGUI
         }
         internal EventListener Existing(string t) => _listeners != null && _listeners.TryGetValue(t, out var l) ? l : null;
         public EventListener onClick => L("onClick");
-        public EventListener onRightClick => L("onRightClick");
         public EventListener onTouchBegin => L("onTouchBegin");
         public EventListener onTouchMove => L("onTouchMove");
         public EventListener onTouchEnd => L("onTouchEnd");
-        public EventListener onRollOver => L("onRollOver");
-        public EventListener onRollOut => L("onRollOut");
         public EventListener onAddedToStage => L("onAddedToStage");
         public EventListener onRemovedFromStage => L("onRemovedFromStage");
-        public EventListener onKeyDown => L("onKeyDown");
-        public EventListener onClickLink => L("onClickLink");
         public EventListener onPositionChanged => L("onPositionChanged");
         public EventListener onSizeChanged => L("onSizeChanged");
-        public EventListener onDragStart => L("onDragStart");
-        public EventListener onDragMove => L("onDragMove");
-        public EventListener onDragEnd => L("onDragEnd");
-        public EventListener onFocusIn => L("onFocusIn");
-        public EventListener onFocusOut => L("onFocusOut");
 
         // A click goes up through the parents as in FairyGUI: a list whose item (or something inside it)
         // was clicked raises onClickItem with the item as data, then each parent's onClick runs.

@@ -8,7 +8,6 @@ namespace FairyGUI
     public class UIContentScaler
     {
         public enum ScreenMatchMode { MatchWidthOrHeight, MatchWidth, MatchHeight }
-        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
         public static float scaleFactor = 1;
         public static int scaleLevel;
     }
@@ -16,11 +15,8 @@ namespace FairyGUI
     public static class UIConfig
     {
         public static string defaultFont = "";
-        public static string buttonSound, globalModalWaiting, windowModalWaiting, popupMenu, popupMenu_seperator, tooltipsWin, verticalScrollBar, horizontalScrollBar, loaderErrorSign;
-        public static float buttonSoundVolumeScale = 1;
+        public static string buttonSound, globalModalWaiting, popupMenu;
         public static Color modalLayerColor = new Color(0, 0, 0, 0.4f);
-        public static bool bringWindowToFrontOnClick = true, makePixelPerfect, renderingTextBrighterOnDesktop = true, allowSoftnessOnTopOrLeftSide = true;
-        public static int defaultScrollStep = 25, clickDragSensitivity = 2, touchDragSensitivity = 10, defaultComboBoxVisibleItemCount = 10;
     }
 
     public class Stage
@@ -28,21 +24,10 @@ namespace FairyGUI
         static Stage _inst;
         public static Stage inst => _inst ??= new Stage();
         public static bool isTouchOnUI => false;
-        public static bool touchScreen;
-        public static bool keyboardInput;
         public Vector2 touchPosition => new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
         public int touchCount => Input.touchCount;
-        public object focus;
-        public object touchTarget;
-        public readonly EventListener onTouchBegin, onTouchEnd, onTouchMove, onKeyDown, onStageResized;
-        Stage()
-        {
-            onTouchBegin = new EventListener(this, "onTouchBegin"); onTouchEnd = new EventListener(this, "onTouchEnd");
-            onTouchMove = new EventListener(this, "onTouchMove"); onKeyDown = new EventListener(this, "onKeyDown");
-            onStageResized = new EventListener(this, "onStageResized");
-        }
-        public void SetFocus(object newFocus) { focus = newFocus; }
-        public void CancelClick(int touchId) { }
+        public readonly EventListener onTouchBegin, onTouchEnd;
+        Stage() { onTouchBegin = new EventListener(this, "onTouchBegin"); onTouchEnd = new EventListener(this, "onTouchEnd"); }
         internal static void Reset() { _inst = null; }
     }
 
@@ -106,7 +91,6 @@ namespace FairyGUI
             if (target != null) { var p = target.LocalToGlobal(Vector2.zero); popup.SetXY(p.x, p.y + target.height); }
             else popup.Center();
         }
-        public void TogglePopup(GObject popup, GObject target = null) { if (_popups.Contains(popup)) HidePopup(popup); else ShowPopup(popup, target); }
         public void HidePopup() { foreach (var p in _popups.ToArray()) HidePopup(p); }
         public void HidePopup(GObject popup)
         {
@@ -114,12 +98,6 @@ namespace FairyGUI
             if (popup is Window w) HideWindowImmediately(w); else RemoveChild(popup);
         }
         public bool hasAnyPopup => _popups.Count > 0;
-        public GObject touchTarget => null;
-        public GObject focus { get; set; }
-        public void PlayOneShotSound(object clip, float volumeScale = 1) { }
-        public float soundVolume = 1;
-        public void EnableSound() { }
-        public void DisableSound() { }
 
         public static GObject FindByPath(string path) => HostAccess.FindByPath(path);
         public static bool ClickPath(string path) => HostAccess.Click(path);
@@ -130,8 +108,8 @@ namespace FairyGUI
     {
         GComponent _contentPane;
         bool _inited;
-        public bool modal, bringToFontOnClick = true;
-        public GObject closeButton, dragArea, contentArea;
+        public bool modal;
+        public GObject closeButton;
         public GComponent frame => _contentPane?.GetChild("frame").asCom;
         public GComponent contentPane
         {
@@ -150,12 +128,9 @@ namespace FairyGUI
         public void ShowOn(GRoot r) { (r ?? GRoot.inst).ShowWindow(this); }
         public void Hide() { if (isShowing) DoHideAnimation(); }
         public void HideImmediately() { (parent as GRoot ?? GRoot.inst).HideWindowImmediately(this); }
-        public void ToggleStatus() { if (isTop) Hide(); else Show(); }
         public void BringToFront() { GRoot.inst.BringToFront(this); }
         public void CenterOn(GRoot r, bool restraint = false) { Center(restraint); }
         public void Init() { if (_inited) return; _inited = true; OnInit(); }
-        public void ShowModalWait(int requestingCmd = 0) { }
-        public bool CloseModalWait(int requestingCmd = 0) => true;
         internal void AfterShown() { Init(); DoShowAnimation(); }
         internal void AfterHidden() { OnHide(); }
         protected virtual void OnInit() { }
@@ -166,14 +141,11 @@ namespace FairyGUI
         public override void Dispose() { if (parent != null) HideImmediately(); base.Dispose(); }
     }
 
-    public delegate void UIObjectCreateCallback(GObject result);
-
     public class UIPackage
     {
         public delegate void CreateObjectCallback(GObject result);
         static readonly Dictionary<string, UIPackage> _packages = new Dictionary<string, UIPackage>();
         public static FairyGUI.Utils.XML stringsSource;
-        public static string branch;
         public string name, id, assetPath;
 
         public static UIPackage AddPackage(string assetPath)
@@ -186,12 +158,9 @@ namespace FairyGUI
             return p;
         }
         public static UIPackage GetByName(string name) => name != null && _packages.TryGetValue(name, out var p) ? p : null;
-        public static UIPackage GetById(string id) => GetByName(id);
-        public static List<UIPackage> GetPackages() => new List<UIPackage>(_packages.Values);
         public static void RemovePackage(string packageIdOrName) { _packages.Remove(packageIdOrName); }
         public static void RemoveAllPackages() { _packages.Clear(); }
         public static string GetItemURL(string pkgName, string resName) => "ui://" + pkgName + "/" + resName;
-        public static string NormalizeURL(string url) => url;
         public static void SetStringsSource(FairyGUI.Utils.XML source) { stringsSource = source; }
 
         public static GObject CreateObject(string pkgName, string resName)
@@ -199,14 +168,6 @@ namespace FairyGUI
             var p = GetByName(pkgName);
             if (p == null) { Debug.LogError("FairyGUI: package not found - " + pkgName); return null; }
             return p.CreateObject(resName);
-        }
-        public static GObject CreateObject(string pkgName, string resName, System.Type userClass)
-        {
-            var p = GetByName(pkgName);
-            if (p == null) { Debug.LogError("FairyGUI: package not found - " + pkgName); return null; }
-            var o = (GObject)System.Activator.CreateInstance(userClass);
-            o.name = resName; o.packageItemName = GetItemURL(pkgName, resName);
-            return o;
         }
         public static GObject CreateObjectFromURL(string url)
         {
@@ -220,7 +181,6 @@ namespace FairyGUI
             Timers.inst.CallLater(_ => callback?.Invoke(o));
         }
         public GObject CreateObject(string resName) => new GStandIn { name = resName, packageItemName = GetItemURL(name, resName) };
-        public void CreateObjectAsync(string resName, CreateObjectCallback callback) { var o = CreateObject(resName); Timers.inst.CallLater(_ => callback?.Invoke(o)); }
 
         internal static void ResetAll() { _packages.Clear(); stringsSource = null; }
     }

@@ -16,7 +16,6 @@ namespace FairyGUI
         GTweenCallback _onComplete, _onUpdate;
         GTweenCallback1 _onComplete1, _onUpdate1;
         public object target { get; private set; }
-        public object userData;
         public bool completed { get; private set; }
         public float normalizedTime { get; private set; }
 
@@ -27,11 +26,7 @@ namespace FairyGUI
             Timers.inst.AddUpdate(_tick);
         }
         public GTweener SetDelay(float value) { _delay = value; return this; }
-        public GTweener SetDuration(float value) { _duration = value; return this; }
         public GTweener SetTarget(object value) { target = value; return this; }
-        public GTweener SetUserData(object value) { userData = value; return this; }
-        public GTweener SetIgnoreEngineTimeScale(bool value) { return this; }
-        public GTweener SetEase(object ease) { return this; }
         public GTweener OnComplete(GTweenCallback callback) { _onComplete = callback; return this; }
         public GTweener OnComplete(GTweenCallback1 callback) { _onComplete1 = callback; return this; }
         public GTweener OnUpdate(GTweenCallback callback) { _onUpdate = callback; return this; }
@@ -74,9 +69,6 @@ namespace FairyGUI
         public GTweener TweenMoveX(float endValue, float duration) { float s = x; return new GTweener(this, duration, k => x = s + (endValue - s) * k); }
         public GTweener TweenMoveY(float endValue, float duration) { float s = y; return new GTweener(this, duration, k => y = s + (endValue - s) * k); }
         public GTweener TweenScale(Vector2 endValue, float duration) { var s = scale; return new GTweener(this, duration, k => scale = Vector2.Lerp(s, endValue, k)); }
-        public GTweener TweenScaleX(float endValue, float duration) { float s = scaleX; return new GTweener(this, duration, k => scaleX = s + (endValue - s) * k); }
-        public GTweener TweenScaleY(float endValue, float duration) { float s = scaleY; return new GTweener(this, duration, k => scaleY = s + (endValue - s) * k); }
-        public GTweener TweenResize(Vector2 endValue, float duration) { var s = size; return new GTweener(this, duration, k => size = Vector2.Lerp(s, endValue, k)); }
         public GTweener TweenFade(float endValue, float duration) { float s = alpha; return new GTweener(this, duration, k => alpha = s + (endValue - s) * k); }
         public GTweener TweenRotate(float endValue, float duration) { float s = rotation; return new GTweener(this, duration, k => rotation = s + (endValue - s) * k); }
     }

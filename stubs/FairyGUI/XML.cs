@@ -13,10 +13,6 @@ namespace FairyGUI.Utils
         public string text { get => _e.Value; set => _e.Value = value ?? ""; }
         public bool HasAttribute(string attrName) => _e.Attribute(attrName) != null;
         public string GetAttribute(string attrName, string defValue = null) => _e.Attribute(attrName)?.Value ?? defValue;
-        public int GetAttributeInt(string attrName, int defValue = 0) => int.TryParse(GetAttribute(attrName), out int v) ? v : defValue;
-        public float GetAttributeFloat(string attrName, float defValue = 0) => float.TryParse(GetAttribute(attrName), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float v) ? v : defValue;
-        public bool GetAttributeBool(string attrName, bool defValue = false) => bool.TryParse(GetAttribute(attrName), out bool v) ? v : defValue;
-        public void SetAttribute(string attrName, string attrValue) { _e.SetAttributeValue(attrName, attrValue); }
         public XML GetNode(string selector) { var c = _e.Element(selector); return c == null ? null : new XML(c); }
         public List<XML> Elements() { var r = new List<XML>(); foreach (var c in _e.Elements()) r.Add(new XML(c)); return r; }
         public List<XML> Elements(string selector) { var r = new List<XML>(); foreach (var c in _e.Elements(selector)) r.Add(new XML(c)); return r; }

@@ -3,6 +3,7 @@ namespace UnityEngine
 {
     static class PhysicsHook
     {
+#pragma warning disable CA2255
         [System.Runtime.CompilerServices.ModuleInitializer]
         internal static void Init() { if (EngineLoop.PhysicsStep == null) EngineLoop.PhysicsStep = PhysicsWorld.Step; }
     }
