@@ -44,6 +44,7 @@ namespace FairyGUI
     {
         public ListItemRenderer itemRenderer;
         public string defaultItem;
+        public bool foldInvisibleItems;
         readonly Stack<GObject> _pool = new Stack<GObject>();
 
         public EventListener onClickItem => L("onClickItem");

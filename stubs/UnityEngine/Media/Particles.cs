@@ -29,6 +29,7 @@ namespace UnityEngine
         public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient(color);
     }
 
+    [RequireComponent(typeof(ParticleSystemRenderer))]
     public class ParticleSystem : Component
     {
         internal float duration_ = 5f, simulationSpeed_ = 1f;

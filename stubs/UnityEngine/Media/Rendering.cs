@@ -111,6 +111,7 @@ namespace UnityEngine
         public static Texture2D whiteTexture => Filled(Color.white);
         public static Texture2D blackTexture => Filled(Color.black);
         static Texture2D Filled(Color c) { var t = new Texture2D(4, 4); for (int i = 0; i < 16; i++) t.pixels[i] = c; return t; }
+        Texture2D() : this(2, 2) { }
         public Texture2D(int width, int height) { this.width = width; this.height = height; pixels = new Color[Math.Max(0, width * height)]; }
         public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { this.format = format; }
         public Color GetPixel(int x, int y) => pixels.Length == 0 ? Color.clear : pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
@@ -128,6 +129,7 @@ namespace UnityEngine
     {
         public int depth { get; set; }
         public static RenderTexture active { get; set; }
+        RenderTexture() : this(256, 256, 0) { }
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
         public bool Create() => true;
         public void Release() { }
@@ -207,8 +209,9 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        Material[] shared = new Material[0];
-        bool[] owned = new bool[0];
+        // A renderer starts with the engine's default material in its one slot.
+        Material[] shared = { new Material { name = "Default-Material" } };
+        bool[] owned = { false };
         public bool enabled { get; set; } = true;
         public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
         public bool receiveShadows { get; set; } = true;
@@ -216,7 +219,21 @@ namespace UnityEngine
         public string sortingLayerName { get; set; } = "Default";
         public int sortingLayerID { get; set; }
         public bool isVisible => enabled && gameObject != null && gameObject.activeInHierarchy;
-        public virtual Bounds bounds => new Bounds(transform.position, transform.lossyScale);
+        public virtual Bounds bounds
+        {
+            get
+            {
+                var mesh = GetComponent<MeshFilter>()?.sharedMesh;
+                var local = mesh != null ? mesh.bounds : new Bounds(Vector3.zero, Vector3.one);
+                Vector3 min = Vector3.positiveInfinity, max = Vector3.negativeInfinity;
+                for (int i = 0; i < 8; i++)
+                {
+                    var p = transform.TransformPoint(new Vector3((i & 1) == 0 ? local.min.x : local.max.x, (i & 2) == 0 ? local.min.y : local.max.y, (i & 4) == 0 ? local.min.z : local.max.z));
+                    min = Vector3.Min(min, p); max = Vector3.Max(max, p);
+                }
+                var b = new Bounds(); b.SetMinMax(min, max); return b;
+            }
+        }
 
         public Material sharedMaterial { get => shared.Length > 0 ? shared[0] : null; set => sharedMaterials = new[] { value }; }
         public Material[] sharedMaterials { get => (Material[])shared.Clone(); set { shared = value != null ? (Material[])value.Clone() : new Material[0]; owned = new bool[shared.Length]; } }
