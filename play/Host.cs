@@ -72,10 +72,7 @@ namespace Play
 
         static bool ClickFairy(string path)
         {
-            var o = FairyGUI.GRoot.FindByPath(path);
-            if (o == null) return false;
-            o.onClick.Call();
-            return true;
+            return FairyGUI.HostAccess.Click(path);
         }
 
         public static void Command(string line)
