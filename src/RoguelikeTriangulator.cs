@@ -1,5 +1,5 @@
 using System;
-using Gravity.UI;
+using UnityEngine.UI;
 using UnityEngine;
 
 /// <summary>
@@ -244,7 +244,7 @@ public class RoguelikeTriangulator
 	/// <param name="vh"></param>
 	/// <param name="color"></param>
 	public static void FillUGUIVertexHelper(ref int vertexIndex, Vector3[] vertices, int ignoreAxis,
-		Gravity.UI.VertexHelper vh, Color32 color)
+		VertexHelper vh, Color32 color)
 	{
 		int n = vertices.Length;
 		// Guards the fixed-size caches; CalculateTriangulate itself does not check the length.

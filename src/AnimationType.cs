@@ -1,0 +1,8 @@
+// Kind of motion PlatformAnimation plays.
+public enum AnimationType
+{
+    Horizontal,
+    Vertical,
+    Lift,
+    Rotator
+}
