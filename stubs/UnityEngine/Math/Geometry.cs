@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine: Rect, Bounds, Ray and Plane.
+// Stand-in for UnityEngine: Rect, Bounds, Ray, Plane and GeometryUtility.
 using System;
 using System.Globalization;
 
@@ -137,5 +137,23 @@ namespace UnityEngine
             return enter > 0f;
         }
         public override string ToString() => $"(normal:{m_normal}, distance:{m_distance.ToString("F2", CultureInfo.InvariantCulture)})";
+    }
+
+    public static class GeometryUtility
+    {
+        // The six planes of a camera's view, normals inward, in the order left, right, bottom, top, near, far.
+        public static Plane[] CalculateFrustumPlanes(Camera camera)
+        {
+            float n = camera.nearClipPlane, f = camera.farClipPlane;
+            Vector3 C(float x, float y, float z) => camera.ViewportToWorldPoint(new Vector3(x, y, z));
+            Vector3 inside = C(0.5f, 0.5f, (n + f) * 0.5f);
+            Plane P(Vector3 a, Vector3 b, Vector3 c) { var p = new Plane(a, b, c); return p.GetSide(inside) ? p : p.flipped; }
+            return new[]
+            {
+                P(C(0, 0, n), C(0, 1, n), C(0, 0, f)), P(C(1, 0, n), C(1, 1, n), C(1, 0, f)),
+                P(C(0, 0, n), C(1, 0, n), C(0, 0, f)), P(C(0, 1, n), C(1, 1, n), C(0, 1, f)),
+                P(C(0, 0, n), C(1, 0, n), C(0, 1, n)), P(C(0, 0, f), C(1, 0, f), C(0, 1, f)),
+            };
+        }
     }
 }
