@@ -25,7 +25,7 @@ namespace FairyGUI
             if (_hooked) return;
             _hooked = true;
             EngineLoop.Frame += () => _inst?.Update();
-            EngineLoop.Resetting += () => { _inst = null; GRoot.ResetAll(); UIPackage.ResetAll(); };
+            EngineLoop.Resetting += () => { _inst = null; GTweener.ResetAll(); GRoot.ResetAll(); UIPackage.ResetAll(); };
         }
 
         Entry Find(TimerCallback callback)
@@ -67,7 +67,7 @@ namespace FairyGUI
                 repeat = e.repeat;
                 if (!catchCallbackExceptions) { e.callback(e.param); continue; }
                 try { e.callback(e.param); }
-                catch (System.Exception ex) { Debug.LogException(ex); }
+                catch (System.Exception ex) { EngineLoop.Errors.Add(ex); Debug.LogException(ex); }
             }
         }
     }
