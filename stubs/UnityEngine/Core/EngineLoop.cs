@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the frame loop (Awake, OnEnable, Start, Update, LateUpdate, FixedUpdate, coroutines, Invoke, destruction).
+// Stand-in for the Unity engine: the frame loop (Awake, OnEnable, Start, Update, LateUpdate, camera render messages, OnGUI, FixedUpdate, coroutines, Invoke, destruction).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -50,6 +50,9 @@ namespace UnityEngine
             ForEachRoutine(false);
             Guard(() => Frame?.Invoke());
             ForEachBehaviour(mb => Call(mb, "LateUpdate"), true);
+            // Each enabled camera renders (nothing is drawn): scripts on it hear OnPreCull and OnPostRender.
+            ForEachBehaviour(mb => { var cam = mb.GetComponent<Camera>(); if (cam != null && cam.enabled) { Call(mb, "OnPreCull"); Call(mb, "OnPostRender"); } }, true);
+            ForEachBehaviour(mb => Call(mb, "OnGUI"), true);
             ForEachRoutine(true);
             FlushDestroy();
             SceneManager.EndOfFrame();

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: fonts, immediate-mode GUI and gizmos (no-ops), handheld vibration and system info.
+// Stand-in for the Unity engine: fonts, immediate-mode GUI (nothing drawn; a Rect button takes a mouse press inside it), gizmos (no-ops), handheld vibration and system info.
 using System;
 
 namespace UnityEngine
@@ -50,9 +50,11 @@ namespace UnityEngine
 
     public sealed class GUILayoutOption { internal GUILayoutOption() { } }
 
-    // Nothing is drawn and nothing is clicked: controls return what they were given.
+    // Nothing is drawn: controls return what they were given; a button placed by Rect is pressed by a mouse press inside it this frame.
     public static class GUI
     {
+        // GUI y runs down from the top of the screen.
+        static bool Pressed(Rect r) => Input.GetMouseButtonDown(0) && r.Contains(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y));
         public delegate void WindowFunction(int id);
         static GUISkin s;
         public static GUISkin skin { get => s ??= ScriptableObject.CreateInstance<GUISkin>(); set => s = value; }
@@ -69,14 +71,14 @@ namespace UnityEngine
         public static void Box(Rect r, string text) { }
         public static void Box(Rect r, GUIContent c) { }
         public static void DrawTexture(Rect r, Texture t) { }
-        public static bool Button(Rect r, string text) => false;
-        public static bool Button(Rect r, string text, GUIStyle style) => false;
-        public static bool Button(Rect r, GUIContent c) => false;
+        public static bool Button(Rect r, string text) => Pressed(r);
+        public static bool Button(Rect r, string text, GUIStyle style) => Pressed(r);
+        public static bool Button(Rect r, GUIContent c) => Pressed(r);
         public static bool Toggle(Rect r, bool value, string text) => value;
         public static string TextField(Rect r, string text) => text;
         public static string TextArea(Rect r, string text) => text;
         public static float HorizontalSlider(Rect r, float value, float left, float right) => value;
-        public static Rect Window(int id, Rect r, WindowFunction func, string title) => r;
+        public static Rect Window(int id, Rect r, WindowFunction func, string title) { func(id); return r; }
         public static void DragWindow() { }
         public static void DragWindow(Rect r) { }
         public static void BeginGroup(Rect r) { }
@@ -125,7 +127,7 @@ namespace UnityEngine
         public static void EndArea() { }
         public static Vector2 BeginScrollView(Vector2 scroll, params GUILayoutOption[] o) => scroll;
         public static void EndScrollView() { }
-        public static Rect Window(int id, Rect r, GUI.WindowFunction func, string text, params GUILayoutOption[] o) => r;
+        public static Rect Window(int id, Rect r, GUI.WindowFunction func, string text, params GUILayoutOption[] o) { func(id); return r; }
     }
 
     public static class Gizmos
