@@ -313,7 +313,7 @@ namespace Game.Tests
             Frames(10);
             Assert.True(crate == null);
             Assert.True(glass == null);
-            Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<Transform>().Length - 3);
+            Assert.Equal(3, Array.FindAll(UnityEngine.Object.FindObjectsOfType<GameObject>(), g => g.name == "piece(Clone)").Length);
             Assert.NotNull(barrel.GetComponent<GlassPieceShrink>());
         }
 
