@@ -1,0 +1,34 @@
+/*
+ * Base of the plain view models: SetProperty stores a changed value and raises PropertyChanged
+ * with the property's name, which the bindings listen to.
+ */
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+namespace Gravity.DataBinding
+{
+    public class BindableObject : INotifyPropertyChanged
+    {
+        public event Action<object, string> PropertyChanged;
+
+        protected bool SetProperty<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
+        {
+            if (EqualityComparer<T>.Default.Equals(field, value))
+            {
+                return false;
+            }
+            field = value;
+            NotifyPropertyChanged(propertyName);
+            return true;
+        }
+
+        protected void NotifyPropertyChanged(string propertyName)
+        {
+            if (PropertyChanged != null)
+            {
+                PropertyChanged(this, propertyName);
+            }
+        }
+    }
+}
