@@ -1,0 +1,7 @@
+// Constants of the ColorRoad game that files import with `using static`; none is defined yet.
+namespace Gravity.ColorRoad
+{
+    public static class ConstDefine
+    {
+    }
+}
