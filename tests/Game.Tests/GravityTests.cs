@@ -1,0 +1,112 @@
+using System.Collections.Generic;
+using Gravity.DataBinding;
+using Play;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class GravityTests : Scene
+    {
+        // What DataContext.cs does for a panel; that file waits for the launcher's EventManager.
+        class PanelContext : MonoBehaviour, IDataContext
+        {
+            object source;
+            public object Source
+            {
+                get => source;
+                set { foreach (var b in BindingList) b.Unbind(); source = value; if (value != null) foreach (var b in BindingList) b.Bind(value); }
+            }
+            public bool IsBound => source != null;
+            public List<IBinding> BindingList { get; } = new List<IBinding>();
+            public void AddBinding(IBinding binding) { BindingList.Add(binding); if (IsBound) binding.Bind(source); }
+            public void AddBinding(IEnumerable<IBinding> bindings) { foreach (var b in bindings) AddBinding(b); }
+            public void RemoveBinding(IBinding binding) { BindingList.Remove(binding); if (IsBound) binding.Unbind(); }
+            public void RemoveBinding(IEnumerable<IBinding> bindings) { foreach (var b in bindings) RemoveBinding(b); }
+        }
+
+        // GameInput with its TouchInput as the scene wires them: a swipe up and the Attack command both press Attack.
+        static GameInput StartGameInput()
+        {
+            var go = new GameObject("Input");
+            go.SetActive(false);
+            var touch = Add<TouchInput>(go);
+            touch.swipeInfo = new TouchInput.InputInfo();
+            var input = Add<GameInput>(go);
+            input.touchInput = touch;
+            input.inputConfigs = new[] { new GameInput.InputConfig { input = GameInput.VirtualButton.Attack, swipeInput = GameInput.SwipeInput.SwipeUp } };
+            input.EnableInput = true;
+            go.SetActive(true);
+            return input;
+        }
+
+        static Touch At(float x, float y, TouchPhase phase) => new Touch { position = new Vector2(x, y), phase = phase };
+
+        [Fact]
+        public void SwipeAndTapsReachGameInputAndTheDebugText()
+        {
+            var input = StartGameInput();
+            var debug = Add<TouchInputDebug>(input.gameObject);
+            Frames(1);
+
+            Input.SetTouches(At(100, 100, TouchPhase.Began)); Frames(1);
+            Input.SetTouches(At(100, 400, TouchPhase.Moved)); Frames(1);
+            Assert.True(input.IsButtonUp(GameInput.VirtualButton.Attack));   // pressed in the swipe frame, released after it
+            Input.SetTouches(); Frames(30);
+            Assert.Equal("Up", debug.Instructions);
+
+            for (int i = 0; i < 2; i++)
+            {
+                Input.SetTouches(At(50, 50, TouchPhase.Began)); Frames(1);
+                Input.SetTouches(At(50, 50, TouchPhase.Ended)); Frames(1);
+            }
+            Assert.Equal("Up, SingleTap, SingleTap, DoubleTap", debug.Instructions);
+        }
+
+        [Fact]
+        public void BoundViewModelDrivesSelectorAndButtonUntilItsSourceGoes()
+        {
+            var input = StartGameInput();
+            var panel = new GameObject("Panel");
+            var context = Add<PanelContext>(panel);
+            BindingManager.Instance.AddDataContext(context, "GameInput");
+
+            var buttonGo = new GameObject("Attack");
+            buttonGo.transform.SetParent(panel.transform, false);
+            buttonGo.AddComponent<Button>();
+            var binder = Add<ButtonBinder>(buttonGo);
+            binder.path = "AttackCommand";
+
+            var on = new GameObject("On"); var off = new GameObject("Off");
+            var selector = Add<BoolSelector>(panel);
+            selector.path = "SwitchFireButton";
+            selector.targets = new[] { on };
+            selector.inverseTargets = new[] { off };
+            Frames(1);
+            Assert.False(on.activeSelf);
+            Assert.True(off.activeSelf);
+
+            input.SwitchFireButton = true;
+            Assert.True(on.activeSelf);
+            Assert.False(off.activeSelf);
+
+            Assert.True(Host.Click("Panel/Attack"));     // runs Attack, then the next frame sees it released
+            Assert.True(input.IsButtonDown(GameInput.VirtualButton.Attack));
+            Frames(1);
+            Assert.True(input.IsButtonUp(GameInput.VirtualButton.Attack));
+
+            input.EnableInput = false;                    // CanExecute turns false: the button follows
+            Frames(1);
+            Assert.False(buttonGo.GetComponent<Button>().interactable);
+
+            input.EnableInput = true;
+            Frames(1);
+            BindingManager.Instance.RemoveSource(input);  // the command is reset on unbind, so a click does nothing
+            Host.Click("Panel/Attack");
+            Frames(1);
+            Assert.False(input.IsButtonUp(GameInput.VirtualButton.Attack));
+            Assert.Empty(EngineLoop.Errors);
+        }
+    }
+}
