@@ -73,6 +73,7 @@ public class ChangeMenuTaskController : MonoBehaviour
             time += action.duration;
             action.time = time;
         }
+        timer = new Timer(time);
     }
 
     protected void Update()

@@ -259,7 +259,7 @@ namespace Gravity.DataBinding
         {
             Debug.Log("移除事件");
             BindingManager.Instance.RemoveDataContext(dataContext);
-            EventManager.GetInstance.AddEventListener("setPanel", SetPanel);
+            EventManager.GetInstance.RemoveEventListener("setPanel", SetPanel);
         }
 
         public void OnDisable()
