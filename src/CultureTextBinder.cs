@@ -28,6 +28,8 @@ public class CultureTextBinder : MonoBehaviour
     {
         CreateBinding();
 
+        HoleBall.Localization.Instance.LanguageChanged += OnLocalize;
+
         dataContext = BindingUtility.FindDataContext(transform);
 
         // With no data context the bindings are never added, and OnDestroy then skips removal.
@@ -42,6 +44,8 @@ public class CultureTextBinder : MonoBehaviour
 
     private void OnDestroy()
     {
+        HoleBall.Localization.Instance.LanguageChanged -= OnLocalize;
+
         if (dataContext != null)
         {
             dataContext.RemoveBinding(bindingList);
@@ -73,6 +77,18 @@ public class CultureTextBinder : MonoBehaviour
         {
             target.text = null;
             return;
+        }
+
+        // Numbers and dates follow the chosen language, e.g. 1234.5 with "{0:N1}" reads 1,234.5 in
+        // English and 1 234,5 in French.
+        var culture = HoleBall.Localization.Instance.CurrentCulture;
+        if (string.IsNullOrEmpty(textFormatString))
+        {
+            target.text = string.Format(culture, "{0}", value);
+        }
+        else
+        {
+            target.text = string.Format(culture, textFormatString, value);
         }
     }
 

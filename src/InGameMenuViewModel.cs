@@ -10,7 +10,7 @@ public class InGameMenuViewModel : BindableMonoBehaviour
         BindingManager.Instance.AddSource(this,BindName);
     }
 
-    private void Destroy()
+    private void OnDestroy()
     {
         BindingManager.Instance.RemoveSource(this);
     }

@@ -13,10 +13,25 @@ public class LocalizedSpriteContainer : MonoBehaviour
     private void Awake()
     {
         spriteDictionary = new Dictionary<string, Sprite>();
+
+        // Each file is a sprite sheet under Resources; its sprites are found by their own names.
+        foreach (string fileName in fileNames)
+        {
+            foreach (Sprite sprite in Resources.LoadAll<Sprite>(fileName))
+            {
+                spriteDictionary[sprite.name] = sprite;
+            }
+        }
+
+        HoleBall.Localization.Instance.SpriteContainer = this;
     }
     
     private void OnDestroy()
     {
+        if (HoleBall.Localization.Instance.SpriteContainer == this)
+        {
+            HoleBall.Localization.Instance.SpriteContainer = null;
+        }
     }
 
     public Sprite GetSprite(string spriteName)

@@ -1,0 +1,7 @@
+/// <summary>
+/// The analytics service an AnalyticsManager is set up for.
+/// </summary>
+public enum AnalyticsProviderType
+{
+    VIGame,
+}
