@@ -360,7 +360,7 @@ public class AvatarViewModel : BindableMonoBehaviour {
     }
 
     private void Instance_ReplySetUserGoldEvent(SettlementResult obj) {
-        if (obj == SettlementResult.Success) {
+        if (obj == SettlementResult.success) {
             // TotalGoldNum holds the currently displayed value, which may be mid-animation; it is
             // the starting point of the new animation.
             int current = int.Parse(TotalGoldNum);

@@ -106,8 +106,7 @@ public class GameLogin : BindableMonoBehaviour, ITask
     #endregion
 
     /// <summary>
-    /// Starts the local game and disables networking; marks the task done, unlike online login,
-    /// which leaves done unset.
+    /// Starts the local game and disables networking; marks the task done, as online login does.
     /// </summary>
     private void ChangeToOffline()
     {
@@ -187,6 +186,8 @@ public class GameLogin : BindableMonoBehaviour, ITask
             // Stops the timeout started in OnConnected, so the login chain must finish within
             // those 10 seconds.
             StopTimeout();
+
+            this.done = true;
         }
     }
 

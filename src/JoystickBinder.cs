@@ -214,7 +214,7 @@ public class JoystickBinder
         binding.Flags = Binding.ControlFlags.ResetSourceValue;
 
         flagBinding = new Binding(flagPath, this, "PointerDown", Binding.BindingMode.OneWayToSource);
-        binding.Flags = Binding.ControlFlags.ResetSourceValue;
+        flagBinding.Flags = Binding.ControlFlags.ResetSourceValue;
 
         // Default mode, so a change in the source moves through the Joysticker setter, which
         // cancels input and swaps input areas.

@@ -139,7 +139,7 @@ public class JoystickClickableBinder
 
         flagBinding = new Binding(flagPath, this,
             "PointerDown", Binding.BindingMode.OneWayToSource);
-        binding.Flags = Binding.ControlFlags.ResetSourceValue;
+        flagBinding.Flags = Binding.ControlFlags.ResetSourceValue;
 
         BindingUtility.AddBinding(
             new System.Collections.Generic.List<IBinding>()

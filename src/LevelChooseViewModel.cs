@@ -108,7 +108,7 @@ public class LevelChooseViewModel : BindableMonoBehaviour
 
     private void Instance_ReplySetUserCurrentLevelEvent(SettlementResult obj)
     {
-        if (obj == SettlementResult.Success)
+        if (obj == SettlementResult.success)
         {
             int endLevel = BagManager.Instance.StateMsg.CurrentLevelID;
             int startLevel = 1;
@@ -121,7 +121,7 @@ public class LevelChooseViewModel : BindableMonoBehaviour
         }
     }
 
-    void Destroy()
+    void OnDestroy()
     {
         BindingManager.Instance.RemoveSource(this);
     }

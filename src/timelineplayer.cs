@@ -146,3 +146,80 @@ public class ChangeMenuTaskController : MonoBehaviour
 }
 
 #endregion
+
+#region TimelinePlayer
+
+/// <summary>
+/// Runs the loading tasks one after another: each is started when the one before it is done, so
+/// e.g. DownloadConfigTask, CheckPatchTask, DataPreloadTask, GameLogin and a ChangeMenuTask give
+/// config, bundles, data, login and then the first menu. With no task listed, the ITask components
+/// of the scene run in the order they were made.
+/// </summary>
+public class TimelinePlayer : MonoBehaviour
+{
+    public List<MonoBehaviour> tasks;
+    public bool enableDebug;
+
+    private float progress;
+    private bool done;
+
+    public float Progress
+    {
+        get { return this.progress; }
+    }
+
+    public bool IsDone
+    {
+        get { return this.done; }
+    }
+
+    protected void Start()
+    {
+        if (tasks == null || tasks.Count == 0)
+        {
+            tasks = new List<MonoBehaviour>();
+            foreach (MonoBehaviour behaviour in FindObjectsOfType<MonoBehaviour>())
+            {
+                if (behaviour is ITask)
+                {
+                    tasks.Add(behaviour);
+                }
+            }
+        }
+
+        StartCoroutine(Play());
+    }
+
+    private IEnumerator Play()
+    {
+        for (int i = 0; i < tasks.Count; ++i)
+        {
+            ITask task = (ITask)tasks[i];
+
+            if (enableDebug)
+            {
+                Debug.LogFormat("Start task {0} {1}", i, tasks[i].GetType().Name);
+            }
+
+            task.StartTask();
+
+            while (!task.IsDone)
+            {
+                // Each task is an equal share of the whole, e.g. the second of 4 at half way gives 0.375.
+                this.progress = (i + task.Progress) / tasks.Count;
+                yield return null;
+            }
+
+            this.progress = (float)(i + 1) / tasks.Count;
+        }
+
+        if (enableDebug)
+        {
+            Debug.LogFormat("All tasks done");
+        }
+
+        this.done = true;
+    }
+}
+
+#endregion
