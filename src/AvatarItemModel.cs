@@ -249,7 +249,7 @@ public class AvatarItemModel : BindableObject
             IsUnlock = false,
             ItemID = data.ItemID,
         };
-        if (_nestData.UnlockType == UnlockType.Free)
+        if (_nestData.UnlockType == UnlockType.None)
         {
             messageData.IsUnlock = true;
         }

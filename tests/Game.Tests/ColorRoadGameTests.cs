@@ -1,0 +1,80 @@
+using System.Collections.Generic;
+using System.Globalization;
+using Gravity;
+using Gravity.DataBinding;
+using HoleBall;
+using Play;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class ColorRoadGameTests : Scene
+    {
+        // A panel's data context as DataContext.cs gives it (that file waits for the launcher's ADManager).
+        class PanelContext : MonoBehaviour, IDataContext
+        {
+            object source;
+            public object Source
+            {
+                get => source;
+                set { foreach (var b in BindingList) b.Unbind(); source = value; if (value != null) foreach (var b in BindingList) b.Bind(value); }
+            }
+            public bool IsBound => source != null;
+            public List<IBinding> BindingList { get; } = new List<IBinding>();
+            public void AddBinding(IBinding binding) { BindingList.Add(binding); if (IsBound) binding.Bind(source); }
+            public void AddBinding(IEnumerable<IBinding> bindings) { foreach (var b in bindings) AddBinding(b); }
+            public void RemoveBinding(IBinding binding) { BindingList.Remove(binding); if (IsBound) binding.Unbind(); }
+            public void RemoveBinding(IEnumerable<IBinding> bindings) { foreach (var b in bindings) RemoveBinding(b); }
+        }
+
+        class ScoreModel : BindableObject
+        {
+            float score;
+            public float Score { get => score; set => SetProperty(ref score, value); }
+        }
+
+        static Sprite NamedSprite(string name) { var s = (Sprite)Resources.Placeholder(typeof(Sprite), name); s.name = name; return s; }
+
+        [Fact]
+        public void LanguageChangeSwitchesTextsCultureAndSprites()
+        {
+            Localization.Instance.Language = Language.ENU;
+
+            var table = ScriptableObject.CreateInstance<SpriteTable>();
+            table.sprites.Add(NamedSprite("Logo-ENU"));
+            table.sprites.Add(NamedSprite("Logo-FRA"));
+            var spritesGo = new GameObject("Sprites");
+            spritesGo.SetActive(false);
+            var container = Add<LocalizedSpriteContainer>(spritesGo);
+            container.fileNames = new string[0];
+            container.merged = table;
+            spritesGo.SetActive(true);
+
+            var model = new ScoreModel { Score = 1234.5f };
+            BindingManager.Instance.AddSource(model, "Score");
+            var panel = new GameObject("Panel");
+            BindingManager.Instance.AddDataContext(Add<PanelContext>(panel), "Score");
+            var label = new GameObject("Label");
+            label.transform.SetParent(panel.transform, false);
+            label.SetActive(false);
+            var text = label.AddComponent<Text>();
+            var binder = Add<CultureTextBinder>(label);
+            binder.textSourcePath = "Score";
+            binder.textFormatString = "{0:N1}";
+            label.SetActive(true);
+            Frames(1);
+
+            Assert.Equal("1,234.5", text.text);
+            Assert.Equal("English", Localization.Instance.Get("Language"));
+            Assert.Equal("Logo-ENU", Localization.Instance.GetSprite("Logo").name);
+
+            Localization.Instance.Language = Language.FRA;
+            Assert.Equal(1234.5f.ToString("N1", CultureInfo.GetCultureInfo("fr-FR")), text.text);
+            Assert.Equal("Français", Localization.Instance.Get("Language"));
+            Assert.Equal("Logo-FRA", Localization.Instance.GetSprite("Logo").name);
+            Assert.Null(Localization.Instance.Get("NoSuchKey"));
+        }
+    }
+}
