@@ -35,6 +35,7 @@ namespace Gravity.ColorRoad
 		private ClientNetworkService ()
 		{
 			handlers = new NetworkMessageHandlers ();
+			RegisterHandlers ();
 		}
 
 		#endregion

@@ -587,10 +587,11 @@ namespace Gravity.ColorRoad {
 		public static ClientService Instance { get { return Nested.instance; } }
 		
 		/// <summary>
-		/// Only the handler table is created here. It stays empty until RegisterHandlers runs.
+		/// The handler table is created and filled here, so every reply id reaches its event.
 		/// </summary>
 		private ClientService() {
 			handlers = new NetworkMessageHandlers();
+			RegisterHandlers();
 		}
 		
 		#endregion

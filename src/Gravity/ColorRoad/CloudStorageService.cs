@@ -94,8 +94,9 @@ namespace Gravity.ColorRoad
         {
             instance = this;
 
-            // timer is a field that is never assigned before this line.
-            timer.Duration = syncPeriod;
+            timer = new Timer(syncPeriod);
+            ClientNetworkService.Instance.ReplyUploadCloudDocumentEvent += OnReplyUploadCloudDocument;
+            ClientNetworkService.Instance.ReplySyncCloudDocumentEvent += OnReplySyncCloudDocument;
 
             jdp = new JsonDiffPatch();
             sw = new Stopwatch();

@@ -530,13 +530,13 @@ namespace Gravity.ColorRoad
 
         /// <summary>
         /// Every request method follows one pattern. It takes a fresh message from the client,
-        /// writes the ServerMessageType as a ushort first, writes the payload, then sends reliable
+        /// writes the ServerNetworkServiceMsgType as a ushort first, writes the payload, then sends reliable
         /// and ordered. The type code always comes before any payload.
         /// </summary>
         public void CreateAccount(AccountArgs args)
         {
             var message = CreateMessage();
-            message.Write((ushort)ServerMessageType.CreateAccount);
+            message.Write((ushort)ServerNetworkServiceMsgType.CreateAccount);
             // WriteObject writes the whole AccountArgs, so CreateAccount and Login send the same
             // payload shape and differ only in the type code.
             message.WriteObject(args);
@@ -546,7 +546,7 @@ namespace Gravity.ColorRoad
         public void Login(AccountArgs args)
         {
             var message = CreateMessage();
-            message.Write((ushort)ServerMessageType.Login);
+            message.Write((ushort)ServerNetworkServiceMsgType.Login);
             message.WriteObject(args);
             SendMessage(message, NetDeliveryMethod.ReliableOrdered);
         }
@@ -555,14 +555,14 @@ namespace Gravity.ColorRoad
         {
             // A request with no arguments carries only the ushort type code.
             var message = CreateMessage();
-            message.Write((ushort)ServerMessageType.Logout);
+            message.Write((ushort)ServerNetworkServiceMsgType.Logout);
             SendMessage(message, NetDeliveryMethod.ReliableOrdered);
         }
 
         public void Reconnect(ReconnectArgs args)
         {
             var message = CreateMessage();
-            message.Write((ushort)ServerMessageType.Reconnect);
+            message.Write((ushort)ServerNetworkServiceMsgType.Reconnect);
             // ReconnectArgs carries a loginToken alongside the same account fields as AccountArgs.
             message.WriteObject(args);
             SendMessage(message, NetDeliveryMethod.ReliableOrdered);
@@ -571,14 +571,14 @@ namespace Gravity.ColorRoad
         public void GetServerVersion()
         {
             var message = CreateMessage();
-            message.Write((ushort)ServerMessageType.GetServerVersion);
+            message.Write((ushort)ServerNetworkServiceMsgType.GetServerVersion);
             SendMessage(message, NetDeliveryMethod.ReliableOrdered);
         }
 
         public void SetUsername(string username)
         {
             var message = CreateMessage();
-            message.Write((ushort)ServerMessageType.SetUsername);
+            message.Write((ushort)ServerNetworkServiceMsgType.SetUsername);
             // The name is written as a single string after the type code; SetUserIcon and
             // SetDeviceToken use the same one-string payload.
             message.Write(username);
@@ -588,7 +588,7 @@ namespace Gravity.ColorRoad
         public void SetUserIcon(string icon)
         {
             var message = CreateMessage();
-            message.Write((ushort)ServerMessageType.SetUserIcon);
+            message.Write((ushort)ServerNetworkServiceMsgType.SetUserIcon);
             message.Write(icon);
             SendMessage(message, NetDeliveryMethod.ReliableOrdered);
         }
@@ -596,7 +596,7 @@ namespace Gravity.ColorRoad
         public void SetPlayerLevel(int level)
         {
             var message = CreateMessage();
-            message.Write((ushort)ServerMessageType.SetPlayerLevel);
+            message.Write((ushort)ServerNetworkServiceMsgType.SetPlayerLevel);
             // The level is written as a 32-bit int after the type code.
             message.Write(level);
             SendMessage(message, NetDeliveryMethod.ReliableOrdered);
@@ -605,7 +605,7 @@ namespace Gravity.ColorRoad
         public void SetDeviceToken(string deviceToken)
         {
             var message = CreateMessage();
-            message.Write((ushort)ServerMessageType.SetDeviceToken);
+            message.Write((ushort)ServerNetworkServiceMsgType.SetDeviceToken);
             message.Write(deviceToken);
             SendMessage(message, NetDeliveryMethod.ReliableOrdered);
         }
@@ -613,7 +613,7 @@ namespace Gravity.ColorRoad
         public void SetPlatformInfo(PlatformInfo info)
         {
             var message = CreateMessage();
-            message.Write((ushort)ServerMessageType.SetPlatformInfo);
+            message.Write((ushort)ServerNetworkServiceMsgType.SetPlatformInfo);
             message.WriteObject(info);
             SendMessage(message, NetDeliveryMethod.ReliableOrdered);
         }
@@ -621,35 +621,35 @@ namespace Gravity.ColorRoad
         public void GetAccountData()
         {
             var message = CreateMessage();
-            message.Write((ushort)ServerMessageType.GetAccountData);
+            message.Write((ushort)ServerNetworkServiceMsgType.GetAccountData);
             SendMessage(message, NetDeliveryMethod.ReliableOrdered);
         }
 
         public void GetGameStateData()
         {
             var message = CreateMessage();
-            message.Write((ushort)ServerMessageType.GetGameStateData);
+            message.Write((ushort)ServerNetworkServiceMsgType.GetGameStateData);
             SendMessage(message, NetDeliveryMethod.ReliableOrdered);
         }
 
         public void GetMailboxData()
         {
             var message = CreateMessage();
-            message.Write((ushort)ServerMessageType.GetMailboxData);
+            message.Write((ushort)ServerNetworkServiceMsgType.GetMailboxData);
             SendMessage(message, NetDeliveryMethod.ReliableOrdered);
         }
 
         public void GetSocialData()
         {
             var message = CreateMessage();
-            message.Write((ushort)ServerMessageType.GetSocialData);
+            message.Write((ushort)ServerNetworkServiceMsgType.GetSocialData);
             SendMessage(message, NetDeliveryMethod.ReliableOrdered);
         }
 
         public void ReadMail(int mailID)
         {
             var message = CreateMessage();
-            message.Write((ushort)ServerMessageType.ReadMail);
+            message.Write((ushort)ServerNetworkServiceMsgType.ReadMail);
             // The mail ID follows the type code as an Int32; ClaimMailReward uses the same payload
             // and differs only in its type code.
             message.Write(mailID);
@@ -659,7 +659,7 @@ namespace Gravity.ColorRoad
         public void ClaimMailReward(int mailID)
         {
             var message = CreateMessage();
-            message.Write((ushort)ServerMessageType.ClaimMailReward);
+            message.Write((ushort)ServerNetworkServiceMsgType.ClaimMailReward);
             message.Write(mailID);
             SendMessage(message, NetDeliveryMethod.ReliableOrdered);
         }
@@ -667,14 +667,14 @@ namespace Gravity.ColorRoad
         public void StartLadderTournament()
         {
             var message = CreateMessage();
-            message.Write((ushort)ServerMessageType.StartLadderTournament);
+            message.Write((ushort)ServerNetworkServiceMsgType.StartLadderTournament);
             SendMessage(message, NetDeliveryMethod.ReliableOrdered);
         }
 
         public void GetLadderRank()
         {
             var message = CreateMessage();
-            message.Write((ushort)ServerMessageType.GetLadderRank);
+            message.Write((ushort)ServerNetworkServiceMsgType.GetLadderRank);
             SendMessage(message, NetDeliveryMethod.ReliableOrdered);
         }
 
@@ -686,7 +686,7 @@ namespace Gravity.ColorRoad
         public void GetLadderLeaderboard(LadderTournamentGroup group, long start, long end)
         {
             var message = CreateMessage();
-            message.Write((ushort)ServerMessageType.GetLadderLeaderboard);
+            message.Write((ushort)ServerNetworkServiceMsgType.GetLadderLeaderboard);
             message.Write((int)group);
             message.Write(start);
             message.Write(end);
@@ -696,14 +696,14 @@ namespace Gravity.ColorRoad
         public void GetNoticeboard()
         {
             var message = CreateMessage();
-            message.Write((ushort)ServerMessageType.GetNoticeboard);
+            message.Write((ushort)ServerNetworkServiceMsgType.GetNoticeboard);
             SendMessage(message, NetDeliveryMethod.ReliableOrdered);
         }
 
         public void RedeemGift(string code)
         {
             var message = CreateMessage();
-            message.Write((ushort)ServerMessageType.RedeemGift);
+            message.Write((ushort)ServerNetworkServiceMsgType.RedeemGift);
             // The code string is sent exactly as given; this method does no check for an empty
             // string.
             message.Write(code);
@@ -713,7 +713,7 @@ namespace Gravity.ColorRoad
         public void SendServiceMail(ServiceMailMessage mail)
         {
             var message = CreateMessage();
-            message.Write((ushort)ServerMessageType.SendServiceMail);
+            message.Write((ushort)ServerNetworkServiceMsgType.SendServiceMail);
             message.WriteObject(mail);
             SendMessage(message, NetDeliveryMethod.ReliableOrdered);
         }
@@ -721,21 +721,21 @@ namespace Gravity.ColorRoad
         public void GetPopup()
         {
             var message = CreateMessage();
-            message.Write((ushort)ServerMessageType.GetPopup);
+            message.Write((ushort)ServerNetworkServiceMsgType.GetPopup);
             SendMessage(message, NetDeliveryMethod.ReliableOrdered);
         }
 
         public void DownloadCloudDocument()
         {
             var message = CreateMessage();
-            message.Write((ushort)ServerMessageType.DownloadCloudDocument);
+            message.Write((ushort)ServerNetworkServiceMsgType.DownloadCloudDocument);
             SendMessage(message, NetDeliveryMethod.ReliableOrdered);
         }
 
         public void UploadCloudDocument(CloudDocumentPackage package)
         {
             var message = CreateMessage();
-            message.Write((ushort)ServerMessageType.UploadCloudDocument);
+            message.Write((ushort)ServerNetworkServiceMsgType.UploadCloudDocument);
             // The whole package is written with WriteObject, while SyncCloudDocument sends a
             // CloudPatchPackage in the same way under its own type code.
             message.WriteObject(package);
@@ -745,7 +745,7 @@ namespace Gravity.ColorRoad
         public void SyncCloudDocument(CloudPatchPackage args)
         {
             var message = CreateMessage();
-            message.Write((ushort)ServerMessageType.SyncCloudDocument);
+            message.Write((ushort)ServerNetworkServiceMsgType.SyncCloudDocument);
             message.WriteObject(args);
             SendMessage(message, NetDeliveryMethod.ReliableOrdered);
         }

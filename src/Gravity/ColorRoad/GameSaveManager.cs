@@ -20,6 +20,8 @@ namespace Gravity.ColorRoad  {
 		public GameSaveManager()
         {
 			versionList = new List<IGameSave>();
+			versionList.Add(new GameSave_0_9_0());
+			versionList.Add(new GameSave_1_0_0());
         }
 
 

@@ -313,12 +313,12 @@ namespace Gravity.ColorRoad
             player.Gold -= _amount;
         }
         /// <summary>
-        /// The checked amount is thrown away and the fragment count is not changed. The entry is
-        /// only removed and added back under the same key.
+        /// Lowers the item's fragment count by the checked amount; the entry is then removed and
+        /// added back under the same key.
         /// </summary>
         public void SpendFragment(int amount, string itemID)
         {
-            CheckCurrencyAmount(amount);
+            int _amount = CheckCurrencyAmount(amount);
 
             AvatarFagment temp;
             
@@ -328,6 +328,7 @@ namespace Gravity.ColorRoad
                 return;
             }
 
+            temp.FragmentNum -= _amount;
             inventory.AvatarFragments.Remove(itemID);
             inventory.AvatarFragments.Add(itemID, temp);
         }
@@ -526,11 +527,11 @@ namespace Gravity.ColorRoad
         }
         public void SetUserGold(int gold)
         {
-            // After the InvalidID reply, execution continues, so a non-positive gold still gets
-            // added and a success reply follows.
+            // A non-positive gold is answered with InvalidID and not added.
             if (gold <= 0)
             {
                 clientService.RaiseReplySetUserGoldEvent(SettlementResult.InvalidID);
+                return;
             }
             player.Gold += gold;
             SavePlayer();
@@ -622,14 +623,15 @@ namespace Gravity.ColorRoad
         {
             if (diamond <= 0)
             {
-                clientService.RaiseReplySetUserGoldEvent(SettlementResult.InvalidID);
+                clientService.RaiseReplySetUserDiamondEvent(SettlementResult.InvalidID);
+                return;
             }
             player.Diamond += diamond;
             SavePlayer();
             SyncPlayer();
 
 
-            clientService.RaiseReplySetUserGoldEvent(SettlementResult.success);
+            clientService.RaiseReplySetUserDiamondEvent(SettlementResult.success);
         }
         #endregion
 

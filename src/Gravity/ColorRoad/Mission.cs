@@ -124,12 +124,12 @@ namespace Gravity.ColorRoad
         }
 
         /// <summary>
-        /// A state other than Started is only logged. Completion still happens, so a second call
+        /// A state other than Uncompleted is only logged. Completion still happens, so a second call
         /// raises MissionCompleted again.
         /// </summary>
         public void OnComplete()
         {
-            if (State != MissionState.Started)
+            if (State != MissionState.Uncompleted)
             {
                 logger.Warn("Invalid mission state {0}", State);
             }
@@ -296,7 +296,7 @@ namespace Gravity.ColorRoad
         /// </summary>
         public void OnCurrentComplete()
         {
-            if (State != MissionState.Started)
+            if (State != MissionState.Uncompleted)
             {
                 logger.Warn("Invalid mission state {0}", State);
             }
@@ -310,7 +310,7 @@ namespace Gravity.ColorRoad
 
         public void OnComplete()
         {
-            if (State != MissionState.Started)
+            if (State != MissionState.Uncompleted)
             {
                 logger.Warn("Invalid mission state {0}", State);
             }

@@ -57,6 +57,8 @@ namespace Gravity.ColorRoad {
 
         #region 初始化
         public void Init(string serverHost, int port) {
+            serverEndPoint = NetUtility.Resolve(serverHost, port);
+            Init();
         }
 
         /// <summary>

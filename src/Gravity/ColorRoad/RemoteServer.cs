@@ -17,6 +17,7 @@ namespace Gravity.ColorRoad {
             // run. ServerManager calls this from the Initialized event, which guarantees that.
             serverServiceProxy = new ServerServiceProxy(networkClient.Client);
             ClientService.Instance.ServerService = serverServiceProxy;
+            networkClient.Handlers.AddHandlers(ClientService.Instance.handlers);
         }
 
         public void Update() {
