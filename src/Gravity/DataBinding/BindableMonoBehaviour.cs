@@ -31,5 +31,13 @@ namespace Gravity.DataBinding
                 PropertyChanged(this, propertyName);
             }
         }
+
+        /// <summary>
+        /// An empty name tells every binding on this object to read its value again.
+        /// </summary>
+        protected void NotifyAllPropertiesChanged()
+        {
+            NotifyPropertyChanged(string.Empty);
+        }
     }
 }
