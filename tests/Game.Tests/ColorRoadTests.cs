@@ -1,0 +1,424 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Reflection;
+using System.Threading;
+using Gravity.ColorRoad;
+using JsonDiffPatchDotNet;
+using Lidgren.Network;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class ColorRoadTests : Scene
+    {
+        // Plain stand-in for the remote game server, which is not rebuilt: it accepts ColorRoad
+        // connections on 127.0.0.1 and hands each data message to the test, which answers it.
+        sealed class StandInServer : IDisposable
+        {
+            public readonly NetServer Server;
+            public NetConnection Client;
+            public StandInServer()
+            {
+                var config = new NetPeerConfiguration("ColorRoad") { Port = 0, LocalAddress = IPAddress.Loopback };
+                Server = new NetServer(config);
+                Server.Start();
+            }
+            public int Port => Server.Port;
+
+            // The next data message from the client (its id already read), pumping the game's frames meanwhile.
+            public NetIncomingMessage Next(out ushort id)
+            {
+                for (int i = 0; i < 500; i++)
+                {
+                    NetIncomingMessage im;
+                    while ((im = Server.ReadMessage()) != null)
+                    {
+                        if (im.MessageType == NetIncomingMessageType.StatusChanged && im.SenderConnection != null)
+                            Client = im.SenderConnection;
+                        if (im.MessageType == NetIncomingMessageType.Data)
+                        {
+                            id = im.ReadUInt16();
+                            return im;
+                        }
+                    }
+                    Frames(1);
+                    Thread.Sleep(5);
+                }
+                throw new TimeoutException("no message reached the stand-in server");
+            }
+
+            public void Reply(ushort id, Action<NetOutgoingMessage> write)
+            {
+                var om = Server.CreateMessage();
+                om.Write(id);
+                write(om);
+                Server.SendMessage(om, Client, NetDeliveryMethod.ReliableOrdered);
+            }
+
+            public void Dispose() => Server.Shutdown("bye");
+        }
+
+        static bool bagCreated;
+
+        static void Until(Func<bool> condition)
+        {
+            for (int i = 0; i < 500 && !condition(); i++) { Frames(1); Thread.Sleep(5); }
+            Assert.True(condition());
+        }
+
+        // The login scene's service objects: save encryption, connection and session, server manager.
+        static GameObject LoginScene(ServerMode mode)
+        {
+            var go = new GameObject("Services");
+            go.SetActive(false);
+            var enc = Add<EncryptionService>(go);
+            enc.password = "road-password"; enc.passwordSalt = "road-salt-01";
+            enc.ivPassword = "road-iv"; enc.ivSalt = "road-salt-02";
+            enc.keySize = 32; enc.ivSize = 16;
+            Add<SessionController>(go);
+            Add<ConnectionController>(go);
+            var manager = Add<ServerManager>(go);
+            typeof(ServerManager).GetField("serverMode", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, mode);
+            ADInstance.Instance.IsServ = false;   // a fresh run of the program
+            go.SetActive(true);
+            return go;
+        }
+
+        static string[] SavePaths(DatabaseService db) => new[] { db.PlayerDocPath, db.InventoryDocPath, db.StateDocPath, db.VersionDocPath, db.MetadataDocPath };
+
+        static string Backup(string path) => Path.Combine(Path.GetDirectoryName(path), "_" + Path.GetFileName(path));
+
+        // No save on disk, and the new user's data read afresh, as on a first run.
+        static DatabaseService NewUserOnDisk()
+        {
+            var db = DatabaseService.Instance;
+            Thread.Sleep(300);   // let the save worker finish what an earlier run queued
+            foreach (var path in SavePaths(db)) { File.Delete(path); File.Delete(Backup(path)); }
+            DataManager.Instance.PreLoad("Local/NewUserData", typeof(NewUserData), Resources.Load<TextAsset>("Data/Local/NewUserData"));
+            return db;
+        }
+
+        // GameLogin's offline start: the server manager answers NetworkCore's Initialized with a
+        // local server, and BagManager keeps the client's copy of state and inventory.
+        static ClientService StartLocalServer()
+        {
+            LoginScene(ServerMode.LocalServer);
+            NewUserOnDisk();
+            NetworkCore.Instance.Init();
+            if (!bagCreated) { BagManager.Instance.CreateInstance(); bagCreated = true; }
+            var client = ClientService.Instance;
+            client.ServerService.GetPlayerData();
+            client.ServerService.GetInventoryData();
+            client.ServerService.GetStateData();
+            Frames(1);
+            return client;
+        }
+
+        static PlayerMessage Watch(ClientService client)
+        {
+            var player = new PlayerMessage();
+            client.PushPlayerDataEvent += buffer => { buffer.Position = 0; player.Deserialize(buffer); };
+            return player;
+        }
+
+        [Fact]
+        public void LocalServerAnswersAccountCurrencyAndAvatarRequests()
+        {
+            var client = StartLocalServer();
+            var player = Watch(client);
+            var replies = new List<string>();
+            client.ReplySetUsernameEvent += r => replies.Add("name " + r);
+            client.ReplySetUserGoldEvent += r => replies.Add("gold " + r);
+            client.ReplySetUserDiamondEvent += r => replies.Add("diamond " + r);
+            client.ReplySelectPlayerAvatarEvent += r => replies.Add("avatar " + r);
+            var server = client.ServerService;
+
+            server.SetUsername("Ann");
+            server.SetUsername("");
+            server.SetUserGold(150);
+            server.SetUserGold(-5);
+            server.SetUserDiamond(3);
+            server.SelectPlayerAvatar("avatar_02");
+            server.SelectPlayerAvatar("no_such_ball");
+            Assert.Empty(replies);   // requests wait for the server's frame
+            Frames(1);
+
+            Assert.Equal(new[] { "name Success", "name InvalidUsername", "gold success", "gold InvalidID",
+                "diamond success", "avatar Success", "avatar InvalidID" }, replies);
+            Assert.Equal("Ann", player.Username);
+            Assert.Equal(150, player.Gold);
+            Assert.Equal(3, player.Diamond);
+            Assert.Equal("avatar_02", player.CurrentAvatar);
+        }
+
+        [Fact]
+        public void LocalServerUnlocksItemsByAdGoldAndFragmentsAndLevelsWithTheirTime()
+        {
+            var client = StartLocalServer();
+            var player = Watch(client);
+            var replies = new List<string>();
+            client.ReplyUnlockItemsEvent += r => replies.Add("item " + r);
+            client.ReplySetUserFragmentsEvent += r => replies.Add("fragments " + r);
+            client.ReplyUnlockLevelEvent += r => replies.Add("level " + r);
+            client.ReplyClaimTermlyRewardEvent += (r, id) => replies.Add("termly " + r + " " + id);
+            var server = client.ServerService;
+
+            server.UnlockItems("avatar_02", ItemType.Avatar, 1);    // one ad watched
+            server.UnlockItems("avatar_03", ItemType.Avatar, 1);    // 100 gold, none yet
+            server.SetUserGold(120);
+            server.UnlockItems("avatar_03", ItemType.Avatar, 1);
+            server.UnlockItems("avatar_03", ItemType.Avatar, 1);
+            server.SetUserFragments("avatar_04", 3);
+            server.SetUserFragments("avatar_04", 4);
+            server.UnlockItems("avatar_04", ItemType.Avatar, 1);    // 5 fragments
+            server.UnlockLevel(1, "00:28");
+            server.UnlockLevel(1, "00:25");
+            server.UnlockLevel(0, "00:10");
+            server.ClaimTermlyReward("trial_ball", ItemType.Avatar, 1);
+            Frames(1);
+
+            Assert.Equal(new[] { "item Success", "item NotEnoughGold", "item Success", "item AlreadyBought",
+                "fragments AddNew", "fragments success", "item Success",
+                "level Success", "level ALreadyUnlockChapter", "level InvalidLevelID", "termly Success trial_ball" }, replies);
+            Assert.Equal(20, player.Gold);
+            var inventory = BagManager.Instance.InventoryMsg;
+            Assert.True(inventory.UnlockItems["avatar_02"].IsUnlock);
+            Assert.True(inventory.UnlockItems["avatar_03"].IsUnlock);
+            Assert.True(inventory.UnlockItems["avatar_04"].IsUnlock);
+            Assert.Equal(2, inventory.AvatarFragments["avatar_04"].FragmentNum);
+            Assert.Equal("00:25", BagManager.Instance.StateMsg.LevelItems[1].TimeConsume);
+            var termly = DatabaseService.Instance.FindInventory().TermlyItems["trial_ball"];
+            Assert.Equal(TermlyState.New, termly.State);
+            Assert.True(termly.UnlockTime > DateTime.Now.AddMinutes(4));
+        }
+
+        [Fact]
+        public void DailySignInPaysOncePerDayRefusesAClockMovedBackAndEndsTheWeekWithABall()
+        {
+            var client = StartLocalServer();
+            var results = new List<DailyRewardResult>();
+            RewardReplyMessage last = null;
+            client.ReplyClaimDailyRewardEvent += (r, m) => { results.Add(r); if (m != null) last = m; };
+            var player = DatabaseService.Instance.FindPlayer();
+
+            client.ServerService.ClaimDailyReward();
+            client.ServerService.ClaimDailyReward();
+            Frames(1);
+            Assert.Equal(new[] { DailyRewardResult.Success, DailyRewardResult.AlreadyClaimed }, results);
+            Assert.Equal(50, player.Gold);
+            Assert.Equal(1, player.SignDays);
+
+            player.LastSignTime = DateTime.Now.AddDays(2);   // signed "later" than now: the clock went back
+            client.ServerService.ClaimDailyReward();
+            Frames(1);
+            Assert.Equal(DailyRewardResult.AlreadyClaimed, results[2]);
+
+            player.LastSignTime = DateTime.Now.AddDays(-1);
+            player.SignDays = 6;
+            client.ServerService.ClaimDailyReward();
+            Frames(1);
+            Assert.Equal(DailyRewardResult.Success, results[3]);
+            Assert.Equal(7, player.SignDays);
+            Assert.Contains(last.Rewards, r => r.ItemID == "avatar_05");
+            Assert.True(DatabaseService.Instance.FindInventory().UnlockItems["avatar_05"].IsUnlock);
+        }
+
+        [Fact]
+        public void SaveIsWrittenEncryptedReadBackAndATamperedFileFallsToItsBackup()
+        {
+            var client = StartLocalServer();
+            var db = DatabaseService.Instance;
+            client.ServerService.SetUsername("Bea");
+            Frames(1);
+            Thread.Sleep(300);
+            client.ServerService.SetUserGold(70);
+            Frames(1);
+            Thread.Sleep(300);
+
+            var bytes = File.ReadAllBytes(db.PlayerDocPath);
+            Assert.DoesNotContain("Bea", System.Text.Encoding.UTF8.GetString(bytes));
+            var saved = db.LoadFromJson<Player>(db.PlayerDocPath);
+            Assert.Equal("Bea", saved.Username);
+            Assert.Equal(70, saved.Gold);
+
+            bytes[5] ^= 0x40;
+            File.WriteAllBytes(db.PlayerDocPath, bytes);   // the HMAC no longer matches: the backup is read
+            var fromBackup = db.LoadFromJson<Player>(db.PlayerDocPath);
+            Assert.Equal("Bea", fromBackup.Username);
+            Assert.Equal(0, fromBackup.Gold);              // the copy from before the last write
+
+            var backup = File.ReadAllBytes(Backup(db.PlayerDocPath));
+            backup[5] ^= 0x40;
+            File.WriteAllBytes(Backup(db.PlayerDocPath), backup);
+            Assert.Null(db.LoadFromJson<Player>(db.PlayerDocPath));
+            DataManager.Instance.PreLoad("Local/NewUserData", typeof(NewUserData), Resources.Load<TextAsset>("Data/Local/NewUserData"));
+            Assert.True(db.Load());                        // refused: a new user starts
+            Assert.Equal("Player", db.FindPlayer().Username);
+        }
+
+        [Fact]
+        public void AnOldSaveVersionIsUpgradedAndKeepsItsPlayer()
+        {
+            LoginScene(ServerMode.LocalServer);
+            var db = NewUserOnDisk();
+            var player = new Player { Username = "Old", Gold = 42 };
+            var state = new State { CurrentLevelID = 3 };
+            db.SaveToJson(new Gravity.ColorRoad.Version { saveVersion = "0.9.0" }, db.VersionDocPath);
+            db.SaveToJson(player, db.PlayerDocPath);
+            db.SaveToJson(new Inventory(), db.InventoryDocPath);
+            db.SaveToJson(state, db.StateDocPath);
+
+            Assert.False(db.Load());
+            Assert.Equal("Old", db.FindPlayer().Username);
+            Assert.Equal(42, db.FindPlayer().Gold);
+            Assert.Equal(3, db.FindState().CurrentLevelID);
+            Until(() => File.Exists(db.MetadataDocPath) && db.LoadFromJson<Gravity.ColorRoad.Version>(db.VersionDocPath)?.saveVersion == "1.0.0");
+
+            db.SaveToJson(new Gravity.ColorRoad.Version { saveVersion = "0.1.0" }, db.VersionDocPath);
+            DataManager.Instance.PreLoad("Local/NewUserData", typeof(NewUserData), Resources.Load<TextAsset>("Data/Local/NewUserData"));
+            Assert.True(db.Load());                        // a version no format knows: new user
+        }
+
+        [Fact]
+        public void MessagesGoAsDeltasAndReadBackEqual()
+        {
+            var sent = new InventoryMessageEx();
+            var seen = new InventoryMessage();
+            sent.UnlockItems.Add("a", new UnlockItem { ItemID = "a", UnlockRemainTimes = 2 });
+            sent.UnlockItems.Add("b", new UnlockItem { ItemID = "b", IsUnlock = true });
+            sent.AvatarFragments.Add("a", new AvatarFagment { AvatarID = "a", FragmentNum = 4 });
+            var first = new NetBuffer();
+            sent.Serialize(first);
+            seen.Deserialize(first);
+            Assert.Equal(2, seen.UnlockItems["a"].UnlockRemainTimes);
+            Assert.True(seen.UnlockItems["b"].IsUnlock);
+            Assert.Equal(4, seen.AvatarFragments["a"].FragmentNum);
+
+            sent.UnlockItems["a"].IsUnlock = true;
+            sent.UnlockItems.Remove("b");
+            var second = new NetBuffer();
+            sent.Serialize(second);
+            var nothing = new NetBuffer();
+            sent.Serialize(nothing);
+            Assert.True(second.LengthBytes < first.LengthBytes);
+            Assert.Equal(24, nothing.LengthBytes);   // six empty counts
+            seen.Deserialize(second);
+            Assert.True(seen.UnlockItems["a"].IsUnlock);
+            Assert.Equal(2, seen.UnlockItems["a"].UnlockRemainTimes);
+            Assert.False(seen.UnlockItems.ContainsKey("b"));
+
+            var player = new PlayerMessage { Username = "Cy", Gold = 1L << 40, LastSignTime = new DateTime(2026, 1, 2, 3, 4, 5) };
+            player.CollectionItems.collectionItems.Add(2, new CollectionItem { GoldNames = { "coin_1" } });
+            player.CollectionItems = player.CollectionItems;   // same object: no change to send
+            var buffer = new NetBuffer();
+            player.Serialize(buffer);
+            var copy = new PlayerMessage();
+            copy.Deserialize(buffer);
+            Assert.Equal(("Cy", 1L << 40, new DateTime(2026, 1, 2, 3, 4, 5)), (copy.Username, copy.Gold, copy.LastSignTime));
+            Assert.Empty(copy.CollectionItems.collectionItems);
+        }
+
+        [Fact]
+        public void RemoteModeConnectsToTheServerSendsRequestsAndDispatchesRepliesById()
+        {
+            using (var stand = new StandInServer())
+            {
+                LoginScene(ServerMode.RemoteServer);
+                NetworkCore.Instance.Init("127.0.0.1", stand.Port);
+                bool connected = false;
+                ConnectionController.Instance.Connected += () => connected = true;
+                Assert.True(ConnectionController.Instance.Connect());
+                Until(() => connected);
+
+                var replies = new List<AccountResult>();
+                ClientService.Instance.ReplySetUsernameEvent += r => replies.Add(r);
+                ClientService.Instance.ServerService.SetUsername("Dee");
+                var request = stand.Next(out ushort id);
+                Assert.Equal((ushort)ServerServiceMsgType.SetUsername, id);
+                Assert.Equal("Dee", request.ReadString());
+
+                stand.Reply((ushort)ClientServiceMsgType.ReplySetUsername, m => m.Write((int)AccountResult.InvalidUsername));
+                stand.Reply(999, m => m.Write(1));   // an id nobody handles is dropped
+                stand.Reply((ushort)ClientServiceMsgType.ReplySetUsername, m => m.Write((int)AccountResult.Success));
+                Until(() => replies.Count == 2);
+                Assert.Equal(new[] { AccountResult.InvalidUsername, AccountResult.Success }, replies);
+                ConnectionController.Instance.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void CloudSyncUploadsTheFullSaveThenOnlyAJsonPatch()
+        {
+            using (var stand = new StandInServer())
+            {
+                var scene = LoginScene(ServerMode.LocalServer);
+                NewUserOnDisk();
+                NetworkCore.Instance.Init("127.0.0.1", stand.Port);
+                Assert.True(ConnectionController.Instance.Connect());
+                var cloud = Add<CloudStorageService>(scene);
+                Frames(1);
+
+                cloud.Initialize(null, CloudStorageService.SyncMode.Full);
+                cloud.Sync();
+                var upload = stand.Next(out ushort id);
+                Assert.Equal((ushort)ServerNetworkServiceMsgType.UploadCloudDocument, id);
+                var full = upload.ReadObject<CloudDocumentPackage>();
+                Assert.Equal("Player", full.player.data.FromJsonPlayer().Username);
+                Assert.Equal(Gravity.HashUtility.GetMD5Hash(full.player.data), full.player.hash);
+                stand.Reply((ushort)ClientNetworkServiceMsgType.ReplyUploadCloudDocument, m => m.Write((int)CloudStorageResult.Success));
+                Frames(5); Thread.Sleep(100); Frames(5);
+
+                DatabaseService.Instance.FindPlayer().Gold = 99;
+                cloud.Sync();
+                var sync = stand.Next(out id);
+                Assert.Equal((ushort)ServerNetworkServiceMsgType.SyncCloudDocument, id);
+                var patch = sync.ReadObject<CloudPatchPackage>();
+                Assert.NotNull(patch.player.diff);
+                Assert.Null(patch.version.diff);
+                var patched = new JsonDiffPatch().Patch(full.player.data, patch.player.diff);
+                Assert.Equal(99, patched.FromJsonPlayer().Gold);
+                Assert.Equal(Gravity.HashUtility.GetMD5Hash(patched), patch.player.hash);
+                cloud.Shutdown();
+                ConnectionController.Instance.Disconnect();
+            }
+        }
+
+        class Progress : IMissionMessage
+        {
+            public int MissionID { get; set; }
+            public int CurrentValue { get; set; }
+            public MissionState State { get; set; }
+        }
+
+        [Fact]
+        public void KpiEventsCompleteTheLevelTargetThenTheMission()
+        {
+            var objectives = new ObjectiveManager();
+            var message = new Progress { MissionID = 7 };
+            var mission = new LevelMission(message, KPIType.LevelStarCount, KPIValueOperation.Add, KPICompleteFunction.GreaterEqual, 10, 3);
+            var events = new List<string>();
+            mission.CurrentLevelMissionCompleted += () => events.Add("level");
+            mission.MissionCompleted += () => events.Add("mission");
+            objectives.ObjectiveStateChanged += () => events.Add("changed");
+            objectives.AddObjective(mission);
+
+            objectives.PostEvent(KPIType.BuyRubleCount, 50);   // another KPI: ignored
+            objectives.PostEvent(KPIType.LevelStarCount, 4);
+            Assert.Equal(new[] { "level" }, events);
+            Assert.Equal(MissionState.Completed, message.State);
+
+            message.State = MissionState.Uncompleted;
+            objectives.PostEvent(KPIType.LevelStarCount, 6);
+            Assert.Equal(new[] { "level", "level", "mission", "changed" }, events);
+            Assert.Null(objectives.FindWithTag(message));
+        }
+    }
+
+    static class ColorRoadJson
+    {
+        public static Player FromJsonPlayer(this string json) => Gravity.JsonExtension.FromJson<Player>(json);
+    }
+}
