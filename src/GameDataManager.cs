@@ -35,6 +35,15 @@ public class GameDataManager : MonoBehaviour
 		DontDestroyOnLoad(gameObject);
 	}
 
+	void OnDestroy()
+	{
+		// What Init started (bag and player data following the server) ends with the holder.
+		if (instance == this)
+		{
+			Cleaner();
+		}
+	}
+
 	private void Init()
 	{
 		BagManager.Instance.CreateInstance();

@@ -5,6 +5,7 @@ using Gravity.DataBinding;
 using HoleBall;
 using Play;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -75,6 +76,33 @@ namespace Game.Tests
             Assert.Equal("Français", Localization.Instance.Get("Language"));
             Assert.Equal("Logo-FRA", Localization.Instance.GetSprite("Logo").name);
             Assert.Null(Localization.Instance.Get("NoSuchKey"));
+        }
+            [Fact]
+        public void SceneLoaderLoadsTheNextSceneWithProgressAndWaitsForActivation()
+        {
+            SceneLoaderManager.LoadScene("Game");
+            Frames(1);
+            Assert.Equal("SceneLoader", SceneManager.GetActiveScene().name);
+            var holder = GameDataManager.GetInstance();
+            Assert.Equal("Game", holder.NextSceneName);
+
+            // The loading scene's view model, held at the end until told to go on.
+            var go = new GameObject("Loader");
+            go.SetActive(false);
+            var loader = Add<SceneLoader>(go);
+            loader.sceneActivation = false;
+            go.SetActive(true);
+            var percents = new List<int>();
+            for (int i = 0; i < 6; i++) { Frames(1); percents.Add(loader.ProgressPercent); }
+
+            Assert.True(loader.AlmostDone);
+            Assert.Equal("0,40,70,100,100,100", string.Join(",", percents));   // the load's progress and the bar's 10% lead
+            Assert.Equal("SceneLoader", SceneManager.GetActiveScene().name);
+
+            loader.ActivateScene();
+            Frames(2);
+            Assert.Equal("Game", SceneManager.GetActiveScene().name);
+            Assert.True(GameDataManager.GetInstance() == holder);   // kept across the load
         }
     }
 }
