@@ -5,6 +5,7 @@ using Gravity.DataBinding;
 using HoleBall;
 using Play;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -103,6 +104,51 @@ namespace Game.Tests
             Frames(2);
             Assert.Equal("Game", SceneManager.GetActiveScene().name);
             Assert.True(GameDataManager.GetInstance() == holder);   // kept across the load
+        }
+            [Fact]
+        public void JoystickDragMovesGameInputAndLetsGoWhenTheInputSourceLeaves()
+        {
+            var inputGo = new GameObject("Input");
+            inputGo.SetActive(false);
+            var touch = Add<TouchInput>(inputGo);
+            touch.swipeInfo = new TouchInput.InputInfo();
+            var input = Add<GameInput>(inputGo);
+            input.touchInput = touch;
+            input.EnableInput = true;
+            inputGo.SetActive(true);
+            var panel = new GameObject("HUD");
+            BindingManager.Instance.AddDataContext(Add<PanelContext>(panel), "GameInput");
+
+            // The on-screen stick as the HUD holds it: a fixed stick whose axis is full at 100 units.
+            var stickGo = new GameObject("Stick");
+            stickGo.transform.SetParent(panel.transform, false);
+            stickGo.SetActive(false);
+            var stick = Add<JoystickBinder>(stickGo);
+            stick.path = "JoystickInput";
+            stick.flagPath = "IsJoyinput";
+            stick.floatPath = "Joysticker";
+            stick.minMovement = 0; stick.maxMovement = 100; stick.maxMoveDistance = 50;
+            stick.normalInputArea = new GameObject("Normal").AddComponent<Image>();
+            stick.fixedInputArea = new GameObject("Fixed").AddComponent<Image>();
+            stickGo.SetActive(true);
+            Frames(1);
+
+            var finger = new PointerEventData(EventSystem.current) { pointerId = 0, position = Vector2.zero };
+            stick.OnPointerDown(finger);
+            finger.position = new Vector2(0, 50);
+            stick.OnDrag(finger);
+            Frames(1);
+            Assert.True(input.IsJoyinput);
+            Assert.Equal(new Vector2(0, 0.5f), input.JoystickInput);
+
+            finger.position = new Vector2(300, 0);
+            stick.OnDrag(finger);
+            Frames(1);
+            Assert.Equal(new Vector2(1, 0), input.JoystickInput);
+
+            BindingManager.Instance.RemoveSource(input);   // the held stick lets go of what it drove
+            Assert.False(input.IsJoyinput);
+            Assert.Equal(Vector2.zero, input.JoystickInput);
         }
     }
 }
