@@ -95,8 +95,12 @@ namespace Game.Tests
         static DatabaseService NewUserOnDisk()
         {
             var db = DatabaseService.Instance;
-            Thread.Sleep(300);   // let the save worker finish what an earlier run queued
-            foreach (var path in SavePaths(db)) { File.Delete(path); File.Delete(Backup(path)); }
+            for (int i = 0; i < 10; i++)   // until the save worker has nothing left from an earlier run
+            {
+                foreach (var path in SavePaths(db)) { File.Delete(path); File.Delete(Backup(path)); }
+                Thread.Sleep(200);
+                if (!Array.Exists(SavePaths(db), File.Exists)) break;
+            }
             DataManager.Instance.PreLoad("Local/NewUserData", typeof(NewUserData), Resources.Load<TextAsset>("Data/Local/NewUserData"));
             return db;
         }
@@ -232,11 +236,10 @@ namespace Game.Tests
             var client = StartLocalServer();
             var db = DatabaseService.Instance;
             client.ServerService.SetUsername("Bea");
-            Frames(1);
-            Thread.Sleep(300);
+            Until(() => db.LoadFromJson<Player>(db.PlayerDocPath)?.Username == "Bea");
             client.ServerService.SetUserGold(70);
-            Frames(1);
-            Thread.Sleep(300);
+            Until(() => db.LoadFromJson<Player>(db.PlayerDocPath)?.Gold == 70);
+            Thread.Sleep(100);
 
             var bytes = File.ReadAllBytes(db.PlayerDocPath);
             Assert.DoesNotContain("Bea", System.Text.Encoding.UTF8.GetString(bytes));
