@@ -138,8 +138,10 @@ namespace Game.Tests
             client.ReplySetUserGoldEvent += r => replies.Add("gold " + r);
             client.ReplySetUserDiamondEvent += r => replies.Add("diamond " + r);
             client.ReplySelectPlayerAvatarEvent += r => replies.Add("avatar " + r);
+            client.ReplyLoginEvent += (r, session) => replies.Add("login " + r);
             var server = client.ServerService;
 
+            server.Login("ann", "secret");
             server.SetUsername("Ann");
             server.SetUsername("");
             server.SetUserGold(150);
@@ -150,7 +152,7 @@ namespace Game.Tests
             Assert.Empty(replies);   // requests wait for the server's frame
             Frames(1);
 
-            Assert.Equal(new[] { "name Success", "name InvalidUsername", "gold success", "gold InvalidID",
+            Assert.Equal(new[] { "login Success", "name Success", "name InvalidUsername", "gold success", "gold InvalidID",
                 "diamond success", "avatar Success", "avatar InvalidID" }, replies);
             Assert.Equal("Ann", player.Username);
             Assert.Equal(150, player.Gold);
@@ -197,6 +199,10 @@ namespace Game.Tests
             var termly = DatabaseService.Instance.FindInventory().TermlyItems["trial_ball"];
             Assert.Equal(TermlyState.New, termly.State);
             Assert.True(termly.UnlockTime > DateTime.Now.AddMinutes(4));
+            termly.UnlockTime = DateTime.Now.AddSeconds(-1);   // its five minutes are over
+            server.RefreshTermlyState();
+            Frames(1);
+            Assert.Equal(TermlyState.OverTime, termly.State);
         }
 
         [Fact]
