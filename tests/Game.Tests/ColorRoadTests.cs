@@ -95,8 +95,12 @@ namespace Game.Tests
         static DatabaseService NewUserOnDisk()
         {
             var db = DatabaseService.Instance;
-            Thread.Sleep(300);   // let the save worker finish what an earlier run queued
-            foreach (var path in SavePaths(db)) { File.Delete(path); File.Delete(Backup(path)); }
+            for (int i = 0; i < 10; i++)   // until the save worker has nothing left from an earlier run
+            {
+                foreach (var path in SavePaths(db)) { File.Delete(path); File.Delete(Backup(path)); }
+                Thread.Sleep(200);
+                if (!Array.Exists(SavePaths(db), File.Exists)) break;
+            }
             DataManager.Instance.PreLoad("Local/NewUserData", typeof(NewUserData), Resources.Load<TextAsset>("Data/Local/NewUserData"));
             return db;
         }
@@ -134,8 +138,10 @@ namespace Game.Tests
             client.ReplySetUserGoldEvent += r => replies.Add("gold " + r);
             client.ReplySetUserDiamondEvent += r => replies.Add("diamond " + r);
             client.ReplySelectPlayerAvatarEvent += r => replies.Add("avatar " + r);
+            client.ReplyLoginEvent += (r, session) => replies.Add("login " + r);
             var server = client.ServerService;
 
+            server.Login("ann", "secret");
             server.SetUsername("Ann");
             server.SetUsername("");
             server.SetUserGold(150);
@@ -146,7 +152,7 @@ namespace Game.Tests
             Assert.Empty(replies);   // requests wait for the server's frame
             Frames(1);
 
-            Assert.Equal(new[] { "name Success", "name InvalidUsername", "gold success", "gold InvalidID",
+            Assert.Equal(new[] { "login Success", "name Success", "name InvalidUsername", "gold success", "gold InvalidID",
                 "diamond success", "avatar Success", "avatar InvalidID" }, replies);
             Assert.Equal("Ann", player.Username);
             Assert.Equal(150, player.Gold);
@@ -193,6 +199,10 @@ namespace Game.Tests
             var termly = DatabaseService.Instance.FindInventory().TermlyItems["trial_ball"];
             Assert.Equal(TermlyState.New, termly.State);
             Assert.True(termly.UnlockTime > DateTime.Now.AddMinutes(4));
+            termly.UnlockTime = DateTime.Now.AddSeconds(-1);   // its five minutes are over
+            server.RefreshTermlyState();
+            Frames(1);
+            Assert.Equal(TermlyState.OverTime, termly.State);
         }
 
         [Fact]
@@ -232,11 +242,10 @@ namespace Game.Tests
             var client = StartLocalServer();
             var db = DatabaseService.Instance;
             client.ServerService.SetUsername("Bea");
-            Frames(1);
-            Thread.Sleep(300);
+            Until(() => db.LoadFromJson<Player>(db.PlayerDocPath)?.Username == "Bea");
             client.ServerService.SetUserGold(70);
-            Frames(1);
-            Thread.Sleep(300);
+            Until(() => db.LoadFromJson<Player>(db.PlayerDocPath)?.Gold == 70);
+            Thread.Sleep(100);
 
             var bytes = File.ReadAllBytes(db.PlayerDocPath);
             Assert.DoesNotContain("Bea", System.Text.Encoding.UTF8.GetString(bytes));
