@@ -150,5 +150,19 @@ namespace Game.Tests
             Assert.False(input.IsJoyinput);
             Assert.Equal(Vector2.zero, input.JoystickInput);
         }
+            [Fact]
+        public void AdsGoThroughTheDummyProviderAndFailOfflineWithoutShowing()
+        {
+            var results = new List<AdsResult>();
+            var ads = AdvertisementManager.Instance;
+            ads.Show("pass_mfzs", AdsType.RewardedVideo, results.Add);
+            Application.internetReachability = NetworkReachability.NotReachable;
+            try { ads.Show("pass_mfzs", AdsType.RewardedVideo, results.Add); }
+            finally { Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }
+            ads.Show("pass_mfzs", AdsType.RewardedVideo, null);
+
+            Assert.Equal(new[] { AdsResult.Finished, AdsResult.NetworkNotReachable }, results);
+            Assert.Equal(AdvertisementManager.AdProviderType.YoMob, ads.CurrentProviderType);
+        }
     }
 }
