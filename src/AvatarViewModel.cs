@@ -414,12 +414,12 @@ public class AvatarViewModel : BindableMonoBehaviour {
             CurrentAvatarNum = (int.Parse(CurrentAvatarNum) + 1) + "";
         }
         
-        // Resyncs every skin from the bag even when the reply failed; this assumes each bag key
-        // exists in avatarContainer, otherwise avatarItem is null.
+        // Resyncs every skin from the bag even when the reply failed; the bag also holds unlocked
+        // tracks, which have no skin here.
         foreach (var item in BagManager.Instance.UnlockItemDictionary) {
             AvatarItemModel avatarItem;
-            avatarContainer.TryGetValue(item.Key, out avatarItem);
-            avatarItem.UpdateMessage(item.Value);
+            if (avatarContainer.TryGetValue(item.Key, out avatarItem))
+                avatarItem.UpdateMessage(item.Value);
         }
     }
     void Destroy() {

@@ -43,6 +43,10 @@ namespace Gravity.ColorRoad
 
 		public StateMessage ()
 		{
+			// Same starting levels as the server's StateMessageEx, so a delta that leaves them
+			// unflagged keeps both sides equal.
+			currentLevelID = 1;
+			chooseLevelID = 1;
 			levelItems = new ObservableDictionary<int, LevelItem> ();
 			_levelItems = new Dictionary<int, LevelItem> ();
 		}
