@@ -187,11 +187,13 @@ public class MainMenuViewModel : BindableMonoBehaviour
         bool isInLevelMenu = InGameController.Instance.CurrentScreenState == ScreenState.Settlement ||
                              InGameController.Instance.CurrentScreenState == ScreenState.InGame;
         bool escapeDown = Input.GetKeyDown(KeyCode.Escape);
-        // In the main menu a released back key only logs; the exit prompt is driven by the
-        // provider callbacks below.
+        // In the main menu a released back key starts the exit flow; the exit prompt is driven by
+        // the provider callbacks below.
         if (isInMenu && !pressEscapeKey && Input.GetKeyUp(KeyCode.Escape))
         {
             Debug.Log("<<<<<<<<<<<<<<<<<<<<<<<<<<<<<1");
+            pressEscapeKey = true;
+            GameExit();
         }
 
         // During play or settlement the back key opens the return prompt, shows an ad and pauses;
