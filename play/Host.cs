@@ -57,8 +57,15 @@ namespace Play
 
         public static void Frames(int n) => EngineLoop.Run(n);
 
-        // A GameObject with a Button or pointer handler, by its hierarchy path.
+        // A GameObject with a Button or pointer handler, by its hierarchy path. A handler that throws is
+        // logged, as Unity would, and kept in EngineLoop.Errors; the run goes on.
         public static bool Click(string path)
+        {
+            try { return ClickPath(path); }
+            catch (Exception e) { EngineLoop.Errors.Add(e); Debug.LogException(e); return true; }
+        }
+
+        static bool ClickPath(string path)
         {
             var go = GameObject.Find(path);
             if (go == null) return ClickFairy(path);
@@ -75,7 +82,14 @@ namespace Play
             return FairyGUI.HostAccess.Click(path);
         }
 
+        // A command that fails is reported and the run goes on.
         public static void Command(string line)
+        {
+            try { Run(line); }
+            catch (Exception e) { Console.WriteLine("host: " + line.Trim() + ": " + (e is TargetInvocationException t && t.InnerException != null ? t.InnerException : e)); }
+        }
+
+        static void Run(string line)
         {
             var p = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (p.Length == 0) return;

@@ -25,7 +25,7 @@ public class IconPushManager : BaseSprite
     private int iconCount ;
     private List<string> iconList = new List<string>();
     private List<string> oriList = new List<string>();
-    public void BindUI(GComponent bottomUI,GComponent icon1,GComponent icon2) {
+    public void BindUI(GComponent bottomUI,GComponent icon1 = null,GComponent icon2 = null) {
          Debug.Log(Application.platform);
         if (Application.platform == RuntimePlatform.Android)
         {

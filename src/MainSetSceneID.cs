@@ -52,9 +52,9 @@ public class MainSetSceneID : MonoBehaviour
     private static void resetConfig(JsonData data)
     {
         Debug.Log("MainSetSceneID获取到服务器回调了");
-        if (data.Contains("gameConfig"))
+        if (data.ContainsKey("gameConfig"))
         {
-            if (data["gameConfig"].Contains("config"))
+            if (data["gameConfig"].ContainsKey("config"))
             {
                 config = data["gameConfig"]["config"]+"";
                 Debug.Log(config);

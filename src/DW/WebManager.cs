@@ -31,7 +31,18 @@ namespace DW
                 GameObject.DontDestroyOnLoad(go);
                 runner = go.AddComponent<Runner>();
             }
-            runner.StartCoroutine(get(url, callback));
+            runner.StartCoroutine(get(server(url), callback));
+        }
+
+        // 运行时用环境变量 GAME_WEB_SERVER（如 http://127.0.0.1:8080）把服务器地址指到本机，路径和参数不变
+        private static string server(string url)
+        {
+            string host = Environment.GetEnvironmentVariable("GAME_WEB_SERVER");
+            if (string.IsNullOrEmpty(host))
+            {
+                return url;
+            }
+            return host.TrimEnd('/') + new Uri(url).PathAndQuery;
         }
 
         private IEnumerator get(string url, Action<JsonData> callback)
