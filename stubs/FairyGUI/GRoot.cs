@@ -180,7 +180,7 @@ namespace FairyGUI
             var o = CreateObject(pkgName, resName);
             Timers.inst.CallLater(_ => callback?.Invoke(o));
         }
-        public GObject CreateObject(string resName) => new GStandIn { name = resName, packageItemName = GetItemURL(name, resName) };
+        public GObject CreateObject(string resName) { StageCamera.CheckMainCamera(); return new GStandIn { name = resName, packageItemName = GetItemURL(name, resName) }; }
 
         internal static void ResetAll() { _packages.Clear(); stringsSource = null; }
     }
