@@ -401,9 +401,9 @@ public class AvatarViewModel : BindableMonoBehaviour {
             //解锁成功，判断同步数据
             int current = int.Parse(TotalGoldNum);
             int total = (int)PlayerCharacter.Instance.Gold;
-            if (current == total) {
-                return;
-            }
+            // An unlock that cost no gold (fragments, ad) skips only the gold animation; the skins
+            // are still resynced below.
+            if (current != total) {
             //　负责解锁的是解锁按钮,所以当解锁成功时，显示增加动画
             ShowAddOrDePanel = true;
             StartCoroutine(DelayToShowGold());
@@ -412,6 +412,7 @@ public class AvatarViewModel : BindableMonoBehaviour {
             // Runs only when gold changed, so an unlock that cost no gold leaves this counter
             // unchanged.
             CurrentAvatarNum = (int.Parse(CurrentAvatarNum) + 1) + "";
+            }
         }
         
         // Resyncs every skin from the bag even when the reply failed; the bag also holds unlocked
