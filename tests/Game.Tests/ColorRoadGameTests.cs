@@ -1,5 +1,9 @@
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using Gravity.ColorRoad;
 using Gravity;
 using Gravity.DataBinding;
 using HoleBall;
@@ -163,6 +167,63 @@ namespace Game.Tests
 
             Assert.Equal(new[] { AdsResult.Finished, AdsResult.NetworkNotReachable }, results);
             Assert.Equal(AdvertisementManager.AdProviderType.YoMob, ads.CurrentProviderType);
+        }
+            // GameLogin's offline start as its scene holds it: save encryption, connection and session,
+        // a local server manager; the new user's data on a first run.
+        static void OfflineServices()
+        {
+            var go = new GameObject("Services");
+            go.SetActive(false);
+            var enc = Add<EncryptionService>(go);
+            enc.password = "road-password"; enc.passwordSalt = "road-salt-01";
+            enc.ivPassword = "road-iv"; enc.ivSalt = "road-salt-02";
+            enc.keySize = 32; enc.ivSize = 16;
+            Add<SessionController>(go);
+            Add<ConnectionController>(go);
+            var manager = Add<ServerManager>(go);
+            typeof(ServerManager).GetField("serverMode", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, ServerMode.LocalServer);
+            ADInstance.Instance.IsServ = false;
+            go.SetActive(true);
+            var db = DatabaseService.Instance;
+            Thread.Sleep(300);
+            foreach (var path in new[] { db.PlayerDocPath, db.InventoryDocPath, db.StateDocPath, db.VersionDocPath, db.MetadataDocPath })
+            { File.Delete(path); File.Delete(Path.Combine(Path.GetDirectoryName(path), "_" + Path.GetFileName(path))); }
+            DataManager.Instance.PreLoad("Local/NewUserData", typeof(NewUserData), Resources.Load<TextAsset>("Data/Local/NewUserData"));
+        }
+
+        [Fact]
+        public void PlayerAndBagDataFollowTheServersPushes()
+        {
+            // The bag is one per run: one made by an earlier test steps aside while the holder makes its own.
+            bool bagMade = BagManager.Instance.InventoryMsg != null;
+            if (bagMade) BagManager.Instance.ClearInstance();
+            OfflineServices();
+            NetworkCore.Instance.Init();
+            var holder = GameDataManager.GetInstance();
+            var server = ClientService.Instance.ServerService;
+            server.GetInventoryData(); server.GetPlayerData(); server.GetStateData();
+            var panel = new GameObject("Wallet");
+            BindingManager.Instance.AddDataContext(Add<PanelContext>(panel), PlayerCharacter.BindingName);
+            var label = new GameObject("Gold");
+            label.transform.SetParent(panel.transform, false);
+            label.SetActive(false);
+            label.AddComponent<Text>();
+            Add<TextBinder>(label).path = "Gold";
+            label.SetActive(true);
+            Frames(1);
+            Assert.Equal(1, BagManager.Instance.StateMsg.CurrentLevelID);
+            Assert.Equal("0", label.GetComponent<Text>().text);
+
+            server.SetUserGold(150);
+            server.UnlockLevel(1, "00:25:00");
+            Frames(1);
+            Assert.Equal("150", label.GetComponent<Text>().text);
+            Assert.Equal(150, PlayerCharacter.Instance.Gold);
+            Assert.Equal("00:25:00", BagManager.Instance.StateMsg.LevelItems[1].TimeConsume);
+            Assert.Empty(EngineLoop.Errors);
+
+            Object.DestroyImmediate(holder.gameObject);   // the holder takes its bag along
+            if (bagMade) BagManager.Instance.CreateInstance();
         }
     }
 }
