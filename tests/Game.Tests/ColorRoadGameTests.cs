@@ -194,9 +194,20 @@ namespace Game.Tests
         [Fact]
         public void PlayerAndBagDataFollowTheServersPushes()
         {
-            // The bag is one per run: one made by an earlier test steps aside while the holder makes its own.
-            bool bagMade = BagManager.Instance.InventoryMsg != null;
+            // The bag is one per run: one made by an earlier test steps aside while the holder makes
+            // its own, and pushes reach only this run's listeners.
+            FieldInfo Push(string name) => typeof(ClientService).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+            var pushes = (System.Delegate)Push("PushInventoryDataEvent").GetValue(ClientService.Instance);
+            bool bagMade = pushes != null && System.Array.Exists(pushes.GetInvocationList(), h => h.Target == BagManager.Instance);
             if (bagMade) BagManager.Instance.ClearInstance();
+            foreach (var name in new[] { "PushPlayerDataEvent", "PushInventoryDataEvent", "PushStateDataEvent" })
+                Push(name).SetValue(ClientService.Instance, null);
+            try { PlayerAndBagFollowPushes(); }
+            finally { if (bagMade) BagManager.Instance.CreateInstance(); }
+        }
+
+        void PlayerAndBagFollowPushes()
+        {
             OfflineServices();
             NetworkCore.Instance.Init();
             var holder = GameDataManager.GetInstance();
@@ -223,7 +234,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.Errors);
 
             Object.DestroyImmediate(holder.gameObject);   // the holder takes its bag along
-            if (bagMade) BagManager.Instance.CreateInstance();
+            Thread.Sleep(300);   // the saves these changes queued are written
         }
     }
 }
