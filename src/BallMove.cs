@@ -568,7 +568,7 @@ public class BallMove : MonoBehaviour
     {
         Time.timeScale = 1;
         UIManager_QQCMG uiManager = GameObject.FindObjectOfType<UIManager_QQCMG>();
-        uiManager.showGameUI();
+        uiManager.showGameUI(null);
         uiManager.GetGameUI().InitStepDataAndShow(true); // 添加
         ismoving = false;
     }
@@ -593,14 +593,14 @@ public class BallMove : MonoBehaviour
         Time.timeScale = 1;
         UIManager_QQCMG uiManager = GameObject.FindObjectOfType<UIManager_QQCMG>();
         uiManager.disposeAll();
-        uiManager.showRebirthUI();
+        uiManager.showRebirthUI(null);
     }
     public void ReturnMain()
     {
         Time.timeScale = 1;
         UIManager_QQCMG uiManager = GameObject.FindObjectOfType<UIManager_QQCMG>();
         uiManager.disposeAll();
-        uiManager.showMainUI();
+        uiManager.showMainUI(null);
         ismoving = false;
     }
     /// <summary>
@@ -615,7 +615,7 @@ public class BallMove : MonoBehaviour
         GameObject.Find("CameraParent").transform.position = camCurPos;
         UIManager_QQCMG uiManager = GameObject.FindObjectOfType<UIManager_QQCMG>();
         uiManager.disposeAll();
-        uiManager.showGameUI();
+        uiManager.showGameUI(null);
         ismoving = false;
     }
     public void GamePause()
@@ -674,7 +674,7 @@ public class BallMove : MonoBehaviour
         }
         UIManager_QQCMG uiManager = GameObject.FindObjectOfType<UIManager_QQCMG>();
         uiManager.disposeAll();
-        uiManager.showPauseUI();
+        uiManager.showPauseUI(null);
         // ismoving is set to true while paused, which blocks swipes. The resume paths clear it.
         ismoving = true;
     }

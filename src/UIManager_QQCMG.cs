@@ -29,6 +29,7 @@ public class UIManager_QQCMG : MonoBehaviour
     // Use this for initialization
     void Start()
     {
+        DontDestroyOnLoad(gameObject);//界面管理跨关卡场景保留，onBackMenu时销毁
         GRoot.inst.SetContentScaleFactor(640, 1136, UIContentScaler.ScreenMatchMode.MatchHeight);
         Debug.Log("UIManager_QQCMGAddEventListener");
         EventManager.GetInstance.AddEventListener("GameBegin_QQCMG", showFightUI);
