@@ -72,6 +72,9 @@ namespace UnityEngine.Networking
                     else
                     {
                         string path = uri != null && uri.IsFile ? uri.LocalPath : url;
+                        // Unity also reads "file:///" + an absolute path, which gives four slashes on Unix.
+                        if (url.StartsWith("file:", StringComparison.OrdinalIgnoreCase) && !File.Exists(path))
+                        { var rest = Uri.UnescapeDataString(url.Substring(5).TrimStart('/')); path = rest.Length > 1 && rest[1] == ':' ? rest : "/" + rest; }
                         if (uri != null && !uri.IsFile && uri.Scheme.Length > 1) throw new IOException("Unsupported protocol: " + uri.Scheme);
                         data = await File.ReadAllBytesAsync(path, token);
                         status = 200;
