@@ -202,7 +202,7 @@ public class SnowBall : MonoBehaviour
         // the ball.
         effect.transform.position = transform.GetChild(0).position - mainCamera.transform.forward;
         effect.transform.localScale = transform.localScale * 0.3f;
-        effect.Play(0.7f, SingletonMonoBehaviour<PoolManager>.Instance.crashEffectPool);
+        effect.Play(0.7f, SingletonMonoBehaviour<PoolManager>.Instance.crashEffectPool, null);
         SingletonMonoBehaviour<PoolManager>.Instance.snowballPool.Return(this); //しんじゃう
         if (owner != null) owner.OnDestroyOwnsBall(this);
         // Clearing the owner after returning the ball to the pool stops a later collision from
