@@ -59,16 +59,27 @@ public class BallHolderController : MonoBehaviour
         isFlying = false;
         killCount = 0;
         lastBlowPlayer = null;
+        // Back to the origin of its parent, upright, at its own size (the matching screen shows it
+        // turned and enlarged).
+        transform.localPosition = Vector3.zero;
+        transform.localRotation = Quaternion.identity;
         transform.localScale = defaultScale;
-        transform.rotation = Quaternion.Euler(0, transform.eulerAngles.y, 0);
         rigid.velocity = Vector3.zero;
         rigid.angularVelocity = Vector3.zero;
         if (heldBall != null)
         {
             var ball = heldBall;
             heldBall = null;
+            IgnoreCollision(ball, false);
             SingletonMonoBehaviour<PoolManager>.Instance.snowballPool.Return(ball);
         }
+    }
+
+    private void IgnoreCollision(SnowBall ball, bool ignore)
+    {
+        var mine = GetComponent<Collider>();
+        var its = ball.GetComponent<Collider>();
+        if (mine != null && its != null) Physics.IgnoreCollision(mine, its, ignore);
     }
 
     // 新しい雪玉を持つ
@@ -85,6 +96,8 @@ public class BallHolderController : MonoBehaviour
         var ball = SingletonMonoBehaviour<PoolManager>.Instance.snowballPool.Rent();
         ball.Init(this, ballAnchor, firstBallSize * transform.localScale.x);
         ball.SizeUpRatio = sizeUpRatio;
+        // The ball rolls in front of its holder and must not push it back.
+        IgnoreCollision(ball, true);
         heldBall = ball;
     }
 
@@ -94,17 +107,24 @@ public class BallHolderController : MonoBehaviour
 
         var dir = input != null ? input.Direction : Vector3.zero;
         dir.y = 0;
-        if (!isFlying && dir.magnitude > 0f)
+        if (isFlying) return;
+        // Moves as fast as the input leans and stops without input.
+        var velocity = dir * speed;
+        velocity.y = rigid.velocity.y;
+        rigid.velocity = velocity;
+        if (dir.magnitude > 0f)
         {
-            var velocity = dir * speed;
-            velocity.y = rigid.velocity.y;
-            rigid.velocity = velocity;
             transform.rotation = Quaternion.LookRotation(dir.normalized);
             // The held ball grows with the ground covered.
             if (heldBall != null) heldBall.UpdateSize(dir.magnitude * speed * Time.fixedDeltaTime);
         }
+    }
 
-        if (transform.position.y < deadHeight)
+    // Out of the arena below: checked apart from _FixedUpdate, which the rule controller calls
+    // while walking its list of rivals.
+    private void FixedUpdate()
+    {
+        if (!isDead && transform.position.y < deadHeight)
         {
             Fall();
         }
@@ -142,6 +162,7 @@ public class BallHolderController : MonoBehaviour
 
     public void OnDestroyOwnsBall(SnowBall ball)
     {
+        IgnoreCollision(ball, false);
         if (ball != heldBall) return;
         heldBall = null;
         OnHitSnowballToSnowball?.Invoke();
@@ -152,6 +173,7 @@ public class BallHolderController : MonoBehaviour
     {
         if (heldBall != null)
         {
+            IgnoreCollision(heldBall, false);
             SingletonMonoBehaviour<PoolManager>.Instance.snowballPool.Return(heldBall);
             heldBall = null;
         }

@@ -63,9 +63,17 @@ public class StateManager : SingletonMonoBehaviour<StateManager>
 
     private void Start()
     {
+        // ログイン日数を記録（ログイン実績はInit終了時に判定）
+        SettingsObject<HyperCasual.User.UserDataManager>.Instance.Login();
+
         // タイトルへ移動
         Observable.TimerFrame(2)
             .Subscribe(_ => ShiftTo(Title));
+
+        // カウントダウン後にゲーム開始
+        CountDown.OnStart
+            .Delay(System.TimeSpan.FromSeconds(3))
+            .Subscribe(_ => ShiftTo(Game));
 
         // 敗北したらリザルト
         LosePlayer.OnStart

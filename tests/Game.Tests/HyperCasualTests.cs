@@ -20,6 +20,9 @@ using NewAchievementManager = HyperCasual.User.AchievementSystem.AchievementMana
 
 namespace Game.Tests
 {
+    // The snowball game's own SkinManager lies in the global namespace and would win over the using.
+    using SkinManager = HyperCasual.User.SkinManager;
+
     public class HyperCasualTests : Scene
     {
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;

@@ -77,7 +77,8 @@ namespace UnityEngine
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
         public Component[] GetComponents(Type type) => components.Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray();
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+        // The object's own component is returned even while the object is inactive, as the engine does; only children are filtered.
+        public T GetComponentInChildren<T>(bool includeInactive) => GetComponents<T>().FirstOrDefault() is T self && self != null ? self : GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) =>
             Hierarchy().Where(g => includeInactive || g.activeInHierarchy || (isAsset && g.active)).SelectMany(g => g.GetComponents<T>()).ToArray();

@@ -1,0 +1,409 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using HyperCasual;
+using HyperCasual.Ads;
+using HyperCasual.StageSystem;
+using HyperCasual.Storages;
+using HyperCasual.Store.Purchase;
+using HyperCasual.User;
+using HyperCasual.Vibration;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    using HSkinManager = HyperCasual.User.SkinManager;
+
+    public class SnowballTests : Scene
+    {
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+        static readonly string[] SkinNames = { "Default", "loginTommorow", "loginContinue7", "champion", "champTotal50", "x2Snowball", "x4Snowball", "Kill4In1Game", "Kill6In1Game", "KillTotal100", "Rank1Silver", "Rank2Gold", "Rank3Diamond", "Rank4Expert", "Rank5Master", "Rank6Legend" };
+
+        public SnowballTests() => NewRun();
+
+        // A new run of the program over the same save folder: settings objects, stores and the static states start again.
+        static void NewRun()
+        {
+            PlayerPrefs.Reload();
+            EngineLoop.Reset();
+            foreach (var t in new[] { typeof(UserDataManager), typeof(HSkinManager), typeof(AchievementManager), typeof(VibrationManager), typeof(AdManager), typeof(PurchaseManager) })
+                typeof(SettingsObject<>).MakeGenericType(t).GetField("instance", Any).SetValue(null, null);
+            ((IDictionary)typeof(KeyValueStore).GetField("stores", Any).GetValue(null)).Clear();
+            typeof(StageScoreManager).GetField("defaultManager", Any).SetValue(null, null);
+            foreach (var f in typeof(StateManager).GetFields(Any).Where(f => f.FieldType == typeof(StateManager.State)))
+                ((StateManager.State)f.GetValue(null))?.Dispose();
+        }
+
+        static void Set(object o, string field, object value)
+        {
+            for (var t = o.GetType(); t != null; t = t.BaseType)
+            {
+                var f = t.GetField(field, Any | BindingFlags.DeclaredOnly);
+                if (f != null) { f.SetValue(o, value); return; }
+            }
+            throw new ArgumentException(field);
+        }
+
+        static GameObject Prefab(string name) => (GameObject)Resources.Placeholder(typeof(GameObject), name);
+
+        // Components are added to an inactive object and wired before it wakes, as a scene loads them.
+        static T Make<T>(GameObject go, Action<T> wire = null) where T : Component
+        {
+            bool active = go.activeSelf;
+            go.SetActive(false);
+            var c = Add<T>(go);
+            wire?.Invoke(c);
+            go.SetActive(active);
+            return c;
+        }
+
+        static T Make<T>(string name, Action<T> wire = null, Transform parent = null) where T : Component
+        {
+            var go = new GameObject(name);
+            if (parent != null) go.transform.SetParent(parent, false);
+            return Make(go, wire);
+        }
+
+        static BallHolderController Holder(GameObject go, Type input)
+        {
+            go.tag = "Player";
+            go.SetActive(false);
+            go.AddComponent<BoxCollider>();
+            var h = Add<BallHolderController>(go);
+            Add<ISnowBallInput>(go, input);
+            ((Transform)typeof(BallHolderController).GetField("ballAnchor", Any).GetValue(h)).localPosition = new Vector3(0, 0.5f, 1.5f);
+            return h;
+        }
+
+        static T Add<T>(GameObject go, Type t) where T : Component => (T)Play.Host.Add(go, t);
+
+        class World
+        {
+            public BallHolderController Player;
+            public GameRuleController Rule;
+            public ScoreManager Score;
+            public Model ModelPrefab;
+            public SkinUI Skins;
+            public Transform Canvas;
+            public RescueArm Arm;
+            public BallHolderController Enemy => Rule.ActiveEnemies.First();
+        }
+
+        // The Main scene of the game as its managers, prefabs and settings assets hold it.
+        static World Build(int enemies = 1, bool shop = false)
+        {
+            var w = new World();
+            var model = Prefab("Model");
+            model.AddComponent<MeshRenderer>().materials = new[] { new Material() };
+            var wheel = new GameObject("wheel");
+            wheel.transform.SetParent(model.transform, false);
+            w.ModelPrefab = Make<Model>(model, m => Set(m, "trailAnchors", new List<Transform> { wheel.transform }));
+
+            var group = new SkinGroup { Part = "Character" };
+            foreach (var n in SkinNames)
+            {
+                var data = ScriptableObject.CreateInstance<SkinData>();
+                data.name = n; data.SkinPrefab = w.ModelPrefab; data.CanChangeColor = true;
+                group.Skins.Add(new Skin { Obj = data, Achievement = n == "Default" ? null : ScriptableObject.CreateInstance<AchievementWrapper>() });
+            }
+            var skinAsset = ScriptableObject.CreateInstance<HSkinManager>();
+            Set(skinAsset, "skinGroups", new List<SkinGroup> { group });
+            typeof(SettingsObject<HSkinManager>).GetField("instance", Any).SetValue(null, skinAsset);
+            skinAsset.Init();
+
+            var ball = Prefab("SnowBall");
+            ball.tag = "SnowBall";
+            ball.AddComponent<Rigidbody>().useGravity = false;
+            ball.AddComponent<SphereCollider>();
+            var snowball = Make<SnowBall>(ball);
+            ParticleForPool Effect(string n) { var g = Prefab(n); g.AddComponent<ParticleSystem>(); return Make<ParticleForPool>(g, p => p.particles = new ParticleSystem[1]); }
+            var trail = Prefab("Trail");
+            trail.AddComponent<TrailRenderer>();
+            var trailPrefab = Make<TrailForPool>(trail);
+
+            var enemy = Prefab("Enemy");
+            Holder(enemy, typeof(AIInputWrapper));
+            enemy.SetActive(true);
+
+            Make<BoxCollider>("Ground", g => { g.size = new Vector3(40, 1, 40); g.transform.position = new Vector3(0, -0.5f, 0); });
+            var field = Make<Field>("Field");
+            for (int i = 0; i < 3; i++)
+            {
+                var spawn = new GameObject("spawn" + i).transform;
+                spawn.SetParent((Transform)typeof(Field).GetField("SpawnPointParent", Any).GetValue(field), false);
+                spawn.position = Quaternion.Euler(0, 120 * i, 0) * Vector3.forward * 11;
+            }
+
+            var playerGo = new GameObject("Player");
+            w.Player = Holder(playerGo, typeof(SwipeController));
+            Add<PlayerStateController>(playerGo);
+            Add<ShootController>(playerGo);
+            w.Arm = Make<RescueArm>("RescueArm");
+            Set(w.Player, "rescueArm", w.Arm);
+
+            w.Rule = Make<GameRuleController>("GameRuleController", r => { Set(r, "player", w.Player); Set(r, "EnemyPrefab", enemy.GetComponent<BallHolderController>()); Set(r, "enemyNum", enemies); });
+            Make<PoolManager>("PoolManager", p =>
+            {
+                Set(p, "snowballPrefab", snowball); Set(p, "snowballCrashEffectPrefab", Effect("Crash"));
+                Set(p, "blowEffectPrefab", Effect("Blow")); Set(p, "wheelTrailPrefab", trailPrefab);
+            });
+            w.Score = Make<ScoreManager>("ScoreManager", s => Set(s, "player", w.Player));
+            Make<SettingManager>("SettingManager");
+            Make<FieldManager>("FieldManager", f => Set(f, "stages", new[] { field }));
+            Make<RankIcons>("RankIcons", r => Set(r, "rankIcons", new[] { (Sprite)Resources.Placeholder(typeof(Sprite), "rank") }));
+            w.Canvas = new GameObject("Canvas").transform;
+            var matching = Make<MatchingUI>("MatchingUI", m => Set(m, "Player", w.Player), w.Canvas);
+            ((Transform)typeof(MatchingUI).GetField("matchingPlayerObj", Any).GetValue(matching)).gameObject.AddComponent<Image>();
+            Make<SuccessUI_RollBall>("SuccessUI", null, w.Canvas);
+            if (shop) w.Skins = BuildShop(w.Canvas);
+            Make<SkinManager>("SkinManager", s =>
+            {
+                Set(s, "PlayerState", w.Player.GetComponent<PlayerStateController>());
+                Set(s, "SkinPrefabs", new[] { w.ModelPrefab });
+                s.Colors = new[] { Color.white, Color.red, Color.blue };
+            });
+            playerGo.SetActive(true);
+            Start<StateManager>();
+            Frames(3);
+            return w;
+        }
+
+        static SkinUI BuildShop(Transform canvas)
+        {
+            var snap = Make<ScrollSnap>("ScrollSnap", s =>
+            {
+                var rect = s.gameObject.AddComponent<ScrollRect>();
+                rect.content = new GameObject("Content").AddComponent<RectTransform>();
+                rect.content.SetParent(s.transform, false);
+            }, canvas);
+            var colorButton = Make<EffectButton>("ColorButton", null, canvas);
+            var skinButton = new GameObject("SkinButton").transform;
+            new GameObject("New").transform.SetParent(skinButton, false);
+            var gauge = Make<AchievementGauge>("AchievementGauge", null, canvas);
+            return Make<SkinUI>("SkinUI", s =>
+            {
+                Set(s, "scrollSnap", snap); Set(s, "ColorSelectButtonPrefab", colorButton);
+                Set(s, "SkinSelectButtonPrefab", skinButton); Set(s, "achievementGauge", gauge);
+            }, canvas);
+        }
+
+        static bool Now(StateManager.State s) => StateManager.Instance.NowStateIs(s);
+
+        // From the title through matching and the count-down into the match.
+        static void PlayMatch(World w)
+        {
+            Assert.True(Now(StateManager.Title));
+            StateManager.Instance.ShiftTo(StateManager.Matching);
+            Frames(2);
+            Assert.Equal(w.Rule.PlayerNum - 1, w.Rule.ActiveEnemies.Count);
+            Assert.All(w.Rule.ActiveEnemies, e => Assert.False(string.IsNullOrEmpty(e.PlayerName)));
+            for (int i = 0; i < 400 && !Now(StateManager.CountDown); i++) Frames(1);
+            Assert.True(Now(StateManager.CountDown));
+            Assert.NotNull(w.Player.heldBall);
+            Frames(200);
+            Assert.True(Now(StateManager.Game));
+            w.Rule.ChangeAllEnemiesAI(AIInputWrapper.AiType.Stay);
+            // Rivals wait in a corner, out of the player's way.
+            var x = -15;
+            foreach (var e in w.Rule.ActiveEnemies) { e.transform.position = new Vector3(x, 0.5f, -15); x += 5; }
+            Frames(1);
+        }
+
+        [Fact]
+        public void ShotSnowballKnocksTheRivalOutAndTheMatchIsWon()
+        {
+            var w = Build();
+            PlayMatch(w);
+            w.Player.transform.position = new Vector3(0, 0.5f, 0);
+            w.Player.transform.rotation = Quaternion.identity;
+            w.Enemy.transform.position = new Vector3(0, 0.5f, 6);
+            w.Enemy.transform.rotation = Quaternion.identity;
+            Frames(2);
+            var enemy = w.Enemy;
+            Input.SetMouse(100, 100, true); Frames(1);
+            Input.SetMouse(100, 100, false); Frames(1);
+            Assert.Null(w.Player.heldBall);
+            for (int i = 0; i < 1500 && !Now(StateManager.Success); i++) Frames(1);
+            Assert.True(enemy.isDead);
+            Assert.Same(w.Player, enemy.lastBlowPlayer);
+            Assert.Equal(1, w.Score.KillPerOneGame);
+            Assert.True(w.Player.transform.localScale.x > 1f);
+            Frames(200);
+            Assert.True(Now(StateManager.Result));
+            Assert.Equal(1, w.Score.playerOrder);
+            Assert.Equal(ScoreManager.CalcExp(1, 1), w.Score.Exp);
+            Assert.Equal(2, w.Score.Rank);
+            Assert.NotNull(w.Player.heldBall);
+
+            NewRun();
+            var again = Build();
+            Assert.Equal(ScoreManager.CalcExp(1, 1), again.Score.Exp);
+            Assert.Equal(1, again.Score.TopCount);
+        }
+
+        [Fact]
+        public void SwipeMovesThePlayerAndRollsItsSnowballBigger()
+        {
+            var w = Build();
+            PlayMatch(w);
+            var start = w.Player.transform.position;
+            var size = w.Player.heldBall.Size;
+            Input.SetMouse(200, 100, true); Frames(1);
+            for (int y = 100; y <= 300; y += 20) { Input.SetMouse(200, y, null); Frames(1); }
+            Frames(30);
+            Assert.True(w.Player.transform.position.z > start.z + 1f);
+            Assert.True(w.Player.heldBall.Size > size + 0.5f);
+            Assert.True(w.Score.MaxSnowballSizeRate > size + 0.5f);
+            Assert.True(w.Player.transform.forward.z > 0.9f);
+        }
+
+        [Fact]
+        public void RescueArmSavesAFallWithALifeLeftThenTheNextFallLoses()
+        {
+            var w = Build(enemies: 2);
+            w.Player.LifeCount = 1;
+            PlayMatch(w);
+            w.Player.transform.position = new Vector3(30, -6, 0);
+            Frames(2);
+            Assert.False(w.Player.isDead);
+            Assert.Equal(0, w.Player.LifeCount);
+            Assert.InRange(w.Player.transform.position.x, -0.1f, 0.1f);
+            Assert.True(w.Arm.gameObject.activeSelf);
+            Frames(120);
+            Assert.True(Now(StateManager.Game));
+
+            w.Player.transform.position = new Vector3(30, -6, 0);
+            Frames(2);
+            Assert.True(w.Player.isDead);
+            Assert.True(Now(StateManager.LosePlayer));
+            Assert.Equal(3, w.Score.playerOrder);
+            Frames(70);
+            Assert.True(Now(StateManager.Result));
+            Assert.Equal(ScoreManager.CalcExp(0, 3), w.Score.Exp);
+        }
+
+        [Fact]
+        public void RankUpUnlocksTheAchievementSkinAndShowsThePopups()
+        {
+            var w = Build(shop: true);
+            var popup = Make<ActivePopup>("ActivePopup", null, w.Canvas);
+            var rankUp = Make<RankUpPopup>("RankUpPopup", null, w.Canvas);
+            Frames(2);
+            var skin = SettingsObject<HSkinManager>.Instance.GetSkinGroup("Character").Skins.First(s => s.Name == "Rank1Silver");
+            Assert.False(skin.IsAvailable());
+            Assert.Equal(1, SettingsObject<UserDataManager>.Instance.GetTotalLoginDays());
+
+            w.Score.AddExp(300);
+            Assert.Equal(4, w.Score.Rank);
+            Assert.True(skin.IsAvailable());
+            Assert.True(popup.gameObject.activeSelf);
+            Frames(300);
+            Assert.False(popup.gameObject.activeSelf);
+
+            StateManager.Instance.ShiftTo(StateManager.SkinUI);
+            StateManager.Instance.ShiftTo(StateManager.Title);
+            Assert.True(rankUp.gameObject.activeSelf);
+            Assert.True(w.Skins.HasUnusedSkin);
+        }
+
+        [Fact]
+        public void SkinShopShowsLockedSkinsAndKeepsTheChosenColour()
+        {
+            var w = Build(shop: true);
+            StateManager.Instance.ShiftTo(StateManager.SkinUI);
+            Frames(30);
+            var snap = UnityEngine.Object.FindObjectOfType<ScrollSnap>();
+            var gauge = (AchievementGauge)typeof(SkinUI).GetField("achievementGauge", Any).GetValue(w.Skins);
+            var select = (Button)typeof(SkinUI).GetField("SelectSkinButton", Any).GetValue(w.Skins);
+            Assert.True(select.gameObject.activeSelf);
+
+            var drag = new PointerEventData(EventSystem.current) { pressPosition = new Vector2(400, 300), position = new Vector2(200, 300) };
+            snap.OnBeginDrag(drag); snap.OnEndDrag(drag);
+            Assert.Equal(1, snap.CurrentPage);
+            Assert.True(gauge.gameObject.activeSelf);
+            Assert.False(select.gameObject.activeSelf);
+
+            drag.position = new Vector2(600, 300);
+            snap.OnBeginDrag(drag); snap.OnEndDrag(drag);
+            Assert.Equal(0, snap.CurrentPage);
+            var colours = ((Transform)typeof(SkinUI).GetField("ColorSelectorBase", Any).GetValue(w.Skins)).GetComponentsInChildren<EffectButton>(true);
+            colours[2].onClick.Invoke();
+            w.Skins.OnClickSelectSekinButton();
+            Assert.True(Now(StateManager.Title));
+
+            NewRun();
+            var again = Build();
+            Frames(60);
+            var model = again.Player.GetComponentInChildren<Model>();
+            Assert.Equal(Color.blue, model.GetColor());
+        }
+
+        [Fact]
+        public void VibrationSettingIsKeptAcrossRuns()
+        {
+            var w = Build();
+            EffectButtonToggle vibration = null;
+            var settings = Make<SettingUI>("SettingUI", s =>
+            {
+                vibration = Make<EffectButtonToggle>("Vibration", null, s.transform);
+                Set(s, "VibrationButton", vibration);
+                Set(s, "QualityTab", Make<ButtonTabController>("Quality", null, s.transform));
+            }, w.Canvas);
+            Frames(2);
+            StateManager.Instance.ShiftTo(StateManager.SettingUI);
+            Assert.True(settings.gameObject.activeSelf);
+            Assert.True(SettingManager.Instance.RPEnableVibration.Value);
+            vibration.onClick.Invoke();
+            Assert.False(SettingManager.Instance.RPEnableVibration.Value);
+            ((Button)typeof(SettingUI).GetField("BackButton", Any).GetValue(settings)).onClick.Invoke();
+            Assert.True(Now(StateManager.Title));
+
+            NewRun();
+            Build();
+            Assert.False(SettingManager.Instance.RPEnableVibration.Value);
+        }
+
+        [Fact]
+        public void RouletteSpinPaysItsRewardAndGoesBackToTitle()
+        {
+            var w = Build();
+            RouletteUI roulette = null;
+            roulette = Make<RouletteUI>("RouletteUI", r =>
+            {
+                var part = Make<RoulettePart>("Part", null, r.transform);
+                var reward = new RouletteUI.RewardData { probability = 1f, text = "x3", PartBasePrefab = part, action = new UnityEngine.Events.UnityEvent() };
+                reward.action.AddListener(() => roulette.RewardOfAddExp(3));
+                Set(r, "rewards", new[] { reward });
+            }, w.Canvas);
+            Make<RankGauge>("RankGauge", null, w.Canvas);
+            PlayMatch(w);
+            w.Enemy.transform.position = new Vector3(0, -10, 0);
+            for (int i = 0; i < 600 && !Now(StateManager.Result); i++) Frames(1);
+            var exp = w.Score.Exp;
+            StateManager.Instance.ShiftTo(StateManager.RouletteUI);
+            Frames(40);
+            ((Button)typeof(RouletteUI).GetField("StartSpinButton", Any).GetValue(roulette)).onClick.Invoke();
+            Frames(60 * 9);
+            Assert.Equal(exp + w.Score.currentExp * 2, w.Score.Exp);
+            Frames(60 * 4);
+            ((Button)typeof(RouletteUI).GetField("EndButton", Any).GetValue(roulette)).onClick.Invoke();
+            Assert.True(Now(StateManager.Title));
+            Assert.False(roulette.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void TutorialFingerTracesAFigureEight()
+        {
+            var tutorial = Start<TutorialMovement>();
+            var finger = (RectTransform)typeof(TutorialMovement).GetField("Finger", Any).GetValue(tutorial);
+            Frames(158);
+            Assert.InRange(finger.localPosition.x, 170f, 180f);
+            Assert.InRange(Math.Abs(finger.localPosition.y), 0f, 5f);
+        }
+    }
+}
