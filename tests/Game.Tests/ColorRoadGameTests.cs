@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using Gravity.ColorRoad;
@@ -82,7 +83,7 @@ namespace Game.Tests
             Assert.Equal("Logo-FRA", Localization.Instance.GetSprite("Logo").name);
             Assert.Null(Localization.Instance.Get("NoSuchKey"));
         }
-            [Fact]
+        [Fact]
         public void SceneLoaderLoadsTheNextSceneWithProgressAndWaitsForActivation()
         {
             SceneLoaderManager.LoadScene("Game");
@@ -109,7 +110,7 @@ namespace Game.Tests
             Assert.Equal("Game", SceneManager.GetActiveScene().name);
             Assert.True(GameDataManager.GetInstance() == holder);   // kept across the load
         }
-            [Fact]
+        [Fact]
         public void JoystickDragMovesGameInputAndLetsGoWhenTheInputSourceLeaves()
         {
             var inputGo = new GameObject("Input");
@@ -154,7 +155,7 @@ namespace Game.Tests
             Assert.False(input.IsJoyinput);
             Assert.Equal(Vector2.zero, input.JoystickInput);
         }
-            [Fact]
+        [Fact]
         public void AdsGoThroughTheDummyProviderAndFailOfflineWithoutShowing()
         {
             var results = new List<AdsResult>();
@@ -170,9 +171,8 @@ namespace Game.Tests
         }
             // GameLogin's offline start as its scene holds it: save encryption, connection and session,
         // a local server manager; the new user's data on a first run.
-        static void OfflineServices()
+        static void OfflineServices(GameObject go)
         {
-            var go = new GameObject("Services");
             go.SetActive(false);
             var enc = Add<EncryptionService>(go);
             enc.password = "road-password"; enc.passwordSalt = "road-salt-01";
@@ -191,32 +191,37 @@ namespace Game.Tests
             DataManager.Instance.PreLoad("Local/NewUserData", typeof(NewUserData), Resources.Load<TextAsset>("Data/Local/NewUserData"));
         }
 
-        [Fact]
-        public void PlayerAndBagDataFollowTheServersPushes()
+        // The bag listens once a run: a listening bag made by another test steps aside for this
+        // test's holder, and pushes reach only this test's listeners.
+        static void WithOwnBag(System.Action body)
         {
-            // The bag is one per run: one made by an earlier test steps aside while the holder makes
-            // its own, and pushes reach only this run's listeners.
             FieldInfo Push(string name) => typeof(ClientService).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
             var pushes = (System.Delegate)Push("PushInventoryDataEvent").GetValue(ClientService.Instance);
             bool bagMade = pushes != null && System.Array.Exists(pushes.GetInvocationList(), h => h.Target == BagManager.Instance);
             if (bagMade) BagManager.Instance.ClearInstance();
             foreach (var name in new[] { "PushPlayerDataEvent", "PushInventoryDataEvent", "PushStateDataEvent" })
                 Push(name).SetValue(ClientService.Instance, null);
-            try { PlayerAndBagFollowPushes(); }
-            finally { if (bagMade) BagManager.Instance.CreateInstance(); }
+            try { body(); }
+            finally
+            {
+                var holder = Object.FindObjectOfType<GameDataManager>();
+                if (holder) Object.DestroyImmediate(holder.gameObject);   // the holder takes its bag along
+                Thread.Sleep(300);   // the saves the test queued are written
+                if (bagMade) BagManager.Instance.CreateInstance();
+            }
         }
 
-        void PlayerAndBagFollowPushes()
+        [Fact]
+        public void PlayerAndBagDataFollowTheServersPushes() => WithOwnBag(() =>
         {
-            OfflineServices();
+            OfflineServices(new GameObject("Services"));
             NetworkCore.Instance.Init();
-            var holder = GameDataManager.GetInstance();
+            GameDataManager.GetInstance();
             var server = ClientService.Instance.ServerService;
             server.GetInventoryData(); server.GetPlayerData(); server.GetStateData();
             var panel = new GameObject("Wallet");
             BindingManager.Instance.AddDataContext(Add<PanelContext>(panel), PlayerCharacter.BindingName);
-            var label = new GameObject("Gold");
-            label.transform.SetParent(panel.transform, false);
+            var label = Child("Gold", panel.transform);
             label.SetActive(false);
             label.AddComponent<Text>();
             Add<TextBinder>(label).path = "Gold";
@@ -232,9 +237,261 @@ namespace Game.Tests
             Assert.Equal(150, PlayerCharacter.Instance.Gold);
             Assert.Equal("00:25:00", BagManager.Instance.StateMsg.LevelItems[1].TimeConsume);
             Assert.Empty(EngineLoop.Errors);
+        });
 
-            Object.DestroyImmediate(holder.gameObject);   // the holder takes its bag along
-            Thread.Sleep(300);   // the saves these changes queued are written
+        static GameObject Child(string name, Transform parent)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent, false);
+            return go;
         }
+
+        static readonly string[] Menus = { "MainMenu", "LevelChooseMenu", "InGameMenu", "SettlementMenu", "AvatarMenu" };
+        static readonly string[] Boxes = { "MessageBoxYesNoPanel", "ExitingMessageBox", "DailyRewadsModel", "ExitingToMainMenu", "GetFragmentMessageBox", "AvatarMessageBox", "ObtainAvatarMessageBox" };
+
+        // The start scene: services, the menus' panels (one a state), message boxes and the loading
+        // tasks in the order the loader runs them.
+        static TimelinePlayer StartScene(string cdn)
+        {
+            OfflineServices(new GameObject("Services"));
+            var root = new GameObject("Start");
+            root.SetActive(false);
+            Add<MasterServer>(root).cdnUrl = cdn;
+            var canvas = Child("Canvas", root.transform);
+            var panels = new List<GameObject>();
+            var states = new List<ScreenManagerEx.ScreenState>();
+            foreach (var name in new[] { "Loading" }.Concat(Menus))
+            {
+                panels.Add(Child(name + "Panel", canvas.transform));
+                states.Add(new ScreenManagerEx.ScreenState { name = name, panels = new List<GameObject> { panels[panels.Count - 1] } });
+            }
+            var boxes = new List<GameObject>();
+            foreach (var name in Boxes)
+            {
+                var box = Child(name, canvas.transform);
+                Add<PanelContext>(box);
+                foreach (var button in new[] { "Yes", "No" })
+                {
+                    var b = Child(button, box.transform);
+                    b.AddComponent<Button>();
+                    Add<ButtonBinder>(b).path = button + "Command";
+                }
+                boxes.Add(box);
+            }
+            var screens = Add<ScreenManagerEx>(canvas);
+            screens.panels = panels.Concat(boxes).ToArray();
+            screens.screenStates = states.ToArray();
+            screens.startState = "Loading";
+            var messageBoxes = Add<MessageBoxManager>(canvas);
+            messageBoxes.useEx = true;
+            messageBoxes.messageBoxList = boxes.Take(2).ToArray();
+
+            var tasks = Child("Tasks", root.transform);
+            var changeMenu = Add<ChangeMenuTaskController>(tasks);
+            changeMenu.actions = new List<ChangeMenuTaskController.Action> { new ChangeMenuTaskController.Action { menuStateName = "MainMenu" } };
+            var preload = Add<DataPreloadTask>(tasks);
+            preload.dataList = new List<DataPreloadTask.DataItem>();
+            var menuTask = Add<ChangeMenuTask>(tasks);
+            menuTask.owner = changeMenu;
+            var player = Add<TimelinePlayer>(tasks);
+            player.tasks = new List<MonoBehaviour> { Add<DownloadConfigTask>(tasks), Add<CheckPatchTask>(tasks), preload, Add<GameLogin>(tasks), menuTask };
+            root.SetActive(true);
+            return player;
+        }
+
+        static void ToMainMenu(string cdn = "no-cdn")
+        {
+            var player = StartScene(cdn);
+            for (int i = 0; i < 200 && !player.IsDone; i++) { Frames(1); Thread.Sleep(2); }
+            Assert.True(player.IsDone);
+            Frames(30);   // the loading panel's close animation time
+        }
+
+        // The game's objects that come with the main menu: the level holder, the spawn point and
+        // ball that a level's art would bring, the camera glows, the view models and the sounds.
+        static InGameController MenuScene()
+        {
+            PayManager.ab = new AssetBundle();
+            var root = new GameObject("Game");
+            root.SetActive(false);
+            var audio = Child("Audio", root.transform);
+            foreach (var name in new[] { "open", "close", "rolling" })
+                Child(name, audio.transform).AddComponent<AudioSource>();
+            audio.AddComponent<GameAudioManager>();
+            Add<InGameLevelController>(root);
+            var holder = Child("PlayerHolder", root.transform);
+            holder.tag = "PlayerHolder";
+            var ball = Child("Ball", holder.transform);
+            ball.tag = "Player";
+            ball.AddComponent<BallMoveController>();
+            var views = Child("Views", root.transform);
+            var settlement = Add<SettlementViewModel>(views);
+            var levels = Add<LevelChooseViewModel>(views);
+            var inGameMenu = Add<InGameMenuViewModel>(views);
+            Add<MainMenuViewModel>(views);
+            Add<DailyRewardViewModel>(views);
+            Add<AvatarViewModel>(views);
+            var game = Add<InGameController>(root);
+            game.settleMentViewModel = settlement;
+            game.levelChooseViewModel = levels;
+            game.inGameMenuViewModel = inGameMenu;
+            game.cameraFollower = Add<CameraFollower>(Child("Camera", root.transform));
+            game.MainCameraMK = Child("MainCam", root.transform).AddComponent<MK.Glow.MKGlowFree>();
+            game.UICameraMK = Child("UICam", root.transform).AddComponent<MK.Glow.MKGlowFree>();
+            game.TopUICameraMK = Child("TopUICam", root.transform).AddComponent<MK.Glow.MKGlowFree>();
+            root.SetActive(true);
+            Frames(60);
+            return game;
+        }
+
+        static MainMenuViewModel MainMenu => (MainMenuViewModel)BindingManager.Instance.GetSource(MainMenuViewModel.BindName);
+
+        static void Press(KeyCode key) { Input.SetKey(key, true); Frames(1); Input.SetKey(key, false); Frames(2); }
+
+        [Fact]
+        public void StartLoadsTheConfigLogsInOfflineAndOpensTheMainMenu() => WithOwnBag(() =>
+        {
+            var cdn = Path.Combine(Path.GetTempPath(), "game-tests", "cdn-" + System.Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(cdn, "config"));
+            File.WriteAllText(Path.Combine(cdn, "config", "serverConfig.json"), "{\"enableGameServer\":false,\"gameServer\":\"127.0.0.1\",\"gameServerPort\":4}");
+            ToMainMenu(cdn);
+            var config = typeof(MasterServer).GetField("currentConfig", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(MasterServer.Instance);
+            Assert.Equal(4, ((MasterServer.Config)config).gameServerPort);
+            Assert.True(ScreenManagerEx.Instance.GetPanel("MainMenuPanel").activeSelf);
+            Assert.False(ScreenManagerEx.Instance.GetPanel("LoadingPanel").activeSelf);
+            Assert.Equal(1, BagManager.Instance.StateMsg.CurrentLevelID);   // offline through the local server
+            Assert.Empty(EngineLoop.Errors);
+        });
+
+        [Fact]
+        public void DailyRewardOpensByItselfAndIsClaimedOncePerDay() => WithOwnBag(() =>
+        {
+            ToMainMenu();
+            MenuScene();
+            var daily = DailyRewardViewModel.Instance;
+            Assert.True(daily.CanGetAward);
+            Assert.True(ScreenManagerEx.Instance.IsPanelOpened("DailyRewadsModel"));
+            daily.SignCommand.Execute();
+            Frames(2);
+            Assert.False(daily.CanGetAward);
+            Assert.Equal(1, daily.SignDoneCount);
+            Assert.Equal(50, PlayerCharacter.Instance.Gold);
+            daily.SignCommand.Execute();
+            Frames(2);
+            Assert.Equal(1, daily.SignDoneCount);
+            Assert.Empty(EngineLoop.Errors);
+        });
+
+        [Fact]
+        public void BackKeyInTheMainMenuAsksBeforeQuitting() => WithOwnBag(() =>
+        {
+            ToMainMenu();
+            MenuScene();
+            var screens = ScreenManagerEx.Instance;
+            Press(KeyCode.Escape);
+            Assert.True(screens.IsPanelOpened("ExitingMessageBox"));
+            Assert.True(Host.Click("Start/Canvas/ExitingMessageBox/No"));
+            Frames(30);
+            Assert.False(screens.IsPanelOpened("ExitingMessageBox"));
+            Assert.False(Application.isQuitting);
+
+            Press(KeyCode.Escape);
+            Host.Click("Start/Canvas/ExitingMessageBox/Yes");
+            Assert.True(Application.isQuitting);
+        });
+
+        [Fact]
+        public void LevelChoiceListsChaptersAndLoadsOnlyReachableLevels() => WithOwnBag(() =>
+        {
+            ToMainMenu();
+            var game = MenuScene();
+            MainMenu.LevelChooseButton.Execute();
+            Frames(30);
+            Assert.True(ScreenManagerEx.Instance.IsPanelOpened("LevelChooseMenuPanel"));
+            Assert.Equal(ScreenState.InLevelMenu, game.CurrentScreenState);
+            var chapter = game.levelChooseViewModel.ChapterItemList[0];
+            Assert.Equal("1", chapter.ChapterIndex);
+            Assert.Equal(3, chapter.LevelItemList.Count);
+            Assert.Equal(LevelViewState.Current, chapter.LevelItemList[0].LevelState);
+            Assert.Equal(LevelViewState.Lock, chapter.LevelItemList[1].LevelState);
+
+            chapter.LevelItemList[1].SelectCommand.Execute();   // locked: nothing happens
+            Frames(2);
+            Assert.Equal("1", game.LevelNum);
+            Assert.Equal(1, BagManager.Instance.StateMsg.CurrentLevelID);
+
+            ClientService.Instance.ServerService.UnlockLevel(1, "00:25:00");   // as a won run reports it
+            ClientService.Instance.ServerService.SetCurrentLevel(2);
+            Frames(2);
+            Assert.Equal(LevelViewState.Completed, chapter.LevelItemList[0].LevelState);
+            chapter.LevelItemList[0].SelectCommand.Execute();   // a finished level is played again
+            Frames(2);
+            Assert.Equal("1", game.LevelNum);
+            Assert.Empty(EngineLoop.Errors);
+        });
+
+        [Fact]
+        public void PlayingALevelPausesOnBackAndSettlesAWinWithGoldAndTime() => WithOwnBag(() =>
+        {
+            ToMainMenu();
+            var game = MenuScene();
+            var screens = ScreenManagerEx.Instance;
+            MainMenu.OnClickElseInMainMenu.Execute();
+            Frames(90);   // a second and a half of play
+            Assert.Equal(ScreenState.InGame, game.CurrentScreenState);
+            Assert.True(screens.IsPanelOpened("InGameMenuPanel"));
+            Assert.StartsWith("00:01:", game.TimeCounter);
+
+            Press(KeyCode.Escape);
+            Assert.True(screens.IsPanelOpened("ExitingToMainMenu"));
+            Assert.Equal(0f, Time.timeScale);
+            MainMenu.OnClickCancelInGameBox.Execute();
+            Assert.Equal(1f, Time.timeScale);
+
+            // The ball reaches the goal (the ball's own script comes with the level's art).
+            game.settleMentViewModel.WinOrLose = true;
+            game.CurrentScreenState = ScreenState.Settlement;
+            Frames(100);
+            Assert.True(screens.IsPanelOpened("SettlementMenuPanel"));
+            Assert.Equal("10", game.settleMentViewModel.GoldNum);
+            Assert.Equal(10, PlayerCharacter.Instance.Gold);
+            Assert.Equal(game.TimeCounter, BagManager.Instance.StateMsg.LevelItems[1].TimeConsume);
+            Assert.Empty(EngineLoop.Errors);
+        });
+
+        [Fact]
+        public void AvatarShopWearsOwnedBallsAndUnlocksByFragmentsAndAd() => WithOwnBag(() =>
+        {
+            ToMainMenu();
+            MenuScene();
+            var shop = AvatarViewModel.Instance;
+            MainMenu.AvatarMenuButton.Execute();
+            Frames(30);
+            Assert.True(ScreenManagerEx.Instance.IsPanelOpened("AvatarMenuPanel"));
+            AvatarItemModel Ball(string id) => shop.AvatarList.First(a => a.AvatarID == id);
+
+            Ball("avatar_03").OnSelectAvatar.Execute();   // owned: worn at once
+            Frames(2);
+            Assert.Equal("avatar_03", PlayerCharacter.Instance.CurrentAvatar);
+
+            Ball("avatar_04").OnSelectAvatar.Execute();   // 5 fragments needed, none held
+            Frames(2);
+            Assert.Equal(AvatarState.FragmentLocked, Ball("avatar_04").CurrentState);
+            Assert.True(ScreenManagerEx.Instance.IsPanelOpened("AvatarMessageBox"));
+            ClientService.Instance.ServerService.SetUserFragments("avatar_04", 5);
+            Frames(2);
+            shop.UnlockButton.Execute();
+            Frames(2);
+            Assert.Equal(AvatarState.Unlock, Ball("avatar_04").CurrentState);
+
+            Ball("avatar_02").OnSelectAvatar.Execute();   // an ad ball, offered for a video
+            Frames(2);
+            Assert.True(shop.CanGetAvatarByViewAds);
+            shop.ViewAdsToGetAvatar.Execute();
+            EventManager.GetInstance.DispatchEvent("skin_video_success", null);   // the video's answer
+            Frames(2);
+            Assert.Equal(AvatarState.TermlyUnlock, Ball("avatar_02").CurrentState);
+            Assert.Empty(EngineLoop.Errors);
+        });
     }
 }
