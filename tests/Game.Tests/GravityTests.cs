@@ -108,5 +108,50 @@ namespace Game.Tests
             Assert.False(input.IsButtonUp(GameInput.VirtualButton.Attack));
             Assert.Empty(EngineLoop.Errors);
         }
+            [Fact]
+        public void ScreenManagerStacksMenusGoesBackAndAMessageBoxReturnsItsAnswer()
+        {
+            var canvas = new GameObject("UI");
+            canvas.SetActive(false);
+            GameObject Panel(string name) { var g = new GameObject(name); g.transform.SetParent(canvas.transform, false); return g; }
+            var title = Panel("Title"); var options = Panel("Options"); var box = Panel("Confirm");
+            Add<PanelContext>(box);
+            var yes = new GameObject("Yes");
+            yes.transform.SetParent(box.transform, false);
+            yes.AddComponent<Button>();
+            Add<ButtonBinder>(yes).path = "YesCommand";
+            var screens = Add<ScreenManager>(canvas);
+            screens.panels = new[] { title, options, box };
+            screens.screenStates = new[]
+            {
+                new ScreenManager.ScreenState { name = "Title", panels = new List<GameObject> { title } },
+                new ScreenManager.ScreenState { name = "Options", panels = new List<GameObject> { options } },
+            };
+            screens.startState = "Title";
+            var boxes = Add<MessageBoxManager>(canvas);
+            boxes.messageBoxList = new[] { box };
+            canvas.SetActive(true);
+            Frames(1);
+            Assert.True(title.activeSelf);
+
+            screens.EnterMenu("Options");
+            Assert.True(options.activeSelf);
+            Assert.False(title.activeSelf);
+            Assert.Equal("Options", screens.GetCurrentMenuName());
+
+            var answers = new List<MessageBoxResult>();
+            boxes.Open("Confirm", new MessageBoxManager.MessageBoxArgs { titleText = "Reset?", resultCallback = answers.Add });
+            Frames(1);
+            Assert.True(box.activeSelf);
+            Assert.Equal("Reset?", boxes.GetMessageBoxItem("Confirm").viewModel.TitleText);
+            Host.Click("UI/Confirm/Yes");
+            Assert.Equal(new[] { MessageBoxResult.Yes }, answers);
+            Assert.False(box.activeSelf);
+
+            screens.ExitCurrentMenu();
+            Assert.True(title.activeSelf);
+            Assert.False(options.activeSelf);
+            Assert.Equal("Title", screens.GetCurrentMenuName());
+        }
     }
 }
