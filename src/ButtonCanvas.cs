@@ -201,6 +201,8 @@ public class ButtonCanvas : MonoBehaviour
 
         Physics.gravity = new Vector3(0, -9.8f, 0);
         isChecked = true;
+        // 加载时设置默认皮肤
+        SkinManager_HitBall.Instance.SetDefaultSkin();
         BGColorChange();
         menuPanel.SetActive(true);
         hudPanel.SetActive(false);
