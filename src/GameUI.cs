@@ -28,6 +28,19 @@ public class GameUI : BaseSpriteFallBall {
 		}
 	}
 
+	/// <summary>
+	/// LevelScript raises LevelComplere a second after the last tower falls; the win is counted
+	/// under "WinTime" once and the win screen opens.
+	/// </summary>
+	private void Update() {
+		if (GameManager._gameManager && GameManager._gameManager.LevelComplere && !isWin) {
+			isWin = true;
+			PlayerPrefs.SetInt("WinTime", PlayerPrefs.GetInt("WinTime") + 1);
+			WinUI._Instance.show();
+		}
+	}
+	private bool isWin = false;
+
 	public void showTexLevel(string level) {
 		Tex_level.text = level;
 	}

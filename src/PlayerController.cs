@@ -66,5 +66,6 @@ public class PlayerController : MonoBehaviour
         }
         body.useGravity = false;
         body.velocity = firePoint.forward * bulletSpeed;
+        bullet.GetComponent<BulletScript>().isSuperBullet = GameManager.isSuperBullet;
     }
 }
