@@ -24,6 +24,8 @@ namespace Game.Tests
         // ---- Egg: the scene that EggMove.Start looks up, as the level scene holds it ----
         EggMove EggScene(out GameControll ctrl)
         {
+            EventManager.GetInstance.RemoveAllEvent();
+            AdEvent_JumpBall.initEvent();
             var data = Add<GameData>(new GameObject("GameData"));
             data.m_colorsDanger = new[] { Color.red };
             data.m_safePrefabs = new[] { Prefab("safe") };
@@ -88,7 +90,7 @@ namespace Game.Tests
             Assert.True(GameData.Instance.m_isGameOver);
             Assert.True(egg.GetComponent<Rigidbody>().isKinematic);
             float y = egg.transform.position.y;
-            egg.ContinueGame();
+            ADManager.Instance.VideoCallBack("level_fail_mfzs_video_success");
             Assert.False(GameData.Instance.m_isGameOver);
             Assert.Equal(y + 5f, egg.transform.position.y, 1);
             Assert.Equal(24f, tower.transform.Find("safe(Clone)").position.y, 1);
@@ -114,6 +116,8 @@ namespace Game.Tests
 
         LevelScript FallBallLevel()
         {
+            EventManager.GetInstance.RemoveAllEvent();
+            Game.FallBall.Game.Scripts.AdEvent_FallBall.initEvent();
             GameManager.score = 0; GameManager.isEnterStop = false; GameManager.CanRebirth = true;
             GameManager.isMouseDown = false; GameManager.isGameUI = true; GameManager.isSuperBullet = false;
             var gm = Add<GameManager>(new GameObject("GameManager"));
@@ -213,11 +217,12 @@ namespace Game.Tests
             var stop = Box(level.RotatingRings[0].transform.GetChild(1).gameObject, "Stop", 0, false);
             stop.transform.position = new Vector3(0, 1.6f, 5);
             Frames(200);
-            GameManager.CanRebirth = false;
             Input.SetMouse(100, 100, true);
             Frames(20);
             Assert.True(GameManager.isEnterStop);
             Assert.False(GameManager._gameManager.GameStarted);
+            Assert.False(FailUI_FallBall._Instance.mainCom.visible);
+            ADManager.Instance.AdCheckCallBack("level_fail_mfzs_ready_fail");
             Assert.True(FailUI_FallBall._Instance.mainCom.visible);
             Assert.Equal(0, GameManager.score);
             Play.Host.Click("Sprite/FailUI/btn_restart");
@@ -236,6 +241,8 @@ namespace Game.Tests
 
         ButtonCanvas HitBallScene()
         {
+            EventManager.GetInstance.RemoveAllEvent();
+            Game.HitBall.Scripts.AdEvent_HitBall.initEvent();
             ButtonCanvas.canRevive = true; ButtonCanvas.hasVideo = false;
             var cam = new GameObject("Main Camera") { tag = "MainCamera" };
             cam.transform.position = new Vector3(0, 0, -10);
@@ -303,12 +310,13 @@ namespace Game.Tests
             cannon.noOfBalls = 0;
             Frames(200);
             Assert.False(canvas.timerPanel.activeSelf);
-            ButtonCanvas.hasVideo = true;
+            Assert.False(ButtonCanvas.isChecked);
+            ADManager.Instance.AdCheckCallBack("level_fail_mfzs_ready_success");
             Frames(60);
             Assert.True(canvas.timerPanel.activeSelf);
             Assert.Equal("14", canvas.loseTimerText.text);
             canvas.Revive();
-            canvas.ReviveGame();
+            ADManager.Instance.VideoCallBack("level_fail_mfzs_video_success");
             Assert.Equal(10, cannon.noOfBalls);
             Assert.False(canvas.timerPanel.activeSelf);
             cannon.noOfBalls = 0;
@@ -355,7 +363,7 @@ namespace Game.Tests
             canvas.SkinBtnClick();
             Play.Host.Click("SkinPanel/item2");
             Assert.False(skins.btnUse.activeSelf);
-            skins.rewardSkin();
+            ADManager.Instance.VideoCallBack("skin_video_success");
             Assert.False(masked(2));
 
             EngineLoop.Reset();
@@ -375,16 +383,17 @@ namespace Game.Tests
             panel.SetActive(false);
             var prop = Add<PropManager>(panel);
             prop.player = cannon; prop.skinSprites = new Sprite[1];
+            canvas.propPanel = panel;
             Frames(1);
             canvas.Play();
-            panel.SetActive(true);
+            ADManager.Instance.AdCheckCallBack("dj_mfzs_ready_success");
             Frames(1);
             Assert.False(cannon.start);
             Play.Host.Click("PropPanel/skipBtn");
             Assert.True(cannon.start);
             Assert.False(panel.activeSelf);
             panel.SetActive(true);
-            PropManager.Instance.videoReward();
+            ADManager.Instance.VideoCallBack("dj_mfzs_video_success");
             Assert.Equal(5 + 10, cannon.noOfBalls);
             Assert.True(cannon.start);
         }
