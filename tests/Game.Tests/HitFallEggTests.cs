@@ -37,7 +37,7 @@ namespace Game.Tests
             foreach (var n in new[] { "crash_n", "crash_a", "strength" }) new GameObject(n).AddComponent<ParticleSystem>();
             var egg = new GameObject("EggObj");
             Add<EggTrriger>(Child(egg, "trriger"));
-            return Add<EggMove>(egg);
+            return egg.AddComponent<EggMove>();
         }
 
         // A ring at height y: a centre mark, one piece off the egg's path and the pass trigger under it.
@@ -396,6 +396,42 @@ namespace Game.Tests
             ADManager.Instance.VideoCallBack("dj_mfzs_video_success");
             Assert.Equal(5 + 10, cannon.noOfBalls);
             Assert.True(cannon.start);
+        }
+
+        [Fact]
+        public void EndlessEggOnAStreakOfThreeSmashesAHazardForTen()
+        {
+            var egg = EggScene(out _);
+            GameData.Instance.m_gameMode = GameData.GameMode.EndlessMode;
+            var endless = Add<EndlessGameCtrl>(new GameObject("EndlessGameCtrl"));
+            endless.m_flutterPrefab.AddComponent<Text>();
+            var ring = Child(new GameObject("tower"), "ring", 20f);
+            Child(ring, "centre");
+            var danger = Child(ring, "danger");
+            danger.transform.localPosition = new Vector3(0, 0, -2.254f);
+            danger.AddComponent<MeshCollider>(); danger.AddComponent<MeshRenderer>();
+            Frames(1);
+            egg.m_breakForce = 3;
+            Frames(80);
+            Assert.Equal(10, endless.m_score);
+            Assert.False(GameData.Instance.m_isGameOver);
+            Assert.True(danger == null);
+        }
+
+        [Fact]
+        public void FallBallSuperBulletBreaksAStopInsteadOfEndingTheRun()
+        {
+            var level = FallBallLevel();
+            var stops = new GameObject("Stops");
+            Box(stops, "Stop", 0, false).transform.position = new Vector3(0, 1.6f, 5);
+            GameManager.isSuperBullet = true;
+            Frames(200);
+            Input.SetMouse(100, 100, true);
+            Frames(60);
+            Input.SetMouse(100, 100, false);
+            Assert.False(GameManager.isEnterStop);
+            Assert.True(stops == null);
+            Assert.True(GameManager._gameManager.GameStarted);
         }
     }
 }
