@@ -433,5 +433,25 @@ namespace Game.Tests
             Assert.True(stops == null);
             Assert.True(GameManager._gameManager.GameStarted);
         }
+
+        [Fact]
+        public void HitBallRetryReloadsTheSceneAndTheKeptMusicStartsPlay()
+        {
+            var music = new GameObject("BGMusic") { tag = "BGMusic" };
+            music.AddComponent<AudioSource>(); music.AddComponent<BGMusic>();
+            var canvas = HitBallScene();
+            Frames(1);
+            canvas.Play();
+            canvas.Retry();
+            ButtonCanvas again = null;
+            Action<UnityEngine.SceneManagement.Scene, LoadSceneMode> rebuild = (scene, mode) => again = HitBallScene();
+            SceneManager.sceneLoaded += rebuild;
+            try { Frames(5); } finally { SceneManager.sceneLoaded -= rebuild; }
+            Assert.NotNull(again);
+            Assert.True(music != null);
+            Assert.True(again.hudPanel.activeSelf);
+            Assert.False(again.menuPanel.activeSelf);
+            Assert.True(UnityEngine.Object.FindObjectOfType<CannonController>().start);
+        }
     }
 }
