@@ -1,0 +1,10 @@
+/*
+ * One song of the song list.
+ */
+namespace Caltevia.TileMaster
+{
+    public class SongDataModel
+    {
+        public string name;
+    }
+}
