@@ -8,6 +8,7 @@ using FairyGUI;
 using Caltevia.TileMaster;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using SceneManager = UnityEngine.SceneManagement.SceneManager;
 
 public class ReturnHome : BaseSprite
 {
@@ -71,13 +72,13 @@ public class ReturnHome : BaseSprite
         EventManager.GetInstance.DispatchEvent("OnBackMenu", null);
         ADManager.Dispose();
         Debug.Log("删除不用的物体");
-        Destroy(GameObject.Find("ScenesManager"));
-        Destroy(GameObject.Find("ProfileHelper"));
-        Destroy(GameObject.Find("HighScoreManager"));
+        GameObject.Destroy(GameObject.Find("ScenesManager"));
+        GameObject.Destroy(GameObject.Find("ProfileHelper"));
+        GameObject.Destroy(GameObject.Find("HighScoreManager"));
         Debug.Log("删除不用的物体成功");
         AndroidManager.FinishLevel("gqfk", "");
         ADManager.Instance.CloseAd("banner");
-        Destroy(GameObject.Find("ADManager"));
+        GameObject.Destroy(GameObject.Find("ADManager"));
 
         // Unity finishes this scene load in the next frame, so the ad call below still runs in
         // this one.
