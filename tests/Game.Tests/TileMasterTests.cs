@@ -33,10 +33,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void NameEntryCutsTheNameAndConfirmingSavesItAndOpensTheLeaderboard()
+        public void WithoutANameTheLeaderboardAsksForOneCutsItAndSavesItThenRanksThePlayer()
         {
             Crowns(100);
-            new PianoName();
+            Start<RankingStart>();
+            Assert.Null(View("Rank"));
             Assert.Equal(1, State("Sprite/PianoName", "name"));
             var input = HostAccess.FindByPath("Sprite/PianoName/n4") as GTextInput;
             input.Input("ABCDEFGHIJ");
@@ -158,6 +159,66 @@ namespace Game.Tests
             Assert.Equal("Canon", title.text);
             play.Model = new SongDataModel { name = "Fur Elise" };
             Assert.Equal("Fur Elise", title.text);
+        }
+
+        [Fact]
+        public void ASavedNameOpensTheLeaderboardStraightAwayAndLeavingClosesIt()
+        {
+            PlayerPrefs.SetString("TestString", "Mia");
+            var start = Start<RankingStart>();
+            Assert.Null(View("PianoName"));
+            Assert.Equal("Mia", Text("Sprite/Rank/n37/n1"));
+            start.gameObject.SetActive(false);
+            Assert.Null(View("Rank"));
+        }
+
+        [Fact]
+        public void HomeButtonLeavesThePianoGameForTheLauncher()
+        {
+            foreach (var name in new[] { "ScenesManager", "HighScoreManager", "ADManager" }) Object.DontDestroyOnLoad(new GameObject(name));
+            Crowns(5);
+            bool left = false;
+            EventManager.GetInstance.AddEventListener("OnBackMenu", o => left = true);
+            new ReturnHome();
+            Host.Click("Sprite/ReturnHome/n0");
+            Frames(2);
+            Assert.True(left);
+            Assert.Null(View("ReturnHome"));
+            Assert.Null(GameObject.Find("ScenesManager"));
+            Assert.Null(GameObject.Find("ProfileHelper"));
+            Assert.Null(GameObject.Find("ADManager"));
+            Assert.Equal("AllGaneMainScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void InTheHoleBallSceneTheHomeButtonOnlyAsksItsGameToGoBack()
+        {
+            UnityEngine.SceneManagement.SceneManager.LoadScene(4);
+            Frames(1);
+            new GameObject("ScenesManager");
+            int asked = 0;
+            EventManager.GetInstance.AddEventListener("BackMenu", o => asked++);
+            new ReturnHome();
+            Assert.Equal(0.7f, HostAccess.FindByPath("Sprite/ReturnHome/n0").scaleX);
+            Host.Click("Sprite/ReturnHome/n0");
+            Frames(2);
+            Assert.Equal(1, asked);
+            Assert.NotNull(View("ReturnHome"));
+            Assert.NotNull(GameObject.Find("ScenesManager"));
+        }
+
+        [Fact]
+        public void TipPopupClosesItselfAfterASecond()
+        {
+            var stage = new GameObject("Stage Camera").AddComponent<Camera>();
+            new TipMusic();
+            Assert.Equal(10f, stage.depth);
+            Assert.NotNull(View("Tip"));
+            Frames(30);
+            Assert.NotNull(View("Tip"));
+            Frames(40);
+            Assert.Null(View("Tip"));
+            Assert.Null(stage.GetComponent<CountDown>());
         }
     }
 }
