@@ -117,11 +117,11 @@ namespace Game.Tests
             var panel = Start<ExitContinue>();
             Frames(1);
             panel.enabled = false;
-            EventManager.GetInstance.DispatchEvent("level_fail_mfzs_ready_fail", null);
+            ADManager.Instance.AdCheckCallBack("level_fail_mfzs_ready_fail");
             Assert.Equal("MainGame", manager.transform.GetChild(0).name);
 
             panel.enabled = true;
-            EventManager.GetInstance.DispatchEvent("level_fail_mfzs_ready_fail", null);
+            ADManager.Instance.AdCheckCallBack("level_fail_mfzs_ready_fail");
             Frames(1);
             Assert.Equal(1, manager.transform.childCount);
             Assert.Equal("ResultUI", manager.transform.GetChild(0).name);
