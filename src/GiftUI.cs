@@ -58,6 +58,7 @@ public class GiftUI : BaseSprite
             // removing index 3 before index 1 keeps the positions valid.
             List<int> _gLis = new List<int> { 40, 10, 40, 9 };
             List<int> _gIndex = new List<int> { 0, (360 / 4) * 1 + 25, (360 / 4) * 2 + 25, (360 / 4) * 3 + 25 };
+            List<int> _gAllIndex = new List<int>(_gIndex);
             achievement = SnowballAchievement.achievementManager.GetUnLockAchievement();
             if(achievement == null)
             {
@@ -85,11 +86,11 @@ public class GiftUI : BaseSprite
             isBusy = true;
             finalRotation = BELMEZA.MathUtil.randomArrayByValue(_gIndex, _gLis);
 
-            // giftId is the position in the trimmed list, so after a removal it no longer matches
-            // the prize names list or the branches in completeTween.
-            giftId = _gIndex.IndexOf((int)finalRotation);
+            // giftId is the position in the untrimmed list, so it matches the prize names list and
+            // the branches in completeTween.
+            giftId = _gAllIndex.IndexOf((int)finalRotation);
 
-            Debug.Log(_gName[_gIndex.IndexOf((int)finalRotation)]);
+            Debug.Log(_gName[giftId]);
             isRotate = true;
             rotateDelay = 1;
             doFrame(rotate, null);

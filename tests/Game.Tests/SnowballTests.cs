@@ -37,6 +37,8 @@ namespace Game.Tests
             typeof(StageScoreManager).GetField("defaultManager", Any).SetValue(null, null);
             foreach (var f in typeof(StateManager).GetFields(Any).Where(f => f.FieldType == typeof(StateManager.State)))
                 ((StateManager.State)f.GetValue(null))?.Dispose();
+            EventManager.GetInstance.RemoveAllEvent();
+            ADManager.Dispose();
         }
 
         static void Set(object o, string field, object value)
@@ -45,6 +47,16 @@ namespace Game.Tests
             {
                 var f = t.GetField(field, Any | BindingFlags.DeclaredOnly);
                 if (f != null) { f.SetValue(o, value); return; }
+            }
+            throw new ArgumentException(field);
+        }
+
+        static object Get(object o, string field)
+        {
+            for (var t = o.GetType(); t != null; t = t.BaseType)
+            {
+                var f = t.GetField(field, Any | BindingFlags.DeclaredOnly);
+                if (f != null) return f.GetValue(o);
             }
             throw new ArgumentException(field);
         }
@@ -76,7 +88,7 @@ namespace Game.Tests
             go.AddComponent<BoxCollider>();
             var h = Add<BallHolderController>(go);
             Add<ISnowBallInput>(go, input);
-            ((Transform)typeof(BallHolderController).GetField("ballAnchor", Any).GetValue(h)).localPosition = new Vector3(0, 0.5f, 1.5f);
+            ((Transform)Get(h, "ballAnchor")).localPosition = new Vector3(0, 0.5f, 1.5f);
             return h;
         }
 
@@ -91,11 +103,12 @@ namespace Game.Tests
             public SkinUI Skins;
             public Transform Canvas;
             public RescueArm Arm;
+            public ResultUI Result;
             public BallHolderController Enemy => Rule.ActiveEnemies.First();
         }
 
         // The Main scene of the game as its managers, prefabs and settings assets hold it.
-        static World Build(int enemies = 1, bool shop = false)
+        static World Build(int enemies = 1)
         {
             var w = new World();
             var model = Prefab("Model");
@@ -135,7 +148,7 @@ namespace Game.Tests
             for (int i = 0; i < 3; i++)
             {
                 var spawn = new GameObject("spawn" + i).transform;
-                spawn.SetParent((Transform)typeof(Field).GetField("SpawnPointParent", Any).GetValue(field), false);
+                spawn.SetParent((Transform)Get(field, "SpawnPointParent"), false);
                 spawn.position = Quaternion.Euler(0, 120 * i, 0) * Vector3.forward * 11;
             }
 
@@ -158,9 +171,23 @@ namespace Game.Tests
             Make<RankIcons>("RankIcons", r => Set(r, "rankIcons", new[] { (Sprite)Resources.Placeholder(typeof(Sprite), "rank") }));
             w.Canvas = new GameObject("Canvas").transform;
             var matching = Make<MatchingUI>("MatchingUI", m => Set(m, "Player", w.Player), w.Canvas);
-            ((Transform)typeof(MatchingUI).GetField("matchingPlayerObj", Any).GetValue(matching)).gameObject.AddComponent<Image>();
+            ((Transform)Get(matching, "matchingPlayerObj")).gameObject.AddComponent<Image>();
             Make<SuccessUI_RollBall>("SuccessUI", null, w.Canvas);
-            if (shop) w.Skins = BuildShop(w.Canvas);
+            w.Skins = BuildShop(w.Canvas);
+            Make<TitleUI>("TitleUI", t => Set(t, "Player", w.Player), w.Canvas);
+            w.Result = Make<ResultUI>("ResultUI", r =>
+            {
+                Set(r, "player", w.Player); Set(r, "orderItemPrefab", Make<Order>(Prefab("Order"))); Set(r, "ExpStarPrefab", Make<StarAnimation>(Prefab("Star")));
+                Set(r, "orderColor", new[] { Color.yellow, Color.gray, Color.red, Color.white });
+            }, w.Canvas);
+            Make<InGameUI>("InGameUI", g =>
+            {
+                Set(g, "player", w.Player); Set(g, "nameAnchorPrefab", Make<NameAnchor>(Prefab("Name")));
+                Set(g, "directionGuidePrefab", Make<DirectionGuide>(Prefab("Guide")));
+            }, w.Canvas);
+            Make<RankGauge>("RankGauge", null, w.Canvas);
+            var ads = new GameObject("ADManager");
+            Add<ADManager>(ads); Add<UIManager_RollBall>(ads);
             Make<SkinManager>("SkinManager", s =>
             {
                 Set(s, "PlayerState", w.Player.GetComponent<PlayerStateController>());
@@ -198,7 +225,7 @@ namespace Game.Tests
         static void PlayMatch(World w)
         {
             Assert.True(Now(StateManager.Title));
-            StateManager.Instance.ShiftTo(StateManager.Matching);
+            TitleUI.Instance.OnClickStartButton();
             Frames(2);
             Assert.Equal(w.Rule.PlayerNum - 1, w.Rule.ActiveEnemies.Count);
             Assert.All(w.Rule.ActiveEnemies, e => Assert.False(string.IsNullOrEmpty(e.PlayerName)));
@@ -228,22 +255,36 @@ namespace Game.Tests
             Input.SetMouse(100, 100, true); Frames(1);
             Input.SetMouse(100, 100, false); Frames(1);
             Assert.Null(w.Player.heldBall);
+            Frames(35);
+            Assert.NotNull(w.Player.heldBall);
             for (int i = 0; i < 1500 && !Now(StateManager.Success); i++) Frames(1);
             Assert.True(enemy.isDead);
             Assert.Same(w.Player, enemy.lastBlowPlayer);
             Assert.Equal(1, w.Score.KillPerOneGame);
             Assert.True(w.Player.transform.localScale.x > 1f);
+            Assert.Equal("击杀:1", ((Text)Get(InGameUI.Instance, "killCountText")).text);
             Frames(200);
             Assert.True(Now(StateManager.Result));
+            Assert.True(w.Result.gameObject.activeSelf);
+            Assert.Equal("第一名", ((Text)Get(w.Result, "OrderHeaderText")).text);
             Assert.Equal(1, w.Score.playerOrder);
             Assert.Equal(ScoreManager.CalcExp(1, 1), w.Score.Exp);
             Assert.Equal(2, w.Score.Rank);
-            Assert.NotNull(w.Player.heldBall);
+
+            // Double exp is paid only when the ad device reports a watched video.
+            AdEvent_RollBall.initEvent();
+            w.Result.OnClickDoubleExpButton();
+            Assert.Equal(ScoreManager.CalcExp(1, 1), w.Score.Exp);
+            ADManager.Instance.VideoCallBack("home_mfzs_video_success");
+            Assert.Equal(2 * ScoreManager.CalcExp(1, 1), w.Score.Exp);
+            w.Result.OnClickContinueButton();
+            Assert.True(Now(StateManager.Title));
+            Assert.False(w.Result.gameObject.activeSelf);
 
             NewRun();
             var again = Build();
-            Assert.Equal(ScoreManager.CalcExp(1, 1), again.Score.Exp);
-            Assert.Equal(1, again.Score.TopCount);
+            Assert.Equal(2 * ScoreManager.CalcExp(1, 1), again.Score.Exp);
+            Assert.Equal(2, again.Score.TopCount);
         }
 
         [Fact]
@@ -285,12 +326,45 @@ namespace Game.Tests
             Frames(70);
             Assert.True(Now(StateManager.Result));
             Assert.Equal(ScoreManager.CalcExp(0, 3), w.Score.Exp);
+
+            // The gift wheel spins once the ad device reports the video watched; this draw stops on the revive.
+            AdEvent_RollBall.initEvent();
+            w.Result.openGift();
+            Play.Host.Click("GiftUI/n0/btn");
+            UnityEngine.Random.InitState(1);
+            ADManager.Instance.VideoCallBack("rotary_mfzs_video_success");
+            Frames(60 * 6);
+            Assert.Equal(1, w.Player.LifeCount);
+        }
+
+        [Fact]
+        public void TitleKeepsThePlayerNameAndTheReviveComesOnlyFromAWatchedAd()
+        {
+            var w = Build();
+            var field = (InputField)Get(TitleUI.Instance, "PlayerNameField");
+            var revive = (Button)Get(TitleUI.Instance, "PreviousRewardButton");
+            field.text = "雪球王";
+            TitleUI.Instance.OnChangedName();
+            Frames(60);
+            Assert.False(revive.gameObject.activeSelf);
+            AdEvent_RollBall.initEvent();
+            ADManager.Instance.AdCheckCallBack("dj_mfzs_ready_success");
+            Assert.True(revive.gameObject.activeSelf);
+            ADManager.Instance.VideoCallBack("dj_mfzs_video_success");
+            Assert.Equal(1, w.Player.LifeCount);
+            Assert.False(revive.gameObject.activeSelf);
+
+            NewRun();
+            var again = Build();
+            Assert.Equal("雪球王", again.Player.PlayerName);
+            Assert.Equal("雪球王", ((InputField)Get(TitleUI.Instance, "PlayerNameField")).text);
+            Assert.Equal(0, again.Player.LifeCount);
         }
 
         [Fact]
         public void RankUpUnlocksTheAchievementSkinAndShowsThePopups()
         {
-            var w = Build(shop: true);
+            var w = Build();
             var popup = Make<ActivePopup>("ActivePopup", null, w.Canvas);
             var rankUp = Make<RankUpPopup>("RankUpPopup", null, w.Canvas);
             Frames(2);
@@ -314,12 +388,12 @@ namespace Game.Tests
         [Fact]
         public void SkinShopShowsLockedSkinsAndKeepsTheChosenColour()
         {
-            var w = Build(shop: true);
+            var w = Build();
             StateManager.Instance.ShiftTo(StateManager.SkinUI);
             Frames(30);
             var snap = UnityEngine.Object.FindObjectOfType<ScrollSnap>();
-            var gauge = (AchievementGauge)typeof(SkinUI).GetField("achievementGauge", Any).GetValue(w.Skins);
-            var select = (Button)typeof(SkinUI).GetField("SelectSkinButton", Any).GetValue(w.Skins);
+            var gauge = (AchievementGauge)Get(w.Skins, "achievementGauge");
+            var select = (Button)Get(w.Skins, "SelectSkinButton");
             Assert.True(select.gameObject.activeSelf);
 
             var drag = new PointerEventData(EventSystem.current) { pressPosition = new Vector2(400, 300), position = new Vector2(200, 300) };
@@ -331,7 +405,7 @@ namespace Game.Tests
             drag.position = new Vector2(600, 300);
             snap.OnBeginDrag(drag); snap.OnEndDrag(drag);
             Assert.Equal(0, snap.CurrentPage);
-            var colours = ((Transform)typeof(SkinUI).GetField("ColorSelectorBase", Any).GetValue(w.Skins)).GetComponentsInChildren<EffectButton>(true);
+            var colours = ((Transform)Get(w.Skins, "ColorSelectorBase")).GetComponentsInChildren<EffectButton>(true);
             colours[2].onClick.Invoke();
             w.Skins.OnClickSelectSekinButton();
             Assert.True(Now(StateManager.Title));
@@ -360,7 +434,7 @@ namespace Game.Tests
             Assert.True(SettingManager.Instance.RPEnableVibration.Value);
             vibration.onClick.Invoke();
             Assert.False(SettingManager.Instance.RPEnableVibration.Value);
-            ((Button)typeof(SettingUI).GetField("BackButton", Any).GetValue(settings)).onClick.Invoke();
+            ((Button)Get(settings, "BackButton")).onClick.Invoke();
             Assert.True(Now(StateManager.Title));
 
             NewRun();
@@ -380,18 +454,17 @@ namespace Game.Tests
                 reward.action.AddListener(() => roulette.RewardOfAddExp(3));
                 Set(r, "rewards", new[] { reward });
             }, w.Canvas);
-            Make<RankGauge>("RankGauge", null, w.Canvas);
             PlayMatch(w);
             w.Enemy.transform.position = new Vector3(0, -10, 0);
             for (int i = 0; i < 600 && !Now(StateManager.Result); i++) Frames(1);
             var exp = w.Score.Exp;
             StateManager.Instance.ShiftTo(StateManager.RouletteUI);
             Frames(40);
-            ((Button)typeof(RouletteUI).GetField("StartSpinButton", Any).GetValue(roulette)).onClick.Invoke();
+            ((Button)Get(roulette, "StartSpinButton")).onClick.Invoke();
             Frames(60 * 9);
             Assert.Equal(exp + w.Score.currentExp * 2, w.Score.Exp);
             Frames(60 * 4);
-            ((Button)typeof(RouletteUI).GetField("EndButton", Any).GetValue(roulette)).onClick.Invoke();
+            ((Button)Get(roulette, "EndButton")).onClick.Invoke();
             Assert.True(Now(StateManager.Title));
             Assert.False(roulette.gameObject.activeSelf);
         }
@@ -400,7 +473,7 @@ namespace Game.Tests
         public void TutorialFingerTracesAFigureEight()
         {
             var tutorial = Start<TutorialMovement>();
-            var finger = (RectTransform)typeof(TutorialMovement).GetField("Finger", Any).GetValue(tutorial);
+            var finger = (RectTransform)Get(tutorial, "Finger");
             Frames(158);
             Assert.InRange(finger.localPosition.x, 170f, 180f);
             Assert.InRange(Math.Abs(finger.localPosition.y), 0f, 5f);
