@@ -66,13 +66,17 @@ public class BallHolderController : MonoBehaviour
         transform.localScale = defaultScale;
         rigid.velocity = Vector3.zero;
         rigid.angularVelocity = Vector3.zero;
-        if (heldBall != null)
-        {
-            var ball = heldBall;
-            heldBall = null;
-            IgnoreCollision(ball, false);
-            SingletonMonoBehaviour<PoolManager>.Instance.snowballPool.Return(ball);
-        }
+        DropBall();
+    }
+
+    private void DropBall()
+    {
+        if (heldBall == null) return;
+        var ball = heldBall;
+        heldBall = null;
+        IgnoreCollision(ball, false);
+        // A ball that the title screen already took back to the pool is not returned twice.
+        if (ball.gameObject.activeSelf) SingletonMonoBehaviour<PoolManager>.Instance.snowballPool.Return(ball);
     }
 
     private void IgnoreCollision(SnowBall ball, bool ignore)
@@ -171,12 +175,7 @@ public class BallHolderController : MonoBehaviour
 
     public void Destroy()
     {
-        if (heldBall != null)
-        {
-            IgnoreCollision(heldBall, false);
-            SingletonMonoBehaviour<PoolManager>.Instance.snowballPool.Return(heldBall);
-            heldBall = null;
-        }
+        DropBall();
         Destroy(gameObject);
     }
 

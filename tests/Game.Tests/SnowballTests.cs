@@ -280,6 +280,9 @@ namespace Game.Tests
             w.Result.OnClickContinueButton();
             Assert.True(Now(StateManager.Title));
             Assert.False(w.Result.gameObject.activeSelf);
+            PlayMatch(w);
+            Assert.True(w.Player.heldBall.gameObject.activeSelf);
+            Assert.NotSame(w.Player.heldBall, w.Enemy.heldBall);
 
             NewRun();
             var again = Build();
