@@ -270,6 +270,8 @@ namespace Game.Tests
             Assert.Equal(1, w.Score.playerOrder);
             Assert.Equal(ScoreManager.CalcExp(1, 1), w.Score.Exp);
             Assert.Equal(2, w.Score.Rank);
+            Frames(900);
+            Assert.Equal("60", ((Text)Get(RankGauge.Instance, "nowExpText")).text);
 
             // Double exp is paid only when the ad device reports a watched video.
             AdEvent_RollBall.initEvent();
@@ -294,6 +296,7 @@ namespace Game.Tests
         public void SwipeMovesThePlayerAndRollsItsSnowballBigger()
         {
             var w = Build();
+            var view = Make<SwipeControllerView>("SwipeView", v => Set(v, "input", w.Player.GetComponent<SwipeController>()), w.Canvas);
             PlayMatch(w);
             var start = w.Player.transform.position;
             var size = w.Player.heldBall.Size;
@@ -304,6 +307,9 @@ namespace Game.Tests
             Assert.True(w.Player.heldBall.Size > size + 0.5f);
             Assert.True(w.Score.MaxSnowballSizeRate > size + 0.5f);
             Assert.True(w.Player.transform.forward.z > 0.9f);
+            var rig = (RectTransform)Get(view, "arrawRig");
+            Assert.Equal(90f, rig.rotation.eulerAngles.z, 1);
+            Assert.Equal(rig.rect.width * 0.5f, ((RectTransform)Get(view, "arraw")).localPosition.x, 1);
         }
 
         [Fact]
