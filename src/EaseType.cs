@@ -1,0 +1,10 @@
+/// <summary>
+/// MoveCube 的缓动方式
+/// </summary>
+public enum EaseType
+{
+    Linear,
+    EaseIn,
+    EaseOut,
+    EaseInOut,
+}
