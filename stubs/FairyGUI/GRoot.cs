@@ -228,6 +228,9 @@ namespace FairyGUI
             var o = FindByPath(path);
             if (o == null || o.isDisposed) return false;
             for (var p = o; p != null; p = p.parent) if (!p.visible || !p.touchable) return false;
+            // A press comes before the click: touch begin, touch end, then click.
+            o.Existing("onTouchBegin")?.Call();
+            o.Existing("onTouchEnd")?.Call();
             o.onClick.Call();
             return true;
         }
