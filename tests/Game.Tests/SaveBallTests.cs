@@ -10,8 +10,16 @@ namespace Game.Tests
 {
     // SaveBall: UIManager is the game's start; each "Level"+N scene holds the runner (MoveScript) and its track,
     // which the tests build here as the scene would.
-    public class SaveBallTests : Scene
+    public class SaveBallTests : Scene, IDisposable
     {
+        // A script that throws in a frame is logged and the loop goes on, as in Unity; here it fails the test.
+        public new void Dispose()
+        {
+            var errors = EngineLoop.Errors.ToList();
+            base.Dispose();
+            Assert.Empty(errors);
+        }
+
         public SaveBallTests()
         {
             EventManager.GetInstance.RemoveAllEvent();
