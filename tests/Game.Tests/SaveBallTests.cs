@@ -115,12 +115,26 @@ namespace Game.Tests
             PlayerPrefs.SetInt("Level", 3);
             Start();
             Assert.Equal("Level3", SceneManager.GetActiveScene().name);
+            Assert.False(Screen("MainUI").visible);
             Frames(20);
             Assert.True(Screen("MainUI").visible);
             Click("Sprite/MainUI/backBtn");
             Frames(15);
             Assert.Equal("AllGaneMainScene", SceneManager.GetActiveScene().name);
             Assert.Null(Screen("MainUI"));
+        }
+
+        [Fact]
+        public void TheLevelTypedInTheHudIsSavedAndLoaded()
+        {
+            Start();
+            Level(1);
+            Frames(2);
+            Screen("Diamond").GetChild("n7").text = "12";
+            Click("Sprite/Diamond/n8");
+            Frames(1);
+            Assert.Equal(12, PlayerPrefs.GetInt("Level"));
+            Assert.Equal("Level12", SceneManager.GetActiveScene().name);
         }
 
         [Fact]
