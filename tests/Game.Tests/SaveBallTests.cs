@@ -17,6 +17,7 @@ namespace Game.Tests
         {
             var errors = EngineLoop.Errors.ToList();
             base.Dispose();
+            PayManager.PlaqueAd = null;
             Assert.Empty(errors);
         }
 
