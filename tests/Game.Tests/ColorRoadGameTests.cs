@@ -19,23 +19,6 @@ namespace Game.Tests
 {
     public class ColorRoadGameTests : Scene
     {
-        // A panel's data context as DataContext.cs gives it (that file waits for the launcher's ADManager).
-        class PanelContext : MonoBehaviour, IDataContext
-        {
-            object source;
-            public object Source
-            {
-                get => source;
-                set { foreach (var b in BindingList) b.Unbind(); source = value; if (value != null) foreach (var b in BindingList) b.Bind(value); }
-            }
-            public bool IsBound => source != null;
-            public List<IBinding> BindingList { get; } = new List<IBinding>();
-            public void AddBinding(IBinding binding) { BindingList.Add(binding); if (IsBound) binding.Bind(source); }
-            public void AddBinding(IEnumerable<IBinding> bindings) { foreach (var b in bindings) AddBinding(b); }
-            public void RemoveBinding(IBinding binding) { BindingList.Remove(binding); if (IsBound) binding.Unbind(); }
-            public void RemoveBinding(IEnumerable<IBinding> bindings) { foreach (var b in bindings) RemoveBinding(b); }
-        }
-
         class ScoreModel : BindableObject
         {
             float score;
@@ -62,7 +45,7 @@ namespace Game.Tests
             var model = new ScoreModel { Score = 1234.5f };
             BindingManager.Instance.AddSource(model, "Score");
             var panel = new GameObject("Panel");
-            BindingManager.Instance.AddDataContext(Add<PanelContext>(panel), "Score");
+            BindingManager.Instance.AddDataContext(Add<DataContext>(panel), "Score");
             var label = new GameObject("Label");
             label.transform.SetParent(panel.transform, false);
             label.SetActive(false);
@@ -122,7 +105,7 @@ namespace Game.Tests
             input.EnableInput = true;
             inputGo.SetActive(true);
             var panel = new GameObject("HUD");
-            BindingManager.Instance.AddDataContext(Add<PanelContext>(panel), "GameInput");
+            BindingManager.Instance.AddDataContext(Add<DataContext>(panel), "GameInput");
 
             // The on-screen stick as the HUD holds it: a fixed stick whose axis is full at 100 units.
             var stickGo = new GameObject("Stick");
@@ -220,7 +203,7 @@ namespace Game.Tests
             var server = ClientService.Instance.ServerService;
             server.GetInventoryData(); server.GetPlayerData(); server.GetStateData();
             var panel = new GameObject("Wallet");
-            BindingManager.Instance.AddDataContext(Add<PanelContext>(panel), PlayerCharacter.BindingName);
+            BindingManager.Instance.AddDataContext(Add<DataContext>(panel), PlayerCharacter.BindingName);
             var label = Child("Gold", panel.transform);
             label.SetActive(false);
             label.AddComponent<Text>();
@@ -269,7 +252,7 @@ namespace Game.Tests
             foreach (var name in Boxes)
             {
                 var box = Child(name, canvas.transform);
-                Add<PanelContext>(box);
+                Add<DataContext>(box);
                 foreach (var button in new[] { "Yes", "No" })
                 {
                     var b = Child(button, box.transform);

@@ -9,23 +9,6 @@ namespace Game.Tests
 {
     public class GravityTests : Scene
     {
-        // What DataContext.cs does for a panel; that file waits for the launcher's EventManager.
-        class PanelContext : MonoBehaviour, IDataContext
-        {
-            object source;
-            public object Source
-            {
-                get => source;
-                set { foreach (var b in BindingList) b.Unbind(); source = value; if (value != null) foreach (var b in BindingList) b.Bind(value); }
-            }
-            public bool IsBound => source != null;
-            public List<IBinding> BindingList { get; } = new List<IBinding>();
-            public void AddBinding(IBinding binding) { BindingList.Add(binding); if (IsBound) binding.Bind(source); }
-            public void AddBinding(IEnumerable<IBinding> bindings) { foreach (var b in bindings) AddBinding(b); }
-            public void RemoveBinding(IBinding binding) { BindingList.Remove(binding); if (IsBound) binding.Unbind(); }
-            public void RemoveBinding(IEnumerable<IBinding> bindings) { foreach (var b in bindings) RemoveBinding(b); }
-        }
-
         // GameInput with its TouchInput as the scene wires them: a swipe up and the Attack command both press Attack.
         static GameInput StartGameInput()
         {
@@ -69,7 +52,7 @@ namespace Game.Tests
         {
             var input = StartGameInput();
             var panel = new GameObject("Panel");
-            var context = Add<PanelContext>(panel);
+            var context = Add<DataContext>(panel);
             BindingManager.Instance.AddDataContext(context, "GameInput");
 
             var buttonGo = new GameObject("Attack");
@@ -115,7 +98,7 @@ namespace Game.Tests
             canvas.SetActive(false);
             GameObject Panel(string name) { var g = new GameObject(name); g.transform.SetParent(canvas.transform, false); return g; }
             var title = Panel("Title"); var options = Panel("Options"); var box = Panel("Confirm");
-            Add<PanelContext>(box);
+            Add<DataContext>(box);
             var yes = new GameObject("Yes");
             yes.transform.SetParent(box.transform, false);
             yes.AddComponent<Button>();
