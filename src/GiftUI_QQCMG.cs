@@ -202,7 +202,7 @@ public class GiftUI_QQCMG:BaseSprite
         EventManager.GetInstance.AddEventListener("rotarySuccess", zhuanGift);
         EventManager.GetInstance.AddEventListener("BackMenu", BackMenu);
         initEvent();
-        PlayerPrefs.GetString("IsHasFree", "false");
+        PlayerPrefs.GetString("IsUsedFree", "false");
         IsAdready(null);
         doLoop(1f, IsAdready);
         // Runs last because JudgeFreeVideo and Showtex_watchNum use the widgets bound above.
