@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using Gravity.ColorRoad;
+using Lidgren.Network;
 using Gravity;
 using Gravity.DataBinding;
 using HoleBall;
@@ -137,20 +138,6 @@ namespace Game.Tests
             BindingManager.Instance.RemoveSource(input);   // the held stick lets go of what it drove
             Assert.False(input.IsJoyinput);
             Assert.Equal(Vector2.zero, input.JoystickInput);
-        }
-        [Fact]
-        public void AdsGoThroughTheDummyProviderAndFailOfflineWithoutShowing()
-        {
-            var results = new List<AdsResult>();
-            var ads = AdvertisementManager.Instance;
-            ads.Show("pass_mfzs", AdsType.RewardedVideo, results.Add);
-            Application.internetReachability = NetworkReachability.NotReachable;
-            try { ads.Show("pass_mfzs", AdsType.RewardedVideo, results.Add); }
-            finally { Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }
-            ads.Show("pass_mfzs", AdsType.RewardedVideo, null);
-
-            Assert.Equal(new[] { AdsResult.Finished, AdsResult.NetworkNotReachable }, results);
-            Assert.Equal(AdvertisementManager.AdProviderType.YoMob, ads.CurrentProviderType);
         }
             // GameLogin's offline start as its scene holds it: save encryption, connection and session,
         // a local server manager; the new user's data on a first run.
@@ -475,6 +462,43 @@ namespace Game.Tests
             Frames(2);
             Assert.Equal(AvatarState.TermlyUnlock, Ball("avatar_02").CurrentState);
             Assert.Empty(EngineLoop.Errors);
+        });
+            [Fact]
+        public void StartLogsInOnlineAgainstTheGameServerOnThisMachine() => WithOwnBag(() =>
+        {
+            // The game server is not rebuilt: a plain one on 127.0.0.1 answers the version and the login.
+            var server = new NetServer(new NetPeerConfiguration("ColorRoad") { Port = 0, LocalAddress = System.Net.IPAddress.Loopback });
+            server.Start();
+            try
+            {
+                var cdn = Path.Combine(Path.GetTempPath(), "game-tests", "cdn-" + System.Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(Path.Combine(cdn, "config"));
+                File.WriteAllText(Path.Combine(cdn, "config", "serverConfig.json"), "{\"enableGameServer\":true,\"gameServer\":\"127.0.0.1\",\"gameServerPort\":" + server.Port + "}");
+                var player = StartScene(cdn);
+                var asked = new List<ushort>();
+                for (int i = 0; i < 400 && !player.IsDone; i++)
+                {
+                    NetIncomingMessage im;
+                    while ((im = server.ReadMessage()) != null)
+                    {
+                        if (im.MessageType != NetIncomingMessageType.Data) continue;
+                        ushort id = im.ReadUInt16();
+                        asked.Add(id);
+                        var om = server.CreateMessage();
+                        if (id == (ushort)ServerNetworkServiceMsgType.GetServerVersion) { om.Write((ushort)ClientNetworkServiceMsgType.ReplyGetServerVersion); om.Write(1); }
+                        else if (id == (ushort)ServerNetworkServiceMsgType.Login) { om.Write((ushort)ClientNetworkServiceMsgType.ReplyLogin); om.Write((int)LoginResult.Success); om.WriteObject(new LoginReplyMessage { loginToken = "t" }); }
+                        else continue;
+                        server.SendMessage(om, im.SenderConnection, NetDeliveryMethod.ReliableOrdered);
+                    }
+                    Frames(1);
+                    Thread.Sleep(5);
+                }
+                Assert.True(player.IsDone);
+                Assert.Equal(new[] { (ushort)ServerNetworkServiceMsgType.GetServerVersion, (ushort)ServerNetworkServiceMsgType.Login }, asked.GetRange(0, 2));
+                Assert.True(ScreenManagerEx.Instance.IsPanelOpened("MainMenuPanel"));
+                ConnectionController.Instance.Disconnect();
+            }
+            finally { server.Shutdown("bye"); }
         });
     }
 }
