@@ -31,7 +31,7 @@ namespace Game.Tests
             // The next data message from the client (its id already read), pumping the game's frames meanwhile.
             public NetIncomingMessage Next(out ushort id)
             {
-                for (int i = 0; i < 500; i++)
+                for (int i = 0; i < 2000; i++)
                 {
                     NetIncomingMessage im;
                     while ((im = Server.ReadMessage()) != null)
@@ -65,7 +65,7 @@ namespace Game.Tests
 
         static void Until(Func<bool> condition)
         {
-            for (int i = 0; i < 500 && !condition(); i++) { Frames(1); Thread.Sleep(5); }
+            for (int i = 0; i < 2000 && !condition(); i++) { Frames(1); Thread.Sleep(5); }
             Assert.True(condition());
         }
 

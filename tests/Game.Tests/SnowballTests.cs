@@ -24,7 +24,7 @@ namespace Game.Tests
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
         static readonly string[] SkinNames = { "Default", "loginTommorow", "loginContinue7", "champion", "champTotal50", "x2Snowball", "x4Snowball", "Kill4In1Game", "Kill6In1Game", "KillTotal100", "Rank1Silver", "Rank2Gold", "Rank3Diamond", "Rank4Expert", "Rank5Master", "Rank6Legend" };
 
-        public SnowballTests() => NewRun();
+        public SnowballTests() { NewRun(); UnityEngine.Random.InitState(1); }
 
         // A new run of the program over the same save folder: settings objects, stores and the static states start again.
         static void NewRun()
