@@ -243,11 +243,9 @@ public class GameAudioManager : BindableMonoBehaviour
 			// 0.2 and maxSfxVolume 1, halfway gives 0.2 + 0.5 * 0.8 = 0.6.
 			a2Volume = percentDone * (startMaxMusicVolume - a2StartVolume);
 
-			// Arguments are passed as (0, value, originalVolume), so the start volume of a1 acts
-			// as the lower bound; with value below it the result is pinned to that start volume,
-			// and above it the result is the value unless it exceeds originalVolume.
-			a1.volume = Mathf.Clamp(0, (a1StartVolume - a1Volume) * mute, originalVolume);
-			a2.volume = Mathf.Clamp(0, (a2Volume + a2StartVolume) * mute, originalVolume);
+			// Each volume is kept between 0 and originalVolume.
+			a1.volume = Mathf.Clamp((a1StartVolume - a1Volume) * mute, 0, originalVolume);
+			a2.volume = Mathf.Clamp((a2Volume + a2StartVolume) * mute, 0, originalVolume);
 			yield return null;
 		}
 

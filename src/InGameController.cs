@@ -364,9 +364,7 @@ public class InGameController : BindableMonoBehaviour
         GameAudioManager.Instance.PlaySingleAudio("close");
         List<string> tempFragments = tempCollection.FragmentNames;
         int tempFragNum = tempFragments.Count;
-        // This writes the private field directly, so no change notification is raised for
-        // FragmentNum.
-        fragmentNum = "X" + tempFragNum;
+        FragmentNum = "X" + tempFragNum;
         settleMentViewModel.FragmentNum = "" + tempFragNum;
         foreach (var name in tempFragments)
         {
@@ -533,7 +531,7 @@ public class InGameController : BindableMonoBehaviour
         }
 
         List<string> tempFragments = tempCollection.FragmentNames;
-        fragmentNum = "X" + tempFragments.Count;
+        FragmentNum = "X" + tempFragments.Count;
 
         if (BagManager.Instance.StateMsg.LevelItems.ContainsKey(choosedLevelID))
         {

@@ -69,6 +69,9 @@ public class SessionController : MonoBehaviour
         connectionController.Connected += OnConnected;
         connectionController.Disconnected += OnDisconnected;
         connectionController.Reconnected += OnReconnected;
+        ClientNetworkService.Instance.ReplyLoginEvent += OnReplyLoginEvent;
+        ClientNetworkService.Instance.ReplyLogoutEvent += OnReplyLogoutEvent;
+        ClientNetworkService.Instance.ReplyReconnectEvent += OnReplyReconnectEvent;
     }
 
     //삭제 부분. 렙점 핸들러 제거
@@ -77,6 +80,9 @@ public class SessionController : MonoBehaviour
         connectionController.Connected -= OnConnected;
         connectionController.Disconnected -= OnDisconnected;
         connectionController.Reconnected -= OnReconnected;
+        ClientNetworkService.Instance.ReplyLoginEvent -= OnReplyLoginEvent;
+        ClientNetworkService.Instance.ReplyLogoutEvent -= OnReplyLogoutEvent;
+        ClientNetworkService.Instance.ReplyReconnectEvent -= OnReplyReconnectEvent;
     }
 
     /// <summary>
