@@ -139,7 +139,7 @@ namespace Game.Tests
             Assert.False(input.IsJoyinput);
             Assert.Equal(Vector2.zero, input.JoystickInput);
         }
-            // GameLogin's offline start as its scene holds it: save encryption, connection and session,
+        // GameLogin's offline start as its scene holds it: save encryption, connection and session,
         // a local server manager; the new user's data on a first run.
         static void OfflineServices(GameObject go)
         {
@@ -155,9 +155,14 @@ namespace Game.Tests
             ADInstance.Instance.IsServ = false;
             go.SetActive(true);
             var db = DatabaseService.Instance;
-            Thread.Sleep(300);
-            foreach (var path in new[] { db.PlayerDocPath, db.InventoryDocPath, db.StateDocPath, db.VersionDocPath, db.MetadataDocPath })
-            { File.Delete(path); File.Delete(Path.Combine(Path.GetDirectoryName(path), "_" + Path.GetFileName(path))); }
+            var paths = new[] { db.PlayerDocPath, db.InventoryDocPath, db.StateDocPath, db.VersionDocPath, db.MetadataDocPath };
+            for (int i = 0; i < 25; i++)   // until the save worker has nothing left from an earlier run
+            {
+                foreach (var path in paths)
+                { File.Delete(path); File.Delete(Path.Combine(Path.GetDirectoryName(path), "_" + Path.GetFileName(path))); }
+                Thread.Sleep(200);
+                if (!System.Array.Exists(paths, File.Exists)) break;
+            }
             DataManager.Instance.PreLoad("Local/NewUserData", typeof(NewUserData), Resources.Load<TextAsset>("Data/Local/NewUserData"));
         }
 
@@ -272,7 +277,7 @@ namespace Game.Tests
         static void ToMainMenu(string cdn = "no-cdn")
         {
             var player = StartScene(cdn);
-            for (int i = 0; i < 200 && !player.IsDone; i++) { Frames(1); Thread.Sleep(2); }
+            for (int i = 0; i < 500 && !player.IsDone; i++) { Frames(1); Thread.Sleep(10); }   // 5 s and more on a loaded machine
             Assert.True(player.IsDone);
             Frames(30);   // the loading panel's close animation time
         }
@@ -463,7 +468,7 @@ namespace Game.Tests
             Assert.Equal(AvatarState.TermlyUnlock, Ball("avatar_02").CurrentState);
             Assert.Empty(EngineLoop.Errors);
         });
-            [Fact]
+        [Fact]
         public void StartLogsInOnlineAgainstTheGameServerOnThisMachine() => WithOwnBag(() =>
         {
             // The game server is not rebuilt: a plain one on 127.0.0.1 answers the version and the login.
@@ -491,7 +496,7 @@ namespace Game.Tests
                         server.SendMessage(om, im.SenderConnection, NetDeliveryMethod.ReliableOrdered);
                     }
                     Frames(1);
-                    Thread.Sleep(5);
+                    Thread.Sleep(20);   // the connection's 5 s (300 frames) last 6 s and more on a loaded machine
                 }
                 Assert.True(player.IsDone);
                 Assert.Equal(new[] { (ushort)ServerNetworkServiceMsgType.GetServerVersion, (ushort)ServerNetworkServiceMsgType.Login }, asked.GetRange(0, 2));

@@ -65,7 +65,7 @@ namespace Game.Tests
 
         static void Until(Func<bool> condition)
         {
-            for (int i = 0; i < 2000 && !condition(); i++) { Frames(1); Thread.Sleep(5); }
+            for (int i = 0; i < 500 && !condition(); i++) { Frames(1); Thread.Sleep(20); }   // 10 s and more on a loaded machine
             Assert.True(condition());
         }
 
@@ -95,7 +95,7 @@ namespace Game.Tests
         static DatabaseService NewUserOnDisk()
         {
             var db = DatabaseService.Instance;
-            for (int i = 0; i < 10; i++)   // until the save worker has nothing left from an earlier run
+            for (int i = 0; i < 25; i++)   // until the save worker has nothing left from an earlier run
             {
                 foreach (var path in SavePaths(db)) { File.Delete(path); File.Delete(Backup(path)); }
                 Thread.Sleep(200);
@@ -366,9 +366,11 @@ namespace Game.Tests
                 var scene = LoginScene(ServerMode.LocalServer);
                 NewUserOnDisk();
                 NetworkCore.Instance.Init("127.0.0.1", stand.Port);
+                bool connected = false;
+                ConnectionController.Instance.Connected += () => connected = true;
                 Assert.True(ConnectionController.Instance.Connect());
                 var cloud = Add<CloudStorageService>(scene);
-                Frames(1);
+                Until(() => connected);
 
                 cloud.Initialize(null, CloudStorageService.SyncMode.Full);
                 cloud.Sync();
@@ -378,7 +380,8 @@ namespace Game.Tests
                 Assert.Equal("Player", full.player.data.FromJsonPlayer().Username);
                 Assert.Equal(Gravity.HashUtility.GetMD5Hash(full.player.data), full.player.hash);
                 stand.Reply((ushort)ClientNetworkServiceMsgType.ReplyUploadCloudDocument, m => m.Write((int)CloudStorageResult.Success));
-                Frames(5); Thread.Sleep(100); Frames(5);
+                var mode = typeof(CloudStorageService).GetField("syncMode", BindingFlags.NonPublic | BindingFlags.Instance);
+                Until(() => (CloudStorageService.SyncMode)mode.GetValue(cloud) == CloudStorageService.SyncMode.Diff);
 
                 DatabaseService.Instance.FindPlayer().Gold = 99;
                 cloud.Sync();

@@ -91,7 +91,7 @@ namespace Game.Tests
             Assert.False(input.IsButtonUp(GameInput.VirtualButton.Attack));
             Assert.Empty(EngineLoop.Errors);
         }
-            [Fact]
+        [Fact]
         public void ScreenManagerStacksMenusGoesBackAndAMessageBoxReturnsItsAnswer()
         {
             var canvas = new GameObject("UI");
