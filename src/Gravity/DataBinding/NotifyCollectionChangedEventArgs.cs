@@ -10,16 +10,12 @@ namespace Gravity.DataBinding
         public NotifyCollectionChangedAction Action { get; private set; }
         public IList NewItems { get; private set; }
         public IList OldItems { get; private set; }
-        public int NewStartingIndex { get; private set; }
-        public int OldStartingIndex { get; private set; }
 
-        public NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction action, IList newItems = null, IList oldItems = null, int index = -1)
+        public NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction action, IList newItems = null, IList oldItems = null)
         {
             Action = action;
             NewItems = newItems;
             OldItems = oldItems;
-            NewStartingIndex = newItems != null ? index : -1;
-            OldStartingIndex = oldItems != null ? index : -1;
         }
     }
 }

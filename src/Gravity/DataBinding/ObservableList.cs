@@ -13,21 +13,21 @@ namespace Gravity.DataBinding
         protected override void InsertItem(int index, T item)
         {
             base.InsertItem(index, item);
-            Raise(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, new[] { item }, null, index));
+            Raise(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, new[] { item }, null));
         }
 
         protected override void RemoveItem(int index)
         {
             T item = this[index];
             base.RemoveItem(index);
-            Raise(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, null, new[] { item }, index));
+            Raise(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, null, new[] { item }));
         }
 
         protected override void SetItem(int index, T item)
         {
             T old = this[index];
             base.SetItem(index, item);
-            Raise(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, new[] { item }, new[] { old }, index));
+            Raise(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, new[] { item }, new[] { old }));
         }
 
         protected override void ClearItems()
