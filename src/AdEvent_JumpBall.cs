@@ -2,7 +2,7 @@ using UnityEngine;
 /// <summary>
 /// 高台跳球广告回调方法
 /// </summary>
-public partial class AdEvent_JumpBall
+public class AdEvent_JumpBall
 {
 	public static void initEvent()
 	{
@@ -11,15 +11,12 @@ public partial class AdEvent_JumpBall
 		EventManager.GetInstance.AddEventListener("level_fail_mfzs_video_success", watchFun1);
 	}
 
-	// The game side is in AdEvent_JumpBall.2.cs, which builds once EggMove does.
-	static partial void ContinueGame();
-
 	/// <summary>
 	/// Revive after a watched video: the egg goes on from above the ring it failed on.
 	/// </summary>
 	private static void watchFun1(object _data)
 	{
 		Debug.Log("高台跳球复活视频播放成功");
-		ContinueGame();
+		EggMove.Instance.ContinueGame();
 	}
 }

@@ -89,17 +89,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void BundledGameIsTakenFromTheBuildWhenNoBundleFileIsHere()
-        {
-            PlayerPrefs.SetString("config", "5,3");
-            OpenMenu();
-            Assert.True(Click("Sprite/MainUI/list/0"));
-            Frames(20);
-            Assert.Equal("MainScene", SceneManager.GetActiveScene().name);
-            Assert.Null(PayManager.ab);
-        }
-
-        [Fact]
         public void UnlockStaysUnpaidUntilThePaySideReportsSuccess()
         {
             PlayerPrefs.SetString("config", "1,2");

@@ -5,7 +5,7 @@ namespace Game.HitBall.Scripts
     /// <summary>
     /// 砰砰打方块广告回调方法
     /// </summary>
-    public partial class AdEvent_HitBall
+    public class AdEvent_HitBall
     {
         public static void initEvent()
         {
@@ -26,26 +26,15 @@ namespace Game.HitBall.Scripts
             EventManager.GetInstance.AddEventListener("skin_video_success", watchFun3);
         }
 
-        // The game side of each callback is in AdEvent_HitBall.2.cs, which builds once the HitBall
-        // scripts (ButtonCanvas, PropManager, SkinManager_HitBall) do.
-        static partial void ShowRevive();
-        static partial void NoRevive();
-        static partial void Revive();
-        static partial void ShowProp();
-        static partial void PropReward();
-        static partial void PropFail();
-        static partial void SkinVideoReady(bool ready);
-        static partial void SkinReward();
-
-        private static void checkFun1(object _data) { Debug.Log("砰砰打方块复活视频准备成功"); ShowRevive(); }
-        private static void checkFail1(object _data) { NoRevive(); }
-        private static void watchFun1(object _data) { Revive(); }
-        private static void watchFail1(object _data) { NoRevive(); }
-        private static void checkFun2(object _data) { ShowProp(); }
-        private static void watchFun2(object _data) { PropReward(); }
-        private static void watchFail2(object _data) { PropFail(); }
-        private static void checkFun3(object _data) { SkinVideoReady(true); }
-        private static void checkFail3(object _data) { SkinVideoReady(false); }
-        private static void watchFun3(object _data) { SkinReward(); }
+        private static void checkFun1(object _data) { Debug.Log("砰砰打方块复活视频准备成功"); ButtonCanvas.hasVideo = true; }
+        private static void checkFail1(object _data) { ButtonCanvas.Instance.PostLose(); }
+        private static void watchFun1(object _data) { ButtonCanvas.Instance.ReviveGame(); }
+        private static void watchFail1(object _data) { ButtonCanvas.Instance.PostLose(); }
+        private static void checkFun2(object _data) { ButtonCanvas.Instance.propPanel.SetActive(true); }
+        private static void watchFun2(object _data) { PropManager.Instance.videoReward(); }
+        private static void watchFail2(object _data) { PropManager.Instance.videoFail(); }
+        private static void checkFun3(object _data) { SkinManager_HitBall.Instance.setBtnVideo(true); }
+        private static void checkFail3(object _data) { SkinManager_HitBall.Instance.setBtnVideo(false); }
+        private static void watchFun3(object _data) { SkinManager_HitBall.Instance.rewardSkin(); }
     }
 }

@@ -5,7 +5,7 @@ namespace Game.FallBall.Game.Scripts
     /// <summary>
     /// 球球掉落广告回调方法
     /// </summary>
-    public partial class AdEvent_FallBall
+    public class AdEvent_FallBall
     {
         public static void initEvent()
         {
@@ -15,10 +15,7 @@ namespace Game.FallBall.Game.Scripts
             EventManager.GetInstance.AddEventListener("level_fail_mfzs_video_fail", watchFail1);
         }
 
-        // The game side is in AdEvent_FallBall.2.cs, which builds once FailUI_FallBall does.
-        static partial void ShowFail();
-
-        private static void checkFail1(object _data) { ShowFail(); }
-        private static void watchFail1(object _data) { ShowFail(); }
+        private static void checkFail1(object _data) { FailUI_FallBall._Instance.show(); }
+        private static void watchFail1(object _data) { FailUI_FallBall._Instance.show(); }
     }
 }
