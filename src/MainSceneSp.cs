@@ -325,7 +325,6 @@ public class MainSceneSp : BaseSprite
         mainView.GetChild("bar").asProgress.value = 0.0f;
         EventManager.GetInstance.DispatchEvent("LoadScene", "/" + Platform + "/QQCMGBundle/qqcmg.unity3d%Menu");
         EventManager.GetInstance.RemoveAllEvent();
-        Game.HitBall.Scripts.AdEvent_HitBall.initEvent();
         AndroidManager.StartLevel("qqcmg");
         AndroidManager.FinishName("qqcmg");
     }
