@@ -4,7 +4,4 @@
 public static class E_CreateSprite_Type
 {
     public const string Sprite = "Sprite";
-    public const string Window = "Window";
-    public const string Top = "Top";
-    public const string Guide = "Guide";
 }
