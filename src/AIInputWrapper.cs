@@ -26,8 +26,6 @@ public class AIInputWrapper : ISnowBallInput
     private float walkTimer;
     private float shootTimer;
 
-    public AiType Type { get { return aiType; } }
-
     public void ChangeAI(AiType type)
     {
         aiType = type;

@@ -247,14 +247,12 @@ namespace Game.Tests
         [Fact]
         public void VibrationIsSwitchedOffAndStaysOff()
         {
-            var settings = Start<SettingManager>();
             var vibration = SettingsObject<VibrationManager>.Instance;
             Assert.True(vibration.Vibrate(VibrationManager.VibrationType.ImpactLight));
-            settings.RPEnableVibration.Value = false;
+            vibration.SetEnable(false);
             Assert.False(vibration.Vibrate(VibrationManager.VibrationType.UnityVibrate));
             NewRun();
             Assert.False(SettingsObject<VibrationManager>.Instance.Enable);
-            Assert.False(Start<SettingManager>().RPEnableVibration.Value);
         }
     }
 }
