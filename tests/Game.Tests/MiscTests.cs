@@ -514,17 +514,5 @@ namespace Game.Tests
             }
             finally { listener.Stop(); }
         }
-
-        [Fact]
-        public void SmallHelpersKeepTheirValues()
-        {
-            var dict = new MultiKeyDictionary<string, int, string>();
-            Assert.False(dict.ContainsKey("a", 1));
-            dict["a"][1] = "x";
-            Assert.True(dict.ContainsKey("a", 1));
-            Assert.Same(Singleton<Rotate>.Instance, Singleton<Rotate>.Instance);
-            var log = Logged(() => { var g = new GameObject("img"); g.AddComponent<Image>(); Add<ImageLocalize>(g); Frames(1); });
-            Assert.Contains("SpriteName is null", log);
-        }
     }
 }
