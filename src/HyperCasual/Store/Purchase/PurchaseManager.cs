@@ -12,12 +12,6 @@ namespace HyperCasual.Store.Purchase
 
         public enum Error
         {
-            NotInitialized,
-            ProductUnavailable,
-            PurchasingUnavailable,
-            UserCancelled,
-            PaymentDeclined,
-            Unknown
         }
     }
 }
