@@ -7,12 +7,7 @@ namespace EasyMobile
 
     public class BannerAdSize
     {
-        public int Width { get; } public int Height { get; }
-        public bool IsSmartBanner { get; }
-        public BannerAdSize(int width, int height) { Width = width; Height = height; }
-        BannerAdSize(bool smart) { IsSmartBanner = smart; }
-        public static readonly BannerAdSize Banner = new BannerAdSize(320, 50);
-        public static readonly BannerAdSize SmartBanner = new BannerAdSize(true);
+        public static readonly BannerAdSize Banner = new BannerAdSize();
     }
 
     public static class RuntimeManager
@@ -25,13 +20,11 @@ namespace EasyMobile
     public static class Advertising
     {
         public static event Action InterstitialAdCompleted, RewardedAdCompleted, RewardedAdSkipped;
-        public static bool IsBannerShown { get; private set; }
         public static bool IsInterstitialAdReady() => false;
         public static bool IsRewardedAdReady() => false;
-        public static void ShowBannerAd(BannerAdPosition position) { }
         public static void ShowBannerAd(BannerAdPosition position, BannerAdSize size) { }
-        public static void HideBannerAd() { IsBannerShown = false; }
-        public static void DestroyBannerAd() { IsBannerShown = false; }
+        public static void HideBannerAd() { }
+        public static void DestroyBannerAd() { }
         public static void LoadInterstitialAd() { }
         public static void ShowInterstitialAd() { }
         public static void LoadRewardedAd() { }
