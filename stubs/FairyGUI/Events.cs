@@ -1,32 +1,16 @@
-// Stand-in for FairyGUI: events (EventContext, InputEvent, EventListener and its callbacks).
+// Stand-in for FairyGUI: events (EventContext, EventListener and its callbacks).
 using System.Collections.Generic;
-using UnityEngine;
 
 namespace FairyGUI
 {
     public delegate void EventCallback0();
     public delegate void EventCallback1(EventContext context);
 
-    public class InputEvent
-    {
-        public float x, y;
-        public int touchId, button, clickCount;
-        public KeyCode keyCode;
-        public bool isDoubleClick => clickCount > 1;
-        public Vector2 position => new Vector2(x, y);
-    }
-
     public class EventContext
     {
         public object sender;
-        public object initiator;
-        public string type;
         public object data;
-        public InputEvent inputEvent = new InputEvent();
         internal bool stopped, prevented;
-        public bool isDefaultPrevented => prevented;
-        public void StopPropagation() { stopped = true; }
-        public void PreventDefault() { prevented = true; }
     }
 
     public class EventListener
@@ -48,7 +32,7 @@ namespace FairyGUI
         public bool Call() => Call(null);
         public bool Call(object data)
         {
-            var ctx = new EventContext { initiator = owner, type = type, data = data };
+            var ctx = new EventContext { data = data };
             Dispatch(ctx);
             if (type == "onClick" && owner is GObject g) g.BubbleClick(ctx);
             return ctx.prevented;

@@ -28,7 +28,6 @@ namespace FairyGUI
             index = Mathf.Clamp(index, 0, ChildList.Count);
             ChildList.Insert(index, child);
             child.parent = this;
-            child.Existing("onAddedToStage")?.Call();
             return child;
         }
         public GObject RemoveChild(GObject child, bool dispose = false)
@@ -42,7 +41,6 @@ namespace FairyGUI
             var child = ChildList[index];
             ChildList.RemoveAt(index);
             child.parent = null;
-            child.Existing("onRemovedFromStage")?.Call();
             if (dispose) child.Dispose();
             return child;
         }
@@ -64,7 +62,6 @@ namespace FairyGUI
             while (ChildList.Count <= index) AddChild(MakeChild(""));
             return ChildList[index];
         }
-        public int GetChildIndex(GObject child) => ChildList.IndexOf(child);
         public void SetChildIndex(GObject child, int index)
         {
             int i = ChildList.IndexOf(child);
@@ -76,31 +73,20 @@ namespace FairyGUI
         public Controller GetController(string name)
         {
             foreach (var c in _controllers) if (c.name == name) return c;
-            var n = new Controller { name = name, parent = this };
+            var n = new Controller { name = name };
             _controllers.Add(n);
             return n;
-        }
-        public Controller GetControllerAt(int index)
-        {
-            while (_controllers.Count <= index) GetController("c" + (_controllers.Count + 1));
-            return _controllers[index];
         }
         public Transition GetTransition(string name)
         {
             foreach (var t in _transitions) if (t.name == name) return t;
-            var n = new Transition(this) { name = name };
+            var n = new Transition { name = name };
             _transitions.Add(n);
             return n;
         }
-        public Transition GetTransitionAt(int index)
-        {
-            while (_transitions.Count <= index) GetTransition("t" + _transitions.Count);
-            return _transitions[index];
-        }
 
-        public ScrollPane scrollPane => _scrollPane ??= new ScrollPane(this);
+        public ScrollPane scrollPane => _scrollPane ??= new ScrollPane();
         public float viewWidth { get => width; set => width = value; }
-        public float viewHeight { get => height; set => height = value; }
         public override void Dispose()
         {
             if (isDisposed) return;
@@ -111,23 +97,13 @@ namespace FairyGUI
 
     public class ScrollPane
     {
-        public readonly GComponent owner;
-        public float posX, posY;
-        public ScrollPane(GComponent owner) { this.owner = owner; }
-        public void ScrollToView(GObject obj, bool ani = false, bool setFirst = false)
-        {
-            if (obj == null) return;
-            if (obj.y < posY || setFirst) posY = obj.y; else if (obj.y + obj.height > posY + owner.height) posY = obj.y + obj.height - owner.height;
-            if (obj.x < posX || setFirst) posX = obj.x; else if (obj.x + obj.width > posX + owner.width) posX = obj.x + obj.width - owner.width;
-        }
+        public float posX;
     }
 
     public class Controller
     {
         public string name = "";
-        public GComponent parent;
-        readonly List<string> _pages = new List<string>();
-        int _selectedIndex, _previousIndex = -1;
+        int _selectedIndex;
         public EventListener onChanged;
         public Controller() { onChanged = new EventListener(this, "onChanged"); }
 
@@ -137,29 +113,10 @@ namespace FairyGUI
             set
             {
                 if (_selectedIndex == value) return;
-                _previousIndex = _selectedIndex;
                 _selectedIndex = value;
                 onChanged.Call();
             }
         }
-        public int previousIndex => _previousIndex;
-        string PageName(int i) => i >= 0 && i < _pages.Count && _pages[i] != null ? _pages[i] : (i < 0 ? null : i.ToString());
-        public string selectedPage
-        {
-            get => PageName(_selectedIndex);
-            set => selectedIndex = PageIndex(value);
-        }
-        int PageIndex(string page)
-        {
-            int i = _pages.IndexOf(page);
-            if (i >= 0) return i;
-            if (int.TryParse(page, out i)) return i;
-            _pages.Add(page);
-            return _pages.Count - 1;
-        }
-        public int pageCount => Mathf.Max(_pages.Count, _selectedIndex + 1);
-        public string GetPageName(int index) => PageName(index);
-        public void AddPage(string aName = "") { _pages.Add(aName); }
     }
 
     // Transitions have no timeline here (the package is not here): Play completes on the next frame
@@ -167,15 +124,13 @@ namespace FairyGUI
     public class Transition
     {
         public string name = "";
-        public readonly GComponent owner;
         public bool playing { get; private set; }
         PlayCompleteCallback _onComplete;
         int _times;
         TimerCallback _tick;
-        public Transition(GComponent owner) { this.owner = owner; _tick = Tick; }
+        public Transition() { _tick = Tick; }
 
         public void Play() { Play(1, 0, null); }
-        public void Play(PlayCompleteCallback onComplete) { Play(1, 0, onComplete); }
         public void Play(int times, float delay, PlayCompleteCallback onComplete) { Play(times, delay, 0, -1, onComplete); }
         public void Play(int times, float delay, float startTime, float endTime, PlayCompleteCallback onComplete)
         {

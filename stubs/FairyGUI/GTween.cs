@@ -26,7 +26,6 @@ namespace FairyGUI
             Timers.inst.AddUpdate(_tick);
         }
         public GTweener SetDelay(float value) { _delay = value; return this; }
-        public GTweener SetTarget(object value) { target = value; return this; }
         public GTweener OnComplete(GTweenCallback callback) { _onComplete = callback; return this; }
         public GTweener OnComplete(GTweenCallback1 callback) { _onComplete1 = callback; return this; }
         public GTweener OnUpdate(GTweenCallback callback) { _onUpdate = callback; return this; }
@@ -50,7 +49,6 @@ namespace FairyGUI
             if (complete) { completed = true; _apply(1); _onComplete?.Invoke(); _onComplete1?.Invoke(this); }
         }
         internal static void ResetAll() { _active.Clear(); }
-        internal static bool Any(object target) => _active.Exists(t => t.target == target);
         internal static void KillAll(object target, bool complete)
         {
             foreach (var t in _active.ToArray()) if (target == null || t.target == target) t.Kill(complete);
@@ -60,16 +58,11 @@ namespace FairyGUI
     public static class GTween
     {
         public static void Kill(object target, bool complete = false) { GTweener.KillAll(target, complete); }
-        public static bool IsTweening(object target) => GTweener.Any(target);
     }
 
     public partial class GObject
     {
         public GTweener TweenMove(Vector2 endValue, float duration) { var s = xy; return new GTweener(this, duration, k => xy = Vector2.Lerp(s, endValue, k)); }
-        public GTweener TweenMoveX(float endValue, float duration) { float s = x; return new GTweener(this, duration, k => x = s + (endValue - s) * k); }
-        public GTweener TweenMoveY(float endValue, float duration) { float s = y; return new GTweener(this, duration, k => y = s + (endValue - s) * k); }
         public GTweener TweenScale(Vector2 endValue, float duration) { var s = scale; return new GTweener(this, duration, k => scale = Vector2.Lerp(s, endValue, k)); }
-        public GTweener TweenFade(float endValue, float duration) { float s = alpha; return new GTweener(this, duration, k => alpha = s + (endValue - s) * k); }
-        public GTweener TweenRotate(float endValue, float duration) { float s = rotation; return new GTweener(this, duration, k => rotation = s + (endValue - s) * k); }
     }
 }

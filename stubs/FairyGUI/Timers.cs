@@ -12,9 +12,6 @@ namespace FairyGUI
 
         static Timers _inst;
         public static Timers inst => _inst ??= new Timers();
-        public static int repeat;
-        public static float time;
-        public static bool catchCallbackExceptions = true;
         readonly List<Entry> _items = new List<Entry>();
         static bool _hooked;
 
@@ -41,11 +38,8 @@ namespace FairyGUI
             if (e == null) { e = new Entry { callback = callback }; _items.Add(e); }
             e.interval = interval; e.repeat = repeat; e.param = callbackParam; e.elapsed = 0;
         }
-        public void CallLater(TimerCallback callback) { Add(0.001f, 1, callback, null); }
-        public void CallLater(TimerCallback callback, object callbackParam) { Add(0.001f, 1, callback, callbackParam); }
         public void AddUpdate(TimerCallback callback) { Add(0, 0, callback, null); }
         public void AddUpdate(TimerCallback callback, object callbackParam) { Add(0, 0, callback, callbackParam); }
-        public bool Exists(TimerCallback callback) => Find(callback) != null;
         public void Remove(TimerCallback callback)
         {
             var e = Find(callback);
@@ -55,7 +49,6 @@ namespace FairyGUI
         void Update()
         {
             float dt = Time.unscaledDeltaTime;
-            time = Time.unscaledTime;
             foreach (var e in _items.ToArray())
             {
                 if (e.deleted) continue;
@@ -64,8 +57,6 @@ namespace FairyGUI
                 e.elapsed -= e.interval;
                 if (e.elapsed < 0 || e.elapsed > 0.03f) e.elapsed = 0;
                 if (e.repeat > 0 && --e.repeat == 0) { e.deleted = true; _items.Remove(e); }
-                repeat = e.repeat;
-                if (!catchCallbackExceptions) { e.callback(e.param); continue; }
                 try { e.callback(e.param); }
                 catch (System.Exception ex) { EngineLoop.Errors.Add(ex); Debug.LogException(ex); }
             }
