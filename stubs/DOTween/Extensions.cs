@@ -21,22 +21,22 @@ namespace DG.Tweening
             return tw;
         }
 
-        public static Tweener DOMove(this Transform t, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOMove(this Transform t, Vector3 endValue, float duration)
             => Make(t, () => t.position, v => t.position = v, endValue, duration);
-        public static Tweener DOMoveX(this Transform t, float endValue, float duration, bool snapping = false)
+        public static Tweener DOMoveX(this Transform t, float endValue, float duration)
             => Make(t, () => t.position.x, x => { var p = t.position; p.x = x; t.position = p; }, endValue, duration);
-        public static Tweener DOMoveY(this Transform t, float endValue, float duration, bool snapping = false)
+        public static Tweener DOMoveY(this Transform t, float endValue, float duration)
             => Make(t, () => t.position.y, y => { var p = t.position; p.y = y; t.position = p; }, endValue, duration);
-        public static Tweener DOMoveZ(this Transform t, float endValue, float duration, bool snapping = false)
+        public static Tweener DOMoveZ(this Transform t, float endValue, float duration)
             => Make(t, () => t.position.z, z => { var p = t.position; p.z = z; t.position = p; }, endValue, duration);
 
-        public static Tweener DOLocalMove(this Transform t, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMove(this Transform t, Vector3 endValue, float duration)
             => Make(t, () => t.localPosition, v => t.localPosition = v, endValue, duration);
-        public static Tweener DOLocalMoveX(this Transform t, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveX(this Transform t, float endValue, float duration)
             => Make(t, () => t.localPosition.x, x => { var p = t.localPosition; p.x = x; t.localPosition = p; }, endValue, duration);
-        public static Tweener DOLocalMoveY(this Transform t, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveY(this Transform t, float endValue, float duration)
             => Make(t, () => t.localPosition.y, y => { var p = t.localPosition; p.y = y; t.localPosition = p; }, endValue, duration);
-        public static Tweener DOLocalMoveZ(this Transform t, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveZ(this Transform t, float endValue, float duration)
             => Make(t, () => t.localPosition.z, z => { var p = t.localPosition; p.z = z; t.localPosition = p; }, endValue, duration);
 
         public static Tweener DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
@@ -55,7 +55,7 @@ namespace DG.Tweening
         public static Tweener DOScaleZ(this Transform t, float endValue, float duration)
             => Make(t, () => t.localScale.z, z => { var s = t.localScale; s.z = z; t.localScale = s; }, endValue, duration);
 
-        public static Tweener DOAnchorPos(this RectTransform t, Vector2 endValue, float duration, bool snapping = false)
+        public static Tweener DOAnchorPos(this RectTransform t, Vector2 endValue, float duration)
             => Make(t, () => t.anchoredPosition, v => t.anchoredPosition = v, endValue, duration);
 
         public static Tweener DOColor(this Material m, Color endValue, float duration)
@@ -77,8 +77,8 @@ namespace DG.Tweening
             if (Ok(t) && t.parent == null) { t.loops = loops == 0 ? 1 : loops; t.loopType = loopType; }
             return t;
         }
-        public static T SetRelative<T>(this T t, bool isRelative = true) where T : Tween { if (Ok(t) && !t.started) t.relative = isRelative; return t; }
-        public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween { if (Ok(t)) t.autoKill = autoKillOnCompletion; return t; }
+        public static T SetRelative<T>(this T t) where T : Tween { if (Ok(t) && !t.started) t.relative = true; return t; }
+        public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion) where T : Tween { if (Ok(t)) t.autoKill = autoKillOnCompletion; return t; }
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { if (Ok(t)) t.independent = isIndependentUpdate; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { if (Ok(t)) t.onComplete = action; return t; }
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { if (Ok(t)) t.onUpdate = action; return t; }

@@ -3,10 +3,10 @@ namespace DG.Tweening
 {
     public static class DOVirtual
     {
-        public static Tween DelayedCall(float delay, TweenCallback callback, bool ignoreTimeScale = true)
+        public static Tween DelayedCall(float delay, TweenCallback callback)
         {
             var s = DOTween.Sequence().AppendInterval(delay).OnComplete(callback);
-            if (ignoreTimeScale) s.SetUpdate(true);
+            s.SetUpdate(true);
             return s;
         }
     }

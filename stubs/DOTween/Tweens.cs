@@ -8,7 +8,7 @@ using UnityEngine;
 namespace DG.Tweening
 {
     public delegate void TweenCallback();
-    public enum LoopType { Restart, Yoyo, Incremental }
+    public enum LoopType { Restart, Incremental }
     public enum RotateMode { Fast, FastBeyond360 }
 
     public abstract class Tween
@@ -130,7 +130,6 @@ namespace DG.Tweening
         internal override void Render(float p, int loop)
         {
             float tt = duration > 0f ? EaseManager.Evaluate(ease, p, duration) * duration : 0f;
-            if (loopType == LoopType.Yoyo && (loop & 1) == 1) tt = duration - tt;
             if (loop != lastLoop || tt < lastTT)
             {
                 for (int i = parts.Count - 1; i >= 0; i--)
@@ -263,7 +262,6 @@ namespace DG.Tweening.Core
 
         internal override void Render(float p, int loop)
         {
-            if (loopType == LoopType.Yoyo && (loop & 1) == 1) p = duration - p;
             T1 s = startV, e = endV;
             if (loopType == LoopType.Incremental && loop > 0) { s = Plug<T1>.Lerp(startV, endV, loop); e = Plug<T1>.Lerp(startV, endV, loop + 1); }
             setter(Plug<T1>.Lerp(s, e, EaseManager.Evaluate(ease, p, duration)));

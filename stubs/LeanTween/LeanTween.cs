@@ -5,8 +5,7 @@ using UnityEngine;
 
 public enum LeanTweenType
 {
-    notUsed, linear, easeOutQuad, easeInQuad, easeInOutQuad, easeInCubic, easeOutCubic, easeInOutCubic,
-    easeInSine, easeOutSine, easeInOutSine, easeInBack, easeOutBack, easeInOutBack, once, clamp, pingPong
+    linear, easeOutQuad, easeInSine, once, clamp
 }
 
 public class LTDescr
@@ -18,49 +17,26 @@ public class LTDescr
     public float time, delay, passed;
     public int loopCount;
     public LeanTweenType easeType = LeanTweenType.linear, loopType = LeanTweenType.once;
-    internal bool started, reversed;
+    internal bool started;
     internal Action onComplete;
-    public int uniqueId { get; internal set; }
-    public GameObject gameObject => target;
 
     public LTDescr setEase(LeanTweenType t) { easeType = t; return this; }
-    public LTDescr setEaseLinear() => setEase(LeanTweenType.linear);
-    public LTDescr setEaseInQuad() => setEase(LeanTweenType.easeInQuad);
     public LTDescr setEaseOutQuad() => setEase(LeanTweenType.easeOutQuad);
-    public LTDescr setEaseInOutQuad() => setEase(LeanTweenType.easeInOutQuad);
     public LTDescr setEaseInSine() => setEase(LeanTweenType.easeInSine);
-    public LTDescr setEaseOutSine() => setEase(LeanTweenType.easeOutSine);
-    public LTDescr setEaseInOutSine() => setEase(LeanTweenType.easeInOutSine);
-    public LTDescr setEaseOutBack() => setEase(LeanTweenType.easeOutBack);
     public LTDescr setDelay(float d) { delay = d; return this; }
-    public LTDescr setTime(float t) { time = t; return this; }
-    public LTDescr setOnComplete(Action a) { onComplete = a; return this; }
     public LTDescr setRepeat(int n)
     {
         loopCount = n;
         if (n != 0 && n != 1 && loopType == LeanTweenType.once) loopType = LeanTweenType.clamp;
         return this;
     }
-    public LTDescr setLoopClamp() { loopType = LeanTweenType.clamp; if (loopCount == 0) loopCount = -1; return this; }
-    public LTDescr setLoopPingPong() { loopType = LeanTweenType.pingPong; if (loopCount == 0) loopCount = -1; return this; }
 
     internal static float Ease(LeanTweenType t, float v)
     {
-        const float s = 1.70158f;
         switch (t)
         {
-            case LeanTweenType.easeInQuad: return v * v;
             case LeanTweenType.easeOutQuad: return v * (2f - v);
-            case LeanTweenType.easeInOutQuad: return v < 0.5f ? 2f * v * v : -1f + (4f - 2f * v) * v;
-            case LeanTweenType.easeInCubic: return v * v * v;
-            case LeanTweenType.easeOutCubic: v -= 1f; return v * v * v + 1f;
-            case LeanTweenType.easeInOutCubic: return v < 0.5f ? 4f * v * v * v : 1f + 4f * (v - 1f) * (v - 1f) * (v - 1f);
             case LeanTweenType.easeInSine: return 1f - Mathf.Cos(v * Mathf.PI / 2f);
-            case LeanTweenType.easeOutSine: return Mathf.Sin(v * Mathf.PI / 2f);
-            case LeanTweenType.easeInOutSine: return -(Mathf.Cos(Mathf.PI * v) - 1f) / 2f;
-            case LeanTweenType.easeInBack: return v * v * ((s + 1f) * v - s);
-            case LeanTweenType.easeOutBack: v -= 1f; return v * v * ((s + 1f) * v + s) + 1f;
-            case LeanTweenType.easeInOutBack: return v < 0.5f ? 2f * v * v * ((s * 1.525f + 1f) * 2f * v - s * 1.525f) : 1f + 2f * (v - 1f) * (v - 1f) * ((s * 1.525f + 1f) * 2f * (v - 1f) + s * 1.525f);
             default: return v;
         }
     }
@@ -73,14 +49,13 @@ public class LTDescr
         if (!started) { started = true; if (getter != null) from = getter(target); }
         passed += dt;
         float ratio = time <= 0f ? 1f : Mathf.Clamp01(passed / time);
-        float e = Ease(easeType, reversed ? 1f - ratio : ratio);
+        float e = Ease(easeType, ratio);
         apply?.Invoke(target, from, to, e);
         if (ratio < 1f) return true;
         if (loopType != LeanTweenType.once && loopCount != 0 && loopCount != 1)
         {
             if (loopCount > 0) loopCount--;
             passed = 0f;
-            if (loopType == LeanTweenType.pingPong) reversed = !reversed;
             return true;
         }
         onComplete?.Invoke();
@@ -98,14 +73,12 @@ public class LTSeq
         return this;
     }
     public LTSeq append(Action callback) { LeanTween.delayedCall(totalDelay, callback); return this; }
-    public LTSeq append(float delay) { totalDelay += delay; return this; }
 }
 
 public static class LeanTween
 {
     static readonly List<LTDescr> tweens = new List<LTDescr>();
     static bool hooked;
-    static int ids;
 
     static void Hook()
     {
@@ -129,7 +102,7 @@ public static class LeanTween
     static LTDescr Add(GameObject go, Vector3 to, float time, Func<GameObject, Vector3> getter, Action<GameObject, Vector3, Vector3, float> apply)
     {
         Hook();
-        var d = new LTDescr { target = go, to = to, time = time, getter = getter, apply = apply, uniqueId = ++ids };
+        var d = new LTDescr { target = go, to = to, time = time, getter = getter, apply = apply };
         tweens.Add(d);
         return d;
     }
@@ -138,14 +111,8 @@ public static class LeanTween
 
     public static LTDescr move(GameObject go, Vector3 to, float time) =>
         Add(go, to, time, g => g.transform.position, (g, a, b, t) => g.transform.position = Lerp(a, b, t));
-    public static LTDescr moveLocal(GameObject go, Vector3 to, float time) =>
-        Add(go, to, time, g => g.transform.localPosition, (g, a, b, t) => g.transform.localPosition = Lerp(a, b, t));
-    public static LTDescr moveX(GameObject go, float to, float time) => MoveAxis(go, to, time, 0, false);
     public static LTDescr moveY(GameObject go, float to, float time) => MoveAxis(go, to, time, 1, false);
-    public static LTDescr moveZ(GameObject go, float to, float time) => MoveAxis(go, to, time, 2, false);
-    public static LTDescr moveLocalX(GameObject go, float to, float time) => MoveAxis(go, to, time, 0, true);
     public static LTDescr moveLocalY(GameObject go, float to, float time) => MoveAxis(go, to, time, 1, true);
-    public static LTDescr moveLocalZ(GameObject go, float to, float time) => MoveAxis(go, to, time, 2, true);
 
     static LTDescr MoveAxis(GameObject go, float to, float time, int axis, bool local) =>
         Add(go, new Vector3(to, to, to), time,
@@ -169,9 +136,6 @@ public static class LeanTween
             (g, a, b, t) => g.transform.localRotation = start * Quaternion.AngleAxis(b.x * t, axis));
     }
 
-    public static LTDescr rotate(GameObject go, Vector3 to, float time) =>
-        Add(go, to, time, g => g.transform.eulerAngles, (g, a, b, t) => g.transform.rotation = Quaternion.Slerp(Quaternion.Euler(a), Quaternion.Euler(b), t));
-
     // The alpha of the colour of every renderer's material under the object.
     public static LTDescr alpha(GameObject go, float to, float time) =>
         Add(go, new Vector3(to, 0f, 0f), time,
@@ -193,12 +157,6 @@ public static class LeanTween
         d.onComplete = callback;
         return d;
     }
-    public static LTDescr delayedCall(GameObject go, float delay, Action callback) { var d = delayedCall(delay, callback); d.target = go; return d; }
 
     public static LTSeq sequence(bool initSequence = true) => new LTSeq();
-
-    public static void cancel(GameObject go) => tweens.RemoveAll(t => t.target == go && go != null);
-    public static void cancel(int uniqueId) => tweens.RemoveAll(t => t.uniqueId == uniqueId);
-    public static void cancelAll() => tweens.Clear();
-    public static bool isTweening(GameObject go) => tweens.Exists(t => t.target == go && go != null);
 }

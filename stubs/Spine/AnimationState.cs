@@ -17,11 +17,10 @@ namespace Spine
     {
         public EventData Data { get; }
         public float Time { get; }
-        public int Int; public float Float; public string String;
         public Event(float time, EventData data) { Time = time; Data = data; }
     }
 
-    public class AtlasPage { public string name; public object rendererObject; public int width, height; }
+    public class AtlasPage { public string name; public int width, height; }
 
     // Skeleton files are art and not here: an animation that no file describes lasts DefaultDuration.
     public class SkeletonData
@@ -44,23 +43,17 @@ namespace Spine
     {
         public SkeletonData Data { get; }
         public string Skin { get; private set; }
-        public float X, Y, ScaleX = 1f, ScaleY = 1f, R = 1f, G = 1f, B = 1f, A = 1f;
         public Skeleton(SkeletonData data) { Data = data; }
         public void SetSkin(string skinName) { Skin = skinName; }
-        public void SetToSetupPose() { }
-        public void UpdateWorldTransform() { }
     }
 
     public class TrackEntry
     {
         public Animation Animation { get; internal set; }
-        public int TrackIndex { get; internal set; }
         public bool Loop { get; set; }
         public float Delay { get; set; }
         public float TrackTime { get; set; }
         public float TimeScale { get; set; } = 1f;
-        public float AnimationEnd => Animation.Duration;
-        public bool IsComplete => TrackTime >= Animation.Duration;
         public TrackEntry Next { get; internal set; }
         internal bool completed;
         public event AnimationState.TrackEntryDelegate Start, Interrupt, End, Dispose, Complete;
@@ -90,7 +83,7 @@ namespace Spine
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop) => SetAnimation(trackIndex, Data.FindAnimation(animationName), loop);
         public TrackEntry SetAnimation(int trackIndex, Animation animation, bool loop)
         {
-            var entry = new TrackEntry { Animation = animation, TrackIndex = trackIndex, Loop = loop };
+            var entry = new TrackEntry { Animation = animation, Loop = loop };
             SetCurrent(trackIndex, entry, true);
             return entry;
         }
@@ -98,7 +91,7 @@ namespace Spine
         public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay) => AddAnimation(trackIndex, Data.FindAnimation(animationName), loop, delay);
         public TrackEntry AddAnimation(int trackIndex, Animation animation, bool loop, float delay)
         {
-            var entry = new TrackEntry { Animation = animation, TrackIndex = trackIndex, Loop = loop };
+            var entry = new TrackEntry { Animation = animation, Loop = loop };
             var last = GetCurrent(trackIndex);
             if (last == null) { entry.Delay = Math.Max(0f, delay); SetCurrent(trackIndex, entry, false); return entry; }
             while (last.Next != null) last = last.Next;
@@ -112,18 +105,6 @@ namespace Spine
             }
             entry.Delay = delay;
             return entry;
-        }
-
-        public TrackEntry SetEmptyAnimation(int trackIndex, float mixDuration) => SetAnimation(trackIndex, new Animation("<empty>", 0f), false);
-
-        public void ClearTracks() { for (int i = 0; i < tracks.Count; i++) ClearTrack(i); }
-        public void ClearTrack(int trackIndex)
-        {
-            var cur = GetCurrent(trackIndex);
-            if (cur == null) return;
-            tracks[trackIndex] = null;
-            cur.Next = null;
-            cur.OnEnd(); End?.Invoke(cur); Dispose?.Invoke(cur);
         }
 
         void SetCurrent(int index, TrackEntry entry, bool interrupt)

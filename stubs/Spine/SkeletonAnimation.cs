@@ -6,9 +6,6 @@ namespace Spine.Unity
 {
     public class SkeletonDataAsset : ScriptableObject
     {
-        public AtlasPage[] atlasPages = new AtlasPage[0];
-        public float defaultMix;
-        public float defaultAnimationDuration = SkeletonData.DefaultDuration;
         SkeletonData data;
         public SkeletonData GetSkeletonData(bool quiet) => data ??= new SkeletonData(name);
         public void Clear() { data = null; }
@@ -16,7 +13,6 @@ namespace Spine.Unity
 
     public class MeshGenerator
     {
-        public bool useClipping = true;
         public int VertexCount => 0;
         public void Begin() { }
             }
@@ -24,11 +20,8 @@ namespace Spine.Unity
     // The interfaces that src/Spine declares cannot be named here (src builds on this project, not the reverse).
     public class SkeletonRenderer : MonoBehaviour
     {
-        public delegate void SkeletonRendererDelegate(SkeletonRenderer skeletonRenderer);
-        public event SkeletonRendererDelegate OnRebuild;
         public SkeletonDataAsset skeletonDataAsset;
         public string initialSkinName;
-        public bool initialFlipX, initialFlipY;
         [System.NonSerialized] public bool valid;
         [System.NonSerialized] public Skeleton skeleton;
         protected readonly MeshGenerator meshGenerator = new MeshGenerator();
@@ -45,10 +38,9 @@ namespace Spine.Unity
             if (valid && !overwrite) return;
             ClearState();
             var data = skeletonDataAsset != null ? skeletonDataAsset.GetSkeletonData(false) : new SkeletonData(name);
-            skeleton = new Skeleton(data) { ScaleX = initialFlipX ? -1f : 1f, ScaleY = initialFlipY ? -1f : 1f };
+            skeleton = new Skeleton(data);
             if (!string.IsNullOrEmpty(initialSkinName)) skeleton.SetSkin(initialSkinName);
             valid = true;
-            OnRebuild?.Invoke(this);
         }
 
     }
@@ -66,17 +58,6 @@ namespace Spine.Unity
         // Made with the skeleton on first use, so it is there before Awake as well.
         public Spine.AnimationState state { get { Initialize(false); return animationState; } }
         public Spine.AnimationState AnimationState => state;
-
-        public string AnimationName
-        {
-            get { var e = state.GetCurrent(0); return e?.Animation.Name; }
-            set
-            {
-                _animationName = value;
-                if (string.IsNullOrEmpty(value)) state.ClearTrack(0);
-                else if (AnimationName != value) state.SetAnimation(0, value, loop);
-            }
-        }
 
         public override void ClearState() { base.ClearState(); animationState = null; }
 
