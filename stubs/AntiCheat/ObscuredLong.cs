@@ -14,14 +14,10 @@ public struct ObscuredLong : IEquatable<ObscuredLong>, IComparable<ObscuredLong>
         hiddenValue = value ^ currentCryptoKey;
     }
 
-    public static long Encrypt(long value, long key) => value ^ key;
-    public static long Decrypt(long value, long key) => value ^ key;
     public long GetDecrypted() => hiddenValue ^ currentCryptoKey;
 
     public static implicit operator ObscuredLong(long value) => new ObscuredLong(value);
     public static implicit operator long(ObscuredLong value) => value.GetDecrypted();
-    public static ObscuredLong operator ++(ObscuredLong v) => new ObscuredLong(v.GetDecrypted() + 1);
-    public static ObscuredLong operator --(ObscuredLong v) => new ObscuredLong(v.GetDecrypted() - 1);
 
     public bool Equals(ObscuredLong other) => GetDecrypted() == other.GetDecrypted();
     public override bool Equals(object obj) => obj is ObscuredLong o ? Equals(o) : obj is long l && GetDecrypted() == l;

@@ -10,8 +10,6 @@ namespace AssetBundles
 {
     public class AssetBundleManifest : Object
     {
-        public string[] GetAllAssetBundles() => new string[0];
-        public string[] GetAllDependencies(string assetBundleName) => new string[0];
     }
 
     public abstract class AssetBundleLoadOperation : IEnumerator
@@ -38,19 +36,12 @@ namespace AssetBundles
     public static class AssetBundleManager
     {
         public enum LogMode { All, JustErrors }
-        public enum LogType { Info, Warning, Error }
 
         public static LogMode logMode = LogMode.All;
-        public static string BaseDownloadingURL { get; set; } = "";
         public static AssetBundleManifest AssetBundleManifestObject { get; private set; }
 
-        public static void Reset() { AssetBundleManifestObject = null; BaseDownloadingURL = ""; }
-        public static void SetSourceAssetBundleDirectory(string relativePath) => BaseDownloadingURL = Application.streamingAssetsPath + relativePath;
-        public static void SetSourceAssetBundleURL(string absolutePath)
-        {
-            if (!absolutePath.EndsWith("/")) absolutePath += "/";
-            BaseDownloadingURL = absolutePath;
-        }
+        public static void Reset() { AssetBundleManifestObject = null; }
+        public static void SetSourceAssetBundleURL(string absolutePath) { }
         public static void SetDevelopmentAssetBundleServer() => SetSourceAssetBundleURL("http://127.0.0.1:7888/");
 
         public static AssetBundleLoadManifestOperation Initialize()
@@ -64,8 +55,6 @@ namespace AssetBundles
             if (logMode == LogMode.All) Debug.Log("Loading " + assetName + " from " + assetBundleName + " bundle");
             return new AssetBundleLoadAssetOperation(FindInResources(assetBundleName, assetName, type) ?? Resources.Placeholder(type, assetName));
         }
-
-        public static void UnloadAssetBundle(string assetBundleName) { }
 
         // The bundle name is a lowercased folder, so the file is looked up under Resources ignoring case.
         static Object FindInResources(string bundle, string asset, Type type)

@@ -6,10 +6,10 @@ namespace EZCameraShake
 {
     public class CameraShakeInstance
     {
-        public float Magnitude, Roughness, fadeIn, fadeOut, age;
+        public float Magnitude, fadeIn, fadeOut, age;
         public Vector3 PositionInfluence = new Vector3(0.15f, 0.15f, 0.15f), RotationInfluence = Vector3.one;
         public CameraShakeInstance(float magnitude, float roughness, float fadeInTime, float fadeOutTime)
-        { Magnitude = magnitude; Roughness = roughness; fadeIn = fadeInTime; fadeOut = fadeOutTime; }
+        { Magnitude = magnitude; fadeIn = fadeInTime; fadeOut = fadeOutTime; }
         public float Envelope => fadeIn > 0f && age < fadeIn ? age / fadeIn : fadeOut <= 0f ? (age <= fadeIn ? 1f : 0f) : Mathf.Clamp01(1f - (age - fadeIn) / fadeOut);
         public bool IsDone => age >= fadeIn + fadeOut;
     }
@@ -17,23 +17,18 @@ namespace EZCameraShake
     public class CameraShaker : MonoBehaviour
     {
         public static CameraShaker Instance;
-        public Vector3 DefaultPosInfluence = new Vector3(0.15f, 0.15f, 0.15f), DefaultRotInfluence = new Vector3(1f, 1f, 1f);
-        public Vector3 RestPositionOffset, RestRotationOffset;
         readonly List<CameraShakeInstance> shakes = new List<CameraShakeInstance>();
         readonly System.Random rng = new System.Random();
 
         void Awake() { Instance = this; }
         void OnDestroy() { if (Instance == this) Instance = null; }
 
-        public CameraShakeInstance ShakeOnce(float magnitude, float roughness, float fadeInTime, float fadeOutTime) =>
-            ShakeOnce(magnitude, roughness, fadeInTime, fadeOutTime, DefaultPosInfluence, DefaultRotInfluence);
-        public CameraShakeInstance ShakeOnce(float magnitude, float roughness, float fadeInTime, float fadeOutTime, Vector3 posInfluence, Vector3 rotInfluence)
+        public CameraShakeInstance ShakeOnce(float magnitude, float roughness, float fadeInTime, float fadeOutTime)
         {
-            var s = new CameraShakeInstance(magnitude, roughness, fadeInTime, fadeOutTime) { PositionInfluence = posInfluence, RotationInfluence = rotInfluence };
+            var s = new CameraShakeInstance(magnitude, roughness, fadeInTime, fadeOutTime);
             shakes.Add(s);
             return s;
         }
-        public List<CameraShakeInstance> ShakeInstances => new List<CameraShakeInstance>(shakes);
 
         float Noise() => (float)(rng.NextDouble() * 2.0 - 1.0);
 
@@ -49,8 +44,8 @@ namespace EZCameraShake
                 pos += Vector3.Scale(n, s.PositionInfluence);
                 rot += Vector3.Scale(n, s.RotationInfluence);
             }
-            transform.localPosition = pos + RestPositionOffset;
-            transform.localEulerAngles = rot + RestRotationOffset;
+            transform.localPosition = pos;
+            transform.localEulerAngles = rot;
         }
     }
 }

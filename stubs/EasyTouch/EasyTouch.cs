@@ -5,15 +5,9 @@ public class EasyTouch : MonoBehaviour
 {
     public delegate void TouchHandler(Vector2 position);
     public static event TouchHandler On_TouchStart, On_TouchUp;
-    public static EasyTouch instance;
-    public bool enable = true;
-
-    void Awake() { instance = this; }
-    void OnDestroy() { if (instance == this) instance = null; }
 
     void Update()
     {
-        if (!enable) return;
         if (Input.GetMouseButtonDown(0)) On_TouchStart?.Invoke(Input.mousePosition);
         if (Input.GetMouseButtonUp(0)) On_TouchUp?.Invoke(Input.mousePosition);
     }

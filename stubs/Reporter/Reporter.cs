@@ -3,6 +3,5 @@ using UnityEngine;
 
 public class Reporter : MonoBehaviour
 {
-    public bool show;
     public void OnGUIDraw() { }
 }

@@ -14,7 +14,6 @@ namespace SimpleJson
 
     public class JsonArray : List<object>
     {
-        public override string ToString() => SimpleJson.SerializeObject(this);
     }
 
     public static class SimpleJson

@@ -1,8 +1,7 @@
-// Stand-in for UIWidgets: src imports the namespace only; it holds the library's small string helper.
+// Stand-in for UIWidgets: src imports the namespace only; it holds one of the library's classes so that the namespace exists.
 namespace UIWidgets
 {
     public static class UtilitiesCompare
     {
-        public static int Compare(string x, string y) => string.CompareOrdinal(x, y);
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UniRx: Unit, Subject, ReactiveProperty and the disposal helpers (on System.Reactive subjects).
+// Stand-in for UniRx: Unit, Subject and ReactiveProperty (on System.Reactive subjects).
 using System;
 using System.Collections.Generic;
 using RxSubjects = System.Reactive.Subjects;
@@ -17,12 +17,9 @@ namespace UniRx
         public static bool operator !=(Unit a, Unit b) => false;
     }
 
-    public interface ISubject<T> : IObserver<T>, IObservable<T> { }
-
-    public sealed class Subject<T> : ISubject<T>, IDisposable
+    public sealed class Subject<T> : IObserver<T>, IObservable<T>, IDisposable
     {
         readonly RxSubjects.Subject<T> inner = new RxSubjects.Subject<T>();
-        public bool HasObservers => inner.HasObservers;
         public void OnNext(T value) => inner.OnNext(value);
         public void OnError(Exception error) => inner.OnError(error);
         public void OnCompleted() => inner.OnCompleted();
@@ -30,14 +27,9 @@ namespace UniRx
         public void Dispose() => inner.Dispose();
     }
 
-    public interface IReadOnlyReactiveProperty<T> : IObservable<T>
-    {
-        T Value { get; }
-    }
-
     // Notifies only when the value changes; a new subscriber first gets the current value.
     [Serializable]
-    public class ReactiveProperty<T> : IReadOnlyReactiveProperty<T>, IDisposable
+    public class ReactiveProperty<T> : IObservable<T>, IDisposable
     {
         readonly RxSubjects.BehaviorSubject<T> subject;
 
@@ -50,31 +42,8 @@ namespace UniRx
             set { if (!EqualityComparer<T>.Default.Equals(subject.Value, value)) subject.OnNext(value); }
         }
 
-        public void SetValueAndForceNotify(T value) => subject.OnNext(value);
         public IDisposable Subscribe(IObserver<T> observer) => subject.Subscribe(observer);
         public void Dispose() => subject.OnCompleted();
         public override string ToString() => Value == null ? "(null)" : Value.ToString();
-    }
-
-    public static class DisposableExtensions
-    {
-        public static T AddTo<T>(this T disposable, UnityEngine.GameObject gameObject) where T : IDisposable
-        {
-            if (gameObject == null) { disposable.Dispose(); return disposable; }
-            System.ObservableExtensions.Subscribe(Triggers.ObservableTriggerExtensions.OnDestroyAsObservable(gameObject), _ => disposable.Dispose());
-            return disposable;
-        }
-
-        public static T AddTo<T>(this T disposable, UnityEngine.Component component) where T : IDisposable
-        {
-            if (component == null) { disposable.Dispose(); return disposable; }
-            return AddTo(disposable, component.gameObject);
-        }
-
-        public static T AddTo<T>(this T disposable, ICollection<IDisposable> container) where T : IDisposable
-        {
-            container.Add(disposable);
-            return disposable;
-        }
     }
 }

@@ -11,7 +11,6 @@ namespace UniRx.Toolkit
     {
         readonly Queue<T> pool = new Queue<T>();
 
-        protected int MaxPoolCount => int.MaxValue;
         public int Count => pool.Count;
 
         protected abstract T CreateInstance();
@@ -31,17 +30,15 @@ namespace UniRx.Toolkit
         public void Return(T instance)
         {
             if (instance == null) throw new ArgumentNullException(nameof(instance));
-            if (pool.Count + 1 > MaxPoolCount) throw new InvalidOperationException("Reached Max PoolSize");
             OnBeforeReturn(instance);
             pool.Enqueue(instance);
         }
 
-        public void Clear(bool callOnBeforeRent = false)
+        public void Clear()
         {
             while (pool.Count > 0)
             {
                 var instance = pool.Dequeue();
-                if (callOnBeforeRent && instance != null) OnBeforeRent(instance);
                 OnClear(instance);
             }
         }

@@ -7,45 +7,18 @@ using Rx = System.Reactive.Linq.Observable;
 
 namespace UniRx
 {
-    public enum FrameCountType { Update, FixedUpdate, EndOfFrame }
-
     public static class Observable
     {
-        public static IObservable<T> Return<T>(T value) => Rx.Return(value);
         public static IObservable<Unit> ReturnUnit() => Rx.Return(Unit.Default);
-        public static IObservable<T> Merge<T>(params IObservable<T>[] sources) => Rx.Merge(sources);
         public static IObservable<T> Merge<T>(this IObservable<T> first, params IObservable<T>[] seconds) => Rx.Merge(new[] { first }.Concat(seconds));
 
-        public static IObservable<long> Timer(TimeSpan dueTime) => Rx.Timer(dueTime, FrameLoop.Instance);
-        public static IObservable<long> Timer(TimeSpan dueTime, TimeSpan period) => Rx.Timer(dueTime, period, FrameLoop.Instance);
-        public static IObservable<long> Interval(TimeSpan period) => Rx.Interval(period, FrameLoop.Instance);
-
-        public static IObservable<long> TimerFrame(int dueTimeFrameCount, FrameCountType frameCountType = FrameCountType.Update) =>
+        public static IObservable<long> TimerFrame(int dueTimeFrameCount) =>
             Rx.Create<long>(o => FrameLoop.Instance.AfterFrames(dueTimeFrameCount, () => { o.OnNext(0); o.OnCompleted(); }));
-
-        public static IObservable<Unit> NextFrame(FrameCountType frameCountType = FrameCountType.Update) =>
-            Rx.Create<Unit>(o => FrameLoop.Instance.AfterFrames(1, () => { o.OnNext(Unit.Default); o.OnCompleted(); }));
-
-        public static IObservable<long> IntervalFrame(int intervalFrameCount, FrameCountType frameCountType = FrameCountType.Update) =>
-            Rx.Create<long>(o =>
-            {
-                long count = 0;
-                int next = UnityEngine.Time.frameCount + Math.Max(1, intervalFrameCount);
-                return FrameLoop.Instance.EveryFrame(() =>
-                {
-                    if (UnityEngine.Time.frameCount < next) return;
-                    next = UnityEngine.Time.frameCount + Math.Max(1, intervalFrameCount);
-                    o.OnNext(count++);
-                });
-            });
-
-        // Emits from the frame after subscription on, once per frame.
-        public static IObservable<long> EveryUpdate() => IntervalFrame(1);
 
         public static IObservable<T> Delay<T>(this IObservable<T> source, TimeSpan dueTime) =>
             Shift(source, run => FrameLoop.Instance.AfterSeconds(dueTime.TotalSeconds, run));
 
-        public static IObservable<T> DelayFrame<T>(this IObservable<T> source, int frameCount, FrameCountType frameCountType = FrameCountType.Update) =>
+        public static IObservable<T> DelayFrame<T>(this IObservable<T> source, int frameCount) =>
             Shift(source, run => FrameLoop.Instance.AfterFrames(frameCount, run));
 
         // Passes each value and the completion on later, as `later` schedules them; errors pass at once.

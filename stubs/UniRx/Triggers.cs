@@ -34,8 +34,5 @@ namespace UniRx.Triggers
             if (trigger == null) trigger = gameObject.AddComponent<ObservableDestroyTrigger>();
             return trigger.OnDestroyAsObservable();
         }
-
-        public static IObservable<Unit> OnDestroyAsObservable(this Component component) =>
-            component == null ? Observable.ReturnUnit() : component.gameObject.OnDestroyAsObservable();
     }
 }
