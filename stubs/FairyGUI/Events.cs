@@ -23,10 +23,6 @@ namespace FairyGUI
         public bool isEmpty => _calls.Count == 0;
         public void Add(EventCallback1 callback) { if (!_calls.Contains(callback)) _calls.Add(callback); }
         public void Add(EventCallback0 callback) { if (!_calls.Contains(callback)) _calls.Add(callback); }
-        public void Remove(EventCallback1 callback) { _calls.Remove(callback); }
-        public void Remove(EventCallback0 callback) { _calls.Remove(callback); }
-        public void Set(EventCallback1 callback) { _calls.Clear(); if (callback != null) _calls.Add(callback); }
-        public void Set(EventCallback0 callback) { _calls.Clear(); if (callback != null) _calls.Add(callback); }
         public void Clear() { _calls.Clear(); }
 
         public bool Call() => Call(null);

@@ -4,8 +4,6 @@ using UnityEngine;
 
 namespace FairyGUI
 {
-    public delegate void PlayCompleteCallback();
-
     public class GComponent : GObject
     {
         internal readonly List<GObject> ChildList = new List<GObject>();
@@ -87,12 +85,6 @@ namespace FairyGUI
 
         public ScrollPane scrollPane => _scrollPane ??= new ScrollPane();
         public float viewWidth { get => width; set => width = value; }
-        public override void Dispose()
-        {
-            if (isDisposed) return;
-            foreach (var t in _transitions) t.Stop();
-            base.Dispose();
-        }
     }
 
     public class ScrollPane
@@ -104,8 +96,6 @@ namespace FairyGUI
     {
         public string name = "";
         int _selectedIndex;
-        public EventListener onChanged;
-        public Controller() { onChanged = new EventListener(this, "onChanged"); }
 
         public int selectedIndex
         {
@@ -114,46 +104,14 @@ namespace FairyGUI
             {
                 if (_selectedIndex == value) return;
                 _selectedIndex = value;
-                onChanged.Call();
             }
         }
     }
 
-    // Transitions have no timeline here (the package is not here): Play completes on the next frame
-    // after its delay, times over (-1 plays until Stop).
+    // Transitions have no timeline here (the package is not here), so Play has nothing to run.
     public class Transition
     {
         public string name = "";
-        public bool playing { get; private set; }
-        PlayCompleteCallback _onComplete;
-        int _times;
-        TimerCallback _tick;
-        public Transition() { _tick = Tick; }
-
-        public void Play() { Play(1, 0, null); }
-        public void Play(int times, float delay, PlayCompleteCallback onComplete) { Play(times, delay, 0, -1, onComplete); }
-        public void Play(int times, float delay, float startTime, float endTime, PlayCompleteCallback onComplete)
-        {
-            Stop(true, true);
-            playing = true;
-            _times = times;
-            _onComplete = onComplete;
-            Timers.inst.Add(Mathf.Max(delay, 0.0001f), times > 0 ? times : 0, _tick);
-        }
-        void Tick(object p)
-        {
-            if (_times > 0 && --_times == 0) Finish(true);
-        }
-        void Finish(bool callback)
-        {
-            Timers.inst.Remove(_tick);
-            if (!playing) return;
-            playing = false;
-            var cb = _onComplete;
-            _onComplete = null;
-            if (callback) cb?.Invoke();
-        }
-        public void Stop() { Stop(true, false); }
-        public void Stop(bool setToComplete, bool processCallback) { Finish(processCallback); }
+        public void Play() { }
     }
 }

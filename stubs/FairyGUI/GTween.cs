@@ -4,17 +4,12 @@ using UnityEngine;
 
 namespace FairyGUI
 {
-    public delegate void GTweenCallback();
-    public delegate void GTweenCallback1(GTweener tweener);
-
     public class GTweener
     {
         static readonly List<GTweener> _active = new List<GTweener>();
         readonly System.Action<float> _apply;
         readonly TimerCallback _tick;
-        float _delay, _duration, _elapsed;
-        GTweenCallback _onComplete, _onUpdate;
-        GTweenCallback1 _onComplete1, _onUpdate1;
+        float _duration, _elapsed;
         public object target { get; private set; }
         public bool completed { get; private set; }
         public float normalizedTime { get; private set; }
@@ -25,39 +20,31 @@ namespace FairyGUI
             _active.Add(this);
             Timers.inst.AddUpdate(_tick);
         }
-        public GTweener SetDelay(float value) { _delay = value; return this; }
-        public GTweener OnComplete(GTweenCallback callback) { _onComplete = callback; return this; }
-        public GTweener OnComplete(GTweenCallback1 callback) { _onComplete1 = callback; return this; }
-        public GTweener OnUpdate(GTweenCallback callback) { _onUpdate = callback; return this; }
-        public GTweener OnUpdate(GTweenCallback1 callback) { _onUpdate1 = callback; return this; }
 
         void Tick(object p)
         {
             _elapsed += Time.deltaTime;
-            float t = _elapsed - _delay;
-            if (t < 0) return;
+            float t = _elapsed;
             normalizedTime = _duration <= 0 ? 1 : Mathf.Clamp01(t / _duration);
             _apply(normalizedTime);
-            _onUpdate?.Invoke(); _onUpdate1?.Invoke(this);
-            if (normalizedTime >= 1) { completed = true; Stop(); _onComplete?.Invoke(); _onComplete1?.Invoke(this); }
+            if (normalizedTime >= 1) { completed = true; Stop(); }
         }
         void Stop() { Timers.inst.Remove(_tick); _active.Remove(this); }
-        public void Kill(bool complete = false)
+        public void Kill()
         {
             if (completed || !_active.Contains(this)) return;
             Stop();
-            if (complete) { completed = true; _apply(1); _onComplete?.Invoke(); _onComplete1?.Invoke(this); }
         }
         internal static void ResetAll() { _active.Clear(); }
-        internal static void KillAll(object target, bool complete)
+        internal static void KillAll(object target)
         {
-            foreach (var t in _active.ToArray()) if (target == null || t.target == target) t.Kill(complete);
+            foreach (var t in _active.ToArray()) if (target == null || t.target == target) t.Kill();
         }
     }
 
     public static class GTween
     {
-        public static void Kill(object target, bool complete = false) { GTweener.KillAll(target, complete); }
+        public static void Kill(object target) { GTweener.KillAll(target); }
     }
 
     public partial class GObject

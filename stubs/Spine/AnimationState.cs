@@ -1,4 +1,4 @@
-// Stand-in for the Spine runtime: skeleton data, animations and the animation state with its track entries and timed events.
+// Stand-in for the Spine runtime: skeleton data, animations and the animation state with its track entries.
 using System;
 using System.Collections.Generic;
 
@@ -7,30 +7,22 @@ namespace Spine
     public class Animation
     {
         public string Name { get; }
-        public float Duration { get; set; }
+        public float Duration { get; }
         public Animation(string name, float duration) { Name = name; Duration = duration; }
         public override string ToString() => Name;
     }
 
-    public class EventData { public string Name { get; } public EventData(string name) { Name = name; } }
     public class Event
     {
-        public EventData Data { get; }
-        public float Time { get; }
-        public Event(float time, EventData data) { Time = time; Data = data; }
     }
 
-    public class AtlasPage { public string name; public int width, height; }
+    public class AtlasPage { }
 
     // Skeleton files are art and not here: an animation that no file describes lasts DefaultDuration.
     public class SkeletonData
     {
         public const float DefaultDuration = 1f;
-        public string Name;
         readonly Dictionary<string, Animation> animations = new Dictionary<string, Animation>();
-        public SkeletonData(string name = null) { Name = name; }
-        public IEnumerable<Animation> Animations => animations.Values;
-        public void AddAnimation(string name, float duration) => animations[name] = new Animation(name, duration);
         public Animation FindAnimation(string name)
         {
             if (name == null) throw new ArgumentNullException(nameof(name));
@@ -42,9 +34,7 @@ namespace Spine
     public class Skeleton
     {
         public SkeletonData Data { get; }
-        public string Skin { get; private set; }
         public Skeleton(SkeletonData data) { Data = data; }
-        public void SetSkin(string skinName) { Skin = skinName; }
     }
 
     public class TrackEntry
@@ -53,38 +43,28 @@ namespace Spine
         public bool Loop { get; set; }
         public float Delay { get; set; }
         public float TrackTime { get; set; }
-        public float TimeScale { get; set; } = 1f;
         public TrackEntry Next { get; internal set; }
-        internal bool completed;
-        public event AnimationState.TrackEntryDelegate Start, Interrupt, End, Dispose, Complete;
-        internal void OnStart() => Start?.Invoke(this);
-        internal void OnInterrupt() => Interrupt?.Invoke(this);
-        internal void OnEnd() { End?.Invoke(this); Dispose?.Invoke(this); }
-        internal void OnComplete() => Complete?.Invoke(this);
         public override string ToString() => Animation?.Name ?? "<none>";
     }
 
     // Keeps the current entry of each track and its queue; time moves only through Update (the
-    // Unity side calls it once a frame), which raises Complete each time an entry passes its
-    // duration (once for a non-looping one) and starts the queued entry when its delay is reached.
+    // Unity side calls it once a frame), which starts the queued entry when its delay is reached.
     public class AnimationState
     {
         public delegate void TrackEntryDelegate(TrackEntry trackEntry);
-        public event TrackEntryDelegate Start, Interrupt, End, Dispose, Complete;
-        public float TimeScale { get; set; } = 1f;
+        public event TrackEntryDelegate Start;
         public SkeletonData Data { get; }
         readonly List<TrackEntry> tracks = new List<TrackEntry>();
 
         public AnimationState(SkeletonData data) { Data = data ?? new SkeletonData(); }
 
         public TrackEntry GetCurrent(int trackIndex) => trackIndex < tracks.Count ? tracks[trackIndex] : null;
-        public IEnumerable<TrackEntry> Tracks => tracks;
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop) => SetAnimation(trackIndex, Data.FindAnimation(animationName), loop);
         public TrackEntry SetAnimation(int trackIndex, Animation animation, bool loop)
         {
             var entry = new TrackEntry { Animation = animation, Loop = loop };
-            SetCurrent(trackIndex, entry, true);
+            SetCurrent(trackIndex, entry);
             return entry;
         }
 
@@ -93,7 +73,7 @@ namespace Spine
         {
             var entry = new TrackEntry { Animation = animation, Loop = loop };
             var last = GetCurrent(trackIndex);
-            if (last == null) { entry.Delay = Math.Max(0f, delay); SetCurrent(trackIndex, entry, false); return entry; }
+            if (last == null) { entry.Delay = Math.Max(0f, delay); SetCurrent(trackIndex, entry); return entry; }
             while (last.Next != null) last = last.Next;
             last.Next = entry;
             if (delay <= 0f)
@@ -107,63 +87,39 @@ namespace Spine
             return entry;
         }
 
-        void SetCurrent(int index, TrackEntry entry, bool interrupt)
+        void SetCurrent(int index, TrackEntry entry)
         {
             while (tracks.Count <= index) tracks.Add(null);
             var old = tracks[index];
             tracks[index] = entry;
-            if (old != null)
-            {
-                old.Next = null;
-                if (interrupt) { old.OnInterrupt(); Interrupt?.Invoke(old); }
-                old.OnEnd(); End?.Invoke(old); Dispose?.Invoke(old);
-            }
-            entry.OnStart(); Start?.Invoke(entry);
+            if (old != null) old.Next = null;
+            Start?.Invoke(entry);
         }
 
         public void Update(float delta)
         {
-            delta *= TimeScale;
             for (int i = 0; i < tracks.Count; i++)
             {
                 var cur = tracks[i];
                 if (cur == null) continue;
-                float d = delta * cur.TimeScale;
+                float d = delta;
                 if (cur.Delay > 0f)
                 {
                     cur.Delay -= d;
                     if (cur.Delay > 0f) continue;
                     d = -cur.Delay; cur.Delay = 0f;
                 }
-                float before = cur.TrackTime;
                 cur.TrackTime += d;
-                FireComplete(cur, before);
                 var next = cur.Next;
                 if (next != null && cur.TrackTime >= next.Delay && tracks[i] == cur)
                 {
                     float over = cur.TrackTime - next.Delay;
                     next.Delay = 0f;
-                    SetCurrent(i, next, true);
+                    SetCurrent(i, next);
                     next.TrackTime = over;
-                    FireComplete(next, 0f);
                 }
             }
         }
 
-        void FireComplete(TrackEntry e, float before)
-        {
-            float dur = e.Animation.Duration;
-            if (e.Loop)
-            {
-                if (dur <= 0f) return;
-                int n = (int)(e.TrackTime / dur) - (int)(before / dur);
-                for (int k = 0; k < n && e.Loop; k++) { e.OnComplete(); Complete?.Invoke(e); }
-            }
-            else if (!e.completed && e.TrackTime >= dur)
-            {
-                e.completed = true;
-                e.OnComplete(); Complete?.Invoke(e);
-            }
-        }
     }
 }

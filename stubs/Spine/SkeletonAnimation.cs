@@ -7,27 +7,19 @@ namespace Spine.Unity
     public class SkeletonDataAsset : ScriptableObject
     {
         SkeletonData data;
-        public SkeletonData GetSkeletonData(bool quiet) => data ??= new SkeletonData(name);
-        public void Clear() { data = null; }
+        public SkeletonData GetSkeletonData(bool quiet) => data ??= new SkeletonData();
     }
 
     public class MeshGenerator
     {
-        public int VertexCount => 0;
-        public void Begin() { }
-            }
+    }
 
     // The interfaces that src/Spine declares cannot be named here (src builds on this project, not the reverse).
     public class SkeletonRenderer : MonoBehaviour
     {
         public SkeletonDataAsset skeletonDataAsset;
-        public string initialSkinName;
         [System.NonSerialized] public bool valid;
         [System.NonSerialized] public Skeleton skeleton;
-        protected readonly MeshGenerator meshGenerator = new MeshGenerator();
-
-        public SkeletonDataAsset SkeletonDataAsset => skeletonDataAsset;
-        public Skeleton Skeleton { get { Initialize(false); return skeleton; } }
 
         public virtual void Awake() => Initialize(false);
 
@@ -37,9 +29,8 @@ namespace Spine.Unity
         {
             if (valid && !overwrite) return;
             ClearState();
-            var data = skeletonDataAsset != null ? skeletonDataAsset.GetSkeletonData(false) : new SkeletonData(name);
+            var data = skeletonDataAsset != null ? skeletonDataAsset.GetSkeletonData(false) : new SkeletonData();
             skeleton = new Skeleton(data);
-            if (!string.IsNullOrEmpty(initialSkinName)) skeleton.SetSkin(initialSkinName);
             valid = true;
         }
 
@@ -51,13 +42,9 @@ namespace Spine.Unity
         static bool hooked;
 
         [System.NonSerialized] Spine.AnimationState animationState;
-        [SerializeField] protected string _animationName;
-        public bool loop;
-        public float timeScale = 1f;
 
         // Made with the skeleton on first use, so it is there before Awake as well.
         public Spine.AnimationState state { get { Initialize(false); return animationState; } }
-        public Spine.AnimationState AnimationState => state;
 
         public override void ClearState() { base.ClearState(); animationState = null; }
 
@@ -66,7 +53,6 @@ namespace Spine.Unity
             if (valid && !overwrite) return;
             base.Initialize(overwrite);
             animationState = new Spine.AnimationState(skeleton.Data);
-            if (!string.IsNullOrEmpty(_animationName)) animationState.SetAnimation(0, _animationName, loop);
             Hook();
             if (!live.Contains(this)) live.Add(this);
         }
@@ -74,7 +60,7 @@ namespace Spine.Unity
         public void Update(float deltaTime)
         {
             if (!valid) return;
-            animationState.Update(deltaTime * timeScale);
+            animationState.Update(deltaTime);
         }
 
         static void Hook()
