@@ -22,7 +22,6 @@ namespace FairyGUI
 
         public float width { get => _width; set => SetSize(value, _height); }
         public float height { get => _height; set => SetSize(_width, value); }
-        public Vector2 size { get => new Vector2(_width, _height); set => SetSize(value.x, value.y); }
         public void SetSize(float wv, float hv)
         {
             float dw = wv - _width, dh = hv - _height;
@@ -43,14 +42,11 @@ namespace FairyGUI
         public bool grayed;
         public bool enabled { get => !grayed && touchable; set { grayed = !value; touchable = value; } }
 
-        // shared widget state (text, icon/url, colour, fill, progress, selection)
+        // shared widget state (text, icon/url, fill, progress)
         protected string _text = "";
         public virtual string text { get => _text; set { _text = value ?? ""; } }
         public virtual string icon { get; set; }
-        internal Color _color = Color.white;
-        internal float _value, _min, _max = 100;
-        internal int _selectedIndex = -1;
-        internal bool _selected;
+        internal float _value;
 
         GObject _relTarget;
         public void AddRelation(GObject target, RelationType relationType)

@@ -1,30 +1,17 @@
 // Stand-in for FairyGUI: the widget classes, chained so that one object (GStandIn) is every widget type.
 using System.Collections.Generic;
-using UnityEngine;
 
 namespace FairyGUI
 {
     public delegate void ListItemRenderer(int index, GObject item);
 
-    public class GLabel : GComponent
+    public class GButton : GComponent
     {
-        public virtual string title { get => text; set => text = value; }
-    }
-
-    public class GButton : GLabel
-    {
-        public bool selected
-        {
-            get => _selected;
-            set { if (_selected == value) return; _selected = value; onChanged.Call(); }
-        }
         public EventListener onChanged => L("onChanged");
     }
 
     public class GProgressBar : GButton
     {
-        public double min { get => _min; set => _min = (float)value; }
-        public double max { get => _max; set => _max = (float)value; }
         public double value { get => _value; set { KillTween(); _value = (float)value; } }
         GTweener _tween;
         void KillTween() { _tween?.Kill(); _tween = null; }
@@ -44,19 +31,8 @@ namespace FairyGUI
 
         public EventListener onClickItem => L("onClickItem");
 
-        public int selectedIndex
-        {
-            get => _selectedIndex;
-            set
-            {
-                _selectedIndex = value;
-                for (int i = 0; i < ChildList.Count; i++) ChildList[i]._selected = i == value;
-            }
-        }
-
         internal void ClickItem(GObject item)
         {
-            selectedIndex = ChildList.IndexOf(item);
             var l = Existing("onClickItem");
             if (l == null) return;
             var ctx = new EventContext { data = item };
@@ -88,7 +64,6 @@ namespace FairyGUI
 
     public class GTextField : GList
     {
-        public Color color { get => _color; set => _color = value; }
     }
 
     public class GTextInput : GTextField
