@@ -2,7 +2,7 @@
 using System;
 
 [Serializable]
-public struct ObscuredLong : IEquatable<ObscuredLong>, IComparable<ObscuredLong>, IFormattable
+public struct ObscuredLong : IEquatable<ObscuredLong>
 {
     static readonly Random rng = new Random();
     long currentCryptoKey;
@@ -22,7 +22,5 @@ public struct ObscuredLong : IEquatable<ObscuredLong>, IComparable<ObscuredLong>
     public bool Equals(ObscuredLong other) => GetDecrypted() == other.GetDecrypted();
     public override bool Equals(object obj) => obj is ObscuredLong o ? Equals(o) : obj is long l && GetDecrypted() == l;
     public override int GetHashCode() => GetDecrypted().GetHashCode();
-    public int CompareTo(ObscuredLong other) => GetDecrypted().CompareTo(other.GetDecrypted());
     public override string ToString() => GetDecrypted().ToString();
-    public string ToString(string format, IFormatProvider provider) => GetDecrypted().ToString(format, provider);
 }
