@@ -6,8 +6,6 @@ namespace Spine.Unity
 {
     public class SkeletonDataAsset : ScriptableObject
     {
-        SkeletonData data;
-        public SkeletonData GetSkeletonData(bool quiet) => data ??= new SkeletonData();
     }
 
     public class MeshGenerator
@@ -17,7 +15,6 @@ namespace Spine.Unity
     // The interfaces that src/Spine declares cannot be named here (src builds on this project, not the reverse).
     public class SkeletonRenderer : MonoBehaviour
     {
-        public SkeletonDataAsset skeletonDataAsset;
         [System.NonSerialized] public bool valid;
         [System.NonSerialized] public Skeleton skeleton;
 
@@ -29,7 +26,7 @@ namespace Spine.Unity
         {
             if (valid && !overwrite) return;
             ClearState();
-            var data = skeletonDataAsset != null ? skeletonDataAsset.GetSkeletonData(false) : new SkeletonData();
+            var data = new SkeletonData();
             skeleton = new Skeleton(data);
             valid = true;
         }

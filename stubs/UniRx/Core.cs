@@ -29,7 +29,7 @@ namespace UniRx
 
     // Notifies only when the value changes; a new subscriber first gets the current value.
     [Serializable]
-    public class ReactiveProperty<T> : IObservable<T>, IDisposable
+    public class ReactiveProperty<T> : IObservable<T>
     {
         readonly RxSubjects.BehaviorSubject<T> subject;
 
@@ -43,7 +43,6 @@ namespace UniRx
         }
 
         public IDisposable Subscribe(IObserver<T> observer) => subject.Subscribe(observer);
-        public void Dispose() => subject.OnCompleted();
         public override string ToString() => Value == null ? "(null)" : Value.ToString();
     }
 }

@@ -7,7 +7,7 @@ using Rx = System.Reactive.Linq.Observable;
 
 namespace UniRx.Toolkit
 {
-    public abstract class ObjectPool<T> : IDisposable where T : Component
+    public abstract class ObjectPool<T> where T : Component
     {
         readonly Queue<T> pool = new Queue<T>();
 
@@ -16,7 +16,6 @@ namespace UniRx.Toolkit
         protected abstract T CreateInstance();
         protected virtual void OnBeforeRent(T instance) => instance.gameObject.SetActive(true);
         protected virtual void OnBeforeReturn(T instance) => instance.gameObject.SetActive(false);
-        protected virtual void OnClear(T instance) { if (instance != null) UnityEngine.Object.Destroy(instance.gameObject); }
 
         public T Rent()
         {
@@ -34,15 +33,6 @@ namespace UniRx.Toolkit
             pool.Enqueue(instance);
         }
 
-        public void Clear()
-        {
-            while (pool.Count > 0)
-            {
-                var instance = pool.Dequeue();
-                OnClear(instance);
-            }
-        }
-
         // Fills the pool up to preloadCount, creating at most threshold instances a frame; emits once when done.
         public IObservable<Unit> PreloadAsync(int preloadCount, int threshold) =>
             Rx.Create<Unit>(o =>
@@ -58,7 +48,5 @@ namespace UniRx.Toolkit
                 });
                 return step;
             });
-
-        public void Dispose() => Clear();
     }
 }
