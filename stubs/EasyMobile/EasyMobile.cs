@@ -3,7 +3,7 @@ using System;
 
 namespace EasyMobile
 {
-    public enum BannerAdPosition { Top, Bottom, TopLeft, TopRight, BottomLeft, BottomRight }
+    public enum BannerAdPosition { Bottom }
 
     public class BannerAdSize
     {
