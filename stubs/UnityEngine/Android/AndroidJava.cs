@@ -15,9 +15,6 @@ namespace UnityEngine
         public T Get<T>(string fieldName) => Default<T>();
         public void Set<T>(string fieldName, T val) { }
         public T GetStatic<T>(string fieldName) => Default<T>();
-        public void SetStatic<T>(string fieldName, T val) { }
-        public IntPtr GetRawObject() => IntPtr.Zero;
-        public IntPtr GetRawClass() => IntPtr.Zero;
         public void Dispose() { }
     }
 
@@ -35,8 +32,6 @@ namespace UnityEngine
 
     public static class AndroidJNI
     {
-        public static int AttachCurrentThread() => 0;
-        public static int DetachCurrentThread() => 0;
     }
 }
 
@@ -47,11 +42,5 @@ namespace UnityEngine.iOS
     public static class Device
     {
         public static DeviceGeneration generation => DeviceGeneration.Unknown;
-        public static string systemVersion => "";
-        public static string vendorIdentifier => SystemInfo.deviceUniqueIdentifier;
-        public static string advertisingIdentifier => "";
-        public static bool advertisingTrackingEnabled => false;
-        public static void SetNoBackupFlag(string path) { }
-        public static void RequestStoreReview() { }
     }
 }

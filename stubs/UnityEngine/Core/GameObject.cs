@@ -37,7 +37,6 @@ namespace UnityEngine
         public Scene scene => ownScene;
         public bool activeSelf => active;
         public bool activeInHierarchy => active && !isAsset && !destroyed && (tr.parent == null || tr.parent.gameObject.activeInHierarchy);
-        public bool isStatic { get; set; }
         public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
@@ -48,7 +47,6 @@ namespace UnityEngine
             if (value) { foreach (var g in Hierarchy()) if (g.activeInHierarchy && !before.Contains(g)) EngineLoop.Activate(g); }
             else foreach (var g in before) if (!g.activeInHierarchy) EngineLoop.Deactivate(g);
         }
-        public void SetActiveRecursively(bool value) { foreach (var g in Hierarchy().ToList()) g.SetActive(value); }
 
         internal IEnumerable<GameObject> Hierarchy()
         {
@@ -125,11 +123,6 @@ namespace UnityEngine
         public static GameObject FindGameObjectWithTag(string tag) => EngineLoop.SceneObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
         public static GameObject[] FindGameObjectsWithTag(string tag) => EngineLoop.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
 
-        public static GameObject CreatePrimitive(PrimitiveType type)
-        {
-            var g = new GameObject(type.ToString());
-            return g;
-        }
 
         // A deep copy of a hierarchy; references into the copied tree are pointed at the copies, as the engine does.
         internal static GameObject CloneTree(GameObject original, Transform parent, bool worldPositionStays)

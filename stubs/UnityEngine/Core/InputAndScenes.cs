@@ -18,9 +18,7 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public static class Input
@@ -30,11 +28,8 @@ namespace UnityEngine
         static Touch[] touchList = new Touch[0];
         public static Vector3 mousePosition { get; set; }
         public static bool multiTouchEnabled { get; set; } = true;
-        public static bool anyKey => held.Count > 0;
-        public static bool anyKeyDown => down.Count > 0;
         public static Touch[] touches => touchList;
         public static int touchCount => touchList.Length;
-        public static Touch GetTouch(int index) => touchList[index];
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
@@ -58,7 +53,6 @@ namespace UnityEngine
             mousePosition = new Vector3(x, y, 0f);
             if (pressed.HasValue) SetKey(KeyCode.Mouse0, pressed.Value);
         }
-        public static void SetAxis(string name, float value) => axes[name] = value;
         public static void SetTouches(params Touch[] list) => touchList = list ?? new Touch[0];
         internal static void EndFrame() { down.Clear(); up.Clear(); }
         internal static void Clear() { held.Clear(); EndFrame(); axes.Clear(); touchList = new Touch[0]; mousePosition = Vector3.zero; }
@@ -75,9 +69,7 @@ namespace UnityEngine.SceneManagement
         public string name { get; internal set; }
         public string path { get; internal set; }
         public int buildIndex { get; internal set; }
-        public bool isLoaded => handle != 0;
         public bool IsValid() => handle != 0;
-        public GameObject[] GetRootGameObjects() { var h = handle; return EngineLoop.SceneObjects().Where(g => g.transform.parent == null && g.scene.handle == h).ToArray(); }
         public static bool operator ==(Scene a, Scene b) => a.handle == b.handle;
         public static bool operator !=(Scene a, Scene b) => a.handle != b.handle;
         public override bool Equals(object o) => o is Scene s && s.handle == handle;
@@ -95,15 +87,12 @@ namespace UnityEngine.SceneManagement
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
         public static event Action<Scene> sceneUnloaded;
         public static event Action<Scene, Scene> activeSceneChanged;
-        public static int sceneCount => 1;
-        public static int sceneCountInBuildSettings => BuildScenes.Count;
 
         public static Scene GetActiveScene()
         {
             if (active.handle == 0) active = Make("Main", 0);
             return active;
         }
-        public static Scene GetSceneByName(string name) => active.name == name ? active : default;
 
         static Scene Make(string name, int index) => new Scene { handle = ++handles, name = name, path = name, buildIndex = index };
         static string Short(string name) => Path.GetFileNameWithoutExtension(name.Replace('\\', '/'));
@@ -132,7 +121,6 @@ namespace UnityEngine.SceneManagement
             pending = (sceneBuildIndex < BuildScenes.Count ? BuildScenes[sceneBuildIndex] : "Scene" + sceneBuildIndex, sceneBuildIndex, op);
             return op;
         }
-        public static AsyncOperation UnloadSceneAsync(string sceneName) { var op = new AsyncOperation(); op.Finish(); return op; }
 
         internal static void EndOfFrame()
         {

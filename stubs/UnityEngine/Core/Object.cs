@@ -17,10 +17,8 @@ namespace UnityEngine
         readonly int id = ++nextId;
         string objName;
         internal bool destroyed;
-        public HideFlags hideFlags;
 
         public virtual string name { get => objName; set => objName = value; }
-        public int GetInstanceID() => id;
         public override string ToString() => $"{name} ({GetType().FullName})";
         public override bool Equals(object other) => other is Object o ? this == o : other == null && !Alive(this);
         public override int GetHashCode() => id;
@@ -128,10 +126,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value, SendMessageOptions options) => go.SendMessage(methodName, value, options);
         public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, null, options);
         public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.BroadcastMessage(methodName, value, options);
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            for (var t = transform; t != null; t = t.parent) t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-        }
 
         internal bool awoken;
         internal virtual void ResetClone() { awoken = false; }
@@ -157,7 +151,6 @@ namespace UnityEngine
     {
         internal bool started;
         internal readonly List<Coroutine> routines = new List<Coroutine>();
-        public bool useGUILayout { get; set; }
         internal override void ResetClone()
         {
             base.ResetClone(); started = false;

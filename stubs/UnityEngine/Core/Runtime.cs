@@ -17,8 +17,6 @@ namespace UnityEngine
         public static float realtimeSinceStartup => unscaledTime;
         public static float timeSinceLevelLoad => time - levelLoadTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime => time;
-        public static float smoothDeltaTime => deltaTime;
         public static int frameCount { get; private set; }
         public static float timeScale { get => scale; set => scale = Math.Max(0f, value); }
         static float levelLoadTime;
@@ -35,7 +33,6 @@ namespace UnityEngine
     {
         static readonly object gate = new object();
         public static bool isDebugBuild => true;
-        public static bool developerConsoleVisible { get; set; }
         static void Write(string prefix, object message)
         {
             lock (gate) { Console.Out.WriteLine(prefix + (message ?? "Null")); Console.Out.Flush(); }
@@ -56,7 +53,6 @@ namespace UnityEngine
         public static void Assert(bool condition, object message) { if (!condition) Write("Assertion failed: ", message); }
         public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f) { }
-        public static void Break() { }
     }
 
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
@@ -80,15 +76,12 @@ namespace UnityEngine
         public static string persistentDataPath => Dir("GAME_PERSISTENT_PATH", "PersistentData");
         public static string streamingAssetsPath => Dir("GAME_STREAMING_PATH", "StreamingAssets");
         public static string dataPath => Dir("GAME_DATA_PATH", "Data");
-        public static string temporaryCachePath => Dir("GAME_CACHE_PATH", "Cache");
         public static bool isEditor => false;
         public static bool isPlaying => true;
-        public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
         public static string version => "1.0";
         public static string identifier => "com.game.collection";
         public static string productName => "Game";
         public static int targetFrameRate { get; set; } = 60;
-        public static bool runInBackground { get; set; }
         public static ThreadPriority backgroundLoadingPriority { get; set; }
         public static bool isQuitting { get; private set; }
         public static event Action quitting;
@@ -104,11 +97,7 @@ namespace UnityEngine
         public static int height { get; set; } = 1920;
         public static float dpi => 320f;
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
-        public static int sleepTimeout { get; set; }
-        public static bool fullScreen { get; set; }
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
     }
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
     public static class PlayerPrefs
     {
@@ -236,10 +225,6 @@ namespace UnityEngine
     public sealed class ContextMenuItemAttribute : PropertyAttribute { public ContextMenuItemAttribute(string name, string function) { } }
     public sealed class CreateAssetMenuAttribute : Attribute { public string fileName { get; set; } public string menuName { get; set; } public int order { get; set; } }
     public sealed class DisallowMultipleComponent : Attribute { }
-    public sealed class ExecuteInEditMode : Attribute { }
-    public sealed class ExecuteAlways : Attribute { }
-    public sealed class SelectionBase : Attribute { }
-    public sealed class ImageEffectOpaque : Attribute { }
     public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute { public RuntimeInitializeOnLoadMethodAttribute() { } public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType t) { } }
     public enum RuntimeInitializeLoadType { AfterSceneLoad, BeforeSceneLoad }
 }

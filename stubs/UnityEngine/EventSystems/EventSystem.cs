@@ -27,8 +27,6 @@ namespace UnityEngine.EventSystems
         GameObject m_Selected;
         PointerEventData m_Pointer;
         public int pixelDragThreshold = 10;
-        public bool sendNavigationEvents = true;
-        public GameObject firstSelectedGameObject;
         public GameObject currentSelectedGameObject => m_Selected;
         public bool alreadySelecting { get; private set; }
 

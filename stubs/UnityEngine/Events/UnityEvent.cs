@@ -15,8 +15,6 @@ namespace UnityEngine.Events
         readonly List<Delegate> calls = new List<Delegate>();
         protected void AddCall(Delegate d) { if (d != null) calls.Add(d); }
         protected void RemoveCall(Delegate d) { int i = calls.LastIndexOf(d); if (i >= 0) calls.RemoveAt(i); }
-        public void RemoveAllListeners() => calls.Clear();
-        public int GetPersistentEventCount() => 0;
         protected void Call(Action<Delegate> run) { foreach (var d in calls.ToArray()) run(d); }
     }
 

@@ -10,13 +10,10 @@ namespace UnityEngine
     public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
     public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 
-    public class RuntimeAnimatorController : Object { public AnimationClip[] animationClips { get; set; } = new AnimationClip[0]; }
-    public class AnimatorOverrideController : RuntimeAnimatorController { }
 
     public class AnimationClip : Object
     {
         public float length { get; set; }
-        public float frameRate { get; set; } = 60f;
         public WrapMode wrapMode { get; set; }
         public bool legacy { get; set; }
     }
@@ -28,10 +25,6 @@ namespace UnityEngine
         public float length { get; internal set; }
         public float speed { get; internal set; }
         public bool loop { get; internal set; }
-        public int shortNameHash => Animator.StringToHash(stateName ?? "");
-        public int fullPathHash => Animator.StringToHash("Base Layer." + (stateName ?? ""));
-        public int tagHash => Animator.StringToHash(stateTag ?? "");
-        public bool IsName(string name) => name == stateName || name == "Base Layer." + stateName;
         public bool IsTag(string tag) => tag == stateTag;
     }
 
@@ -41,14 +34,6 @@ namespace UnityEngine
         string state;
         float stateTime;
         public float speed { get; set; } = 1f;
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public AnimatorUpdateMode updateMode { get; set; }
-        public AnimatorCullingMode cullingMode { get; set; }
-        public bool applyRootMotion { get; set; }
-        public bool keepAnimatorControllerStateOnDisable { get; set; }
-        public int layerCount => 1;
-        public bool isInitialized => runtimeAnimatorController != null;
-        public bool hasBoundPlayables => false;
 
         public static int StringToHash(string name)
         {
@@ -77,15 +62,9 @@ namespace UnityEngine
         public void Play(string stateName, int layer = -1, float normalizedTime = 0f) { state = stateName; stateTime = normalizedTime; }
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0f) => Play(stateNameHash.ToString(), layer, normalizedTime);
         public void CrossFade(string stateName, float duration, int layer = -1, float normalizedTime = 0f) => Play(stateName, layer, normalizedTime);
-        public void CrossFadeInFixedTime(string stateName, float duration, int layer = -1, float fixedTime = 0f) => Play(stateName, layer, 0f);
         public void Update(float deltaTime) { stateTime += deltaTime * speed; }
-        public void Rebind() { parameters.Clear(); state = null; stateTime = 0f; }
         public bool IsInTransition(int layerIndex) => false;
-        public bool HasState(int layerIndex, int stateID) => false;
-        public float GetLayerWeight(int layerIndex) => 1f;
-        public void SetLayerWeight(int layerIndex, float weight) { }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { stateName = state, normalizedTime = stateTime, speed = speed };
-        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => default;
     }
 
     public class AnimationState
@@ -107,7 +86,6 @@ namespace UnityEngine
         string current;
         float startedAt;
         public AnimationClip clip { get; set; }
-        public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
 
         public AnimationState this[string name] => State(name);
@@ -129,14 +107,10 @@ namespace UnityEngine
         public bool Play(PlayMode mode) => Play();
         public bool Play(string animation, PlayMode mode) => Play(animation);
         public void CrossFade(string animation, float fadeLength = 0.3f) => Play(animation);
-        public AnimationState PlayQueued(string animation) { Play(animation); return State(animation); }
         public void Stop() { current = null; foreach (var s in states.Values) s.enabled = false; }
         public void Stop(string name) { if (current == name) current = null; State(name).enabled = false; }
         public void Rewind() { startedAt = Time.time; }
         public void Sample() { }
-        public void AddClip(AnimationClip c, string newName) { State(newName).clip = c; }
-        public AnimationClip GetClip(string name) => states.TryGetValue(name, out var s) ? s.clip : null;
-        public int GetClipCount() => states.Count;
         public System.Collections.IEnumerator GetEnumerator() => states.Values.ToList().GetEnumerator();
     }
 
@@ -151,8 +125,6 @@ namespace UnityEngine
     public class AnimationCurve
     {
         List<Keyframe> list = new List<Keyframe>();
-        public WrapMode preWrapMode { get; set; }
-        public WrapMode postWrapMode { get; set; }
         public AnimationCurve() { }
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
         public Keyframe[] keys { get => list.ToArray(); set => list = (value ?? new Keyframe[0]).OrderBy(k => k.time).ToList(); }
@@ -160,8 +132,6 @@ namespace UnityEngine
         public Keyframe this[int index] => list[index];
         public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
         public int AddKey(Keyframe key) { list.Add(key); list = list.OrderBy(k => k.time).ToList(); return list.IndexOf(key); }
-        public void MoveKey(int index, Keyframe key) { list[index] = key; list = list.OrderBy(k => k.time).ToList(); }
-        public void RemoveKey(int index) => list.RemoveAt(index);
         // Linear interpolation between the keys, held flat outside them.
         public float Evaluate(float time)
         {
@@ -192,12 +162,8 @@ namespace UnityEngine.Animations
         public bool constraintActive { get; set; }
         public bool locked { get; set; }
         public float weight { get; set; } = 1f;
-        public Vector3 translationOffset { get; set; }
-        public Vector3 translationAtRest { get; set; }
-        public int sourceCount => sources.Count;
         public int AddSource(ConstraintSource source) { sources.Add(source); return sources.Count - 1; }
         public ConstraintSource GetSource(int index) => sources[index];
-        public void SetSource(int index, ConstraintSource source) => sources[index] = source;
         public void RemoveSource(int index) => sources.RemoveAt(index);
     }
 }

@@ -13,9 +13,6 @@ namespace UnityEngine
         public int frequency { get; set; } = 44100;
         public int channels { get; set; } = 2;
         public int samples => (int)(length * frequency);
-        public AudioDataLoadState loadState => AudioDataLoadState.Loaded;
-        public bool LoadAudioData() => true;
-        public bool UnloadAudioData() => true;
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
             => new AudioClip { name = name, channels = channels, frequency = frequency, length = frequency > 0 ? (float)lengthSamples / frequency : 0f };
     }
@@ -31,14 +28,8 @@ namespace UnityEngine
         public bool loop { get; set; }
         public bool playOnAwake { get; set; } = true;
         public int priority { get; set; } = 128;
-        public float spatialBlend { get; set; }
-        public float panStereo { get; set; }
         public float minDistance { get; set; } = 1f;
         public float maxDistance { get; set; } = 500f;
-        public AudioRolloffMode rolloffMode { get; set; }
-        public bool ignoreListenerPause { get; set; }
-        public bool ignoreListenerVolume { get; set; }
-        public bool bypassEffects { get; set; }
 
         float Now => Time.unscaledTime;
         float Elapsed => ((paused ? pausedAt : Now) - startedAt) * Math.Abs(pitch);
@@ -64,13 +55,11 @@ namespace UnityEngine
 
         public void Play() { playing = true; paused = false; startedAt = Now; }
         public void Play(ulong delay) => Play();
-        public void PlayDelayed(float delay) { Play(); startedAt = Now + delay; }
         public void PlayOneShot(AudioClip clip) { }
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
         public void Stop() { playing = false; paused = false; }
         public void Pause() { if (playing && !paused) { paused = true; pausedAt = Now; } }
         public void UnPause() { if (paused) { paused = false; startedAt += Now - pausedAt; } }
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f) { }
     }
 
     public class AudioListener : Behaviour

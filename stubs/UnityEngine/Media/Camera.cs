@@ -16,13 +16,9 @@ namespace UnityEngine
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
         public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
         public DepthTextureMode depthTextureMode { get; set; }
-        public RenderTexture targetTexture { get; set; }
-        public bool allowHDR { get; set; }
-        public bool allowMSAA { get; set; }
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
         public Rect pixelRect
         {
@@ -32,7 +28,6 @@ namespace UnityEngine
         public int pixelWidth => (int)pixelRect.width;
         public int pixelHeight => (int)pixelRect.height;
         public float aspect { get => fixedAspect ?? (pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f); set => fixedAspect = value; }
-        public void ResetAspect() => fixedAspect = null;
 
         public static Camera main
         {
@@ -44,10 +39,7 @@ namespace UnityEngine
         }
         public static Camera current => main;
         public static Camera[] allCameras => Object.FindObjectsOfType<Camera>().Where(c => c.enabled).ToArray();
-        public static int allCamerasCount => allCameras.Length;
 
-        public Matrix4x4 worldToCameraMatrix => Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse;
-        public Matrix4x4 cameraToWorldMatrix => Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one);
 
         Vector3 ToLocal(Vector3 world) => Quaternion.Inverse(transform.rotation) * (world - transform.position);
         Vector3 ToWorld(Vector3 local) => transform.position + transform.rotation * local;
@@ -106,16 +98,6 @@ namespace UnityEngine
             var inside = V(0.5f, 0.5f, (n + f) * 0.5f);
             Plane P(Vector3 a, Vector3 b, Vector3 c) { var p = new Plane(a, b, c); return p.GetSide(inside) ? p : p.flipped; }
             return new[] { P(nbl, fbl, ftl), P(nbr, fbr, ftr), P(nbl, nbr, fbr), P(ntl, ntr, ftr), P(nbl, nbr, ntr), P(fbl, fbr, ftr) };
-        }
-        public static bool TestPlanesAABB(Plane[] planes, Bounds bounds)
-        {
-            foreach (var p in planes)
-            {
-                var e = bounds.extents;
-                float r = e.x * Mathf.Abs(p.normal.x) + e.y * Mathf.Abs(p.normal.y) + e.z * Mathf.Abs(p.normal.z);
-                if (p.GetDistanceToPoint(bounds.center) < -r) return false;
-            }
-            return true;
         }
     }
 }

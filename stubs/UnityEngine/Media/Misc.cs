@@ -10,11 +10,6 @@ namespace UnityEngine
         public int fontSize { get; set; } = 14;
         public bool dynamic => true;
         public Material material { get; set; }
-        public string[] fontNames { get; set; } = new string[0];
-        public bool HasCharacter(char c) => true;
-        public void RequestCharactersInTexture(string characters, int size = 0, FontStyle style = FontStyle.Normal) { }
-        public static Font CreateDynamicFontFromOSFont(string fontname, int size) => new Font(fontname) { fontSize = size };
-        public static string[] GetOSInstalledFontNames() => new string[0];
     }
 
     public class GUIContent
@@ -38,7 +33,6 @@ namespace UnityEngine
         public GUIStyle() { }
         public GUIStyle(GUIStyle other) { font = other.font; fontSize = other.fontSize; fontStyle = other.fontStyle; wordWrap = other.wordWrap; }
         public static GUIStyle none => new GUIStyle();
-        public Vector2 CalcSize(GUIContent content) => new Vector2((content?.text?.Length ?? 0) * Math.Max(1, fontSize) * 0.6f, Math.Max(1, fontSize) * 1.2f);
     }
     public class GUIStyleState { public Color textColor = Color.black; public Texture2D background; }
 
@@ -60,7 +54,6 @@ namespace UnityEngine
         public static GUISkin skin { get => s ??= ScriptableObject.CreateInstance<GUISkin>(); set => s = value; }
         public static Color color { get; set; } = Color.white;
         public static Color backgroundColor { get; set; } = Color.white;
-        public static Color contentColor { get; set; } = Color.white;
         public static bool enabled { get; set; } = true;
         public static int depth { get; set; }
         public static bool changed { get; set; }
@@ -70,7 +63,6 @@ namespace UnityEngine
         public static void Label(Rect r, GUIContent c) { }
         public static void Box(Rect r, string text) { }
         public static void Box(Rect r, GUIContent c) { }
-        public static void DrawTexture(Rect r, Texture t) { }
         public static bool Button(Rect r, string text) => Pressed(r);
         public static bool Button(Rect r, string text, GUIStyle style) => Pressed(r);
         public static bool Button(Rect r, GUIContent c) => Pressed(r);
@@ -81,24 +73,14 @@ namespace UnityEngine
         public static Rect Window(int id, Rect r, WindowFunction func, string title) { func(id); return r; }
         public static void DragWindow() { }
         public static void DragWindow(Rect r) { }
-        public static void BeginGroup(Rect r) { }
-        public static void EndGroup() { }
         public static Vector2 BeginScrollView(Rect position, Vector2 scroll, Rect view) => scroll;
         public static void EndScrollView() { }
-        public static void FocusControl(string name) { }
-        public static void SetNextControlName(string name) { }
     }
 
     public static class GUILayout
     {
         public static GUILayoutOption Width(float w) => new GUILayoutOption();
         public static GUILayoutOption Height(float h) => new GUILayoutOption();
-        public static GUILayoutOption MinWidth(float w) => new GUILayoutOption();
-        public static GUILayoutOption MaxWidth(float w) => new GUILayoutOption();
-        public static GUILayoutOption MinHeight(float h) => new GUILayoutOption();
-        public static GUILayoutOption MaxHeight(float h) => new GUILayoutOption();
-        public static GUILayoutOption ExpandWidth(bool e) => new GUILayoutOption();
-        public static GUILayoutOption ExpandHeight(bool e) => new GUILayoutOption();
         public static void Label(string text, params GUILayoutOption[] o) { }
         public static void Label(string text, GUIStyle style, params GUILayoutOption[] o) { }
         public static void Label(Texture image, params GUILayoutOption[] o) { }
@@ -113,18 +95,12 @@ namespace UnityEngine
         public static string TextField(string text, int maxLength, params GUILayoutOption[] o) => text;
         public static string TextArea(string text, params GUILayoutOption[] o) => text;
         public static float HorizontalSlider(float value, float left, float right, params GUILayoutOption[] o) => value;
-        public static int Toolbar(int selected, string[] texts, params GUILayoutOption[] o) => selected;
-        public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] o) => selected;
         public static void Space(float pixels) { }
-        public static void FlexibleSpace() { }
         public static void BeginHorizontal(params GUILayoutOption[] o) { }
         public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] o) { }
         public static void EndHorizontal() { }
         public static void BeginVertical(params GUILayoutOption[] o) { }
         public static void BeginVertical(GUIStyle style, params GUILayoutOption[] o) { }
-        public static void EndVertical() { }
-        public static void BeginArea(Rect r) { }
-        public static void EndArea() { }
         public static Vector2 BeginScrollView(Vector2 scroll, params GUILayoutOption[] o) => scroll;
         public static void EndScrollView() { }
         public static Rect Window(int id, Rect r, GUI.WindowFunction func, string text, params GUILayoutOption[] o) { func(id); return r; }
@@ -136,20 +112,11 @@ namespace UnityEngine
         public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
         public static void DrawLine(Vector3 from, Vector3 to) { }
         public static void DrawRay(Vector3 from, Vector3 direction) { }
-        public static void DrawWireCube(Vector3 center, Vector3 size) { }
-        public static void DrawCube(Vector3 center, Vector3 size) { }
-        public static void DrawWireSphere(Vector3 center, float radius) { }
-        public static void DrawSphere(Vector3 center, float radius) { }
-        public static void DrawIcon(Vector3 center, string name, bool allowScaling = true) { }
     }
 
     public static class Handheld
     {
         public static void Vibrate() { }
-        public static void PlayFullScreenMovie(string path) { }
-        public static void SetActivityIndicatorStyle(int style) { }
-        public static void StartActivityIndicator() { }
-        public static void StopActivityIndicator() { }
     }
 
     public enum DeviceType { Unknown, Handheld, Console, Desktop }
@@ -158,22 +125,8 @@ namespace UnityEngine
     public static class SystemInfo
     {
         static string id;
-        public const string unsupportedIdentifier = "n/a";
         // A stable identifier for this machine, made from the host name.
         public static string deviceUniqueIdentifier => id ??= StableId(Environment.MachineName);
         static string StableId(string s) { unchecked { ulong h = 1469598103934665603UL; foreach (char c in s) h = (h ^ c) * 1099511628211UL; return h.ToString("x16"); } }
-        public static string deviceModel => "PC";
-        public static string deviceName => Environment.MachineName;
-        public static DeviceType deviceType => DeviceType.Desktop;
-        public static string operatingSystem => Environment.OSVersion.ToString();
-        public static OperatingSystemFamily operatingSystemFamily => OperatingSystemFamily.Linux;
-        public static int systemMemorySize => 8192;
-        public static int graphicsMemorySize => 1024;
-        public static string graphicsDeviceName => "Null Device";
-        public static int processorCount => Environment.ProcessorCount;
-        public static string processorType => "x86_64";
-        public static bool supportsVibration => false;
-        public static bool supportsShadows => true;
-        public static int maxTextureSize => 8192;
     }
 }

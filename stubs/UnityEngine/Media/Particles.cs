@@ -37,7 +37,6 @@ namespace UnityEngine
         internal int maxParticles_ = 1000;
         internal MinMaxCurve startLifetime_ = 5f, startSpeed_ = 5f, startSize_ = 1f, startRotation_ = 0f, startDelay_ = 0f, gravityModifier_ = 0f, rateOverTime_ = 10f;
         internal MinMaxGradient startColor_ = Color.white;
-        internal ParticleSystemSimulationSpace space_;
         internal bool emissionOn = true;
         bool playing, paused;
         float simTime;
@@ -51,16 +50,10 @@ namespace UnityEngine
             public float duration { get => ps.duration_; set => ps.duration_ = value; }
             public bool loop { get => ps.loop_; set => ps.loop_ = value; }
             public bool playOnAwake { get => ps.playOnAwake_; set => ps.playOnAwake_ = value; }
-            public int maxParticles { get => ps.maxParticles_; set => ps.maxParticles_ = value; }
-            public float simulationSpeed { get => ps.simulationSpeed_; set => ps.simulationSpeed_ = value; }
             public MinMaxCurve startLifetime { get => ps.startLifetime_; set => ps.startLifetime_ = value; }
             public MinMaxCurve startSpeed { get => ps.startSpeed_; set => ps.startSpeed_ = value; }
             public MinMaxCurve startSize { get => ps.startSize_; set => ps.startSize_ = value; }
-            public MinMaxCurve startRotation { get => ps.startRotation_; set => ps.startRotation_ = value; }
-            public MinMaxCurve startDelay { get => ps.startDelay_; set => ps.startDelay_ = value; }
-            public MinMaxCurve gravityModifier { get => ps.gravityModifier_; set => ps.gravityModifier_ = value; }
             public MinMaxGradient startColor { get => ps.startColor_; set => ps.startColor_ = value; }
-            public ParticleSystemSimulationSpace simulationSpace { get => ps.space_; set => ps.space_ = value; }
         }
 
         public struct EmissionModule
@@ -68,11 +61,9 @@ namespace UnityEngine
             readonly ParticleSystem ps;
             internal EmissionModule(ParticleSystem ps) { this.ps = ps; }
             public bool enabled { get => ps.emissionOn; set => ps.emissionOn = value; }
-            public MinMaxCurve rateOverTime { get => ps.rateOverTime_; set => ps.rateOverTime_ = value; }
         }
 
         public MainModule main => new MainModule(this);
-        public EmissionModule emission => new EmissionModule(this);
 
         public Color startColor { get => startColor_.color; set => startColor_ = value; }
         public float startSize { get => startSize_.constant; set => startSize_ = value; }
@@ -81,7 +72,6 @@ namespace UnityEngine
         public float duration => duration_;
         public bool loop { get => loop_; set => loop_ = value; }
         public bool playOnAwake { get => playOnAwake_; set => playOnAwake_ = value; }
-        public float playbackSpeed { get => simulationSpeed_; set => simulationSpeed_ = value; }
 
         // Simulated time advances with the game clock while playing.
         void Advance()
@@ -92,11 +82,7 @@ namespace UnityEngine
         }
         bool Emitting => playing && (loop_ || simTime < duration_ + startDelay_.constant);
         public float time { get { Advance(); return loop_ && duration_ > 0f ? simTime % duration_ : Math.Min(simTime, duration_); } set { Advance(); simTime = value; } }
-        public bool isEmitting { get { Advance(); return Emitting && !paused; } }
         public bool isPlaying { get { Advance(); return playing && !paused && (loop_ || simTime < duration_ + startDelay_.constant + startLifetime_.constant); } }
-        public bool isPaused => paused;
-        public bool isStopped => !playing && !paused;
-        public bool IsAlive(bool withChildren = true) => isPlaying || particleCount > 0;
         public int particleCount
         {
             get
@@ -118,7 +104,6 @@ namespace UnityEngine
         }
         public void Pause(bool withChildren = true) { foreach (var p in Family(withChildren)) { p.Advance(); if (p.playing) p.paused = true; } }
         public void Clear(bool withChildren = true) { foreach (var p in Family(withChildren)) p.emitted = 0; }
-        public void Emit(int count) { emitted = Math.Min(maxParticles_, emitted + count); }
         public void Simulate(float t, bool withChildren = true, bool restart = true, bool fixedTimeStep = true)
         {
             foreach (var p in Family(withChildren))
@@ -135,7 +120,5 @@ namespace UnityEngine
     {
         public ParticleSystemRenderMode renderMode { get; set; }
         public Mesh mesh { get; set; }
-        public Material trailMaterial { get; set; }
-        public float maxParticleSize { get; set; } = 0.5f;
     }
 }

@@ -131,9 +131,6 @@ namespace UnityEngine.Networking
         public UploadHandler uploadHandler { get; set; }
         public bool disposeDownloadHandlerOnDispose { get; set; } = true;
         public bool disposeUploadHandlerOnDispose { get; set; } = true;
-        public bool chunkedTransfer { get; set; }
-        public bool useHttpContinue { get; set; }
-        public int redirectLimit { get; set; } = 32;
 
         public UnityWebRequest() { }
         public UnityWebRequest(string url) { this.url = url; }
@@ -142,7 +139,6 @@ namespace UnityEngine.Networking
 
         public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
         public static UnityWebRequest Delete(string uri) => new UnityWebRequest(uri, kHttpVerbDELETE);
-        public static UnityWebRequest Head(string uri) => new UnityWebRequest(uri, kHttpVerbHEAD);
         public static UnityWebRequest Put(string uri, string body) => Put(uri, Encoding.UTF8.GetBytes(body ?? ""));
         public static UnityWebRequest Put(string uri, byte[] body) => new UnityWebRequest(uri, kHttpVerbPUT, new DownloadHandlerBuffer(), new UploadHandlerRaw(body) { contentType = "application/octet-stream" });
         public static UnityWebRequest Post(string uri, string postData) => WithBody(uri, Encoding.UTF8.GetBytes(WWWTranscoder.Escape(postData ?? "")), "application/x-www-form-urlencoded");
@@ -161,10 +157,6 @@ namespace UnityEngine.Networking
         static UnityWebRequest WithBody(string uri, byte[] body, string contentType)
             => new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), new UploadHandlerRaw(body) { contentType = contentType });
 
-        public void SetRequestHeader(string name, string value) => requestHeaders[name] = value;
-        public string GetRequestHeader(string name) => requestHeaders.TryGetValue(name, out var v) ? v : null;
-        public string GetResponseHeader(string name) => transfer != null && transfer.done ? transfer.headers.FirstOrDefault(h => string.Equals(h.Key, name, StringComparison.OrdinalIgnoreCase)).Value : null;
-        public Dictionary<string, string> GetResponseHeaders() => transfer != null && transfer.done ? new Dictionary<string, string>(transfer.headers) : null;
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
@@ -184,11 +176,8 @@ namespace UnityEngine.Networking
         public bool isNetworkError => isDone && transfer.networkError;
         public bool isHttpError => isDone && !transfer.networkError && transfer.status >= 400;
         public string error => isDone ? transfer.error : null;
-        public long responseCode => isDone ? transfer.status : -1;
         public Result result => !isDone ? Result.InProgress : transfer.networkError ? Result.ConnectionError : transfer.status >= 400 ? Result.ProtocolError : Result.Success;
-        public float downloadProgress => isDone ? 1f : transfer == null ? -1f : 0f;
         public float uploadProgress => isDone ? 1f : transfer == null ? -1f : 0f;
-        public ulong downloadedBytes => (ulong)(isDone ? transfer.data.Length : 0);
 
         public static string EscapeURL(string s) => WWWTranscoder.Escape(s);
         public static string UnEscapeURL(string s) => Uri.UnescapeDataString((s ?? "").Replace('+', ' '));
@@ -212,11 +201,6 @@ namespace UnityEngine
         public void AddField(string fieldName, string value) => fields.Add((fieldName, Encoding.UTF8.GetBytes(value ?? ""), null, null));
         public void AddField(string fieldName, string value, Encoding e) => fields.Add((fieldName, e.GetBytes(value ?? ""), null, null));
         public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null)
-        {
-            multipart = true;
-            fields.Add((fieldName, contents, fileName ?? fieldName + ".dat", mimeType ?? "application/octet-stream"));
-        }
 
         public Dictionary<string, string> headers => new Dictionary<string, string> { { "Content-Type", multipart ? "multipart/form-data; boundary=\"" + boundary + "\"" : "application/x-www-form-urlencoded" } };
 
@@ -265,14 +249,11 @@ namespace UnityEngine
         public bool isDone => transfer.done;
         public float progress => transfer.done ? 1f : 0f;
         public float uploadProgress => transfer.done ? 1f : 0f;
-        public int bytesDownloaded => transfer.done ? transfer.data.Length : 0;
         public string error => transfer.done ? transfer.error : null;
         public byte[] bytes => transfer.done ? transfer.data : new byte[0];
         public string text => transfer.done ? Encoding.UTF8.GetString(transfer.data).TrimStart('\uFEFF') : "";
-        public Dictionary<string, string> responseHeaders => transfer.done ? new Dictionary<string, string>(transfer.headers) : new Dictionary<string, string>();
         public AssetBundle assetBundle => bundle ??= transfer.done && transfer.error == null ? new AssetBundle { name = System.IO.Path.GetFileNameWithoutExtension(url) } : null;
         public Texture2D texture => new Texture2D(2, 2);
-        public AudioClip GetAudioClip() => new AudioClip();
         public void Dispose() { transfer.Abort(); }
         public static string EscapeURL(string s) => WWWTranscoder.Escape(s);
         public static string UnEscapeURL(string s) => UnityWebRequest.UnEscapeURL(s);
@@ -283,7 +264,6 @@ namespace UnityEngine
     public class AssetBundle : Object
     {
         static readonly List<AssetBundle> loaded = new List<AssetBundle>();
-        public bool isStreamedSceneAssetBundle { get; internal set; }
         public AssetBundle() { loaded.Add(this); }
 
         public static AssetBundle LoadFromFile(string path)
@@ -291,10 +271,6 @@ namespace UnityEngine
             if (string.IsNullOrEmpty(path) || !File.Exists(path)) { Debug.LogError("Unable to open archive file: " + path); return null; }
             return new AssetBundle { name = Path.GetFileNameWithoutExtension(path) };
         }
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path) { var r = new AssetBundleCreateRequest { assetBundle = LoadFromFile(path) }; r.Complete(); return r; }
-        public static AssetBundle LoadFromMemory(byte[] binary) => binary != null && binary.Length > 0 ? new AssetBundle { name = "memory" } : null;
-        public static AssetBundle[] GetAllLoadedAssetBundles() => loaded.Where(b => b != null).ToArray();
-        public static void UnloadAllAssetBundles(bool unloadAllObjects) { foreach (var b in loaded.ToArray()) b.Unload(unloadAllObjects); }
 
         public Object LoadAsset(string name) => LoadAsset(name, typeof(GameObject));
         public T LoadAsset<T>(string name) where T : Object => LoadAsset(name, typeof(T)) as T;
@@ -303,12 +279,9 @@ namespace UnityEngine
         public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object => LoadAssetAsync(name, typeof(T));
         public Object[] LoadAllAssets() => new Object[0];
         public T[] LoadAllAssets<T>() where T : Object => new T[0];
-        public string[] GetAllAssetNames() => new string[0];
-        public string[] GetAllScenePaths() => new string[0];
         public bool Contains(string name) => false;
         public void Unload(bool unloadAllLoadedObjects) { loaded.Remove(this); destroyed = true; }
     }
 
-    public class AssetBundleCreateRequest : AsyncOperation { public AssetBundle assetBundle { get; internal set; } internal void Complete() => Finish(); }
     public class AssetBundleRequest : AsyncOperation { public Object asset { get; internal set; } public Object[] allAssets => asset != null ? new[] { asset } : new Object[0]; internal void Complete() => Finish(); }
 }

@@ -35,14 +35,12 @@ namespace UnityEngine
         public bool useGravity = true, isKinematic, detectCollisions = true, freezeRotation;
         public RigidbodyConstraints constraints;
         public RigidbodyInterpolation interpolation;
-        public CollisionDetectionMode collisionDetectionMode;
         public Vector3 centerOfMass, inertiaTensor = Vector3.one;
 
         public Vector3 velocity { get => v; set { v = value; sleeping = false; } }
         public Vector3 angularVelocity { get => w; set { w = value; sleeping = false; } }
         public Vector3 position { get => transform.position; set => transform.position = value; }
         public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
-        public Vector3 worldCenterOfMass => transform.TransformPoint(centerOfMass);
 
         public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
         public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddForce(new Vector3(x, y, z), mode);
@@ -59,8 +57,6 @@ namespace UnityEngine
                 default: v += force; break;
             }
         }
-        public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) => AddForce(transform.TransformDirection(force), mode);
-        public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force) => AddForce(force, mode);
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
         {
             if (isKinematic) return;
@@ -76,7 +72,6 @@ namespace UnityEngine
             }
         }
         public void AddTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddTorque(new Vector3(x, y, z), mode);
-        public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force) => AddTorque(transform.TransformDirection(torque), mode);
 
         // Pushes away from the centre with a force that falls off linearly to zero at the radius.
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0f, ForceMode mode = ForceMode.Force)
@@ -92,13 +87,7 @@ namespace UnityEngine
         }
 
         public void MovePosition(Vector3 position) { transform.position = position; }
-        public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
         public void Sleep() { sleeping = true; v = Vector3.zero; w = Vector3.zero; }
-        public void WakeUp() { sleeping = false; }
-        public bool IsSleeping() => sleeping;
-        public Vector3 GetPointVelocity(Vector3 worldPoint) => v + Vector3.Cross(w, worldPoint - transform.position);
-        public void ResetCenterOfMass() { centerOfMass = Vector3.zero; }
-        public void ResetInertiaTensor() { inertiaTensor = Vector3.one; }
 
         internal void Integrate(float dt, Vector3 gravity)
         {
@@ -129,7 +118,6 @@ namespace UnityEngine
     {
         bool isEnabled = true;
         public bool isTrigger;
-        public float contactOffset = 0.01f;
         public PhysicMaterial material { get; set; }
         public PhysicMaterial sharedMaterial { get => material; set => material = value; }
         public bool enabled { get => isEnabled; set => isEnabled = value; }
@@ -210,7 +198,6 @@ namespace UnityEngine
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh;
-        public bool convex;
         public override Bounds bounds => sharedMesh != null ? WorldBox(sharedMesh.bounds.center, sharedMesh.bounds.size) : WorldBox(Vector3.zero, Vector3.one);
     }
 
@@ -231,14 +218,6 @@ namespace UnityEngine
         public GameObject gameObject => collider != null ? collider.gameObject : null;
         public Transform transform => collider != null ? collider.transform : null;
         public ContactPoint[] contacts => contactList;
-        public int contactCount => contactList.Length;
-        public ContactPoint GetContact(int index) => contactList[index];
-        public int GetContacts(ContactPoint[] buffer)
-        {
-            int n = Math.Min(buffer.Length, contactList.Length);
-            Array.Copy(contactList, buffer, n);
-            return n;
-        }
     }
 
     public struct RaycastHit
@@ -256,13 +235,5 @@ namespace UnityEngine
         public int value { get; set; }
         public static implicit operator int(LayerMask m) => m.value;
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
-        public static string LayerToName(int layer) => builtIn.TryGetValue(layer, out var n) ? n : "";
-        public static int NameToLayer(string name) { foreach (var kv in builtIn) if (kv.Value == name) return kv.Key; return -1; }
-        public static int GetMask(params string[] names)
-        {
-            int m = 0;
-            foreach (var n in names) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
-            return m;
-        }
     }
 }

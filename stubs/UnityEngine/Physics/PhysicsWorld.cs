@@ -88,16 +88,9 @@ namespace UnityEngine
             }
             return found.ToArray();
         }
-        public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation = default, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            var box = new Bounds(center, halfExtents * 2f);
-            return PhysicsWorld.Colliders().Where(c => Hits(c, layerMask, queryTriggerInteraction) && c.bounds.Intersects(box)).ToArray();
-        }
-        public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers) => OverlapSphere(position, radius, layerMask).Length > 0;
 
         public static void IgnoreCollision(Collider a, Collider b, bool ignore = true) => PhysicsWorld.Ignore(a, b, ignore);
         public static void Simulate(float step) => PhysicsWorld.Step(step);
-        public static void SyncTransforms() { }
     }
 
     // The frame loop calls Step once per FixedUpdate.

@@ -40,19 +40,12 @@ namespace UnityEngine.Playables
         public void Play() { Advance(); playing = PlayState.Playing; lastClock = Clock; played?.Invoke(this); }
         public void Play(PlayableAsset asset) { playableAsset = asset; Play(); }
         public void Pause() { Advance(); playing = PlayState.Paused; paused?.Invoke(this); }
-        public void Resume() => Play();
         public void Stop() { Advance(); bool was = playing == PlayState.Playing; playing = PlayState.Paused; t = initialTime; if (was) stopped?.Invoke(this); }
         public void Evaluate() { }
-        public void RebuildGraph() { }
-        public void SetGenericBinding(Object key, Object value) { }
     }
 }
 
 namespace UnityEngine.Timeline
 {
-    public class TimelineAsset : UnityEngine.Playables.PlayableAsset
-    {
-        public double fixedDuration { get; set; }
-        public override double duration => fixedDuration;
-    }
+    public class TimelineAsset : UnityEngine.Playables.PlayableAsset { }
 }

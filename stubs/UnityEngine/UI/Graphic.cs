@@ -39,7 +39,6 @@ namespace UnityEngine.UI
         public virtual Color color { get => m_Color; set { if (m_Color != value) { m_Color = value; SetVerticesDirty(); } } }
         public virtual bool raycastTarget { get => m_RaycastTarget; set => m_RaycastTarget = value; }
         public virtual Material material { get => m_Material; set { m_Material = value; SetMaterialDirty(); } }
-        public virtual Material materialForRendering => material;
         public RectTransform rectTransform => transform as RectTransform;
         public Canvas canvas => GetComponentInParent<Canvas>();
 
@@ -47,9 +46,6 @@ namespace UnityEngine.UI
         public virtual void SetVerticesDirty() { }
         public virtual void SetMaterialDirty() { }
 
-        // Fades act on the renderer's tint, not on color; nothing is drawn here.
-        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) { }
-        public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { }
 
         protected virtual void OnPopulateMesh(VertexHelper vh)
         {
@@ -80,7 +76,6 @@ namespace UnityEngine.UI
 
     public abstract class MaskableGraphic : Graphic
     {
-        public bool maskable = true;
     }
 
     public class Image : MaskableGraphic
@@ -92,11 +87,6 @@ namespace UnityEngine.UI
         Sprite m_OverrideSprite;
         float m_FillAmount = 1f;
         public Type type;
-        public FillMethod fillMethod = FillMethod.Radial360;
-        public int fillOrigin;
-        public bool fillClockwise = true;
-        public bool preserveAspect;
-        public bool fillCenter = true;
 
         public Sprite sprite { get => m_Sprite; set { if (m_Sprite != value) { m_Sprite = value; SetAllDirty(); } } }
         public Sprite overrideSprite { get => m_OverrideSprite != null ? m_OverrideSprite : m_Sprite; set { m_OverrideSprite = value; SetAllDirty(); } }
@@ -109,7 +99,6 @@ namespace UnityEngine.UI
         public Font font;
         public int fontSize = 14;
         public FontStyle fontStyle;
-        public bool supportRichText = true;
         public bool resizeTextForBestFit;
         public int resizeTextMinSize = 10;
         public int resizeTextMaxSize = 40;

@@ -106,14 +106,12 @@ namespace UnityEngine.UI
         public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
         public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value, false); } }
         public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value, false); } }
-        public bool wholeNumbers { get => m_WholeNumbers; set { m_WholeNumbers = value; Set(m_Value, false); } }
         public virtual float value { get => m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; set => Set(value, true); }
         public float normalizedValue
         {
             get => Mathf.Approximately(minValue, maxValue) ? 0f : Mathf.InverseLerp(minValue, maxValue, value);
             set => this.value = Mathf.Lerp(minValue, maxValue, value);
         }
-        public virtual void SetValueWithoutNotify(float input) => Set(input, false);
 
         protected virtual void Set(float input, bool sendCallback)
         {
@@ -141,7 +139,6 @@ namespace UnityEngine.UI
 
         public ScrollRectEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
         public float horizontalNormalizedPosition { get => m_Normalized.x; set => SetNormalized(new Vector2(value, m_Normalized.y)); }
-        public float verticalNormalizedPosition { get => m_Normalized.y; set => SetNormalized(new Vector2(m_Normalized.x, value)); }
         public Vector2 normalizedPosition { get => m_Normalized; set => SetNormalized(value); }
 
         // Moves the content so the given fraction of its overflow is scrolled past (x from the left, y from the bottom).
@@ -162,7 +159,6 @@ namespace UnityEngine.UI
             m_OnValueChanged.Invoke(n);
         }
 
-        public virtual void StopMovement() => velocity = Vector2.zero;
 
         internal override void ResetClone() { base.ResetClone(); m_OnValueChanged = new ScrollRectEvent(); }
     }
@@ -181,7 +177,6 @@ namespace UnityEngine.UI
         public Text textComponent;
         public Graphic placeholder;
         public OnValidateInput onValidateInput { get; set; }
-        public SubmitEvent onEndEdit { get => m_OnEndEdit; set => m_OnEndEdit = value; }
         public OnChangeEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
         public bool isFocused { get; private set; }
         public int characterLimit
@@ -204,7 +199,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public void SetTextWithoutNotify(string input) { m_Text = input ?? string.Empty; if (textComponent != null) textComponent.text = m_Text; }
 
         // Typing: each character passes onValidateInput ('\0' rejects it) and the character limit, as a keystroke would.
         public virtual void Append(string input)
