@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the Java bridge (no device here, so every call answers with a default value) and iOS device info.
+// Stand-in for the Unity engine: the Java bridge (no device here, so every call answers with a default value) and the UnityEngine.iOS namespace, which the piano tiles menu imports without calling anything in it.
 using System;
 
 namespace UnityEngine
@@ -29,18 +29,9 @@ namespace UnityEngine
         public AndroidJavaProxy(string javaInterface) { this.javaInterface = new AndroidJavaClass(javaInterface); }
         public virtual AndroidJavaObject Invoke(string methodName, object[] args) => null;
     }
-
-    public static class AndroidJNI
-    {
-    }
 }
 
 namespace UnityEngine.iOS
 {
-    public enum DeviceGeneration { Unknown = 0, iPhone5 = 19, iPhone6 = 25, iPhoneX = 38, iPhoneUnknown = 10001, iPadUnknown = 10002 }
-
-    public static class Device
-    {
-        public static DeviceGeneration generation => DeviceGeneration.Unknown;
-    }
+    public enum DeviceGeneration { Unknown = 0 }
 }

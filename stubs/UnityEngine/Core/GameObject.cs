@@ -123,7 +123,6 @@ namespace UnityEngine
         public static GameObject FindGameObjectWithTag(string tag) => EngineLoop.SceneObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
         public static GameObject[] FindGameObjectsWithTag(string tag) => EngineLoop.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
 
-
         // A deep copy of a hierarchy; references into the copied tree are pointed at the copies, as the engine does.
         internal static GameObject CloneTree(GameObject original, Transform parent, bool worldPositionStays)
         {
@@ -182,6 +181,4 @@ namespace UnityEngine
                 }
         }
     }
-
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 }

@@ -8,7 +8,6 @@ namespace UnityEngine
         public Font() { }
         public Font(string name) { this.name = name; }
         public int fontSize { get; set; } = 14;
-        public bool dynamic => true;
         public Material material { get; set; }
     }
 
@@ -118,9 +117,6 @@ namespace UnityEngine
     {
         public static void Vibrate() { }
     }
-
-    public enum DeviceType { Unknown, Handheld, Console, Desktop }
-    public enum OperatingSystemFamily { Other, MacOSX, Windows, Linux }
 
     public static class SystemInfo
     {

@@ -4,8 +4,6 @@ using System;
 namespace UnityEngine
 {
     public enum ParticleSystemStopBehavior { StopEmittingAndClear, StopEmitting }
-    public enum ParticleSystemSimulationSpace { Local, World, Custom }
-    public enum ParticleSystemScalingMode { Hierarchy, Local, Shape }
     public enum ParticleSystemRenderMode { Billboard, Stretch, HorizontalBillboard, VerticalBillboard, Mesh }
     public enum ParticleSystemCurveMode { Constant, Curve, TwoCurves, TwoConstants }
     public enum ParticleSystemGradientMode { Color, Gradient, TwoColors, TwoGradients, RandomColor }
@@ -34,7 +32,6 @@ namespace UnityEngine
     {
         internal float duration_ = 5f, simulationSpeed_ = 1f;
         internal bool loop_ = true, playOnAwake_ = true;
-        internal int maxParticles_ = 1000;
         internal MinMaxCurve startLifetime_ = 5f, startSpeed_ = 5f, startSize_ = 1f, startRotation_ = 0f, startDelay_ = 0f, gravityModifier_ = 0f, rateOverTime_ = 10f;
         internal MinMaxGradient startColor_ = Color.white;
         internal bool emissionOn = true;
@@ -83,15 +80,6 @@ namespace UnityEngine
         bool Emitting => playing && (loop_ || simTime < duration_ + startDelay_.constant);
         public float time { get { Advance(); return loop_ && duration_ > 0f ? simTime % duration_ : Math.Min(simTime, duration_); } set { Advance(); simTime = value; } }
         public bool isPlaying { get { Advance(); return playing && !paused && (loop_ || simTime < duration_ + startDelay_.constant + startLifetime_.constant); } }
-        public int particleCount
-        {
-            get
-            {
-                Advance();
-                int byRate = Emitting && emissionOn ? (int)(Math.Min(simTime, startLifetime_.constant) * rateOverTime_.constant) : 0;
-                return Math.Min(maxParticles_, byRate + emitted);
-            }
-        }
 
         ParticleSystem[] Family(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this };
         public void Play() => Play(true);

@@ -7,18 +7,15 @@ using UnityEngine.Rendering;
 namespace UnityEngine.Rendering
 {
     public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
-    public enum AmbientMode { Skybox = 0, Trilight = 1, Flat = 3, Custom = 4 }
 }
 
 namespace UnityEngine
 {
-    public enum FilterMode { Point, Bilinear, Trilinear }
     public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
     public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
     public enum SpriteMeshType { FullRect, Tight }
     public enum LightType { Spot, Directional, Point, Area }
     public enum LightShadows { None, Hard, Soft }
-    public enum FogMode { Linear = 1, Exponential, ExponentialSquared }
 
     public class Shader : Object
     {
@@ -210,13 +207,6 @@ namespace UnityEngine
         }
     }
 
-    public class MaterialPropertyBlock
-    {
-        public void SetColor(string name, Color c) { }
-        public void SetFloat(string name, float f) { }
-        public void Clear() { }
-    }
-
     public class MeshRenderer : Renderer { }
 
     public class SpriteRenderer : Renderer
@@ -226,7 +216,6 @@ namespace UnityEngine
         public Vector2 size { get; set; } = Vector2.one;
     }
 
-
     public class TrailRenderer : Renderer
     {
         public float time { get; set; } = 5f;
@@ -234,8 +223,6 @@ namespace UnityEngine
         public Color startColor { get; set; } = Color.white;
         public void Clear() { }
     }
-
-    public enum TextAlignment { Left, Center, Right }
 
     public class TextMesh : Component
     {
@@ -263,11 +250,5 @@ namespace UnityEngine
     {
         public static Color ambientLight { get; set; } = new Color(0.2f, 0.2f, 0.2f, 1f);
         public static Color fogColor { get; set; } = Color.gray;
-    }
-
-    public static class QualitySettings
-    {
-        public static string[] names => new[] { "Low", "Medium", "High" };
-        static int level = 2;
     }
 }

@@ -157,7 +157,6 @@ namespace UnityEngine.Networking
         static UnityWebRequest WithBody(string uri, byte[] body, string contentType)
             => new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), new UploadHandlerRaw(body) { contentType = contentType });
 
-
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             if (transfer != null) throw new InvalidOperationException("UnityWebRequest has already been sent.");

@@ -6,8 +6,6 @@ namespace UnityEngine
 {
     public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
     public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
-    public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
-    public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic, ContinuousSpeculative }
     public enum PhysicMaterialCombine { Average, Minimum = 2, Multiply = 1, Maximum = 3 }
 
     [Flags]
@@ -34,7 +32,6 @@ namespace UnityEngine
         public float mass = 1f, drag, angularDrag = 0.05f, maxAngularVelocity = 7f, sleepThreshold = 0.005f;
         public bool useGravity = true, isKinematic, detectCollisions = true, freezeRotation;
         public RigidbodyConstraints constraints;
-        public RigidbodyInterpolation interpolation;
         public Vector3 centerOfMass, inertiaTensor = Vector3.one;
 
         public Vector3 velocity { get => v; set { v = value; sleeping = false; } }

@@ -46,7 +46,6 @@ namespace UnityEngine.UI
         public virtual void SetVerticesDirty() { }
         public virtual void SetMaterialDirty() { }
 
-
         protected virtual void OnPopulateMesh(VertexHelper vh)
         {
             vh.Clear();
@@ -81,7 +80,6 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
 
         [SerializeField] Sprite m_Sprite;
         Sprite m_OverrideSprite;

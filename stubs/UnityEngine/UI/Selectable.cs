@@ -107,11 +107,6 @@ namespace UnityEngine.UI
         public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value, false); } }
         public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value, false); } }
         public virtual float value { get => m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; set => Set(value, true); }
-        public float normalizedValue
-        {
-            get => Mathf.Approximately(minValue, maxValue) ? 0f : Mathf.InverseLerp(minValue, maxValue, value);
-            set => this.value = Mathf.Lerp(minValue, maxValue, value);
-        }
 
         protected virtual void Set(float input, bool sendCallback)
         {
@@ -159,7 +154,6 @@ namespace UnityEngine.UI
             m_OnValueChanged.Invoke(n);
         }
 
-
         internal override void ResetClone() { base.ResetClone(); m_OnValueChanged = new ScrollRectEvent(); }
     }
 
@@ -179,11 +173,6 @@ namespace UnityEngine.UI
         public OnValidateInput onValidateInput { get; set; }
         public OnChangeEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
         public bool isFocused { get; private set; }
-        public int characterLimit
-        {
-            get => m_CharacterLimit;
-            set { m_CharacterLimit = Math.Max(0, value); if (m_CharacterLimit > 0 && m_Text.Length > m_CharacterLimit) text = m_Text.Substring(0, m_CharacterLimit); }
-        }
 
         public string text
         {
@@ -198,7 +187,6 @@ namespace UnityEngine.UI
                 m_OnValueChanged.Invoke(value);
             }
         }
-
 
         // Typing: each character passes onValidateInput ('\0' rejects it) and the character limit, as a keystroke would.
         public virtual void Append(string input)
