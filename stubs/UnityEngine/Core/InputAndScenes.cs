@@ -8,12 +8,12 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow, Mouse0 = 323, Mouse1, Mouse2
+        None = 0, Return = 13, Escape = 27, Space = 32,
+        Alpha8 = 56,
+        A = 97, B, C, D, E, F, G, H, K = 107, L, N = 110, P = 112, R = 114, S, T, U, V, W, X, Y, Z,
+        Mouse0 = 323
     }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Ended = 3, Canceled }
     public struct Touch
     {
         public int fingerId { get; set; }

@@ -38,7 +38,7 @@ namespace UnityEngine
     public class GUISkin : ScriptableObject
     {
         public Font font;
-        public GUIStyle box = new GUIStyle(), button = new GUIStyle(), label = new GUIStyle(), textField = new GUIStyle(), textArea = new GUIStyle(), window = new GUIStyle(), toggle = new GUIStyle();
+        public GUIStyle box = new GUIStyle(), button = new GUIStyle(), label = new GUIStyle(), window = new GUIStyle(), toggle = new GUIStyle();
     }
 
     public sealed class GUILayoutOption { internal GUILayoutOption() { } }

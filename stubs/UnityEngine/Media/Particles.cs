@@ -3,10 +3,8 @@ using System;
 
 namespace UnityEngine
 {
-    public enum ParticleSystemStopBehavior { StopEmittingAndClear, StopEmitting }
-    public enum ParticleSystemRenderMode { Billboard, Stretch, HorizontalBillboard, VerticalBillboard, Mesh }
-    public enum ParticleSystemCurveMode { Constant, Curve, TwoCurves, TwoConstants }
-    public enum ParticleSystemGradientMode { Color, Gradient, TwoColors, TwoGradients, RandomColor }
+    public enum ParticleSystemCurveMode { Constant, TwoConstants = 3 }
+    public enum ParticleSystemGradientMode { Color, TwoColors = 2 }
 
     public struct MinMaxCurve
     {
@@ -32,7 +30,7 @@ namespace UnityEngine
     {
         internal float duration_ = 5f, simulationSpeed_ = 1f;
         internal bool loop_ = true, playOnAwake_ = true;
-        internal MinMaxCurve startLifetime_ = 5f, startSpeed_ = 5f, startSize_ = 1f, startRotation_ = 0f, startDelay_ = 0f, gravityModifier_ = 0f, rateOverTime_ = 10f;
+        internal MinMaxCurve startLifetime_ = 5f, startSpeed_ = 5f, startSize_ = 1f, startDelay_ = 0f;
         internal MinMaxGradient startColor_ = Color.white;
         internal bool emissionOn = true;
         bool playing, paused;
@@ -86,13 +84,13 @@ namespace UnityEngine
         public void Play(bool withChildren) { foreach (var p in Family(withChildren)) p.Start(); }
         void Start() { Advance(); if (!playing || !Emitting) { simTime = 0f; emitted = 0; } playing = true; paused = false; }
         public void Stop() => Stop(true);
-        public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior = ParticleSystemStopBehavior.StopEmitting)
+        public void Stop(bool withChildren)
         {
-            foreach (var p in Family(withChildren)) { p.Advance(); p.playing = false; p.paused = false; if (stopBehavior == ParticleSystemStopBehavior.StopEmittingAndClear) p.emitted = 0; }
+            foreach (var p in Family(withChildren)) { p.Advance(); p.playing = false; p.paused = false; }
         }
         public void Pause(bool withChildren = true) { foreach (var p in Family(withChildren)) { p.Advance(); if (p.playing) p.paused = true; } }
         public void Clear(bool withChildren = true) { foreach (var p in Family(withChildren)) p.emitted = 0; }
-        public void Simulate(float t, bool withChildren = true, bool restart = true, bool fixedTimeStep = true)
+        public void Simulate(float t, bool withChildren = true, bool restart = true)
         {
             foreach (var p in Family(withChildren))
             {
@@ -106,7 +104,6 @@ namespace UnityEngine
 
     public class ParticleSystemRenderer : Renderer
     {
-        public ParticleSystemRenderMode renderMode { get; set; }
         public Mesh mesh { get; set; }
     }
 }

@@ -97,7 +97,7 @@ namespace UnityEngine.Networking
         public bool isDone => transfer != null && transfer.done;
         public void Dispose() { }
     }
-    public class DownloadHandlerBuffer : DownloadHandler { public static string GetContent(UnityWebRequest www) => www.downloadHandler?.text; }
+    public class DownloadHandlerBuffer : DownloadHandler { }
 
     public class UploadHandler : IDisposable
     {
@@ -118,8 +118,8 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequest : IDisposable
     {
-        public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
-        public const string kHttpVerbGET = "GET", kHttpVerbPOST = "POST", kHttpVerbPUT = "PUT", kHttpVerbDELETE = "DELETE", kHttpVerbHEAD = "HEAD";
+        public enum Result { InProgress, Success, ConnectionError, ProtocolError }
+        public const string kHttpVerbGET = "GET", kHttpVerbPOST = "POST", kHttpVerbPUT = "PUT", kHttpVerbDELETE = "DELETE";
         readonly Dictionary<string, string> requestHeaders = new Dictionary<string, string>();
         Transfer transfer;
 
@@ -282,5 +282,5 @@ namespace UnityEngine
         public void Unload(bool unloadAllLoadedObjects) { loaded.Remove(this); destroyed = true; }
     }
 
-    public class AssetBundleRequest : AsyncOperation { public Object asset { get; internal set; } public Object[] allAssets => asset != null ? new[] { asset } : new Object[0]; internal void Complete() => Finish(); }
+    public class AssetBundleRequest : AsyncOperation { public Object asset { get; internal set; } internal void Complete() => Finish(); }
 }

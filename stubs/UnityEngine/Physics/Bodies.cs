@@ -1,25 +1,22 @@
 // Stand-in for the Unity engine: Rigidbody, colliders, physic materials and collision data (bounds-based, no solver).
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
-    public enum PhysicMaterialCombine { Average, Minimum = 2, Multiply = 1, Maximum = 3 }
+    public enum ForceMode { Force = 0, Impulse = 1, Acceleration = 5 }
+    public enum QueryTriggerInteraction { UseGlobal, Ignore }
 
     [Flags]
     public enum RigidbodyConstraints
     {
         None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
         FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-        FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+        FreezeAll = 126
     }
 
     public class PhysicMaterial : Object
     {
-        public float bounciness, dynamicFriction = 0.6f, staticFriction = 0.6f;
-        public PhysicMaterialCombine bounceCombine, frictionCombine;
+        public float bounciness;
         public PhysicMaterial() { }
         public PhysicMaterial(string name) { this.name = name; }
     }
@@ -29,10 +26,9 @@ namespace UnityEngine
         Vector3 v, w;
         internal Vector3 pendingForce, pendingAccel;
         internal bool sleeping;
-        public float mass = 1f, drag, angularDrag = 0.05f, maxAngularVelocity = 7f, sleepThreshold = 0.005f;
+        public float mass = 1f, drag, angularDrag = 0.05f, maxAngularVelocity = 7f;
         public bool useGravity = true, isKinematic, detectCollisions = true, freezeRotation;
         public RigidbodyConstraints constraints;
-        public Vector3 centerOfMass, inertiaTensor = Vector3.one;
 
         public Vector3 velocity { get => v; set { v = value; sleeping = false; } }
         public Vector3 angularVelocity { get => w; set { w = value; sleeping = false; } }
@@ -228,7 +224,6 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        static readonly Dictionary<int, string> builtIn = new Dictionary<int, string> { { 0, "Default" }, { 1, "TransparentFX" }, { 2, "Ignore Raycast" }, { 4, "Water" }, { 5, "UI" } };
         public int value { get; set; }
         public static implicit operator int(LayerMask m) => m.value;
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };

@@ -7,9 +7,9 @@ namespace UnityEngine
 {
     public static class Physics
     {
-        public const int DefaultRaycastLayers = -5, AllLayers = -1, IgnoreRaycastLayer = 4;
+        public const int DefaultRaycastLayers = -5, AllLayers = -1;
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
-        public static bool queriesHitTriggers = true, autoSimulation = true;
+        public static bool queriesHitTriggers = true;
         public static float bounceThreshold = 2f;
 
         static bool Hits(Collider c, int layerMask, QueryTriggerInteraction q)
