@@ -10,10 +10,6 @@ namespace UnityEngine
         static T Default<T>() => default;
         public void Call(string methodName, params object[] args) { }
         public T Call<T>(string methodName, params object[] args) => Default<T>();
-        public void CallStatic(string methodName, params object[] args) { }
-        public T CallStatic<T>(string methodName, params object[] args) => Default<T>();
-        public T Get<T>(string fieldName) => Default<T>();
-        public void Set<T>(string fieldName, T val) { }
         public T GetStatic<T>(string fieldName) => Default<T>();
         public void Dispose() { }
     }
@@ -21,13 +17,6 @@ namespace UnityEngine
     public class AndroidJavaClass : AndroidJavaObject
     {
         public AndroidJavaClass(string className) : base(className) { }
-    }
-
-    public class AndroidJavaProxy
-    {
-        public readonly AndroidJavaClass javaInterface;
-        public AndroidJavaProxy(string javaInterface) { this.javaInterface = new AndroidJavaClass(javaInterface); }
-        public virtual AndroidJavaObject Invoke(string methodName, object[] args) => null;
     }
 }
 

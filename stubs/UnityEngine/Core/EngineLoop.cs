@@ -97,7 +97,6 @@ namespace UnityEngine
         internal static void AddInvoke(MonoBehaviour mb, string method, float delay, float repeat) =>
             timed.Add((mb, method, Time.time + delay, repeat, false, null));
         internal static void CancelInvoke(MonoBehaviour mb, string method) => timed.RemoveAll(t => t.mb == mb && (method == null || t.method == method));
-        internal static bool IsInvoking(MonoBehaviour mb, string method) => timed.Any(t => t.mb == mb && (method == null || t.method == method));
 
         static void RunTimed()
         {
@@ -259,9 +258,7 @@ namespace UnityEngine
         public virtual bool isDone => done;
         public virtual float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-        public event Action<AsyncOperation> completed;
-        protected internal void Finish() { if (done) return; done = true; progress = 1f; completed?.Invoke(this); }
+        protected internal void Finish() { if (done) return; done = true; progress = 1f; }
     }
 
     public sealed class Coroutine : YieldInstruction

@@ -34,7 +34,6 @@ namespace UnityEngine
 
         public Transform transform => tr;
         public GameObject gameObject => this;
-        public Scene scene => ownScene;
         public bool activeSelf => active;
         public bool activeInHierarchy => active && !isAsset && !destroyed && (tr.parent == null || tr.parent.gameObject.activeInHierarchy);
         public bool CompareTag(string t) => tag == t;
@@ -70,10 +69,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() { foreach (var c in components) if (c is T t && !c.destroyed) return t; return default; }
         public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
-        public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed);
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
-        public Component[] GetComponents(Type type) => components.Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray();
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         // The object's own component is returned even while the object is inactive, as the engine does; only children are filtered.
         public T GetComponentInChildren<T>(bool includeInactive) => GetComponents<T>().FirstOrDefault() is T self && self != null ? self : GetComponentsInChildren<T>(includeInactive).FirstOrDefault();

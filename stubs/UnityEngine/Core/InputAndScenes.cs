@@ -16,7 +16,6 @@ namespace UnityEngine
     public enum TouchPhase { Began, Moved, Ended = 3, Canceled }
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
     }
@@ -30,7 +29,6 @@ namespace UnityEngine
         public static bool multiTouchEnabled { get; set; } = true;
         public static Touch[] touches => touchList;
         public static int touchCount => touchList.Length;
-        public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
         public static bool GetMouseButton(int button) => held.Contains(KeyCode.Mouse0 + button);
@@ -69,7 +67,6 @@ namespace UnityEngine.SceneManagement
         public string name { get; internal set; }
         public string path { get; internal set; }
         public int buildIndex { get; internal set; }
-        public bool IsValid() => handle != 0;
         public static bool operator ==(Scene a, Scene b) => a.handle == b.handle;
         public static bool operator !=(Scene a, Scene b) => a.handle != b.handle;
         public override bool Equals(object o) => o is Scene s && s.handle == handle;
@@ -85,8 +82,6 @@ namespace UnityEngine.SceneManagement
         static (string name, int index, AsyncOperation op)? pending;
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
-        public static event Action<Scene> sceneUnloaded;
-        public static event Action<Scene, Scene> activeSceneChanged;
 
         public static Scene GetActiveScene()
         {
@@ -115,12 +110,6 @@ namespace UnityEngine.SceneManagement
             pending = (sceneName, IndexOf(sceneName), op);
             return op;
         }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single)
-        {
-            var op = new AsyncOperation();
-            pending = (sceneBuildIndex < BuildScenes.Count ? BuildScenes[sceneBuildIndex] : "Scene" + sceneBuildIndex, sceneBuildIndex, op);
-            return op;
-        }
 
         internal static void EndOfFrame()
         {
@@ -133,12 +122,9 @@ namespace UnityEngine.SceneManagement
                 if (op.progress < 0.9f || !op.allowSceneActivation) return;
             }
             pending = null;
-            var old = GetActiveScene();
             EngineLoop.UnloadScene();
-            sceneUnloaded?.Invoke(old);
             active = Make(Short(name), index);
             Time.LevelLoaded();
-            activeSceneChanged?.Invoke(old, active);
             sceneLoaded?.Invoke(active, LoadSceneMode.Single);
             op?.Finish();
         }

@@ -40,7 +40,6 @@ namespace UnityEngine
         public static void Log(object message) => Write("", message);
         public static void Log(object message, Object context) => Write("", message);
         public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args));
-        public static void LogFormat(Object context, string format, params object[] args) => Write("", string.Format(format, args));
         public static void LogWarning(object message) => Write("Warning: ", message);
         public static void LogWarning(object message, Object context) => Write("Warning: ", message);
         public static void LogWarningFormat(string format, params object[] args) => Write("Warning: ", string.Format(format, args));
@@ -48,11 +47,6 @@ namespace UnityEngine
         public static void LogError(object message, Object context) => Write("Error: ", message);
         public static void LogErrorFormat(string format, params object[] args) => Write("Error: ", string.Format(format, args));
         public static void LogException(Exception exception) => Write("Exception: ", exception);
-        public static void LogException(Exception exception, Object context) => Write("Exception: ", exception);
-        public static void Assert(bool condition) { if (!condition) Write("Assertion failed", ""); }
-        public static void Assert(bool condition, object message) { if (!condition) Write("Assertion failed: ", message); }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f) { }
     }
 
     public enum RuntimePlatform { OSXPlayer = 1, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
@@ -77,26 +71,19 @@ namespace UnityEngine
         public static string streamingAssetsPath => Dir("GAME_STREAMING_PATH", "StreamingAssets");
         public static string dataPath => Dir("GAME_DATA_PATH", "Data");
         public static bool isEditor => false;
-        public static bool isPlaying => true;
-        public static string version => "1.0";
-        public static string identifier => "com.game.collection";
-        public static string productName => "Game";
         public static int targetFrameRate { get; set; } = 60;
         public static ThreadPriority backgroundLoadingPriority { get; set; }
         public static bool isQuitting { get; private set; }
-        public static event Action quitting;
-        public static void Quit() { isQuitting = true; Debug.Log("Application.Quit"); quitting?.Invoke(); }
+        public static void Quit() { isQuitting = true; Debug.Log("Application.Quit"); }
         public static void OpenURL(string url) => Debug.Log("Application.OpenURL " + url);
     }
 
-    public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4 }
     public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight }
     public static class Screen
     {
         public static int width { get; set; } = 1080;
         public static int height { get; set; } = 1920;
         public static float dpi => 320f;
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
     }
 
     public static class PlayerPrefs
@@ -125,10 +112,8 @@ namespace UnityEngine
         // Drops the cached values so the file is read again, as a new run of the program would.
         public static void Reload() => values = null;
         public static void SetInt(string key, int value) => Set(key, "i" + value);
-        public static void SetFloat(string key, float value) => Set(key, "f" + value.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
         public static void SetString(string key, string value) => Set(key, "s" + value);
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) && v[0] == 'i' && int.TryParse(v.Substring(1), out var r) ? r : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => Values.TryGetValue(key, out var v) && v[0] == 'f' && float.TryParse(v.Substring(1), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var r) ? r : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) && v[0] == 's' ? v.Substring(1) : defaultValue ?? "";
         public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
@@ -145,8 +130,6 @@ namespace UnityEngine
         public byte[] bytes => data;
         public override string ToString() => text;
     }
-
-    public class ResourceRequest : AsyncOperation { public Object asset { get; internal set; } }
 
     public static class Resources
     {
@@ -192,13 +175,6 @@ namespace UnityEngine
             return Directory.GetFiles(dir).Select(f => Load<T>(Path.Combine(path, Path.GetFileNameWithoutExtension(f)))).Where(x => x != null).ToArray();
         }
         public static Object[] LoadAll(string path) => LoadAll<Object>(path);
-        public static ResourceRequest LoadAsync(string path) => LoadAsync<Object>(path);
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object
-        {
-            var r = new ResourceRequest { asset = Load<T>(path) };
-            r.Finish();
-            return r;
-        }
         public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Finish(); return op; }
         public static void UnloadAsset(Object asset) { }
     }
@@ -217,8 +193,6 @@ namespace UnityEngine
     {
         public Type m_Type0, m_Type1, m_Type2;
         public RequireComponent(Type t) { m_Type0 = t; }
-        public RequireComponent(Type t, Type t2) { m_Type0 = t; m_Type1 = t2; }
-        public RequireComponent(Type t, Type t2, Type t3) { m_Type0 = t; m_Type1 = t2; m_Type2 = t3; }
     }
     public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
     public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }

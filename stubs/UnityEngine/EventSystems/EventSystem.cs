@@ -50,9 +50,6 @@ namespace UnityEngine.EventSystems
             alreadySelecting = false;
         }
 
-        public bool IsPointerOverGameObject() => IsPointerOverGameObject(-1);
-        public bool IsPointerOverGameObject(int pointerId) => RaycastTop(Input.mousePosition) != null;
-
         // Topmost raycast-target Graphic under a screen point: higher canvas sorting order first, then later in the hierarchy.
         public static Graphic RaycastTop(Vector2 screenPosition)
         {

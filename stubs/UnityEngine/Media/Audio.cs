@@ -7,10 +7,6 @@ namespace UnityEngine
     {
         public float length { get; set; }
         public int frequency { get; set; } = 44100;
-        public int channels { get; set; } = 2;
-        public int samples => (int)(length * frequency);
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-            => new AudioClip { name = name, channels = channels, frequency = frequency, length = frequency > 0 ? (float)lengthSamples / frequency : 0f };
     }
 
     public class AudioSource : Behaviour
@@ -23,9 +19,6 @@ namespace UnityEngine
         public bool mute { get; set; }
         public bool loop { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public int priority { get; set; } = 128;
-        public float minDistance { get; set; } = 1f;
-        public float maxDistance { get; set; } = 500f;
 
         float Now => Time.unscaledTime;
         float Elapsed => ((paused ? pausedAt : Now) - startedAt) * Math.Abs(pitch);
@@ -50,7 +43,6 @@ namespace UnityEngine
         }
 
         public void Play() { playing = true; paused = false; startedAt = Now; }
-        public void Play(ulong delay) => Play();
         public void PlayOneShot(AudioClip clip) { }
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
         public void Stop() { playing = false; paused = false; }
@@ -60,7 +52,6 @@ namespace UnityEngine
 
     public class AudioListener : Behaviour
     {
-        public static float volume { get; set; } = 1f;
         public static bool pause { get; set; }
     }
 }

@@ -16,7 +16,6 @@ namespace UnityEngine
         public float farClipPlane { get; set; } = 1000f;
         public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
         public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
         public DepthTextureMode depthTextureMode { get; set; }
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
         public Rect pixelRect
@@ -36,7 +35,6 @@ namespace UnityEngine
                 return all.FirstOrDefault(c => c.CompareTag("MainCamera"));
             }
         }
-        public static Camera current => main;
         public static Camera[] allCameras => Object.FindObjectsOfType<Camera>().Where(c => c.enabled).ToArray();
 
         Vector3 ToLocal(Vector3 world) => Quaternion.Inverse(transform.rotation) * (world - transform.position);
@@ -80,8 +78,6 @@ namespace UnityEngine
             return new Ray(near, far - transform.position);
         }
         public Ray ScreenPointToRay(Vector3 p) => ViewportPointToRay(ScreenToViewportPoint(p));
-
-        public void Render() { }
     }
 
     public static class GeometryUtility

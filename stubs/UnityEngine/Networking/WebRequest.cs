@@ -94,7 +94,6 @@ namespace UnityEngine.Networking
         protected virtual byte[] GetData() => transfer?.data;
         public byte[] data => transfer != null && transfer.done ? GetData() : null;
         public string text => data == null ? null : Encoding.UTF8.GetString(data).TrimStart('\uFEFF');
-        public bool isDone => transfer != null && transfer.done;
         public void Dispose() { }
     }
     public class DownloadHandlerBuffer : DownloadHandler { }
@@ -102,7 +101,6 @@ namespace UnityEngine.Networking
     public class UploadHandler : IDisposable
     {
         internal byte[] payload;
-        public byte[] data => payload;
         public string contentType { get; set; }
         public void Dispose() { }
     }
@@ -118,13 +116,11 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequest : IDisposable
     {
-        public enum Result { InProgress, Success, ConnectionError, ProtocolError }
         public const string kHttpVerbGET = "GET", kHttpVerbPOST = "POST", kHttpVerbPUT = "PUT", kHttpVerbDELETE = "DELETE";
         readonly Dictionary<string, string> requestHeaders = new Dictionary<string, string>();
         Transfer transfer;
 
         public string url { get; set; }
-        public Uri uri { get => new Uri(url); set => url = value.ToString(); }
         public string method { get; set; } = kHttpVerbGET;
         public int timeout { get; set; }
         public DownloadHandler downloadHandler { get; set; }
@@ -133,27 +129,15 @@ namespace UnityEngine.Networking
         public bool disposeUploadHandlerOnDispose { get; set; } = true;
 
         public UnityWebRequest() { }
-        public UnityWebRequest(string url) { this.url = url; }
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
         public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler) : this(url, method) { this.downloadHandler = downloadHandler; this.uploadHandler = uploadHandler; }
 
         public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
-        public static UnityWebRequest Delete(string uri) => new UnityWebRequest(uri, kHttpVerbDELETE);
-        public static UnityWebRequest Put(string uri, string body) => Put(uri, Encoding.UTF8.GetBytes(body ?? ""));
-        public static UnityWebRequest Put(string uri, byte[] body) => new UnityWebRequest(uri, kHttpVerbPUT, new DownloadHandlerBuffer(), new UploadHandlerRaw(body) { contentType = "application/octet-stream" });
-        public static UnityWebRequest Post(string uri, string postData) => WithBody(uri, Encoding.UTF8.GetBytes(WWWTranscoder.Escape(postData ?? "")), "application/x-www-form-urlencoded");
         public static UnityWebRequest Post(string uri, WWWForm form)
         {
             var r = WithBody(uri, form.data, form.headers["Content-Type"]);
             return r;
         }
-        public static UnityWebRequest Post(string uri, Dictionary<string, string> formFields)
-        {
-            var f = new WWWForm();
-            foreach (var kv in formFields) f.AddField(kv.Key, kv.Value);
-            return Post(uri, f);
-        }
-        public static UnityWebRequest Post(string uri, string postData, string contentType) => WithBody(uri, Encoding.UTF8.GetBytes(postData ?? ""), contentType);
         static UnityWebRequest WithBody(string uri, byte[] body, string contentType)
             => new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), new UploadHandlerRaw(body) { contentType = contentType });
 
@@ -167,19 +151,12 @@ namespace UnityEngine.Networking
             Transfer.OnMainThread(transfer, op.Complete);
             return op;
         }
-        public UnityWebRequestAsyncOperation Send() => SendWebRequest();
-        public void Abort() => transfer?.Abort();
         public void Dispose() { if (disposeDownloadHandlerOnDispose) downloadHandler?.Dispose(); if (disposeUploadHandlerOnDispose) uploadHandler?.Dispose(); }
 
         public bool isDone => transfer != null && transfer.done;
         public bool isNetworkError => isDone && transfer.networkError;
         public bool isHttpError => isDone && !transfer.networkError && transfer.status >= 400;
         public string error => isDone ? transfer.error : null;
-        public Result result => !isDone ? Result.InProgress : transfer.networkError ? Result.ConnectionError : transfer.status >= 400 ? Result.ProtocolError : Result.Success;
-        public float uploadProgress => isDone ? 1f : transfer == null ? -1f : 0f;
-
-        public static string EscapeURL(string s) => WWWTranscoder.Escape(s);
-        public static string UnEscapeURL(string s) => Uri.UnescapeDataString((s ?? "").Replace('+', ' '));
     }
 
     internal static class WWWTranscoder
@@ -198,8 +175,6 @@ namespace UnityEngine
         bool multipart;
 
         public void AddField(string fieldName, string value) => fields.Add((fieldName, Encoding.UTF8.GetBytes(value ?? ""), null, null));
-        public void AddField(string fieldName, string value, Encoding e) => fields.Add((fieldName, e.GetBytes(value ?? ""), null, null));
-        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
 
         public Dictionary<string, string> headers => new Dictionary<string, string> { { "Content-Type", multipart ? "multipart/form-data; boundary=\"" + boundary + "\"" : "application/x-www-form-urlencoded" } };
 
@@ -233,7 +208,6 @@ namespace UnityEngine
         public string url { get; }
 
         public WWW(string url) : this(url, null, new Dictionary<string, string>()) { }
-        public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
         public WWW(string url, byte[] postData) : this(url, postData, new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
@@ -246,16 +220,10 @@ namespace UnityEngine
 
         public override bool keepWaiting => !transfer.done;
         public bool isDone => transfer.done;
-        public float progress => transfer.done ? 1f : 0f;
-        public float uploadProgress => transfer.done ? 1f : 0f;
         public string error => transfer.done ? transfer.error : null;
-        public byte[] bytes => transfer.done ? transfer.data : new byte[0];
         public string text => transfer.done ? Encoding.UTF8.GetString(transfer.data).TrimStart('\uFEFF') : "";
         public AssetBundle assetBundle => bundle ??= transfer.done && transfer.error == null ? new AssetBundle { name = System.IO.Path.GetFileNameWithoutExtension(url) } : null;
-        public Texture2D texture => new Texture2D(2, 2);
         public void Dispose() { transfer.Abort(); }
-        public static string EscapeURL(string s) => WWWTranscoder.Escape(s);
-        public static string UnEscapeURL(string s) => UnityWebRequest.UnEscapeURL(s);
     }
 
     // Bundles are built by the editor and cannot be read here: a bundle that exists on disk loads
@@ -274,13 +242,6 @@ namespace UnityEngine
         public Object LoadAsset(string name) => LoadAsset(name, typeof(GameObject));
         public T LoadAsset<T>(string name) where T : Object => LoadAsset(name, typeof(T)) as T;
         public Object LoadAsset(string name, Type type) => Resources.Placeholder(type, name);
-        public AssetBundleRequest LoadAssetAsync(string name, Type type) { var r = new AssetBundleRequest { asset = LoadAsset(name, type) }; r.Complete(); return r; }
-        public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object => LoadAssetAsync(name, typeof(T));
-        public Object[] LoadAllAssets() => new Object[0];
-        public T[] LoadAllAssets<T>() where T : Object => new T[0];
-        public bool Contains(string name) => false;
         public void Unload(bool unloadAllLoadedObjects) { loaded.Remove(this); destroyed = true; }
     }
-
-    public class AssetBundleRequest : AsyncOperation { public Object asset { get; internal set; } internal void Complete() => Finish(); }
 }

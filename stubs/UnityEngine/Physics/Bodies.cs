@@ -18,7 +18,6 @@ namespace UnityEngine
     {
         public float bounciness;
         public PhysicMaterial() { }
-        public PhysicMaterial(string name) { this.name = name; }
     }
 
     public class Rigidbody : Component
@@ -32,11 +31,8 @@ namespace UnityEngine
 
         public Vector3 velocity { get => v; set { v = value; sleeping = false; } }
         public Vector3 angularVelocity { get => w; set { w = value; sleeping = false; } }
-        public Vector3 position { get => transform.position; set => transform.position = value; }
-        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
 
         public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
-        public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddForce(new Vector3(x, y, z), mode);
         public void AddForce(Vector3 force, ForceMode mode)
         {
             if (isKinematic) return;
@@ -50,21 +46,6 @@ namespace UnityEngine
                 default: v += force; break;
             }
         }
-        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
-        {
-            if (isKinematic) return;
-            sleeping = false;
-            float m = mass > 0f ? mass : 1f;
-            float dt = Time.fixedDeltaTime;
-            switch (mode)
-            {
-                case ForceMode.Force: w += torque / m * dt; break;
-                case ForceMode.Acceleration: w += torque * dt; break;
-                case ForceMode.Impulse: w += torque / m; break;
-                default: w += torque; break;
-            }
-        }
-        public void AddTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddTorque(new Vector3(x, y, z), mode);
 
         // Pushes away from the centre with a force that falls off linearly to zero at the radius.
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0f, ForceMode mode = ForceMode.Force)
@@ -80,7 +61,6 @@ namespace UnityEngine
         }
 
         public void MovePosition(Vector3 position) { transform.position = position; }
-        public void Sleep() { sleeping = true; v = Vector3.zero; w = Vector3.zero; }
 
         internal void Integrate(float dt, Vector3 gravity)
         {
@@ -112,7 +92,6 @@ namespace UnityEngine
         bool isEnabled = true;
         public bool isTrigger;
         public PhysicMaterial material { get; set; }
-        public PhysicMaterial sharedMaterial { get => material; set => material = value; }
         public bool enabled { get => isEnabled; set => isEnabled = value; }
         public Rigidbody attachedRigidbody => gameObject != null ? gameObject.GetComponentInParent<Rigidbody>() : null;
         public virtual Bounds bounds => WorldBox(Vector3.zero, Vector3.one);
@@ -138,20 +117,6 @@ namespace UnityEngine
         {
             var s = transform.lossyScale;
             return Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
-        }
-
-        public Vector3 ClosestPointOnBounds(Vector3 position)
-        {
-            var b = bounds;
-            return Vector3.Min(Vector3.Max(position, b.min), b.max);
-        }
-        public Vector3 ClosestPoint(Vector3 position) => ClosestPointOnBounds(position);
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            hitInfo = default;
-            if (!Physics.RayBox(ray.origin, ray.direction, bounds, out float t, out Vector3 n) || t > maxDistance) return false;
-            hitInfo = new RaycastHit { point = ray.origin + ray.direction.normalized * t, normal = n, distance = t, collider = this };
-            return true;
         }
     }
 
@@ -207,7 +172,6 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
         public Rigidbody rigidbody { get; internal set; }
         public Vector3 relativeVelocity { get; internal set; }
-        public Vector3 impulse { get; internal set; }
         public GameObject gameObject => collider != null ? collider.gameObject : null;
         public Transform transform => collider != null ? collider.transform : null;
         public ContactPoint[] contacts => contactList;
@@ -219,7 +183,6 @@ namespace UnityEngine
         public float distance;
         public Collider collider;
         public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
     }
 
     public struct LayerMask

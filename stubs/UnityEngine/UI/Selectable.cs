@@ -103,7 +103,6 @@ namespace UnityEngine.UI
         [SerializeField] bool m_WholeNumbers;
         [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
 
-        public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
         public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value, false); } }
         public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value, false); } }
         public virtual float value { get => m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; set => Set(value, true); }
@@ -128,7 +127,6 @@ namespace UnityEngine.UI
         public RectTransform viewport;
         public bool horizontal = true;
         public bool vertical = true;
-        public Vector2 velocity;
         [SerializeField] ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
         Vector2 m_Normalized = new Vector2(0f, 1f);
 
@@ -169,9 +167,7 @@ namespace UnityEngine.UI
         [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
 
         public Text textComponent;
-        public Graphic placeholder;
         public OnValidateInput onValidateInput { get; set; }
-        public OnChangeEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
         public bool isFocused { get; private set; }
 
         public string text
@@ -186,19 +182,6 @@ namespace UnityEngine.UI
                 if (textComponent != null) textComponent.text = value;
                 m_OnValueChanged.Invoke(value);
             }
-        }
-
-        // Typing: each character passes onValidateInput ('\0' rejects it) and the character limit, as a keystroke would.
-        public virtual void Append(string input)
-        {
-            foreach (char c in input ?? string.Empty) Append(c);
-        }
-        public virtual void Append(char input)
-        {
-            if (m_CharacterLimit > 0 && m_Text.Length >= m_CharacterLimit) return;
-            if (onValidateInput != null) input = onValidateInput(m_Text, m_Text.Length, input);
-            if (input == '\0') return;
-            text = m_Text + input;
         }
 
         public void ActivateInputField() { if (IsInteractable()) isFocused = true; }
