@@ -8,9 +8,8 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0, Return = 13, Escape = 27, Space = 32,
-        Alpha8 = 56,
-        A = 97, B, C, D, E, F, G, H, K = 107, L, N = 110, P = 112, R = 114, S, T, U, V, W, X, Y, Z,
+        None = 0, Escape = 27,
+        D = 100,
         Mouse0 = 323
     }
     public enum TouchPhase { Began, Moved, Ended = 3, Canceled }
@@ -59,7 +58,7 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {

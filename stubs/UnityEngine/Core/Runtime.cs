@@ -51,8 +51,8 @@ namespace UnityEngine
 
     public enum RuntimePlatform { OSXPlayer = 1, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
     public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork = 2 }
-    public enum SystemLanguage { Chinese = 6, English = 10, French = 14, German = 15, Japanese = 22, Portuguese = 28, Spanish = 34, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
-    public enum ThreadPriority { Low = 0, Normal = 2, High = 4 }
+    public enum SystemLanguage { Chinese = 6, English = 10, French = 14, German = 15, Portuguese = 28, Spanish = 34, ChineseSimplified = 40, ChineseTraditional = 41 }
+    public enum ThreadPriority { High = 4 }
 
     public static class Application
     {
@@ -78,7 +78,7 @@ namespace UnityEngine
         public static void OpenURL(string url) => Debug.Log("Application.OpenURL " + url);
     }
 
-    public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight }
+    public enum DeviceOrientation { Unknown }
     public static class Screen
     {
         public static int width { get; set; } = 1080;

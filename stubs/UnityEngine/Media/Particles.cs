@@ -3,8 +3,8 @@ using System;
 
 namespace UnityEngine
 {
-    public enum ParticleSystemCurveMode { Constant, TwoConstants = 3 }
-    public enum ParticleSystemGradientMode { Color, TwoColors = 2 }
+    public enum ParticleSystemCurveMode { Constant }
+    public enum ParticleSystemGradientMode { Color }
 
     public struct MinMaxCurve
     {
@@ -26,8 +26,8 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         internal float duration_ = 5f, simulationSpeed_ = 1f;
-        internal bool loop_ = true, playOnAwake_ = true;
-        internal MinMaxCurve startLifetime_ = 5f, startSpeed_ = 5f, startSize_ = 1f, startDelay_ = 0f;
+        internal bool loop_ = true;
+        internal MinMaxCurve startDelay_ = 0f;
         internal MinMaxGradient startColor_ = Color.white;
         bool playing, paused;
         float simTime;

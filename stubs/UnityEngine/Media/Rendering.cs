@@ -55,7 +55,6 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         Color[] pixels;
-        static Texture2D Filled(Color c) { var t = new Texture2D(4, 4); for (int i = 0; i < 16; i++) t.pixels[i] = c; return t; }
         Texture2D() : this(2, 2) { }
         public Texture2D(int width, int height) { this.width = width; this.height = height; pixels = new Color[Math.Max(0, width * height)]; }
         public bool LoadImage(byte[] data) => data != null && data.Length > 0;

@@ -116,7 +116,7 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequest : IDisposable
     {
-        public const string kHttpVerbGET = "GET", kHttpVerbPOST = "POST", kHttpVerbPUT = "PUT", kHttpVerbDELETE = "DELETE";
+        public const string kHttpVerbGET = "GET", kHttpVerbPOST = "POST";
         readonly Dictionary<string, string> requestHeaders = new Dictionary<string, string>();
         Transfer transfer;
 
@@ -208,7 +208,6 @@ namespace UnityEngine
         public string url { get; }
 
         public WWW(string url) : this(url, null, new Dictionary<string, string>()) { }
-        public WWW(string url, byte[] postData) : this(url, postData, new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.url = url;

@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.UI: Graphic, MaskableGraphic, Image, Text, mesh effects, Canvas and CanvasGroup (no drawing; meshes are built on request).
-using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine
@@ -32,7 +31,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         [SerializeField] protected Color m_Color = Color.white;
-        [SerializeField] protected Material m_Material;
         [SerializeField] bool m_RaycastTarget = true;
 
         public virtual Color color { get => m_Color; set { if (m_Color != value) { m_Color = value; SetVerticesDirty(); } } }
@@ -78,7 +76,6 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         [SerializeField] Sprite m_Sprite;
-        Sprite m_OverrideSprite;
         float m_FillAmount = 1f;
 
         public Sprite sprite { get => m_Sprite; set { if (m_Sprite != value) { m_Sprite = value; SetAllDirty(); } } }

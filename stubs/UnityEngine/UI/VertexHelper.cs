@@ -11,7 +11,7 @@ namespace UnityEngine
         public Vector3 normal;
         public Vector4 tangent;
         public Color32 color;
-        public Vector4 uv0, uv1, uv2;
+        public Vector4 uv0;
 
         public static UIVertex simpleVert = new UIVertex
         {
