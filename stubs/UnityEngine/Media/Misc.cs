@@ -5,7 +5,6 @@ namespace UnityEngine
 {
     public class Font : Object
     {
-        public Font() { }
     }
 
     public sealed class GUILayoutOption { internal GUILayoutOption() { } }

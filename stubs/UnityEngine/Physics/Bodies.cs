@@ -17,7 +17,6 @@ namespace UnityEngine
     public class PhysicMaterial : Object
     {
         public float bounciness;
-        public PhysicMaterial() { }
     }
 
     public class Rigidbody : Component
