@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the Java bridge (no device here, so every call answers with a default value) and iOS device info.
+// Stand-in for the Unity engine: the Java bridge (no device here, so every call answers with a default value) and the UnityEngine.iOS namespace, which the piano tiles menu imports without calling anything in it.
 using System;
 
 namespace UnityEngine
@@ -10,14 +10,7 @@ namespace UnityEngine
         static T Default<T>() => default;
         public void Call(string methodName, params object[] args) { }
         public T Call<T>(string methodName, params object[] args) => Default<T>();
-        public void CallStatic(string methodName, params object[] args) { }
-        public T CallStatic<T>(string methodName, params object[] args) => Default<T>();
-        public T Get<T>(string fieldName) => Default<T>();
-        public void Set<T>(string fieldName, T val) { }
         public T GetStatic<T>(string fieldName) => Default<T>();
-        public void SetStatic<T>(string fieldName, T val) { }
-        public IntPtr GetRawObject() => IntPtr.Zero;
-        public IntPtr GetRawClass() => IntPtr.Zero;
         public void Dispose() { }
     }
 
@@ -25,33 +18,9 @@ namespace UnityEngine
     {
         public AndroidJavaClass(string className) : base(className) { }
     }
-
-    public class AndroidJavaProxy
-    {
-        public readonly AndroidJavaClass javaInterface;
-        public AndroidJavaProxy(string javaInterface) { this.javaInterface = new AndroidJavaClass(javaInterface); }
-        public virtual AndroidJavaObject Invoke(string methodName, object[] args) => null;
-    }
-
-    public static class AndroidJNI
-    {
-        public static int AttachCurrentThread() => 0;
-        public static int DetachCurrentThread() => 0;
-    }
 }
 
 namespace UnityEngine.iOS
 {
-    public enum DeviceGeneration { Unknown = 0, iPhone5 = 19, iPhone6 = 25, iPhoneX = 38, iPhoneUnknown = 10001, iPadUnknown = 10002 }
-
-    public static class Device
-    {
-        public static DeviceGeneration generation => DeviceGeneration.Unknown;
-        public static string systemVersion => "";
-        public static string vendorIdentifier => SystemInfo.deviceUniqueIdentifier;
-        public static string advertisingIdentifier => "";
-        public static bool advertisingTrackingEnabled => false;
-        public static void SetNoBackupFlag(string path) { }
-        public static void RequestStoreReview() { }
-    }
+    public enum DeviceGeneration { Unknown = 0 }
 }

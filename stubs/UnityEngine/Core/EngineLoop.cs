@@ -97,7 +97,6 @@ namespace UnityEngine
         internal static void AddInvoke(MonoBehaviour mb, string method, float delay, float repeat) =>
             timed.Add((mb, method, Time.time + delay, repeat, false, null));
         internal static void CancelInvoke(MonoBehaviour mb, string method) => timed.RemoveAll(t => t.mb == mb && (method == null || t.method == method));
-        internal static bool IsInvoking(MonoBehaviour mb, string method) => timed.Any(t => t.mb == mb && (method == null || t.method == method));
 
         static void RunTimed()
         {
@@ -233,7 +232,6 @@ namespace UnityEngine
     public class YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction { internal readonly float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -253,12 +251,6 @@ namespace UnityEngine
         public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
         public override bool keepWaiting => !predicate();
     }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => predicate();
-    }
 
     public class AsyncOperation : YieldInstruction
     {
@@ -266,9 +258,7 @@ namespace UnityEngine
         public virtual bool isDone => done;
         public virtual float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-        public event Action<AsyncOperation> completed;
-        protected internal void Finish() { if (done) return; done = true; progress = 1f; completed?.Invoke(this); }
+        protected internal void Finish() { if (done) return; done = true; progress = 1f; }
     }
 
     public sealed class Coroutine : YieldInstruction

@@ -34,10 +34,8 @@ namespace UnityEngine
 
         public Transform transform => tr;
         public GameObject gameObject => this;
-        public Scene scene => ownScene;
         public bool activeSelf => active;
         public bool activeInHierarchy => active && !isAsset && !destroyed && (tr.parent == null || tr.parent.gameObject.activeInHierarchy);
-        public bool isStatic { get; set; }
         public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
@@ -48,7 +46,6 @@ namespace UnityEngine
             if (value) { foreach (var g in Hierarchy()) if (g.activeInHierarchy && !before.Contains(g)) EngineLoop.Activate(g); }
             else foreach (var g in before) if (!g.activeInHierarchy) EngineLoop.Deactivate(g);
         }
-        public void SetActiveRecursively(bool value) { foreach (var g in Hierarchy().ToList()) g.SetActive(value); }
 
         internal IEnumerable<GameObject> Hierarchy()
         {
@@ -72,10 +69,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() { foreach (var c in components) if (c is T t && !c.destroyed) return t; return default; }
         public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
-        public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed);
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
-        public Component[] GetComponents(Type type) => components.Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray();
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         // The object's own component is returned even while the object is inactive, as the engine does; only children are filtered.
         public T GetComponentInChildren<T>(bool includeInactive) => GetComponents<T>().FirstOrDefault() is T self && self != null ? self : GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
@@ -124,12 +118,6 @@ namespace UnityEngine
         public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject FindGameObjectWithTag(string tag) => EngineLoop.SceneObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
         public static GameObject[] FindGameObjectsWithTag(string tag) => EngineLoop.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
-
-        public static GameObject CreatePrimitive(PrimitiveType type)
-        {
-            var g = new GameObject(type.ToString());
-            return g;
-        }
 
         // A deep copy of a hierarchy; references into the copied tree are pointed at the copies, as the engine does.
         internal static GameObject CloneTree(GameObject original, Transform parent, bool worldPositionStays)
@@ -189,6 +177,4 @@ namespace UnityEngine
                 }
         }
     }
-
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 }

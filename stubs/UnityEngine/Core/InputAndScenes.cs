@@ -8,19 +8,15 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow, Mouse0 = 323, Mouse1, Mouse2
+        None = 0, Escape = 27,
+        D = 100,
+        Mouse0 = 323
     }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Ended = 3, Canceled }
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public static class Input
@@ -30,12 +26,8 @@ namespace UnityEngine
         static Touch[] touchList = new Touch[0];
         public static Vector3 mousePosition { get; set; }
         public static bool multiTouchEnabled { get; set; } = true;
-        public static bool anyKey => held.Count > 0;
-        public static bool anyKeyDown => down.Count > 0;
         public static Touch[] touches => touchList;
         public static int touchCount => touchList.Length;
-        public static Touch GetTouch(int index) => touchList[index];
-        public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
         public static bool GetMouseButton(int button) => held.Contains(KeyCode.Mouse0 + button);
@@ -58,7 +50,6 @@ namespace UnityEngine
             mousePosition = new Vector3(x, y, 0f);
             if (pressed.HasValue) SetKey(KeyCode.Mouse0, pressed.Value);
         }
-        public static void SetAxis(string name, float value) => axes[name] = value;
         public static void SetTouches(params Touch[] list) => touchList = list ?? new Touch[0];
         internal static void EndFrame() { down.Clear(); up.Clear(); }
         internal static void Clear() { held.Clear(); EndFrame(); axes.Clear(); touchList = new Touch[0]; mousePosition = Vector3.zero; }
@@ -67,7 +58,7 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
@@ -75,9 +66,6 @@ namespace UnityEngine.SceneManagement
         public string name { get; internal set; }
         public string path { get; internal set; }
         public int buildIndex { get; internal set; }
-        public bool isLoaded => handle != 0;
-        public bool IsValid() => handle != 0;
-        public GameObject[] GetRootGameObjects() { var h = handle; return EngineLoop.SceneObjects().Where(g => g.transform.parent == null && g.scene.handle == h).ToArray(); }
         public static bool operator ==(Scene a, Scene b) => a.handle == b.handle;
         public static bool operator !=(Scene a, Scene b) => a.handle != b.handle;
         public override bool Equals(object o) => o is Scene s && s.handle == handle;
@@ -93,17 +81,12 @@ namespace UnityEngine.SceneManagement
         static (string name, int index, AsyncOperation op)? pending;
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
-        public static event Action<Scene> sceneUnloaded;
-        public static event Action<Scene, Scene> activeSceneChanged;
-        public static int sceneCount => 1;
-        public static int sceneCountInBuildSettings => BuildScenes.Count;
 
         public static Scene GetActiveScene()
         {
             if (active.handle == 0) active = Make("Main", 0);
             return active;
         }
-        public static Scene GetSceneByName(string name) => active.name == name ? active : default;
 
         static Scene Make(string name, int index) => new Scene { handle = ++handles, name = name, path = name, buildIndex = index };
         static string Short(string name) => Path.GetFileNameWithoutExtension(name.Replace('\\', '/'));
@@ -126,13 +109,6 @@ namespace UnityEngine.SceneManagement
             pending = (sceneName, IndexOf(sceneName), op);
             return op;
         }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single)
-        {
-            var op = new AsyncOperation();
-            pending = (sceneBuildIndex < BuildScenes.Count ? BuildScenes[sceneBuildIndex] : "Scene" + sceneBuildIndex, sceneBuildIndex, op);
-            return op;
-        }
-        public static AsyncOperation UnloadSceneAsync(string sceneName) { var op = new AsyncOperation(); op.Finish(); return op; }
 
         internal static void EndOfFrame()
         {
@@ -145,12 +121,9 @@ namespace UnityEngine.SceneManagement
                 if (op.progress < 0.9f || !op.allowSceneActivation) return;
             }
             pending = null;
-            var old = GetActiveScene();
             EngineLoop.UnloadScene();
-            sceneUnloaded?.Invoke(old);
             active = Make(Short(name), index);
             Time.LevelLoaded();
-            activeSceneChanged?.Invoke(old, active);
             sceneLoaded?.Invoke(active, LoadSceneMode.Single);
             op?.Finish();
         }

@@ -27,8 +27,6 @@ namespace UnityEngine.EventSystems
         GameObject m_Selected;
         PointerEventData m_Pointer;
         public int pixelDragThreshold = 10;
-        public bool sendNavigationEvents = true;
-        public GameObject firstSelectedGameObject;
         public GameObject currentSelectedGameObject => m_Selected;
         public bool alreadySelecting { get; private set; }
 
@@ -51,9 +49,6 @@ namespace UnityEngine.EventSystems
             ExecuteEvents.Execute(m_Selected, pointer, ExecuteEvents.selectHandler);
             alreadySelecting = false;
         }
-
-        public bool IsPointerOverGameObject() => IsPointerOverGameObject(-1);
-        public bool IsPointerOverGameObject(int pointerId) => RaycastTop(Input.mousePosition) != null;
 
         // Topmost raycast-target Graphic under a screen point: higher canvas sorting order first, then later in the hierarchy.
         public static Graphic RaycastTop(Vector2 screenPosition)
