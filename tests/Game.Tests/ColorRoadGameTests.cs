@@ -139,31 +139,11 @@ namespace Game.Tests
             Assert.False(input.IsJoyinput);
             Assert.Equal(Vector2.zero, input.JoystickInput);
         }
-        // GameLogin's offline start as its scene holds it: save encryption, connection and session,
-        // a local server manager; the new user's data on a first run.
-        static void OfflineServices(GameObject go)
+        // GameLogin's offline start as its scene holds it, on a first run.
+        static void OfflineServices()
         {
-            go.SetActive(false);
-            var enc = Add<EncryptionService>(go);
-            enc.password = "road-password"; enc.passwordSalt = "road-salt-01";
-            enc.ivPassword = "road-iv"; enc.ivSalt = "road-salt-02";
-            enc.keySize = 32; enc.ivSize = 16;
-            Add<SessionController>(go);
-            Add<ConnectionController>(go);
-            var manager = Add<ServerManager>(go);
-            typeof(ServerManager).GetField("serverMode", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, ServerMode.LocalServer);
-            ADInstance.Instance.IsServ = false;
-            go.SetActive(true);
-            var db = DatabaseService.Instance;
-            var paths = new[] { db.PlayerDocPath, db.InventoryDocPath, db.StateDocPath, db.VersionDocPath, db.MetadataDocPath };
-            for (int i = 0; i < 25; i++)   // until the save worker has nothing left from an earlier run
-            {
-                foreach (var path in paths)
-                { File.Delete(path); File.Delete(Path.Combine(Path.GetDirectoryName(path), "_" + Path.GetFileName(path))); }
-                Thread.Sleep(200);
-                if (!System.Array.Exists(paths, File.Exists)) break;
-            }
-            DataManager.Instance.PreLoad("Local/NewUserData", typeof(NewUserData), Resources.Load<TextAsset>("Data/Local/NewUserData"));
+            ColorRoadTests.LoginScene(ServerMode.LocalServer);
+            ColorRoadTests.NewUserOnDisk();
         }
 
         // The bag listens once a run: a listening bag made by another test steps aside for this
@@ -189,7 +169,7 @@ namespace Game.Tests
         [Fact]
         public void PlayerAndBagDataFollowTheServersPushes() => WithOwnBag(() =>
         {
-            OfflineServices(new GameObject("Services"));
+            OfflineServices();
             NetworkCore.Instance.Init();
             GameDataManager.GetInstance();
             var server = ClientService.Instance.ServerService;
@@ -228,7 +208,7 @@ namespace Game.Tests
         // tasks in the order the loader runs them.
         static TimelinePlayer StartScene(string cdn)
         {
-            OfflineServices(new GameObject("Services"));
+            OfflineServices();
             var root = new GameObject("Start");
             root.SetActive(false);
             Add<MasterServer>(root).cdnUrl = cdn;

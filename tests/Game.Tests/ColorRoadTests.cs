@@ -70,7 +70,7 @@ namespace Game.Tests
         }
 
         // The login scene's service objects: save encryption, connection and session, server manager.
-        static GameObject LoginScene(ServerMode mode)
+        internal static GameObject LoginScene(ServerMode mode)
         {
             var go = new GameObject("Services");
             go.SetActive(false);
@@ -92,7 +92,7 @@ namespace Game.Tests
         static string Backup(string path) => Path.Combine(Path.GetDirectoryName(path), "_" + Path.GetFileName(path));
 
         // No save on disk, and the new user's data read afresh, as on a first run.
-        static DatabaseService NewUserOnDisk()
+        internal static DatabaseService NewUserOnDisk()
         {
             var db = DatabaseService.Instance;
             for (int i = 0; i < 25; i++)   // until the save worker has nothing left from an earlier run
