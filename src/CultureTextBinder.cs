@@ -81,15 +81,8 @@ public class CultureTextBinder : MonoBehaviour
 
         // Numbers and dates follow the chosen language, e.g. 1234.5 with "{0:N1}" reads 1,234.5 in
         // English and 1 234,5 in French.
-        var culture = HoleBall.Localization.Instance.CurrentCulture;
-        if (string.IsNullOrEmpty(textFormatString))
-        {
-            target.text = string.Format(culture, "{0}", value);
-        }
-        else
-        {
-            target.text = string.Format(culture, textFormatString, value);
-        }
+        string format = string.IsNullOrEmpty(textFormatString) ? "{0}" : textFormatString;
+        target.text = string.Format(HoleBall.Localization.Instance.CurrentCulture, format, value);
     }
 
     private void OnLocalize()
