@@ -30,21 +30,22 @@ public class FailUI_FallBall : BaseSpriteFallBall {
 	}
 
 	/// <summary>
-	/// The Stop and rebirth flags are statics that outlive the reload, so both are reset here.
+	/// The score, Stop and rebirth flags are statics that outlive the reload, so both buttons reset them.
 	/// </summary>
-	private void btn_restartOnClick() {
+	private void resetRun() {
 		hide();
 		GameManager.score = 0;
 		GameManager.isEnterStop = false;
 		GameManager.CanRebirth = true;
+	}
+
+	private void btn_restartOnClick() {
+		resetRun();
 		SceneManager.LoadScene(SceneManager.GetActiveScene().name);
 	}
 
 	private void btn_homeOnClick() {
-		hide();
-		GameManager.score = 0;
-		GameManager.isEnterStop = false;
-		GameManager.CanRebirth = true;
+		resetRun();
 		GameUI._Instance.hide();
 		MainUI_FallBall._Instance.show();
 	}
