@@ -160,13 +160,7 @@ public class TimelinePlayer : MonoBehaviour
     public List<MonoBehaviour> tasks;
     public bool enableDebug;
 
-    private float progress;
     private bool done;
-
-    public float Progress
-    {
-        get { return this.progress; }
-    }
 
     public bool IsDone
     {
@@ -205,12 +199,8 @@ public class TimelinePlayer : MonoBehaviour
 
             while (!task.IsDone)
             {
-                // Each task is an equal share of the whole, e.g. the second of 4 at half way gives 0.375.
-                this.progress = (i + task.Progress) / tasks.Count;
                 yield return null;
             }
-
-            this.progress = (float)(i + 1) / tasks.Count;
         }
 
         if (enableDebug)
