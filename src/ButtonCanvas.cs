@@ -249,6 +249,8 @@ public class ButtonCanvas : MonoBehaviour
             TextUpdate();
         }
 
+        getKeyboardEcs();
+
         // The D key wipes every saved key, including "LevelSet" and "BestScore".
         if (Input.GetKeyDown(KeyCode.D))
         {
@@ -274,6 +276,7 @@ public class ButtonCanvas : MonoBehaviour
             {
                 Debug.Log("障碍物超出边界：" + item.name);
                 Destroy(item.gameObject);
+                AddScore();
             }
         }
 
