@@ -55,9 +55,9 @@ public class WinUI : BaseSpriteFallBall {
 		string level = "qqdl" + (PlayerPrefs.GetInt("WinTime", 1) - 1);
 		Debug.Log("level" + level);
 		Debug.Log("winUI" + GameManager.score);
-		// Sorts a roll in 0..99 into three states: 0 for 0–29, 1 for 30–64 and 2 for 65–99. For
-		// example, 47 gives state 1.
-		ranNum = MathUtil.GetRandomInt(0, 100);
+		// Sorts a roll in 0..99 (GetRandomInt includes its maximum) into three states: 0 for 0–29, 1
+		// for 30–64 and 2 for 65–99. For example, 47 gives state 1.
+		ranNum = MathUtil.GetRandomInt(0, 99);
 		if (ranNum >= 0 && ranNum < 30) {
 			ranNum = 0;
 		}
