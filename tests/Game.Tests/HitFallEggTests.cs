@@ -210,8 +210,7 @@ namespace Game.Tests
             Assert.Equal("Level2", SceneManager.GetActiveScene().name);
         }
 
-        [Fact]
-        public void FallBallBulletOnAStopEndsTheRunAndRetryReloadsTheLevel()
+        LevelScript FallBallStoppedRun()
         {
             var level = FallBallLevel();
             var stop = Box(level.RotatingRings[0].transform.GetChild(1).gameObject, "Stop", 0, false);
@@ -219,6 +218,14 @@ namespace Game.Tests
             Frames(200);
             Input.SetMouse(100, 100, true);
             Frames(20);
+            return level;
+        }
+
+        [Fact]
+        public void FallBallBulletOnAStopEndsTheRunAndRetryReloadsTheLevel()
+        {
+            var level = FallBallStoppedRun();
+            var scene = SceneManager.GetActiveScene();
             Assert.True(GameManager.isEnterStop);
             Assert.False(GameManager._gameManager.GameStarted);
             Assert.False(FailUI_FallBall._Instance.mainCom.visible);
@@ -226,8 +233,41 @@ namespace Game.Tests
             Assert.True(FailUI_FallBall._Instance.mainCom.visible);
             Assert.Equal(0, GameManager.score);
             Play.Host.Click("Sprite/FailUI/btn_restart");
+            Frames(1);
+            Assert.True(level == null);
+            Assert.Equal(scene.name, SceneManager.GetActiveScene().name);
+            Assert.NotEqual(scene, SceneManager.GetActiveScene());
             Assert.False(GameManager.isEnterStop);
             Assert.True(GameManager.CanRebirth);
+        }
+
+        [Fact]
+        public void FallBallStopWithAVideoReadyPlaysItAndTheRevivedRunGoesOnOnce()
+        {
+            FallBallStoppedRun();
+            var bg = GameObject.Find("BG").GetComponent<AudioSource>();
+            ADManager.Instance.AdCheckCallBack("level_fail_mfzs_ready_success");
+            Assert.True(bg.mute);
+            ADManager.Instance.VideoCallBack("level_fail_mfzs_video_success");
+            Assert.True(GameManager._gameManager.GameStarted);
+            Assert.False(FailUI_FallBall._Instance.mainCom.visible);
+            Input.SetMouse(100, 100, false);
+            Frames(180); // the bullets left at the Stop live three seconds
+            Input.SetMouse(100, 100, true);
+            Frames(20);
+            Assert.True(FailUI_FallBall._Instance.mainCom.visible);
+        }
+
+        [Fact]
+        public void FallBallWinRollOfTheTopValueShowsTheLastBonusState()
+        {
+            FallBallLevel();
+            Frames(1);
+            UnityEngine.Random.InitState(12);
+            GameManager._gameManager.LevelComplere = true;
+            Frames(1);
+            Assert.True(WinUI._Instance.mainCom.visible);
+            Assert.Equal(2, GameManager.winStateNum);
         }
 
         // ---- HitBall: the main scene, its cannon tagged Player and the stage prefabs ----
@@ -298,6 +338,32 @@ namespace Game.Tests
             EventManager.GetInstance.DispatchEvent("BackMenu", null);
             Frames(1);
             Assert.Equal("AllGaneMainScene", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void HitBallObstacleKnockedOffTheBoardScoresAndKeepsTheBest()
+        {
+            var canvas = HitBallScene();
+            Frames(1);
+            canvas.Play();
+            ClearStage();
+            Assert.Equal("1", canvas.scoreText.text);
+            Assert.Equal(1, PlayerPrefs.GetInt("BestScore"));
+        }
+
+        [Fact]
+        public void HitBallEscapeOpensTheExitPanelAndCancelPlaysOn()
+        {
+            var canvas = HitBallScene();
+            Frames(1);
+            canvas.Play();
+            var cannon = UnityEngine.Object.FindObjectOfType<CannonController>();
+            Application.platform = RuntimePlatform.Android;
+            try { Input.SetKey(KeyCode.Escape, true); Frames(1); }
+            finally { Application.platform = RuntimePlatform.LinuxPlayer; }
+            Assert.True(canvas.exitPanel.activeSelf && cannon.pause);
+            canvas.Cancel();
+            Assert.False(canvas.exitPanel.activeSelf || cannon.pause);
         }
 
         [Fact]
