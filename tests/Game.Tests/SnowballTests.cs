@@ -22,7 +22,6 @@ namespace Game.Tests
     public class SnowballTests : Scene
     {
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-        static readonly string[] SkinNames = { "Default", "loginTommorow", "loginContinue7", "champion", "champTotal50", "x2Snowball", "x4Snowball", "Kill4In1Game", "Kill6In1Game", "KillTotal100", "Rank1Silver", "Rank2Gold", "Rank3Diamond", "Rank4Expert", "Rank5Master", "Rank6Legend" };
 
         public SnowballTests() { NewRun(); UnityEngine.Random.InitState(1); }
 
@@ -117,17 +116,9 @@ namespace Game.Tests
             wheel.transform.SetParent(model.transform, false);
             w.ModelPrefab = Make<Model>(model, m => Set(m, "trailAnchors", new List<Transform> { wheel.transform }));
 
-            var group = new SkinGroup { Part = "Character" };
-            foreach (var n in SkinNames)
-            {
-                var data = ScriptableObject.CreateInstance<SkinData>();
-                data.name = n; data.SkinPrefab = w.ModelPrefab; data.CanChangeColor = true;
-                group.Skins.Add(new Skin { Obj = data, Achievement = n == "Default" ? null : ScriptableObject.CreateInstance<AchievementWrapper>() });
-            }
-            var skinAsset = ScriptableObject.CreateInstance<HSkinManager>();
-            Set(skinAsset, "skinGroups", new List<SkinGroup> { group });
-            typeof(SettingsObject<HSkinManager>).GetField("instance", Any).SetValue(null, skinAsset);
-            skinAsset.Init();
+            // The shipped skin settings; their model prefab is the scene's.
+            foreach (var skin in HSkinManager.Instance.GetSkinGroup("Character").Skins)
+                ((SkinData)skin.Obj).SkinPrefab = w.ModelPrefab;
 
             var ball = Prefab("SnowBall");
             ball.tag = "SnowBall";

@@ -1,9 +1,12 @@
 // Stand-in for the Unity engine: Time, Debug, Application, Screen, Input, PlayerPrefs, Resources and the script attributes.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -153,8 +156,50 @@ namespace UnityEngine
             if (file != null && (type == typeof(TextAsset) || (type == typeof(Object) && textExtensions.Contains(Path.GetExtension(file).ToLowerInvariant()))))
                 return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileNameWithoutExtension(file) };
             if (type == typeof(TextAsset)) return null;
+            if (file != null && typeof(ScriptableObject).IsAssignableFrom(type) && Path.GetExtension(file) == ".json")
+                return (Object)Read(JsonDocument.Parse(File.ReadAllText(file)).RootElement, type, Path.GetFileName(path));
             // Art is not here: anything else is a blank placeholder of the asked type.
             return Placeholder(type == typeof(Object) ? typeof(GameObject) : type, Path.GetFileName(path));
+        }
+
+        // A ScriptableObject's data file: its serialized fields (public or [SerializeField], not [NonSerialized]) by name.
+        // A referenced object is written in place, "$type" naming its class where the field holds a base class; a
+        // ScriptableObject is filled the same way, any other (prefabs, sprites: art) is a blank placeholder.
+        static object Read(JsonElement json, Type type, string name)
+        {
+            if (json.ValueKind == JsonValueKind.Null) return null;
+            if (typeof(Object).IsAssignableFrom(type))
+            {
+                if (json.TryGetProperty("$type", out var t)) type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(t.GetString())).First(x => x != null);
+                if (json.TryGetProperty("name", out var n)) name = n.GetString();
+                if (!typeof(ScriptableObject).IsAssignableFrom(type)) return Placeholder(type == typeof(Object) ? typeof(GameObject) : type, name);
+                var asset = ScriptableObject.CreateInstance(type);
+                asset.name = name;
+                Fill(asset, json);
+                return asset;
+            }
+            if (type.IsArray || type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                var item = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+                var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(item));
+                foreach (var e in json.EnumerateArray()) list.Add(Read(e, item, item.Name));
+                if (!type.IsArray) return list;
+                var array = Array.CreateInstance(item, list.Count);
+                list.CopyTo(array, 0);
+                return array;
+            }
+            if (json.ValueKind != JsonValueKind.Object) return json.Deserialize(type);
+            var value = Activator.CreateInstance(type, true);
+            Fill(value, json);
+            return value;
+        }
+
+        static void Fill(object o, JsonElement json)
+        {
+            for (var t = o.GetType(); t != null; t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized && json.TryGetProperty(f.Name, out var v))
+                        f.SetValue(o, Read(v, f.FieldType, f.Name));
         }
 
         public static Object Placeholder(Type type, string name)
