@@ -30,7 +30,7 @@ namespace Game.Tests
         public HyperCasualTests() => NewRun();
 
         // A new run of the program: the settings objects, stores and engine start again over the same save folder.
-        static void NewRun()
+        internal static void NewRun()
         {
             PlayerPrefs.Reload();
             EngineLoop.Reset();

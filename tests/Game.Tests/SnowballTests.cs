@@ -1,15 +1,9 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using HyperCasual;
-using HyperCasual.Ads;
-using HyperCasual.StageSystem;
-using HyperCasual.Storages;
-using HyperCasual.Store.Purchase;
 using HyperCasual.User;
-using HyperCasual.Vibration;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -25,15 +19,10 @@ namespace Game.Tests
 
         public SnowballTests() { NewRun(); UnityEngine.Random.InitState(1); }
 
-        // A new run of the program over the same save folder: settings objects, stores and the static states start again.
+        // A new run of the program over the same save folder: settings objects and stores as HyperCasual's tests start them, and the game's static states.
         static void NewRun()
         {
-            PlayerPrefs.Reload();
-            EngineLoop.Reset();
-            foreach (var t in new[] { typeof(UserDataManager), typeof(HSkinManager), typeof(AchievementManager), typeof(VibrationManager), typeof(AdManager), typeof(PurchaseManager) })
-                typeof(SettingsObject<>).MakeGenericType(t).GetField("instance", Any).SetValue(null, null);
-            ((IDictionary)typeof(KeyValueStore).GetField("stores", Any).GetValue(null)).Clear();
-            typeof(StageScoreManager).GetField("defaultManager", Any).SetValue(null, null);
+            HyperCasualTests.NewRun();
             foreach (var f in typeof(StateManager).GetFields(Any).Where(f => f.FieldType == typeof(StateManager.State)))
                 ((StateManager.State)f.GetValue(null))?.Dispose();
             EventManager.GetInstance.RemoveAllEvent();
