@@ -1,15 +1,9 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using HyperCasual;
-using HyperCasual.Ads;
-using HyperCasual.StageSystem;
-using HyperCasual.Storages;
-using HyperCasual.Store.Purchase;
 using HyperCasual.User;
-using HyperCasual.Vibration;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -22,19 +16,13 @@ namespace Game.Tests
     public class SnowballTests : Scene
     {
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-        static readonly string[] SkinNames = { "Default", "loginTommorow", "loginContinue7", "champion", "champTotal50", "x2Snowball", "x4Snowball", "Kill4In1Game", "Kill6In1Game", "KillTotal100", "Rank1Silver", "Rank2Gold", "Rank3Diamond", "Rank4Expert", "Rank5Master", "Rank6Legend" };
 
         public SnowballTests() { NewRun(); UnityEngine.Random.InitState(1); }
 
-        // A new run of the program over the same save folder: settings objects, stores and the static states start again.
+        // A new run of the program over the same save folder: settings objects and stores as HyperCasual's tests start them, and the game's static states.
         static void NewRun()
         {
-            PlayerPrefs.Reload();
-            EngineLoop.Reset();
-            foreach (var t in new[] { typeof(UserDataManager), typeof(HSkinManager), typeof(AchievementManager), typeof(VibrationManager), typeof(AdManager), typeof(PurchaseManager) })
-                typeof(SettingsObject<>).MakeGenericType(t).GetField("instance", Any).SetValue(null, null);
-            ((IDictionary)typeof(KeyValueStore).GetField("stores", Any).GetValue(null)).Clear();
-            typeof(StageScoreManager).GetField("defaultManager", Any).SetValue(null, null);
+            HyperCasualTests.NewRun();
             foreach (var f in typeof(StateManager).GetFields(Any).Where(f => f.FieldType == typeof(StateManager.State)))
                 ((StateManager.State)f.GetValue(null))?.Dispose();
             EventManager.GetInstance.RemoveAllEvent();
@@ -117,17 +105,9 @@ namespace Game.Tests
             wheel.transform.SetParent(model.transform, false);
             w.ModelPrefab = Make<Model>(model, m => Set(m, "trailAnchors", new List<Transform> { wheel.transform }));
 
-            var group = new SkinGroup { Part = "Character" };
-            foreach (var n in SkinNames)
-            {
-                var data = ScriptableObject.CreateInstance<SkinData>();
-                data.name = n; data.SkinPrefab = w.ModelPrefab; data.CanChangeColor = true;
-                group.Skins.Add(new Skin { Obj = data, Achievement = n == "Default" ? null : ScriptableObject.CreateInstance<AchievementWrapper>() });
-            }
-            var skinAsset = ScriptableObject.CreateInstance<HSkinManager>();
-            Set(skinAsset, "skinGroups", new List<SkinGroup> { group });
-            typeof(SettingsObject<HSkinManager>).GetField("instance", Any).SetValue(null, skinAsset);
-            skinAsset.Init();
+            // The shipped skin settings; their model prefab is the scene's.
+            foreach (var skin in HSkinManager.Instance.GetSkinGroup("Character").Skins)
+                ((SkinData)skin.Obj).SkinPrefab = w.ModelPrefab;
 
             var ball = Prefab("SnowBall");
             ball.tag = "SnowBall";
