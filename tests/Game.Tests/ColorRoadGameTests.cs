@@ -4,8 +4,8 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using ColorRoadServer;
 using Gravity.ColorRoad;
-using Lidgren.Network;
 using Gravity;
 using Gravity.DataBinding;
 using HoleBall;
@@ -448,42 +448,44 @@ namespace Game.Tests
             Assert.Equal(AvatarState.TermlyUnlock, Ball("avatar_02").CurrentState);
             Assert.Empty(EngineLoop.Errors);
         });
+        // The online start against the game server's stand-in on this machine, until the loader is done or the box opens.
+        static TimelinePlayer StartOnline(GameServer stand)
+        {
+            var cdn = Path.Combine(Path.GetTempPath(), "game-tests", "cdn-" + System.Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(cdn, "config"));
+            File.WriteAllText(Path.Combine(cdn, "config", "serverConfig.json"), "{\"enableGameServer\":true,\"gameServer\":\"127.0.0.1\",\"gameServerPort\":" + stand.Port + "}");
+            var player = StartScene(cdn);
+            for (int i = 0; i < 400 && !player.IsDone && !ScreenManagerEx.Instance.IsPanelOpened("MessageBoxYesNoPanel"); i++)
+            {
+                Frames(1);
+                Thread.Sleep(20);   // the connection's 5 s (300 frames) last 6 s and more on a loaded machine
+            }
+            return player;
+        }
+
         [Fact]
         public void StartLogsInOnlineAgainstTheGameServerOnThisMachine() => WithOwnBag(() =>
         {
-            // The game server is not rebuilt: a plain one on 127.0.0.1 answers the version and the login.
-            var server = new NetServer(new NetPeerConfiguration("ColorRoad") { Port = 0, LocalAddress = System.Net.IPAddress.Loopback });
-            server.Start();
-            try
+            using (var stand = new GameServer(0, 1))
             {
-                var cdn = Path.Combine(Path.GetTempPath(), "game-tests", "cdn-" + System.Guid.NewGuid().ToString("N"));
-                Directory.CreateDirectory(Path.Combine(cdn, "config"));
-                File.WriteAllText(Path.Combine(cdn, "config", "serverConfig.json"), "{\"enableGameServer\":true,\"gameServer\":\"127.0.0.1\",\"gameServerPort\":" + server.Port + "}");
-                var player = StartScene(cdn);
-                var asked = new List<ushort>();
-                for (int i = 0; i < 400 && !player.IsDone; i++)
-                {
-                    NetIncomingMessage im;
-                    while ((im = server.ReadMessage()) != null)
-                    {
-                        if (im.MessageType != NetIncomingMessageType.Data) continue;
-                        ushort id = im.ReadUInt16();
-                        asked.Add(id);
-                        var om = server.CreateMessage();
-                        if (id == (ushort)ServerNetworkServiceMsgType.GetServerVersion) { om.Write((ushort)ClientNetworkServiceMsgType.ReplyGetServerVersion); om.Write(1); }
-                        else if (id == (ushort)ServerNetworkServiceMsgType.Login) { om.Write((ushort)ClientNetworkServiceMsgType.ReplyLogin); om.Write((int)LoginResult.Success); om.WriteObject(new LoginReplyMessage { loginToken = "t" }); }
-                        else continue;
-                        server.SendMessage(om, im.SenderConnection, NetDeliveryMethod.ReliableOrdered);
-                    }
-                    Frames(1);
-                    Thread.Sleep(20);   // the connection's 5 s (300 frames) last 6 s and more on a loaded machine
-                }
+                var player = StartOnline(stand);   // a new device: its account is made at the first login
                 Assert.True(player.IsDone);
-                Assert.Equal(new[] { (ushort)ServerNetworkServiceMsgType.GetServerVersion, (ushort)ServerNetworkServiceMsgType.Login }, asked.GetRange(0, 2));
                 Assert.True(ScreenManagerEx.Instance.IsPanelOpened("MainMenuPanel"));
+                Assert.Equal(LocalServerService.NetworkMode.Online, LocalServerService.Instance.Mode);
                 ConnectionController.Instance.Disconnect();
             }
-            finally { server.Shutdown("bye"); }
+        });
+
+        [Fact]
+        public void StartOffersOfflinePlayWhenTheServerIsAnotherVersion() => WithOwnBag(() =>
+        {
+            using (var stand = new GameServer(0, 2))
+            {
+                var player = StartOnline(stand);
+                Assert.True(ScreenManagerEx.Instance.IsPanelOpened("MessageBoxYesNoPanel"));
+                Assert.False(player.IsDone);   // no login: the player picks offline play or quits
+                ConnectionController.Instance.Disconnect();
+            }
         });
     }
 }

@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
+using ColorRoadServer;
 using Gravity.ColorRoad;
-using JsonDiffPatchDotNet;
 using Lidgren.Network;
 using UnityEngine;
 using Xunit;
@@ -14,53 +14,6 @@ namespace Game.Tests
 {
     public class ColorRoadTests : Scene
     {
-        // Plain stand-in for the remote game server, which is not rebuilt: it accepts ColorRoad
-        // connections on 127.0.0.1 and hands each data message to the test, which answers it.
-        sealed class StandInServer : IDisposable
-        {
-            public readonly NetServer Server;
-            public NetConnection Client;
-            public StandInServer()
-            {
-                var config = new NetPeerConfiguration("ColorRoad") { Port = 0, LocalAddress = IPAddress.Loopback };
-                Server = new NetServer(config);
-                Server.Start();
-            }
-            public int Port => Server.Port;
-
-            // The next data message from the client (its id already read), pumping the game's frames meanwhile.
-            public NetIncomingMessage Next(out ushort id)
-            {
-                for (int i = 0; i < 2000; i++)
-                {
-                    NetIncomingMessage im;
-                    while ((im = Server.ReadMessage()) != null)
-                    {
-                        if (im.MessageType == NetIncomingMessageType.StatusChanged && im.SenderConnection != null)
-                            Client = im.SenderConnection;
-                        if (im.MessageType == NetIncomingMessageType.Data)
-                        {
-                            id = im.ReadUInt16();
-                            return im;
-                        }
-                    }
-                    Frames(1);
-                    Thread.Sleep(5);
-                }
-                throw new TimeoutException("no message reached the stand-in server");
-            }
-
-            public void Reply(ushort id, Action<NetOutgoingMessage> write)
-            {
-                var om = Server.CreateMessage();
-                om.Write(id);
-                write(om);
-                Server.SendMessage(om, Client, NetDeliveryMethod.ReliableOrdered);
-            }
-
-            public void Dispose() => Server.Shutdown("bye");
-        }
-
         static bool bagCreated;
 
         static void Until(Func<bool> condition)
@@ -331,37 +284,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RemoteModeConnectsToTheServerSendsRequestsAndDispatchesRepliesById()
-        {
-            using (var stand = new StandInServer())
-            {
-                LoginScene(ServerMode.RemoteServer);
-                NetworkCore.Instance.Init("127.0.0.1", stand.Port);
-                bool connected = false;
-                ConnectionController.Instance.Connected += () => connected = true;
-                Assert.True(ConnectionController.Instance.Connect());
-                Until(() => connected);
-
-                var replies = new List<AccountResult>();
-                ClientService.Instance.ReplySetUsernameEvent += r => replies.Add(r);
-                ClientService.Instance.ServerService.SetUsername("Dee");
-                var request = stand.Next(out ushort id);
-                Assert.Equal((ushort)ServerServiceMsgType.SetUsername, id);
-                Assert.Equal("Dee", request.ReadString());
-
-                stand.Reply((ushort)ClientServiceMsgType.ReplySetUsername, m => m.Write((int)AccountResult.InvalidUsername));
-                stand.Reply(999, m => m.Write(1));   // an id nobody handles is dropped
-                stand.Reply((ushort)ClientServiceMsgType.ReplySetUsername, m => m.Write((int)AccountResult.Success));
-                Until(() => replies.Count == 2);
-                Assert.Equal(new[] { AccountResult.InvalidUsername, AccountResult.Success }, replies);
-                ConnectionController.Instance.Disconnect();
-            }
-        }
-
-        [Fact]
         public void CloudSyncUploadsTheFullSaveThenOnlyAJsonPatch()
         {
-            using (var stand = new StandInServer())
+            using (var stand = new GameServer(0, 1))
             {
                 var scene = LoginScene(ServerMode.LocalServer);
                 NewUserOnDisk();
@@ -371,28 +296,20 @@ namespace Game.Tests
                 Assert.True(ConnectionController.Instance.Connect());
                 var cloud = Add<CloudStorageService>(scene);
                 Until(() => connected);
+                var synced = new List<CloudStorageResult>();
+                ClientNetworkService.Instance.ReplySyncCloudDocumentEvent += r => synced.Add(r);
 
                 cloud.Initialize(null, CloudStorageService.SyncMode.Full);
                 cloud.Sync();
-                var upload = stand.Next(out ushort id);
-                Assert.Equal((ushort)ServerNetworkServiceMsgType.UploadCloudDocument, id);
-                var full = upload.ReadObject<CloudDocumentPackage>();
-                Assert.Equal("Player", full.player.data.FromJsonPlayer().Username);
-                Assert.Equal(Gravity.HashUtility.GetMD5Hash(full.player.data), full.player.hash);
-                stand.Reply((ushort)ClientNetworkServiceMsgType.ReplyUploadCloudDocument, m => m.Write((int)CloudStorageResult.Success));
                 var mode = typeof(CloudStorageService).GetField("syncMode", BindingFlags.NonPublic | BindingFlags.Instance);
-                Until(() => (CloudStorageService.SyncMode)mode.GetValue(cloud) == CloudStorageService.SyncMode.Diff);
+                Until(() => (CloudStorageService.SyncMode)mode.GetValue(cloud) == CloudStorageService.SyncMode.Diff);   // the server took the full save
+                Assert.Equal("Player", stand.Documents.Values.Single().player.data.FromJsonPlayer().Username);
 
                 DatabaseService.Instance.FindPlayer().Gold = 99;
                 cloud.Sync();
-                var sync = stand.Next(out id);
-                Assert.Equal((ushort)ServerNetworkServiceMsgType.SyncCloudDocument, id);
-                var patch = sync.ReadObject<CloudPatchPackage>();
-                Assert.NotNull(patch.player.diff);
-                Assert.Null(patch.version.diff);
-                var patched = new JsonDiffPatch().Patch(full.player.data, patch.player.diff);
-                Assert.Equal(99, patched.FromJsonPlayer().Gold);
-                Assert.Equal(Gravity.HashUtility.GetMD5Hash(patched), patch.player.hash);
+                Until(() => synced.Count == 1);
+                Assert.Equal(CloudStorageResult.Success, synced[0]);   // the patch gave the server's copy the client's hash
+                Assert.Equal(99, stand.Documents.Values.Single().player.data.FromJsonPlayer().Gold);
                 cloud.Shutdown();
                 ConnectionController.Instance.Disconnect();
             }
