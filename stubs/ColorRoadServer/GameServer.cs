@@ -1,6 +1,6 @@
 // Stand-in for ColorRoad's game server, which is not here: a Lidgren server on 127.0.0.1 that answers the requests of the
-// client's online path (version check, account creation, login, cloud document upload and sync) as ClientNetworkService
-// reads the replies, from the accounts and documents it holds. Other requests are not answered.
+// client's online path (version check, account creation, login, user name, cloud document upload and sync) as
+// ClientNetworkService reads the replies, from the accounts and documents it holds. Other requests are not answered.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -22,6 +22,7 @@ namespace ColorRoadServer
         readonly JsonDiffPatch jdp = new JsonDiffPatch();
 
         // The cloud documents held for each connection: the last upload with the syncs applied.
+        public readonly Dictionary<NetConnection, string> Usernames = new Dictionary<NetConnection, string>();
         public readonly Dictionary<NetConnection, CloudDocumentPackage> Documents = new Dictionary<NetConnection, CloudDocumentPackage>();
 
         public GameServer(int port, int versionCode)
@@ -85,6 +86,18 @@ namespace ColorRoadServer
                     om.Write((int)result);
                     om.WriteObject(reply);
                     Console.WriteLine("Login {0}: {1}", args.deviceID, result);
+                    break;
+                }
+                case ServerNetworkServiceMsgType.SetUsername:
+                {
+                    // The same id in the RemoteServer mode's protocol; a name must not be empty.
+                    var name = im.ReadString();
+                    var result = string.IsNullOrEmpty(name) ? AccountResult.InvalidUsername : AccountResult.Success;
+                    if (result == AccountResult.Success)
+                        Usernames[im.SenderConnection] = name;
+                    om.Write((ushort)ClientNetworkServiceMsgType.ReplySetUsername);
+                    om.Write((int)result);
+                    Console.WriteLine("SetUsername {0}: {1}", name, result);
                     break;
                 }
                 case ServerNetworkServiceMsgType.UploadCloudDocument:

@@ -284,6 +284,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void RemoteModeSendsRequestsToTheServerAndDispatchesRepliesById()
+        {
+            using (var stand = new GameServer(0, 1))
+            {
+                LoginScene(ServerMode.RemoteServer);
+                NetworkCore.Instance.Init("127.0.0.1", stand.Port);
+                bool connected = false;
+                ConnectionController.Instance.Connected += () => connected = true;
+                Assert.True(ConnectionController.Instance.Connect());
+                Until(() => connected);
+
+                var replies = new List<AccountResult>();
+                ClientService.Instance.ReplySetUsernameEvent += r => replies.Add(r);
+                ClientService.Instance.ServerService.SetUsername("");
+                ClientService.Instance.ServerService.SetUsername("Dee");
+                Until(() => replies.Count == 2);
+                Assert.Equal(new[] { AccountResult.InvalidUsername, AccountResult.Success }, replies);
+                Assert.Equal("Dee", stand.Usernames.Values.Single());
+                ConnectionController.Instance.Disconnect();
+            }
+        }
+
+        [Fact]
         public void CloudSyncUploadsTheFullSaveThenOnlyAJsonPatch()
         {
             using (var stand = new GameServer(0, 1))
