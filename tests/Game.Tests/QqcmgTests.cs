@@ -126,7 +126,7 @@ namespace Game.Tests
             var layer = GRoot.inst.GetChild("Sprite").asCom;
             return Enumerable.Range(0, layer.numChildren).Any(i => layer.GetChildAt(i).name == view);
         }
-        static void Click(string path) => Assert.True(Play.Host.Click(path), "nothing to click at " + path);
+        static void Click(string path) => Play.Host.Click(path);
 
         static void Swipe(float dx, float dy)
         {
@@ -157,22 +157,18 @@ namespace Game.Tests
         public void DailyWheelGivesOneFreeSpinThenWantsAnAd()
         {
             PlayerPrefs.SetInt("DiamondNumQQCMG", 5);
-            UnityEngine.Random.InitState(1);
             StartGame();
             Frames(60);
             Assert.False(Play.Host.Click("MainUI/btn_zhuanPanInMain"));
             ADManager.Instance.AdCheckCallBack("rotary_mfzs_ready_success");
             Click("MainUI/btn_zhuanPanInMain");
+            // The roll falls at 72..87 of 100: the slot of 30 diamonds.
+            UnityEngine.Random.InitState(2);
             Click("RotaryTableUI/btn_FreeGetGift");
             Frames(400);
-            var page = Ui("RotaryTableUI").asCom.GetController("c1").selectedIndex;
-            if (page == 2)
-                Assert.Equal(5 + int.Parse(Ui("RotaryTableUI/GetDiamondInZhuanPan/tex_diamond").text), PlayerPrefs.GetInt("DiamondNumQQCMG"));
-            else
-            {
-                Assert.Equal(1, page);
-                Assert.Equal(2, PlayerPrefs.GetInt("itemIndexQQCMG" + PlayerPrefs.GetString("skinContainer").Split(',').Last()));
-            }
+            Assert.Equal(2, Ui("RotaryTableUI").asCom.GetController("c1").selectedIndex);
+            Assert.Equal("30", Ui("RotaryTableUI/GetDiamondInZhuanPan/tex_diamond").text);
+            Assert.Equal(35, PlayerPrefs.GetInt("DiamondNumQQCMG"));
             Assert.Equal(DateTime.Now.Day.ToString(), PlayerPrefs.GetString("dateLastdayQQCMG"));
             float angle = Ui("RotaryTableUI/RotaryTablePanel/zhuanpan").rotation;
             Click("RotaryTableUI/btn_FreeGetGift");

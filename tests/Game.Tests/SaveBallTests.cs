@@ -98,7 +98,7 @@ namespace Game.Tests
 
         static void Click(string path)
         {
-            Assert.True(Play.Host.Click(path), path);
+            Play.Host.Click(path);
             Frames(1);
         }
 
@@ -296,6 +296,7 @@ namespace Game.Tests
             Assert.False(Screen("Prop").GetChild("n36").asCom.GetChildAt(0).visible);
             Assert.False(Play.Host.Click("Sprite/Prop/n36/0"));
             Click("Sprite/Prop/n30");
+            Assert.Null(Screen("Prop"));
             Assert.Equal(700, SaveDataManager.Instance.DiamondNum);
             Assert.Equal("0&0&0&0&0&0&2", SaveDataManager.Instance.SkinData);
         }

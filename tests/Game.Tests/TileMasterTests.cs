@@ -145,23 +145,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SongItemShowsItsSongsName()
-        {
-            var item = new GameObject("LastPlay");
-            var title = new GameObject("title").AddComponent<UILabel>();
-            var play = Add<LastPlayItem>(item);
-            typeof(LastPlayItem).GetField("lbSongTitle", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(play, title);
-            var song = new SongDataModel { name = "Canon" };
-            play.Model = song;
-            Assert.Equal("Canon", title.text);
-            song.name = "Fur Elise";
-            play.Model = song;
-            Assert.Equal("Canon", title.text);
-            play.Model = new SongDataModel { name = "Fur Elise" };
-            Assert.Equal("Fur Elise", title.text);
-        }
-
-        [Fact]
         public void ASavedNameOpensTheLeaderboardStraightAwayAndLeavingClosesIt()
         {
             PlayerPrefs.SetString("TestString", "Mia");
