@@ -5,4 +5,14 @@ using UnityEngine;
 /// </summary>
 public class FailedDetection : MonoBehaviour
 {
+    private void OnCollisionEnter(Collision collision)
+    {
+        InGameController controller = InGameController.Instance;
+        if (controller.CurrentScreenState != ScreenState.InGame || !collision.gameObject.CompareTag("Player"))
+            return;
+        // WinOrLose is set first: the Settlement state reads it.
+        controller.PlayCollideFloorEffect();
+        controller.settleMentViewModel.WinOrLose = false;
+        controller.CurrentScreenState = ScreenState.Settlement;
+    }
 }
