@@ -111,6 +111,7 @@ public class GameLogin : BindableMonoBehaviour, ITask
     private void ChangeToOffline()
     {
         CurrentState = State.EnterGame;
+        StopTimeout();
         LocalServerService.Instance.BeginGame();
 
         ConnectionController.Instance.DisableNetwork = true;
