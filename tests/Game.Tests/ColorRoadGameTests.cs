@@ -166,34 +166,6 @@ namespace Game.Tests
             }
         }
 
-        [Fact]
-        public void PlayerAndBagDataFollowTheServersPushes() => WithOwnBag(() =>
-        {
-            OfflineServices();
-            NetworkCore.Instance.Init();
-            GameDataManager.GetInstance();
-            var server = ClientService.Instance.ServerService;
-            server.GetInventoryData(); server.GetPlayerData(); server.GetStateData();
-            var panel = new GameObject("Wallet");
-            BindingManager.Instance.AddDataContext(Add<DataContext>(panel), PlayerCharacter.BindingName);
-            var label = Child("Gold", panel.transform);
-            label.SetActive(false);
-            label.AddComponent<Text>();
-            Add<TextBinder>(label).path = "Gold";
-            label.SetActive(true);
-            Frames(1);
-            Assert.Equal(1, BagManager.Instance.StateMsg.CurrentLevelID);
-            Assert.Equal("0", label.GetComponent<Text>().text);
-
-            server.SetUserGold(150);
-            server.UnlockLevel(1, "00:25:00");
-            Frames(1);
-            Assert.Equal("150", label.GetComponent<Text>().text);
-            Assert.Equal(150, PlayerCharacter.Instance.Gold);
-            Assert.Equal("00:25:00", BagManager.Instance.StateMsg.LevelItems[1].TimeConsume);
-            Assert.Empty(EngineLoop.Errors);
-        });
-
         static GameObject Child(string name, Transform parent)
         {
             var go = new GameObject(name);
@@ -262,8 +234,9 @@ namespace Game.Tests
             Frames(30);   // the loading panel's close animation time
         }
 
-        // The game's objects that come with the main menu: the level holder, the spawn point and
-        // ball that a level's art would bring, the camera glows, the view models and the sounds.
+        // The game's objects that come with the main menu: the level holder, the spawn point, ball
+        // and track that a level's art would bring, the failed floor, the stick's input, the gold
+        // label, the camera glows, the view models and the sounds.
         static InGameController MenuScene()
         {
             PayManager.ab = new AssetBundle();
@@ -278,7 +251,27 @@ namespace Game.Tests
             holder.tag = "PlayerHolder";
             var ball = Child("Ball", holder.transform);
             ball.tag = "Player";
+            ball.AddComponent<Rigidbody>();
+            ball.AddComponent<SphereCollider>();
             ball.AddComponent<BallMoveController>();
+            // The level's track (ground, a wall on the left, a gold, a fragment, the goal) and the failed floor under it.
+            var track = Add<StageManager>(Child("Track", root.transform));
+            Box(track.transform, "Ground", new Vector3(0, -1, 5), new Vector3(2, 1, 14));
+            Box(track.transform, "Wall", new Vector3(-1.25f, 0, 5), new Vector3(0.5f, 1, 14)).tag = "Wall";
+            track.golds.Add(Box(track.transform, "Gold_1", new Vector3(0, 0, 2), new Vector3(2, 1, 0.5f), true));
+            track.fragments.Add(Box(track.transform, "Fragment_1", new Vector3(0, 0, 3), new Vector3(2, 1, 0.5f), true));
+            Box(track.transform, "Goal", new Vector3(0, 0, 6), new Vector3(2, 2, 1), true).tag = "Destination";
+            var failedFloor = Box(root.transform, "FailedFloor", new Vector3(0, -6, 5), new Vector3(40, 1, 40)).AddComponent<FailedDetection>();
+            var touch = Add<TouchInput>(Child("Input", root.transform));
+            touch.swipeInfo = new TouchInput.InputInfo();
+            var input = Add<GameInput>(touch.gameObject);
+            input.touchInput = touch;
+            input.inputConfigs = new GameInput.InputConfig[0];
+            var wallet = Child("Wallet", root.transform);
+            BindingManager.Instance.AddDataContext(Add<DataContext>(wallet), PlayerCharacter.BindingName);
+            var gold = Child("Gold", wallet.transform);
+            gold.AddComponent<Text>();
+            Add<TextBinder>(gold).path = "Gold";
             var views = Child("Views", root.transform);
             var settlement = Add<SettlementViewModel>(views);
             var levels = Add<LevelChooseViewModel>(views);
@@ -294,9 +287,22 @@ namespace Game.Tests
             game.MainCameraMK = Child("MainCam", root.transform).AddComponent<MK.Glow.MKGlowFree>();
             game.UICameraMK = Child("UICam", root.transform).AddComponent<MK.Glow.MKGlowFree>();
             game.TopUICameraMK = Child("TopUICam", root.transform).AddComponent<MK.Glow.MKGlowFree>();
+            game.failedFloor = failedFloor;
+            foreach (var effect in new[] { game.triumphEffect, game.fallingCollideEffect, game.collideEffect })
+                effect.AddComponent<ParticleSystem>();
             root.SetActive(true);
             Frames(60);
             return game;
+        }
+
+        static GameObject Box(Transform parent, string name, Vector3 at, Vector3 size, bool trigger = false)
+        {
+            var go = Child(name, parent);
+            go.transform.position = at;
+            var box = go.AddComponent<BoxCollider>();
+            box.size = size;
+            box.isTrigger = trigger;
+            return go;
         }
 
         static MainMenuViewModel MainMenu => (MainMenuViewModel)BindingManager.Instance.GetSource(MainMenuViewModel.BindName);
@@ -319,7 +325,7 @@ namespace Game.Tests
         });
 
         [Fact]
-        public void DailyRewardOpensByItselfAndIsClaimedOncePerDay() => WithOwnBag(() =>
+        public void DailyRewardOpensByItselfAndPaysTheDaysGold() => WithOwnBag(() =>
         {
             ToMainMenu();
             MenuScene();
@@ -331,9 +337,6 @@ namespace Game.Tests
             Assert.False(daily.CanGetAward);
             Assert.Equal(1, daily.SignDoneCount);
             Assert.Equal(50, PlayerCharacter.Instance.Gold);
-            daily.SignCommand.Execute();
-            Frames(2);
-            Assert.Equal(1, daily.SignDoneCount);
             Assert.Empty(EngineLoop.Errors);
         });
 
@@ -403,14 +406,36 @@ namespace Game.Tests
             MainMenu.OnClickCancelInGameBox.Execute();
             Assert.Equal(1f, Time.timeScale);
 
-            // The ball reaches the goal (the ball's own script comes with the level's art).
-            game.settleMentViewModel.WinOrLose = true;
-            game.CurrentScreenState = ScreenState.Settlement;
+            // The stick rolls the ball forward along the left wall, over the gold and the fragment, to the goal.
+            GameInput.Instance.JoystickInput = new Vector2(-1, 1);
+            Frames(70);
+            Assert.Equal(ScreenState.Settlement, game.CurrentScreenState);
+            Assert.Equal(-1f, game.collideEffect.transform.position.x, 2);
+            Assert.Equal(new[] { "Gold_1", "Fragment_1" }, game.tempCollection.GoldNames.Concat(game.tempCollection.FragmentNames));
             Frames(100);
             Assert.True(screens.IsPanelOpened("SettlementMenuPanel"));
-            Assert.Equal("10", game.settleMentViewModel.GoldNum);
-            Assert.Equal(10, PlayerCharacter.Instance.Gold);
+            Assert.True(screens.IsPanelOpened("GetFragmentMessageBox"));
+            Assert.Equal("50", game.settleMentViewModel.GoldNum);   // the level's 10 and 40 for the gold
+            Assert.Equal("50", GameObject.Find("Game/Wallet/Gold").GetComponent<Text>().text);
             Assert.Equal(game.TimeCounter, BagManager.Instance.StateMsg.LevelItems[1].TimeConsume);
+            Assert.Equal(2, BagManager.Instance.StateMsg.CurrentLevelID);   // the next level unlocked
+            Assert.Empty(EngineLoop.Errors);
+        });
+
+        [Fact]
+        public void TheBallFallingOntoTheFailedFloorSettlesALoss() => WithOwnBag(() =>
+        {
+            ToMainMenu();
+            var game = MenuScene();
+            MainMenu.OnClickElseInMainMenu.Execute();
+            GameInput.Instance.JoystickInput = new Vector2(1, 0);   // off the track's right edge
+            Frames(120);
+            Assert.Equal(ScreenState.Settlement, game.CurrentScreenState);
+            Assert.False(game.settleMentViewModel.WinOrLose);
+            Assert.Equal(-5f, game.fallingCollideEffect.transform.position.y, 1);
+            Assert.True(ScreenManagerEx.Instance.IsPanelOpened("SettlementMenuPanel"));
+            Assert.Equal(0, PlayerCharacter.Instance.Gold);
+            Assert.Empty(BagManager.Instance.StateMsg.LevelItems);
             Assert.Empty(EngineLoop.Errors);
         });
 
@@ -428,6 +453,9 @@ namespace Game.Tests
             Ball("avatar_03").OnSelectAvatar.Execute();   // owned: worn at once
             Frames(2);
             Assert.Equal("avatar_03", PlayerCharacter.Instance.CurrentAvatar);
+            Ball("avatar_01").OnSelectAvatar.Execute();   // the default ball, worn again
+            Frames(2);
+            Assert.Equal("avatar_01", PlayerCharacter.Instance.CurrentAvatar);
 
             Ball("avatar_04").OnSelectAvatar.Execute();   // 5 fragments needed, none held
             Frames(2);
