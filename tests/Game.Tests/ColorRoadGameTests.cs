@@ -312,9 +312,7 @@ namespace Game.Tests
         [Fact]
         public void StartLoadsTheConfigLogsInOfflineAndOpensTheMainMenu() => WithOwnBag(() =>
         {
-            var cdn = Path.Combine(Path.GetTempPath(), "game-tests", "cdn-" + System.Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(cdn, "config"));
-            File.WriteAllText(Path.Combine(cdn, "config", "serverConfig.json"), "{\"enableGameServer\":false,\"gameServer\":\"127.0.0.1\",\"gameServerPort\":4}");
+            var cdn = Cdn("{\"enableGameServer\":false,\"gameServer\":\"127.0.0.1\",\"gameServerPort\":4}");
             ToMainMenu(cdn);
             var config = typeof(MasterServer).GetField("currentConfig", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(MasterServer.Instance);
             Assert.Equal(4, ((MasterServer.Config)config).gameServerPort);
@@ -322,6 +320,38 @@ namespace Game.Tests
             Assert.False(ScreenManagerEx.Instance.GetPanel("LoadingPanel").activeSelf);
             Assert.Equal(1, BagManager.Instance.StateMsg.CurrentLevelID);   // offline through the local server
             Assert.Empty(EngineLoop.Errors);
+        });
+
+        // A config server's folder holding the given serverConfig.json.
+        static string Cdn(string config)
+        {
+            var cdn = Path.Combine(Path.GetTempPath(), "game-tests", "cdn-" + System.Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(cdn, "config"));
+            File.WriteAllText(Path.Combine(cdn, "config", "serverConfig.json"), config);
+            return cdn;
+        }
+
+        [Fact]
+        public void OfflineAnswerToTheVersionBoxBeginsTheLocalGameOnce() => WithOwnBag(() =>
+        {
+            // A listening peer on this machine takes the connection; the version sent back is another one.
+            var peer = new NetServer(new NetPeerConfiguration("ColorRoad") { Port = 0, LocalAddress = System.Net.IPAddress.Loopback });
+            peer.Start();
+            try
+            {
+                var player = StartScene(Cdn("{\"enableGameServer\":true,\"gameServer\":\"127.0.0.1\",\"gameServerPort\":" + peer.Port + "}"));
+                var login = Object.FindObjectOfType<GameLogin>();
+                for (int i = 0; i < 400 && login.Progress < 0.3f; i++) { Frames(1); Thread.Sleep(10); }   // connected: the version is asked
+                int begun = 0;
+                ClientService.Instance.PushPlayerDataEvent += _ => begun++;
+                ClientNetworkService.Instance.RaiseReplyGetServerVersionEvent(2);
+                Frames(30);   // the version box's open animation time
+                Host.Click("Start/Canvas/MessageBoxYesNoPanel/Yes");   // offline mode
+                Frames(660);   // past the 10 s network timeout
+                Assert.True(player.IsDone);
+                Assert.Equal(1, begun);
+            }
+            finally { peer.Shutdown("bye"); }
         });
 
         [Fact]
