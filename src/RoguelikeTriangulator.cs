@@ -79,7 +79,7 @@ public class RoguelikeTriangulator
 
 		/* we want a counter-clockwise polygon in V */
 
-		if (0.0f < Area(n))
+		if (0.0f < Area(m_points, n))
 		{
 			for (int v = 0; v < n; v++)
 			{
@@ -126,7 +126,7 @@ public class RoguelikeTriangulator
 
 			// An ear is clipped when u,v,w turn counter-clockwise and no other remaining vertex
 			// lies inside it; a square gives 2 triangles, 6 indices.
-			if (Snip(u, v2, w, nv, V))
+			if (Snip(m_points, u, v2, w, nv, V))
 			{
 				/* true names of the vertices */
 				int a = V[u];
@@ -171,7 +171,7 @@ public class RoguelikeTriangulator
 	/// </summary>
 	/// <param name="n"></param>
 	/// <returns></returns>
-	private static float Area(int n)
+	private static float Area(Vector2[] m_points, int n)
 	{
 		float A = 0.0f;
 
@@ -191,7 +191,7 @@ public class RoguelikeTriangulator
 		return (A * 0.5f);
 	}
 
-	private static bool Snip(int u, int v, int w, int n, int[] V)
+	private static bool Snip(Vector2[] m_points, int u, int v, int w, int n, int[] V)
 	{
 		int p;
 

@@ -60,7 +60,7 @@ public class UIManager_QQCMG : MonoBehaviour
     private void BackMenu(object _data)
     {
         ADManager.Dispose();
-        AndroidManager.FinishLevel("shqq", "");
+        AndroidManager.FinishLevel("qqcmg", "");
         ADManager.Instance.CloseAd("banner");
         EventManager.GetInstance.RemoveEventListener("BackMenu", BackMenu);
 

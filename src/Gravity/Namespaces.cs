@@ -6,4 +6,3 @@ namespace Gravity.IO.ZLib { }
 namespace Gravity.Util { }
 namespace Gravity.Data { }
 namespace Gravity.Log { }
-namespace Gravity.UI { }

@@ -1,7 +1,4 @@
-/*
- * Stand-in for the Android channel SDK (ads and analytics): the device is not here, so no ad is
- * ever ready or opened and events go nowhere.
- */
+// Stand-in for the Android channel SDK (ads and analytics): the device is not here, so no ad is ever ready or opened and events go nowhere.
 using System;
 using System.Collections.Generic;
 

@@ -1,2 +1,0 @@
-// The engine's UI Elements namespace: DemoText names it in a using but takes nothing from it.
-namespace UnityEngine.UIElements { }
