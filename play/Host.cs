@@ -104,6 +104,11 @@ namespace Play
                     var key = (KeyCode)Enum.Parse(typeof(KeyCode), p[1], true);
                     Input.SetKey(key, true); Frames(1); Input.SetKey(key, false); Frames(1);
                     break;
+                case "message":
+                    // As the device's UnitySendMessage: a method of a scene object by name, with an optional string.
+                    GameObject.Find(p[1]).SendMessage(p[2], p.Length > 3 ? string.Join(" ", p.Skip(3)) : null);
+                    Frames(1);
+                    break;
                 case "mouse":
                     Input.SetMouse(float.Parse(p[1]), float.Parse(p[2]), p.Length > 3 ? p[3] == "down" : (bool?)null);
                     Frames(1);

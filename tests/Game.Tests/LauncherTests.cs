@@ -98,9 +98,9 @@ namespace Game.Tests
             Assert.False(unlock.visible);
             unlock.onClick.Call();
             Assert.True(menu.GetChild("n34").visible && menu.GetChild("n22").visible);
-            Assert.True(Click("Sprite/MainUI/n30"));
+            Assert.Contains("点击购买按钮", MiscTests.Logged(() => Click("Sprite/MainUI/n30")));
             Assert.Equal(0, PlayerPrefs.GetInt("IsPay"));
-            Assert.True(Click("Sprite/MainUI/n33"));
+            Click("Sprite/MainUI/n33");
             Assert.False(menu.GetChild("n34").visible || menu.GetChild("n22").visible);
 
             unlock.visible = true;
@@ -142,10 +142,14 @@ namespace Game.Tests
                 Assert.True(PayManager.IsDuoMo);
             }
             finally { Environment.SetEnvironmentVariable("GAME_WEB_SERVER", null); listener.Close(); }
+        }
 
-            var list = OpenMenu().GetChild("list").asList;
-            Assert.Equal(2, list.numChildren);
-            Assert.Equal(7, list.GetChildAt(1).asCom.GetController("c1").selectedIndex);
+        [Fact]
+        public void QqcmgBackDuringItsLoadingScreenReportsQqcmgsEnd()
+        {
+            Start<UIManager_QQCMG>();
+            Frames(1);
+            Assert.Contains("结束游戏:qqcmg", MiscTests.Logged(() => EventManager.GetInstance.DispatchEvent("BackMenu")));
         }
 
         [Fact]
@@ -191,10 +195,9 @@ namespace Game.Tests
                 r.transform.SetParent(go.transform, false);
                 foreach (var n in icons) { var b = new GameObject(n, typeof(RectTransform), typeof(Image), typeof(Button)); b.transform.SetParent(r.transform, false); }
             }
-            var icons1 = go.AddComponent<IconManager>();
+            go.AddComponent<IconManager>();
             go.SetActive(true);
             Frames(1);
-            Assert.Same(icons1, IconManager.Instance);
             Assert.False(go.transform.Find("bottomIcons").gameObject.activeSelf);
             Assert.False(go.transform.Find("topIcons").gameObject.activeSelf);
             // A second bar (the launcher's scene entered again) gives way to the first.

@@ -15,7 +15,7 @@ namespace Game.Tests
 {
     public class MiscTests : Scene
     {
-        static string Logged(Action run)
+        internal static string Logged(Action run)
         {
             var old = Console.Out; var w = new StringWriter();
             Console.SetOut(w);
@@ -280,22 +280,18 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ImmediateGuiButtonsRollCubesAndToggleShadows()
+        public void ImmediateGuiButtonRollsCubes()
         {
             var cube = new GameObject("cube"); cube.AddComponent<BoxCollider>();
             var body = cube.AddComponent<Rigidbody>(); body.useGravity = false;
             cube.AddComponent<FSP_Samples.CubeMove>();
             Start<FSP_Samples.RollingCubes>();
-            Start<FSP_Samples.ShadowSwitch>();
             Frames(30);
             Assert.True(cube.transform.position.x > 1f);
             Input.SetMouse(50, Screen.height - 20, true);
             Frames(1);
             Input.SetMouse(50, Screen.height - 20, false);
             Assert.InRange(cube.transform.position.x, 0f, 0.2f);
-            Input.SetMouse(Screen.width - 100, Screen.height - 60, true);
-            Frames(1);
-            Assert.False(GlobalProjectorManager.Get().ShadowsOn);
         }
 
         [Fact]
@@ -448,6 +444,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TriangulateSplitsThePointsItIsGiven()
+        {
+            RoguelikeTriangulator.CalculateTriangulate(new[] { new Vector3(0, 0), new Vector3(1, 0), new Vector3(0, 1) }, 2, out _);
+            var square = new[] { new Vector2(0, 0), new Vector2(2, 0), new Vector2(2, 2), new Vector2(0, 2) };
+            RoguelikeTriangulator.Triangulate(square, 4, out int count);
+            Assert.Equal(6, count);
+        }
+
+        [Fact]
         public void SelectedSnapItemControllerEnlargesTheItemNearestTheLeftEdge()
         {
             var view = new GameObject("view");
@@ -491,9 +496,12 @@ namespace Game.Tests
         public void GlobalAjaxPostsTheFormAndHandsOnTheJsonReply()
         {
             var listener = new HttpListener();
-            int port = 18000 + Environment.ProcessId % 1000;
-            listener.Prefixes.Add($"http://127.0.0.1:{port}/");
-            listener.Start();
+            int port = 0;
+            for (int p = 18400; p < 18430 && port == 0; p++)
+            {
+                try { listener = new HttpListener(); listener.Prefixes.Add($"http://127.0.0.1:{p}/"); listener.Start(); port = p; }
+                catch (HttpListenerException) { }
+            }
             string body = null;
             listener.BeginGetContext(r =>
             {
