@@ -113,13 +113,7 @@ namespace Game.Tests
         [Fact]
         public void ConfigServerReplyIsKeptForTheNextMenu()
         {
-            var listener = new HttpListener();
-            int port = 0;
-            for (int p = 18370; p < 18400 && port == 0; p++)
-            {
-                try { listener = new HttpListener(); listener.Prefixes.Add($"http://127.0.0.1:{p}/"); listener.Start(); port = p; }
-                catch (HttpListenerException) { }
-            }
+            var listener = Listen(out int port);
             string asked = null;
             listener.BeginGetContext(ar =>
             {

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Net;
 using Play;
 using UnityEngine;
 using Xunit;
@@ -22,6 +23,18 @@ namespace Game.Tests
         protected static T Start<T>() where T : Component => (T)Host.Start(typeof(T).FullName);
         protected static T Add<T>(GameObject go) where T : Component => Host.Add<T>(go);
         protected static void Frames(int n) => Host.Frames(n);
+
+        // An HTTP listener on this machine, at the first port from 18370 that is free.
+        protected static HttpListener Listen(out int port)
+        {
+            for (port = 18370; ; port++)
+            {
+                var listener = new HttpListener();
+                listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+                try { listener.Start(); return listener; }
+                catch (HttpListenerException) when (port < 18430) { }
+            }
+        }
 
         public void Dispose() => EngineLoop.Reset();
     }
