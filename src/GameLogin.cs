@@ -182,6 +182,7 @@ public class GameLogin : BindableMonoBehaviour, ITask
                 platform.devicePlatform = DevicePlatform.Android;
             }
             ClientNetworkService.Instance.ServerService.SetPlatformInfo(platform); // 设置设备操作系统
+            ClientNetworkService.Instance.ServerService.DownloadCloudDocument();
 
             CurrentState = State.EnterGame;
             // Stops the timeout started in OnConnected, so the login chain must finish within

@@ -1,5 +1,5 @@
 // Stand-in for ColorRoad's game server, which is not here: a Lidgren server on 127.0.0.1 that answers the requests of the
-// client's online path (version check, account creation, login, user name, cloud document upload and sync) as
+// client's online path (version check, account creation, login, user name, cloud document download, upload and sync) as
 // ClientNetworkService reads the replies, from the accounts and documents it holds. Other requests are not answered.
 using System;
 using System.Collections.Generic;
@@ -21,9 +21,11 @@ namespace ColorRoadServer
         readonly HashSet<string> accounts = new HashSet<string>();   // device IDs
         readonly JsonDiffPatch jdp = new JsonDiffPatch();
 
-        // The cloud documents held for each connection: the last upload with the syncs applied.
+        readonly Dictionary<NetConnection, string> logins = new Dictionary<NetConnection, string>();   // the account each connection logged in to
+
+        // The cloud documents held for each account: the last upload with the syncs applied.
         public readonly Dictionary<NetConnection, string> Usernames = new Dictionary<NetConnection, string>();
-        public readonly Dictionary<NetConnection, CloudDocumentPackage> Documents = new Dictionary<NetConnection, CloudDocumentPackage>();
+        public readonly Dictionary<string, CloudDocumentPackage> Documents = new Dictionary<string, CloudDocumentPackage>();
 
         public GameServer(int port, int versionCode)
         {
@@ -81,6 +83,7 @@ namespace ColorRoadServer
                     {
                         result = LoginResult.Success;
                         reply.loginToken = Guid.NewGuid().ToString("N");
+                        logins[im.SenderConnection] = args.deviceID;
                     }
                     om.Write((ushort)ClientNetworkServiceMsgType.ReplyLogin);
                     om.Write((int)result);
@@ -100,15 +103,30 @@ namespace ColorRoadServer
                     Console.WriteLine("SetUsername {0}: {1}", name, result);
                     break;
                 }
-                case ServerNetworkServiceMsgType.UploadCloudDocument:
-                    Documents[im.SenderConnection] = im.ReadObject<CloudDocumentPackage>();
-                    om.Write((ushort)ClientNetworkServiceMsgType.ReplyUploadCloudDocument);
-                    om.Write((int)CloudStorageResult.Success);
-                    Console.WriteLine("UploadCloudDocument: {0}", CloudStorageResult.Success);
+                case ServerNetworkServiceMsgType.DownloadCloudDocument:
+                {
+                    // A player who has saved nothing yet, or has not logged in, gets no document.
+                    CloudDocumentPackage held = null;
+                    var result = Account(im) != null && Documents.TryGetValue(Account(im), out held) ? CloudStorageResult.Success : CloudStorageResult.InvalidArgument;
+                    om.Write((ushort)ClientNetworkServiceMsgType.ReplyDownloadCloudDocument);
+                    om.Write((int)result);
+                    om.WriteObject(held);
+                    Console.WriteLine("DownloadCloudDocument: {0}", result);
                     break;
+                }
+                case ServerNetworkServiceMsgType.UploadCloudDocument:
+                {
+                    var result = Account(im) != null ? CloudStorageResult.Success : CloudStorageResult.InvalidArgument;
+                    if (result == CloudStorageResult.Success)
+                        Documents[Account(im)] = im.ReadObject<CloudDocumentPackage>();
+                    om.Write((ushort)ClientNetworkServiceMsgType.ReplyUploadCloudDocument);
+                    om.Write((int)result);
+                    Console.WriteLine("UploadCloudDocument: {0}", result);
+                    break;
+                }
                 case ServerNetworkServiceMsgType.SyncCloudDocument:
                 {
-                    var result = Sync(im.SenderConnection, im.ReadObject<CloudPatchPackage>());
+                    var result = Sync(Account(im), im.ReadObject<CloudPatchPackage>());
                     om.Write((ushort)ClientNetworkServiceMsgType.ReplySyncCloudDocument);
                     om.Write((int)result);
                     Console.WriteLine("SyncCloudDocument: {0}", result);
@@ -121,12 +139,18 @@ namespace ColorRoadServer
             server.SendMessage(om, im.SenderConnection, NetDeliveryMethod.ReliableOrdered);
         }
 
+        string Account(NetIncomingMessage im)
+        {
+            string account;
+            return logins.TryGetValue(im.SenderConnection, out account) ? account : null;
+        }
+
         // Applies the patches to the held documents, all or none: each must start from the held version, and a
         // patched text must give the hash that the client computed.
-        CloudStorageResult Sync(NetConnection connection, CloudPatchPackage package)
+        CloudStorageResult Sync(string account, CloudPatchPackage package)
         {
             CloudDocumentPackage held;
-            if (!Documents.TryGetValue(connection, out held))
+            if (account == null || !Documents.TryGetValue(account, out held))
                 return CloudStorageResult.InvalidVersion;
             var synced = new CloudDocumentPackage();
             var parts = new[] { (held.player, package.player, synced.player), (held.inventory, package.inventory, synced.inventory),
@@ -152,7 +176,7 @@ namespace ColorRoadServer
                 if (target.hash != patch.hash)
                     return CloudStorageResult.InvalidHash;
             }
-            Documents[connection] = synced;
+            Documents[account] = synced;
             return CloudStorageResult.Success;
         }
 

@@ -509,6 +509,46 @@ namespace Game.Tests
         });
 
         [Fact]
+        public void OnlineLoginStartsTheCloudSaveAndTheNextRunGoesOnFromTheServersCopy() => WithOwnBag(() =>
+        {
+            using (var stand = new GameServer(0, 1))
+            {
+                var uploads = new List<CloudStorageResult>();
+                var syncs = new List<CloudStorageResult>();
+                ClientNetworkService.Instance.ReplyUploadCloudDocumentEvent += r => uploads.Add(r);
+                ClientNetworkService.Instance.ReplySyncCloudDocumentEvent += r => syncs.Add(r);
+                long Gold() => stand.Documents.Values.Single().player.data.FromJsonPlayer().Gold;
+                void Run()
+                {
+                    var cloud = new GameObject("Cloud");
+                    cloud.SetActive(false);
+                    Add<CloudStorageService>(cloud).syncPeriod = 0.5f;   // as the scene sets it
+                    cloud.SetActive(true);
+                    Assert.True(StartOnline(stand).IsDone);
+                }
+
+                Run();   // a new player: the server holds no document, so the first sync uploads the whole save
+                ColorRoadTests.Until(() => uploads.Count == 1);
+                Assert.Equal(CloudStorageResult.Success, uploads[0]);
+                long gold = Gold();
+                ClientService.Instance.ServerService.SetUserGold(99);
+                ColorRoadTests.Until(() => syncs.Count == 1);   // the next period sends a patch
+                Assert.Equal(CloudStorageResult.Success, syncs[0]);
+                Assert.Equal(gold + 99, Gold());
+
+                ConnectionController.Instance.Disconnect();
+                EngineLoop.Reset();
+                Run();   // a later run downloads the server's copy and diffs against it
+                ClientService.Instance.ServerService.SetUserGold(1);
+                ColorRoadTests.Until(() => syncs.Count == 2);
+                Assert.Equal(CloudStorageResult.Success, syncs[1]);
+                Assert.Single(uploads);
+                Assert.Equal(gold + 1, Gold());   // the new run's local save, a new user's
+                ConnectionController.Instance.Disconnect();
+            }
+        });
+
+        [Fact]
         public void AnotherServerVersionOffersOfflinePlayWhichBeginsTheLocalGameOnce() => WithOwnBag(() =>
         {
             using (var stand = new GameServer(0, 2))

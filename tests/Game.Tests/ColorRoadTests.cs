@@ -16,7 +16,7 @@ namespace Game.Tests
     {
         static bool bagCreated;
 
-        static void Until(Func<bool> condition)
+        internal static void Until(Func<bool> condition)
         {
             for (int i = 0; i < 500 && !condition(); i++) { Frames(1); Thread.Sleep(20); }   // 10 s and more on a loaded machine
             Assert.True(condition());
@@ -302,38 +302,6 @@ namespace Game.Tests
                 Until(() => replies.Count == 2);
                 Assert.Equal(new[] { AccountResult.InvalidUsername, AccountResult.Success }, replies);
                 Assert.Equal("Dee", stand.Usernames.Values.Single());
-                ConnectionController.Instance.Disconnect();
-            }
-        }
-
-        [Fact]
-        public void CloudSyncUploadsTheFullSaveThenOnlyAJsonPatch()
-        {
-            using (var stand = new GameServer(0, 1))
-            {
-                var scene = LoginScene(ServerMode.LocalServer);
-                NewUserOnDisk();
-                NetworkCore.Instance.Init("127.0.0.1", stand.Port);
-                bool connected = false;
-                ConnectionController.Instance.Connected += () => connected = true;
-                Assert.True(ConnectionController.Instance.Connect());
-                var cloud = Add<CloudStorageService>(scene);
-                Until(() => connected);
-                var synced = new List<CloudStorageResult>();
-                ClientNetworkService.Instance.ReplySyncCloudDocumentEvent += r => synced.Add(r);
-
-                cloud.Initialize(null, CloudStorageService.SyncMode.Full);
-                cloud.Sync();
-                var mode = typeof(CloudStorageService).GetField("syncMode", BindingFlags.NonPublic | BindingFlags.Instance);
-                Until(() => (CloudStorageService.SyncMode)mode.GetValue(cloud) == CloudStorageService.SyncMode.Diff);   // the server took the full save
-                Assert.Equal("Player", stand.Documents.Values.Single().player.data.FromJsonPlayer().Username);
-
-                DatabaseService.Instance.FindPlayer().Gold = 99;
-                cloud.Sync();
-                Until(() => synced.Count == 1);
-                Assert.Equal(CloudStorageResult.Success, synced[0]);   // the patch gave the server's copy the client's hash
-                Assert.Equal(99, stand.Documents.Values.Single().player.data.FromJsonPlayer().Gold);
-                cloud.Shutdown();
                 ConnectionController.Instance.Disconnect();
             }
         }

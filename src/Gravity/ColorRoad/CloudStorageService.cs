@@ -97,9 +97,25 @@ namespace Gravity.ColorRoad
             timer = new Timer(syncPeriod);
             ClientNetworkService.Instance.ReplyUploadCloudDocumentEvent += OnReplyUploadCloudDocument;
             ClientNetworkService.Instance.ReplySyncCloudDocumentEvent += OnReplySyncCloudDocument;
+            ClientNetworkService.Instance.ReplyDownloadCloudDocumentEvent += OnReplyDownloadCloudDocument;
 
             jdp = new JsonDiffPatch();
             sw = new Stopwatch();
+        }
+
+        void Update()
+        {
+            if (!initialized || !enableSync)
+            {
+                return;
+            }
+
+            timer.Update();
+            if (timer.IsEnd)
+            {
+                timer.Reset();
+                Sync();
+            }
         }
 
         private void OnDisable()// OnDisable方法
@@ -167,6 +183,22 @@ namespace Gravity.ColorRoad
             // if sync success, use local save as new server save
             serverPackage = localPackage;
             syncMode = SyncMode.Diff;
+        }
+
+        /// <summary>
+        /// The server's document is the base of the diffs; without one, the first sync uploads the
+        /// whole local package.
+        /// </summary>
+        void OnReplyDownloadCloudDocument(CloudStorageResult result, CloudDocumentPackage package)
+        {
+            if (result != CloudStorageResult.Success)
+            {
+                UnityEngine.Debug.LogFormat("OnReplyDownloadCloudDocument, result={0}", result);
+                Initialize(null, SyncMode.Full);
+                return;
+            }
+
+            Initialize(package, SyncMode.Diff);
         }
 
         void OnReplyUploadCloudDocument(CloudStorageResult result)
