@@ -106,8 +106,9 @@ namespace ColorRoadServer
                 case ServerNetworkServiceMsgType.DownloadCloudDocument:
                 {
                     // A player who has saved nothing yet, or has not logged in, gets no document.
+                    var account = Account(im);
                     CloudDocumentPackage held = null;
-                    var result = Account(im) != null && Documents.TryGetValue(Account(im), out held) ? CloudStorageResult.Success : CloudStorageResult.InvalidArgument;
+                    var result = account != null && Documents.TryGetValue(account, out held) ? CloudStorageResult.Success : CloudStorageResult.InvalidArgument;
                     om.Write((ushort)ClientNetworkServiceMsgType.ReplyDownloadCloudDocument);
                     om.Write((int)result);
                     om.WriteObject(held);
@@ -116,9 +117,10 @@ namespace ColorRoadServer
                 }
                 case ServerNetworkServiceMsgType.UploadCloudDocument:
                 {
-                    var result = Account(im) != null ? CloudStorageResult.Success : CloudStorageResult.InvalidArgument;
+                    var account = Account(im);
+                    var result = account != null ? CloudStorageResult.Success : CloudStorageResult.InvalidArgument;
                     if (result == CloudStorageResult.Success)
-                        Documents[Account(im)] = im.ReadObject<CloudDocumentPackage>();
+                        Documents[account] = im.ReadObject<CloudDocumentPackage>();
                     om.Write((ushort)ClientNetworkServiceMsgType.ReplyUploadCloudDocument);
                     om.Write((int)result);
                     Console.WriteLine("UploadCloudDocument: {0}", result);
