@@ -78,7 +78,10 @@ public class ADManager : MonoBehaviour
 
     void OnDestroy()
     {
-        _instance = null;
+        if (_instance == this)
+        {
+            _instance = null;
+        }
     }
     void Awake()
     {
