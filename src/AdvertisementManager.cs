@@ -74,8 +74,9 @@ public class AdvertisementManager
     {
         if (callback != null)
         {
-            callback(result);
+            Action<AdsResult> pending = callback;
             callback = null;
+            pending(result);
         }
 
         // The list moves on after every close, whether the ad succeeded or failed. With one
