@@ -326,13 +326,33 @@ public class AndroidManager : MonoBehaviour
         {
             if (m_curActivity != null)
             {
-                // The C# Dictionary is passed to the Java call as it is.
-                m_curActivity.Call("TJCustomEvent", eventId, attributes);
+                // The C# Dictionary is copied into a java.util.HashMap for the Java call.
+                using (AndroidJavaObject map = ToJavaHashMap(attributes))
+                {
+                    m_curActivity.Call("TJCustomEvent", eventId, map);
+                }
             }
         }
         else if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
         }
+    }
+
+    private static AndroidJavaObject ToJavaHashMap(Dictionary<string, string> attributes)
+    {
+        AndroidJavaObject map = new AndroidJavaObject("java.util.HashMap");
+        if (attributes == null) return map;
+        System.IntPtr putId = AndroidJNIHelper.GetMethodID(map.GetRawClass(), "put", "(Ljava/lang/Object;Ljava/lang/Object;)Ljava/lang/Object;");
+        foreach (KeyValuePair<string, string> kv in attributes)
+        {
+            using (AndroidJavaObject k = new AndroidJavaObject("java.lang.String", kv.Key))
+            using (AndroidJavaObject v = new AndroidJavaObject("java.lang.String", kv.Value ?? ""))
+            {
+                System.IntPtr old = AndroidJNI.CallObjectMethod(map.GetRawObject(), putId, AndroidJNIHelper.CreateJNIArgArray(new object[] { k, v }));
+                if (old != System.IntPtr.Zero) AndroidJNI.DeleteLocalRef(old);
+            }
+        }
+        return map;
     }
 
     /// <summary>

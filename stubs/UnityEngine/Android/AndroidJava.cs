@@ -11,7 +11,23 @@ namespace UnityEngine
         public void Call(string methodName, params object[] args) { }
         public T Call<T>(string methodName, params object[] args) => Default<T>();
         public T GetStatic<T>(string fieldName) => Default<T>();
+        public IntPtr GetRawClass() => IntPtr.Zero;
+        public IntPtr GetRawObject() => IntPtr.Zero;
         public void Dispose() { }
+    }
+
+    public struct jvalue { }
+
+    public static class AndroidJNIHelper
+    {
+        public static IntPtr GetMethodID(IntPtr javaClass, string methodName, string signature) => IntPtr.Zero;
+        public static jvalue[] CreateJNIArgArray(object[] args) => new jvalue[args.Length];
+    }
+
+    public static class AndroidJNI
+    {
+        public static IntPtr CallObjectMethod(IntPtr obj, IntPtr methodID, jvalue[] args) => IntPtr.Zero;
+        public static void DeleteLocalRef(IntPtr obj) { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject
