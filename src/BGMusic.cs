@@ -22,10 +22,11 @@ public class BGMusic : MonoBehaviour
 
         GameObject[] musicObj = GameObject.FindGameObjectsWithTag("BGMusic");
 
-        // When two BGMusic-tagged objects exist, the second one returned is destroyed.
-        if (musicObj.Length > 1)
+        // When another BGMusic-tagged object already holds the music, this newer one is destroyed.
+        if (musicObj.Length > 1 && audioPlayer && audioPlayer.gameObject != gameObject)
         {
-            Destroy(musicObj[1]);
+            Destroy(gameObject);
+            return;
         }
 
         // 根据组件类型返回其引用
