@@ -408,7 +408,7 @@ public class BallMove : MonoBehaviour
             s1.Append(gameObject.transform.DOScale(new Vector3(ballOriScale, ballOriScale, 0.5f), hitTimeInterval)).Append(gameObject.transform.DOScale(new Vector3(ballOriScale, ballOriScale, ballOriScale), hitTimeInterval))
                 .Append(gameObject.transform.DOScale(new Vector3(ballOriScale, ballOriScale, 0.8f), hitTimeInterval)).Append(gameObject.transform.DOScale(new Vector3(ballOriScale, ballOriScale, ballOriScale), hitTimeInterval));
             s2.Append(gameObject.transform.GetChild(GameManager_QQCMG.ballChild).transform.DOScale(new Vector3(0.5f, ballOriScale, ballOriScale), hitTimeInterval)).Append(gameObject.transform.GetChild(GameManager_QQCMG.ballChild).transform.DOScale(new Vector3(ballOriScale, ballOriScale, ballOriScale), hitTimeInterval))
-                .Append(gameObject.transform.GetChild(GameManager_QQCMG.ballChild).transform.DOScale(new Vector3(0.8f, ballOriScale, ballOriScale), hitTimeInterval)).Append(gameObject.transform.GetChild(GameManager_QQCMG.ballChild).transform.DOScale(new Vector3(1f, 1 , 1), hitTimeInterval));
+                .Append(gameObject.transform.GetChild(GameManager_QQCMG.ballChild).transform.DOScale(new Vector3(0.8f, ballOriScale, ballOriScale), hitTimeInterval)).Append(gameObject.transform.GetChild(GameManager_QQCMG.ballChild).transform.DOScale(new Vector3(ballOriScale, ballOriScale, ballOriScale), hitTimeInterval));
             s3.Append(gameObject.transform.DOLocalMoveX(tmpvec.x + 0.4f, hitTimeInterval)).Append(gameObject.transform.DOLocalMoveX(tmpvec.x, hitTimeInterval))
                 .Append(gameObject.transform.DOLocalMoveX(tmpvec.x + 0.08f, hitTimeInterval)).Append(gameObject.transform.DOLocalMoveX(tmpvec.x, hitTimeInterval));
         }
@@ -835,6 +835,7 @@ public class BallMove : MonoBehaviour
                 {
                     if (isRebirthReady)
                     {
+                        isRebirthReady = false;
                         ShowRebirthUI();
                     }
                     else
