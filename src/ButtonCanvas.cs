@@ -165,6 +165,11 @@ public class ButtonCanvas : MonoBehaviour
         Debug.Log("移除事件");
         EventManager.GetInstance.RemoveEventListener("setPanel", setPanel);
     }
+
+    void OnDestroy()
+    {
+        EventManager.GetInstance.RemoveEventListener("BackMenu", BackMenu);
+    }
     /// <summary>
     /// Compares through ToString, so an int 1 and a string "1" both hide the panel; any other value
     /// shows it.
@@ -724,7 +729,6 @@ public class ButtonCanvas : MonoBehaviour
 
     public void Confirm()
     {
-        AndroidManager.FinishLevel("ppdfk", "");
         BackMenu();
     }
 
