@@ -265,6 +265,7 @@ namespace Caltevia.TileMaster
         public void destroy()
         {
             dispose();
+            EventManager.GetInstance.RemoveEventListener("LoadRanking", Dispose);
             
         }
     }
