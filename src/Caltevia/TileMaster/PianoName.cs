@@ -43,6 +43,7 @@ namespace Caltevia.TileMaster
         {
             Debug.Log("点击确认按钮");
             dispose();
+            EventManager.GetInstance.RemoveEventListener("PianoName", Dispose);
 
             // The name is handed on through PianoManager, where PianoNameOne reads it.
             PianoManager.Instance.CrownName = inp.text;
