@@ -35,6 +35,7 @@ namespace Caltevia.TileMaster
             // is not asked again.
             PlayerPrefs.SetString("TestString", PianoManager.Instance.CrownName);
             dispose();
+            EventManager.GetInstance.RemoveEventListener("PianoNameOne", Dispose);
             new LoadRanking();
         }
         void Cancel()
@@ -42,6 +43,7 @@ namespace Caltevia.TileMaster
 
             Debug.Log("关闭名字确认界面");
             dispose();
+            EventManager.GetInstance.RemoveEventListener("PianoNameOne", Dispose);
             new PianoName();
         }
 
