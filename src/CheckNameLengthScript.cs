@@ -22,8 +22,8 @@ public class CheckNameLengthScript : MonoBehaviour
     private char _OnValidateInput(string text, int charIndex, char addedChar)
     {
         // Returning the null character rejects the keystroke. The length is measured on the text
-        // as it was before the new character.
-        if (stringformat(text, MaxLimit) > MaxLimit)
+        // as it would be with the new character added.
+        if (stringformat(text + addedChar, MaxLimit) > MaxLimit)
         {
             return '\0';
         }

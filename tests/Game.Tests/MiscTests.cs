@@ -196,7 +196,7 @@ namespace Game.Tests
             Frames(1);
             var validate = check.inputField.onValidateInput;
             Assert.Equal('x', validate("abc", 3, 'x'));
-            Assert.Equal('x', validate("中文中文中文a", 13, 'x'));
+            Assert.Equal('\0', validate("中文中文中文a", 13, 'x'));
             Assert.Equal('\0', validate("中文中文中文ab", 14, 'x'));
         }
 
