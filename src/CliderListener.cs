@@ -143,6 +143,7 @@ public class CliderListener : MonoBehaviour
                         Transform item = child.GetChild(j);
                         DeleteChild(item, origin);
                     }
+                    child.DetachChildren();
                     Destroy(child.gameObject);
                 }
                 else
@@ -186,6 +187,7 @@ public class CliderListener : MonoBehaviour
                         item.GetComponent<Renderer>().material.DOColor(color, 0.2f);
                         DeleteChild(item, origin);
                     }
+                    child.DetachChildren();
                     Destroy(child.gameObject);
                 }
                 else

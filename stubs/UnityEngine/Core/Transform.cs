@@ -96,6 +96,7 @@ namespace UnityEngine
             p?.children.Add(this);
             if (p != null) gameObject.keepOnLoad = false;
         }
+        public void DetachChildren() { while (children.Count > 0) children[0].SetParent(null); }
         public Transform root { get { var t = this; while (t.parentT != null) t = t.parentT; return t; } }
         public int childCount => children.Count;
         public Transform GetChild(int index)
