@@ -184,10 +184,17 @@ public class ConnectionController : MonoBehaviour
         }
         else
         {
-            Connect();
             // Set after Connect, which has just set Connecting, so a successful connection raises
             // Reconnected instead of Connected.
-            currentState = NetworkState.Reconnecting;
+            if (Connect() == false)
+            {
+                if (ReconnectionFailed != null)
+                    ReconnectionFailed();
+            }
+            else
+            {
+                currentState = NetworkState.Reconnecting;
+            }
         }
     }
 
@@ -295,6 +302,7 @@ public class ConnectionController : MonoBehaviour
 
         StopTimeout();
         connectedFlag = true;
+        counter = 0;
         // Which event fires depends on the state set by whoever started the attempt: Connecting
         // gives Connected, Reconnecting gives Reconnected.
         if (currentState == NetworkState.Connecting)
@@ -323,8 +331,8 @@ public class ConnectionController : MonoBehaviour
         if (Disconnected != null)
             Disconnected();
 
-        // The counter is reset only here, when a connection drops and reconnecting is still on, so
-        // every drop gets a full set of retries.
+        // The counter is reset here, when a connection drops and reconnecting is still on, and on
+        // every successful connection, so every drop gets a full set of retries.
         if (RetryConnection)
         {
             counter = 0;
@@ -390,9 +398,10 @@ public class ConnectionController : MonoBehaviour
     /// <param name="action">Action.</param>
     void StartTimeout(Action action)
     {
-        // Only logs. The old task is not stopped, and its reference is overwritten.
+        // Logs and stops the old task before its reference is overwritten.
         if (timeoutTask != null)
             logger.Error("Task is already started");
+        StopTimeout();
 
         timeoutTask = TimeService.Instance.CreateScheduledAction(action, TimeSpan.FromSeconds(connectTimeout));
         TimeService.Instance.StartTask(timeoutTask);
