@@ -16,8 +16,12 @@ public class CountDown : MonoBehaviour
         Invoke("Count", 1f);
     }
 
+    private bool dispatched;
+
     void Count()
     {
+        if (dispatched) return;
+        dispatched = true;
         Debug.Log("倒计时完成发送事件");
         EventManager.GetInstance.DispatchEvent("ChengGong", null);
         Destroy(gameObject.GetComponent<CountDown>());//在计时结束后删除此对象
