@@ -21,7 +21,7 @@ public class DailyRewardItemModel : BindableObject
     public AnimatorTrigger SignInEvent
     {
         get => signInEvent;
-        set => SetProperty(ref signInEvent, value, "PropertyName");
+        set => SetProperty(ref signInEvent, value, nameof(SignInEvent));
     }
 
     public RewardItemModel NestRewardItemModel => nestRewardItemModel;
@@ -69,7 +69,7 @@ public class DailyRewardItemModel : BindableObject
             // Days up to and including the count of signed days show as signed, e.g. SignDays 3
             // marks days 1, 2 and 3.
             bool isSignIn = nestDailyRewardData.Day <= PlayerCharacter.Instance.PlayerMsg.SignDays;
-            if (NestDailyRewardData.Day == PlayerCharacter.Instance.PlayerMsg.SignDays && !isSignIn)
+            if (NestDailyRewardData.Day == PlayerCharacter.Instance.PlayerMsg.SignDays && isSignIn)
             {
                 SignInEvent.SetTrigger();
             }
@@ -249,6 +249,14 @@ public class DailyRewardViewModel : BindableMonoBehaviour
     void OnDestroy()
     {
         instance = null;
+        if (signInItemList != null)
+        {
+            foreach (var signInItem in signInItemList)
+            {
+                signInItem.Clear();
+            }
+        }
+        lastDayItem?.Clear();
         if (ClientService.Instance != null)
         {
             ClientService.Instance.ReplyClaimDailyRewardEvent -= OnReplyClaimDailyRewardEvent;
