@@ -78,7 +78,7 @@ public class DataManager
             o = dataDictionary[path];
             // A path is cached with one type only; asking for the same path as another type logs
             // an error and returns null instead of reloading.
-            if (o.GetType() != type)
+            if (o != null && o.GetType() != type)
             {
                 Debug.LogErrorFormat("Type not match, loaded={0}, expected={1}", o.GetType(), type);
                 return null;
@@ -88,8 +88,8 @@ public class DataManager
 
         //字典中不存在则直接读取
         o = LoadData(path, type);
-        // A failed load is cached as null, so a later Load for that path hits o.GetType() on null
-        // and throws.
+        // A failed load is cached as null, so a later Load for that path returns null without
+        // reloading.
         dataDictionary.Add(path, o);
         return o;
     }
