@@ -212,6 +212,7 @@ public class DiamondUI : BaseSprite
         EventManager.GetInstance.RemoveEventListener("SaveSkin_succeed", SaveSkin_succeed);
         EventManager.GetInstance.RemoveEventListener("SaveSkin_fail", SaveSkin_fail);
         EventManager.GetInstance.RemoveEventListener("SetSaveMoney", SetSaveMoney);
+        EventManager.GetInstance.RemoveEventListener("DiamondText", DiamondText);
         EventManager.GetInstance.RemoveEventListener("DiamondUITime", DiamondUIMagnet);
         EventManager.GetInstance.RemoveEventListener("DiamondUISprint", DiamondUISprint);
         SaveDataManager.Instance.DiamondUIMagnet = false;
