@@ -76,6 +76,8 @@ public class DownloadConfigTask : MonoBehaviour, ITask
             logger.Warn("Failed to download config.");
         }
 
+        www.Dispose();
+
         if (config != null)
         {
             logger.Info("Download config success. config={0}", config.ToJson());
