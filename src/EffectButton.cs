@@ -27,8 +27,8 @@ public class EffectButton : Button
 
     public override void OnPointerDown(PointerEventData eventData)
     {
-        // Passes the press to the base as a release, not a press.
-        base.OnPointerUp(eventData);
+        // Passes the press to the base.
+        base.OnPointerDown(eventData);
         Debug.Log(Cap);
         if (Cap)
         {
@@ -38,19 +38,19 @@ public class EffectButton : Button
 
     public override void OnPointerUp(PointerEventData eventData)
     {
+        // The base release and exit handlers run even without a Cap.
+        base.OnPointerUp(eventData);
         if (Cap)
         {
-            // Without a Cap the base release and exit handlers are skipped too.
-            base.OnPointerUp(eventData);
             Cap.transform.localPosition = CapDefaultPos;
         }
     }
 
     public override void OnPointerExit(PointerEventData eventData)
     {
+        base.OnPointerExit(eventData);
         if (Cap)
         {
-            base.OnPointerExit(eventData);
             Cap.transform.localPosition = CapDefaultPos;
         }
     }
