@@ -60,7 +60,7 @@ public class EggMove : MonoBehaviour
         {
             if (_instance == null)
             {
-                _instance = new EggMove();
+                _instance = FindObjectOfType<EggMove>();
             }
 
             return _instance;
@@ -425,6 +425,7 @@ public class EggMove : MonoBehaviour
                         item.GetComponent<Renderer>().material.DOColor(color, 0.2f);
                         DeleteChild(item, origin);
                     }
+                    child.DetachChildren();
                     Destroy(child.gameObject);
                 }
                 else
