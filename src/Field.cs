@@ -114,7 +114,7 @@ public class Field : MonoBehaviour
         int index = Mathf.FloorToInt(timer / breakPerTime);
 
         // Past the last part nothing more breaks.
-        if (index >= BreakableParts.Count)
+        if (index > BreakableParts.Count)
         {
             return;
         }
