@@ -45,6 +45,14 @@ public class FingerTips : MonoBehaviour
         sequence.Pause<Sequence>();
     }
 
+    private void OnDestroy()
+    {
+        if (sequence != null)
+        {
+            sequence.Kill();
+        }
+    }
+
     void Update()
     {
       
