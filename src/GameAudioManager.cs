@@ -144,6 +144,7 @@ public class GameAudioManager : BindableMonoBehaviour
 	void OnDisable()
 	{
 		instance = null;
+		pendingBgm = null;
 	}
 
 	void OnDestroy()
@@ -718,7 +719,14 @@ public class GameAudioManager : BindableMonoBehaviour
 			return;
 		}
 
-		PlayMultipleAudio(audioName, owner);
+		if (play)
+		{
+			PlayMultipleAudio(audioName, owner);
+		}
+		else
+		{
+			StopMultipleAudio(audioName, owner);
+		}
 	}
 
 	public void PlaySingleAudio(string audioName)
@@ -790,9 +798,6 @@ public class GameAudioManager : BindableMonoBehaviour
 		{
 			return;
 		}
-
-		if (isSoundMute)
-			return;
 
 		if (mutipleAudioDictionary.ContainsKey(audioName))
 		{
