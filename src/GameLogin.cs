@@ -222,6 +222,7 @@ public class GameLogin : BindableMonoBehaviour, ITask
         // Any version mismatch, older or newer, lets the player pick offline mode or quit.
         if (this.clientVersion != serverVersion)
         {
+            StopTimeout();
             var args = new MessageBoxManager.MessageBoxArgs();
             args.titleText = "版本更新提示";
             args.messageText = "请更新游戏到最新版本";
