@@ -96,21 +96,21 @@ public class GameManager_QQCMG : MonoBehaviour {
         uiManager = FindObjectOfType<UIManager_QQCMG>();
 
         // Sixteen level colours, indices 0 to 15, picked by itemClick below.
-        ColorForLevel = new Color[] { new Color(241f / 225, 100f / 255, 3f / 255),
-            new Color(160f / 225, 0, 229f / 255),
-            new Color(3f / 225, 130f / 255, 241f / 255),
+        ColorForLevel = new Color[] { new Color(241f / 255, 100f / 255, 3f / 255),
+            new Color(160f / 255, 0, 229f / 255),
+            new Color(3f / 255, 130f / 255, 241f / 255),
             new Color(85f / 255, 200f / 255, 7f / 255),
-            new Color(221f / 225, 0, 15f / 255),
+            new Color(221f / 255, 0, 15f / 255),
             new Color(0 / 255, 61f / 255, 229f / 255),
-            new Color(229f / 225, 117f / 255, 0),
-            new Color(128f / 225, 183f / 255, 1f / 255),
+            new Color(229f / 255, 117f / 255, 0),
+            new Color(128f / 255, 183f / 255, 1f / 255),
             new Color(238f / 255, 105f / 255, 3f / 255),
-            new Color(250f / 225, 96f / 255, 4f / 255),
-            new Color(250f / 225, 96f / 255, 4f / 255),
-            new Color(191f / 225, 106f / 255, 0),
-            new Color(121f / 225, 193f / 255, 0),
-            new Color(176f / 225, 0, 107f / 255),
-            new Color(3f / 225, 130f / 255, 241f / 255),
+            new Color(250f / 255, 96f / 255, 4f / 255),
+            new Color(250f / 255, 96f / 255, 4f / 255),
+            new Color(191f / 255, 106f / 255, 0),
+            new Color(121f / 255, 193f / 255, 0),
+            new Color(176f / 255, 0, 107f / 255),
+            new Color(3f / 255, 130f / 255, 241f / 255),
             new Color(85f / 255, 200f / 255, 7f / 255),
 
         };
