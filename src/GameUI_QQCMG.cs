@@ -374,6 +374,7 @@ public class GameUI_QQCMG : BaseSprite
     private void BackMenu(object _data)
     { 
         EventManager.GetInstance.RemoveEventListener("BackMenu", BackMenu);
+        removeEvent();
         dispose();
         ADManager.Dispose();
 		AndroidManager.FinishLevel("qqcmg", "");
@@ -485,6 +486,7 @@ public class GameUI_QQCMG : BaseSprite
         // gone.
         dispose();
         removeEvent();
+        EventManager.GetInstance.RemoveEventListener("BackMenu", BackMenu);
     }
 
     public void showUI(object param)
