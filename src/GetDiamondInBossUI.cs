@@ -137,6 +137,7 @@ public class GetDiamondInBossUI : BaseSprite
     private void BackMenu(object _data)
     {
         EventManager.GetInstance.RemoveEventListener("BackMenu", BackMenu);
+        removeEvent();
         dispose();
         ADManager.Dispose();
 		AndroidManager.FinishLevel("qqcmg", "");
@@ -288,6 +289,7 @@ public class GetDiamondInBossUI : BaseSprite
         clearTimer(IsAdready);
         dispose();
         removeEvent();
+        EventManager.GetInstance.RemoveEventListener("BackMenu", BackMenu);
     }
     // ===================delay调用=======================================
     private void ShowWin(object para)
