@@ -137,6 +137,8 @@ public class GiftUI_QQCMG:BaseSprite
     private void BackMenu(object _data)
     {
         EventManager.GetInstance.RemoveEventListener("BackMenu", BackMenu);
+        EventManager.GetInstance.RemoveEventListener("rotarySuccess", zhuanGift);
+        removeEvent();
         dispose();
         ADManager.Dispose();
         AndroidManager.FinishLevel("qqcmg", "");
@@ -346,6 +348,8 @@ public class GiftUI_QQCMG:BaseSprite
         // longer reacts to ad events.
         clearTimer(IsAdready);
         removeEvent();
+        EventManager.GetInstance.RemoveEventListener("rotarySuccess", zhuanGift);
+        EventManager.GetInstance.RemoveEventListener("BackMenu", BackMenu);
     }
 
     void getGift(EventContext context)
