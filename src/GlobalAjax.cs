@@ -98,5 +98,6 @@ public class GlobalAjax : MonoBehaviour
                 callback(data);
             }
         }
+        www.Dispose();
     }
 }
