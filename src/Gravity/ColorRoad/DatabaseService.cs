@@ -48,6 +48,7 @@ namespace Gravity.ColorRoad
         private StringEnumConverter enumConverter;
         private GameSaveManager gameSaveManager;
         private Stopwatch sw;
+        private readonly object saveLock = new object();
 
         private bool enableDebug = false;
 
@@ -303,48 +304,51 @@ namespace Gravity.ColorRoad
         /// </summary>
         private void SaveDocuments()
         {
-            if (enableDebug)
+            lock (saveLock)
             {
-                sw.Reset();
-                sw.Start();
-            }
+                if (enableDebug)
+                {
+                    sw.Reset();
+                    sw.Start();
+                }
 
-            if (savePlayer)
-            {
-                savePlayer = false;
-                SaveToJson(playerDoc, PlayerDocPath);
-                // The counter counts file writes, not Update calls: several Updates flagged before
-                // one pass give a single write and a single increment.
-                metadataDoc.playerDocVersion++;
-            }
+                if (savePlayer)
+                {
+                    savePlayer = false;
+                    SaveToJson(playerDoc, PlayerDocPath);
+                    // The counter counts file writes, not Update calls: several Updates flagged before
+                    // one pass give a single write and a single increment.
+                    metadataDoc.playerDocVersion++;
+                }
 
-            if (saveInventory)
-            {
-                saveInventory = false;
-                SaveToJson(inventoryDoc, InventoryDocPath);
-                metadataDoc.inventoryDocVersion++;
-            }
+                if (saveInventory)
+                {
+                    saveInventory = false;
+                    SaveToJson(inventoryDoc, InventoryDocPath);
+                    metadataDoc.inventoryDocVersion++;
+                }
 
-            if (saveState)
-            {
-                saveState = false;
-                SaveToJson(stateDoc, StateDocPath);
-                metadataDoc.stateDocVersion++;
-            }
+                if (saveState)
+                {
+                    saveState = false;
+                    SaveToJson(stateDoc, StateDocPath);
+                    metadataDoc.stateDocVersion++;
+                }
 
-            if (saveVersion)
-            {
-                saveVersion = false;
-                SaveToJson(versionDoc, VersionDocPath);
-                metadataDoc.versionDocVersion++;
-            }
+                if (saveVersion)
+                {
+                    saveVersion = false;
+                    SaveToJson(versionDoc, VersionDocPath);
+                    metadataDoc.versionDocVersion++;
+                }
 
-            SaveToJson(metadataDoc, MetadataDocPath);
+                SaveToJson(metadataDoc, MetadataDocPath);
 
-            if (enableDebug)
-            {
-                sw.Stop();
-                Debug.LogFormat("SaveDocuments cost: {0}ms", sw.Elapsed.TotalMilliseconds);
+                if (enableDebug)
+                {
+                    sw.Stop();
+                    Debug.LogFormat("SaveDocuments cost: {0}ms", sw.Elapsed.TotalMilliseconds);
+                }
             }
         }
 
