@@ -37,17 +37,17 @@ namespace Gravity.ColorRoad
         private DataManager dm;
 
         /// <summary>
-        /// Nothing in LoadData fills this table, so GetCurrencyItemData finds it null.
+        /// Nothing in LoadData fills this table, so GetCurrencyItemData finds it empty.
         /// </summary>
-        public Dictionary<string, CurrencyItemData> currencyItemDataDictionary;
+        public Dictionary<string, CurrencyItemData> currencyItemDataDictionary = new Dictionary<string, CurrencyItemData>();
 
         public Dictionary<string, List<string>> hintDataDictionary;
 
 
         /// <summary>
-        /// Nothing in LoadData fills this table either, so GetPlayerLevelData finds it null.
+        /// Nothing in LoadData fills this table either, so GetPlayerLevelData finds it empty.
         /// </summary>
-        public Dictionary<int, PlayerLevelData> playerLevelDataDictionary; // playerLevelData
+        public Dictionary<int, PlayerLevelData> playerLevelDataDictionary = new Dictionary<int, PlayerLevelData>(); // playerLevelData
 
         public Dictionary<int, LevelData> levelDataDictionary; // levelData
         public Dictionary<LevelColor, LevelColorData> levelColorDictionary; // levelColorData
