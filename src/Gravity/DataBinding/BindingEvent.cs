@@ -10,6 +10,7 @@ namespace Gravity.DataBinding
     public class BindingEvent
     {
         List<Action<object, string>> actionList;
+        int invokeIndex = -1;
 
         public BindingEvent()
         {
@@ -25,7 +26,10 @@ namespace Gravity.DataBinding
         public void Remove(Action<object, string> action)
         {
             if(action == null){return;}
-            actionList.Remove(action);
+            int index = actionList.IndexOf(action);
+            if(index < 0){return;}
+            actionList.RemoveAt(index);
+            if(index <= invokeIndex){invokeIndex--;}
         }
 
         public void Invoke(object sender, string propertyName)
@@ -33,9 +37,17 @@ namespace Gravity.DataBinding
             // Count is read on every pass, so a callback added during Invoke also runs in that
             // pass. Remove drops only the first match, so an action added twice still runs once
             // more.
-            for(int i = 0; i < actionList.Count; i++)
+            int outerIndex = invokeIndex;
+            try
             {
-                actionList[i](sender, propertyName);
+                for(invokeIndex = 0; invokeIndex < actionList.Count; invokeIndex++)
+                {
+                    actionList[invokeIndex](sender, propertyName);
+                }
+            }
+            finally
+            {
+                invokeIndex = outerIndex;
             }
         }
     }
