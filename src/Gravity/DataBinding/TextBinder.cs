@@ -55,7 +55,8 @@ namespace Gravity.DataBinding
                 Debug.LogError("Require Text Component", gameObject);
                 return;
             }
-            CreateBinding();
+            if (binding == null)
+                CreateBinding();
             if (path == "TimeCount")
             {
                 // Initial countdown text shown before the first "TimeCount" event arrives.
