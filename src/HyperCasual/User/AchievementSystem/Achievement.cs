@@ -227,12 +227,12 @@ namespace HyperCasual.User.AchievementSystem
         }
 
         /// <summary>
-        /// With no previous achievement this one starts unlocked; otherwise it unlocks when the
-        /// previous one is achieved.
+        /// With no previous achievement, or one already achieved, this one starts unlocked;
+        /// otherwise it unlocks when the previous one is achieved.
         /// </summary>
         public void RegisterToLast(Achievement last)
         {
-            if (last == null)
+            if (last == null || last.IsAchieved)
             {
                 Unlock();
             }
