@@ -212,9 +212,9 @@ namespace HyperCasual.User.UI
                 }
                 else
                 {
-                    // The vertical value is negated as written; ScrollRect's normalized y runs
+                    // The vertical value is one minus the ratio; ScrollRect's normalized y runs
                     // from 0 at the bottom to 1 at the top.
-                    pos = new Vector2(0, -ratio);
+                    pos = new Vector2(0, 1 - ratio);
                 }
                 scroll.normalizedPosition = pos;
             }
