@@ -29,7 +29,7 @@ namespace HyperCasual.User
 
 			LoadData();
 
-			scoreGroups.Distinct();
+			scoreGroups = scoreGroups.Distinct().ToList();
 			scoreGroups.Sort();
 
 			// MinValue marks a fresh record; the install time is stored only once.
