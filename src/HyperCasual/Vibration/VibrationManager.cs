@@ -53,8 +53,8 @@ namespace HyperCasual.Vibration
         [SerializeField] private bool enableDefault = true;
 
         /// <summary>
-        /// Per-type switches edited in the Inspector. IsSetType ORs the three notification switches
-        /// together, and UnityVibrate has no switch at all.
+        /// Per-type switches edited in the Inspector. IsSetType maps each type to its own switch,
+        /// and UnityVibrate has no switch at all.
         /// </summary>
         [Space, SerializeField] private bool selectionChange = true;
         [SerializeField] private bool impactLight = true;
@@ -147,8 +147,7 @@ namespace HyperCasual.Vibration
                 return false;
             }
 
-            // Rejects a type whose switch is off. For the notification types it only checks that
-            // at least one of the three switches is on.
+            // Rejects a type whose switch is off.
             if (!IsSetType(type))
             {
                 return false;
@@ -157,11 +156,7 @@ namespace HyperCasual.Vibration
             // use Android's generic vibration feature
         switch (type)
             {
-                // For SelectionChange and the impacts these flag tests repeat what IsSetType
-                // already checked, but for a notification type the specific flag decides here.
-                // Example: with notificationSuccess off and notificationWarning on,
-                // Vibrate(NotificationSuccess) passes IsSetType, skips the call and still returns
-                // true.
+                // These flag tests repeat what IsSetType already checked.
                 case VibrationType.SelectionChange:
                     if (selectionChange)
                     {
@@ -245,9 +240,13 @@ namespace HyperCasual.Vibration
                     isSet = impactHeavy;
                     break;
                 case VibrationType.NotificationSuccess:
+                    isSet = notificationSuccess;
+                    break;
                 case VibrationType.NotificationWarning:
+                    isSet = notificationWarning;
+                    break;
                 case VibrationType.NotificationFailure:
-                    isSet = notificationSuccess || notificationWarning || notificationFailure;
+                    isSet = notificationFailure;
                     break;
                 case VibrationType.UnityVibrate:
                     isSet = true;
