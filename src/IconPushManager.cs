@@ -84,7 +84,7 @@ public class IconPushManager : BaseSprite
             }
             else if (iconCount <= 4)
             {
-                if (bottomUI != null)
+                if (bottomUI != null && iconCount == 4)
                 {
                     bottomUI.visible = true;
                 }
