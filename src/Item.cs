@@ -69,6 +69,7 @@ public class Item : MonoBehaviour
 		m_select = transform.Find("select").gameObject;
 		m_mask = transform.Find("mask").gameObject;
 		m_btn = GetComponent<Button>();
+		m_btn.onClick.RemoveListener(onBtnClick);
 		m_btn.onClick.AddListener(onBtnClick);
 	}
 	/// <summary>
