@@ -16,7 +16,7 @@ public class MainSetSceneID : MonoBehaviour
             isExist = true;
         }
 
-        config = PlayerPrefs.GetString("config", config);
+        config = PlayerPrefs.GetString("config", config ?? "");
         string[] str = config.Split(',');
         Debug.Log("MainSetSceneID"+ str.Length);
         if (str.Length < 3)
