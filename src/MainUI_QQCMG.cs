@@ -33,6 +33,7 @@ public class MainUI_QQCMG:BaseSprite
     {
         EventManager.GetInstance.RemoveEventListener(AdNames[0] + "_ready_success", home_mfzs_check_success);
         EventManager.GetInstance.RemoveEventListener(AdNames[0] + "_ready_fail", home_mfzs_check_fail);
+        EventManager.GetInstance.RemoveEventListener("BackMenu", BackMenu);
     }
     private void home_mfzs_check_success(object _data)
     {
@@ -147,6 +148,10 @@ public class MainUI_QQCMG:BaseSprite
     void judgeLevel()
     {
         int level = PlayerPrefs.GetInt("LevelQQCMG");
+        if (PrefabManager_QQCMG._Instance.isTestLevel)//测试关卡代码
+        {
+            level = PrefabManager_QQCMG._Instance.testLevel;
+        }
         Debug.Log("kkkkkkkkkkkkkklevel"+level);
         // Same level rule as the loading screen, except that the random branch starts once the
         // level exceeds Const.totalLevel; the random scene is again 30 to Const.totalLevel - 1.
@@ -162,11 +167,6 @@ public class MainUI_QQCMG:BaseSprite
             string levelS = level.ToString();
             GameManager_QQCMG.curLevel = level;
             SceneManager.LoadScene(levelS);
-        }
-
-        if (PrefabManager_QQCMG._Instance.isTestLevel)//测试关卡代码
-        {
-            level = PrefabManager_QQCMG._Instance.testLevel;
         }
     }
 
