@@ -9,8 +9,8 @@ public class MatchingPlayerData : MonoBehaviour
     {
         modelInstance.transform.SetParent(transform);
         // Fixed pose and scale for a model shown inside the matching UI.
-        modelInstance.transform.position = new Vector3(0, 80, -50);
-        modelInstance.transform.rotation = Quaternion.Euler(4, 145, -4);
+        modelInstance.transform.localPosition = new Vector3(0, 80, -50);
+        modelInstance.transform.localRotation = Quaternion.Euler(4, 145, -4);
         modelInstance.transform.localScale = new Vector3(60, 60, 60);
     }
 
