@@ -28,11 +28,11 @@ public class MenuPanelItem : MonoBehaviour {
 	}
 
 	private void OnDestroy () {
-		if(string.IsNullOrEmpty(exitCommandPath)) {
+		if(string.IsNullOrEmpty(exitCommandPath) || binding == null) {
 			return;
 		}
 		
-		// Same guard as CreateBinding, so RemoveBinding runs only for a binding that was made.
+		// Guard so RemoveBinding runs only for a binding that was made.
 		binding.RemoveBinding(dataContext);
 	}
 
