@@ -223,6 +223,15 @@ public class MessageBoxManager : MonoBehaviour {
 		} else {
 			ScreenManager.Instance.ClosePanel(panel.panel);
 		}
+
+		if(msgboxNameStack.Count > 0 && msgboxNameStack.Peek() == panel.panel.name) {
+			msgboxNameStack.Pop();
+		}
+
+		if(curPendingMsgBoxItem != null && curPendingMsgBoxItem.messageBoxName == panel.panel.name) {
+			messageBoxPendingList.Remove(curPendingMsgBoxItem);
+			curPendingMsgBoxItem = null;
+		}
 		
 		cb(result);
 	}

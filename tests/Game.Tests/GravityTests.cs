@@ -130,6 +130,19 @@ namespace Game.Tests
             Host.Click("UI/Confirm/Yes");
             Assert.Equal(new[] { MessageBoxResult.Yes }, answers);
             Assert.False(box.activeSelf);
+            Assert.Empty(boxes.MsgboxNameStack);
+
+            // A queued box answered with Yes lets the next one in the queue open.
+            boxes.PendingOpen("Confirm", new MessageBoxManager.MessageBoxArgs { titleText = "First?", resultCallback = answers.Add });
+            boxes.PendingOpen("Confirm", new MessageBoxManager.MessageBoxArgs { titleText = "Second?", resultCallback = answers.Add });
+            Frames(1);
+            Host.Click("UI/Confirm/Yes");
+            Frames(1);
+            Assert.True(box.activeSelf);
+            Assert.Equal("Second?", boxes.GetMessageBoxItem("Confirm").viewModel.TitleText);
+            Host.Click("UI/Confirm/Yes");
+            Assert.Equal(3, answers.Count);
+            Assert.Empty(boxes.MsgboxNameStack);
 
             screens.ExitCurrentMenu();
             Assert.True(title.activeSelf);
