@@ -35,23 +35,28 @@ public class Model : MonoBehaviour
         controller.OnJumping += CastOffTrail;
         controller.OnLanding += ReactiveTrail;
         // On death the trails are released at the current spot.
-        controller.OnDead += () => CastOffTrail(Vector3.zero);
+        controller.OnDead += OnControllerDead;
         gameObject.OnDestroyAsObservable().Subscribe(_ =>
         {
-            // Unhooks so the controller does not call a destroyed model. The OnDead and
-            // OnKillPlayer handlers stay attached.
+            // Unhooks so the controller does not call a destroyed model.
             controller.OnJumping -= CastOffTrail;
             controller.OnLanding -= ReactiveTrail;
+            controller.OnDead -= OnControllerDead;
+            controller.OnKillPlayer -= OnControllerKillPlayer;
         });
 
-        controller.OnKillPlayer += _ =>
+        controller.OnKillPlayer += OnControllerKillPlayer;
+    }
+
+    private void OnControllerDead() => CastOffTrail(Vector3.zero);
+
+    private void OnControllerKillPlayer(int killCount)
+    {
+        foreach (var trail in trails)
         {
-            foreach (var trail in trails)
-            {
-                // Trails grow with the controller's scale after kills.
-                trail.startWidth = trailWidth * controller.transform.localScale.x;
-            }
-        };
+            // Trails grow with the controller's scale after kills.
+            trail.startWidth = trailWidth * controller.transform.localScale.x;
+        }
     }
 
     private void CastOffTrail(Vector3 blowDir)
