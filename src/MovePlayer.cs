@@ -22,7 +22,7 @@ public class MovePlayer : MonoBehaviour
         Debug.Log(Pos[Index].position);
         yield return new WaitForSeconds(delay);
 
-        if (Index < FindObjectOfType<MovePlayer>().Pos.Length)
+        if (Index + (GameManager._gameManager.CurrentStep > 0 ? 2 : 1) < FindObjectOfType<MovePlayer>().Pos.Length)
 
         {
             GameManager._gameManager.CanFire = false;
@@ -50,6 +50,11 @@ public class MovePlayer : MonoBehaviour
             FindObjectOfType<LevelScript>().ReachedNext = true;
             GetComponent<PlayerController>().IsMoving = false;
             GameManager._gameManager.CurrentStep++;
+        }
+        else
+        {
+            GameManager.canRotato = true;
+            GetComponent<PlayerController>().IsMoving = false;
         }
     }
 
