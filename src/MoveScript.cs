@@ -432,7 +432,7 @@ public class MoveScript : MonoBehaviour
         if (overGame == 1)
             return;
         GameOverPos= gameObject.transform.Find("Sphere").transform.position;
-        ADManager.Instance.TJCustomEvent("shqq" + PlayerPrefs.GetInt("Level"), "fail");
+        ADManager.Instance.TJCustomEvent("shqq" + PlayerPrefs.GetInt("Level", 1), "fail");
         Debug.Log("GameOver");
         //最后一场声效
         SaveBallAudio.Instance.PlayAudioSmash();
@@ -623,7 +623,7 @@ public class MoveScript : MonoBehaviour
             {
                 Debug.Log("到达终点");
                 int level = PlayerPrefs.GetInt("Level", 1);
-                ADManager.Instance.TJCustomEvent("shqq" + PlayerPrefs.GetInt("Level"), "success");
+                ADManager.Instance.TJCustomEvent("shqq" + PlayerPrefs.GetInt("Level", 1), "success");
                 if (level < FightUI.maxLevel)
                 {
                     PlayerPrefs.SetInt("Level", level + 1);
