@@ -35,7 +35,8 @@ public class NameAnchor : MonoBehaviour
                 // over the player.
                 pos.y += 140f;
                 transform.position = pos;
-            });
+            })
+            .AddTo(this);
 
     }
 
