@@ -41,7 +41,7 @@ public class NetworkDebug : MonoBehaviour
     void OnGUI()
     {
 #pragma warning disable
-        GUILayout.Window(windowID, windowRect, DebugWindow, "Network Debug");
+        windowRect = GUILayout.Window(windowID, windowRect, DebugWindow, "Network Debug");
 #pragma warning restore
     }
 
@@ -101,8 +101,8 @@ public class NetworkDebug : MonoBehaviour
 
         GUILayout.EndHorizontal();
 
-        // Lets the window be dragged, but the window is drawn at windowRect each time and that
-        // value is never updated from the result.
+        // Lets the window be dragged; the window is drawn at windowRect each time and that
+        // value is updated from the result.
         GUI.DragWindow();
     }
 }
