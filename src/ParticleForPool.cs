@@ -29,7 +29,7 @@ public class ParticleForPool : MonoBehaviour
         {
             if (pool != null)
                 pool.Return(this);
-        });
+        }).AddTo(this);
     }
     private void Update()
     {
