@@ -23,7 +23,7 @@ public class PlayerItem : MonoBehaviour
         {
             foreach (GameObject obj in hideInGameItems)
             {
-                if (obj.activeInHierarchy)
+                if (obj.activeSelf)
                 {
                     obj.SetActive(false);
                 }
