@@ -13,7 +13,7 @@ public class PropManager : MonoBehaviour
 		get
 		{
 			if (_instance == null)
-				_instance = new PropManager();
+				_instance = FindObjectOfType<PropManager>();
 			return _instance;
 		}
 	}
