@@ -236,6 +236,8 @@ public class PropUI : BaseSprite
     {
         Time.timeScale = 1;
         dispose();
+        EventManager.GetInstance.RemoveEventListener("BackMenu", BackMenu);
+        EventManager.GetInstance.RemoveEventListener("BackMenuProp", BackMenuProp);
         Debug.Log("关闭");
         // Unlock mode closes without touching storage. Every other mode writes Startlevel +
         // IntervalLevel to SaveStartlevel, which is 5 + 4 = 9 with the defaults.
