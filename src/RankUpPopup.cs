@@ -82,7 +82,7 @@ public class RankUpPopup : SingletonMonoBehaviour<RankUpPopup>
         RankIconOfRankUp.sprite = RankIcons.Instance.GetImageFromIdx(nextRank);
         // Restore the saved position so the final icon lands in its original place.
         RankIconOfRankUp.transform.position = iconDefPos;
-        RankIconOfRankUp.transform.localScale = new Vector3(1f, 1f, 1f);
+        RankIconOfRankUp.transform.localScale = Vector3.zero;
         RankIconOfRankUp.transform.DOScale(1, 1f).SetEase(Ease.OutBounce);
         bang.SetActive(true);
     }
@@ -95,13 +95,11 @@ public class RankUpPopup : SingletonMonoBehaviour<RankUpPopup>
         Debug.Log("关闭提示");
         transform.DOScale(0.2f, 0.5f).SetEase(Ease.InBack);
         transform.DOMove(RankGauge.Instance.transform.position, 0.5f).SetEase(Ease.InQuint);
-        BlindForRankUpView.DOFade(1, 0.5f).OnComplete(() =>
+        BlindForRankUpView.DOFade(0, 0.5f).OnComplete(() =>
         {
             Debug.Log("关闭提示界面");
             BlindForRankUpView.gameObject.SetActive(false);
             gameObject.SetActive(false);
         });
-        BlindForRankUpView.gameObject.SetActive(false);
-        this.gameObject.SetActive(false);
     }
 }
