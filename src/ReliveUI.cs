@@ -68,6 +68,8 @@ public class ReliveUI : BaseSprite
     private void addTime(object _data)
     {
         // A failed video ends on the failure screen, the same as letting the countdown run out.
+        EventManager.GetInstance.RemoveEventListener("level_fail_mfzs_video_success", getReLive);
+        EventManager.GetInstance.RemoveEventListener("level_fail_mfzs_video_fail", addTime);
         EventManager.GetInstance.DispatchEvent("ShowFail", null);
     }
     private void getReLive(object param) {
