@@ -67,6 +67,7 @@ public class ReturnHome : BaseSprite
             EventManager.GetInstance.DispatchEvent("BackMenu", null);
             return;
         }
+        EventManager.GetInstance.RemoveEventListener("BackMenu", BackMenu);
         Debug.Log("点击到了钢琴方块返回主页");
         dispose();
         EventManager.GetInstance.DispatchEvent("OnBackMenu", null);
