@@ -9,7 +9,7 @@ using UnityEngine;
 public class RoguelikeTriangulator
 {
 	/// <summary>
-	/// Every static buffer holds this many entries; polygons with more points overflow them.
+	/// Every static point buffer holds this many entries; polygons with more points overflow them.
 	/// </summary>
 	public static readonly int CachePointCount = 100;
 	private static readonly Vector2 ZeroVector2 = new Vector2(0f, 0f);
@@ -18,7 +18,7 @@ public class RoguelikeTriangulator
 
 	private static Vector2[] m_points = new Vector2[CachePointCount];
 	private static Mesh CachedMesh = new Mesh();
-	private static int[] indices = new int[CachePointCount];
+	private static int[] indices = new int[3 * (CachePointCount - 2)];
 	private static int[] vertexIndexCache = new int[CachePointCount];
 	private static Vector2[] uvCache = new Vector2[CachePointCount];
 
@@ -54,9 +54,8 @@ public class RoguelikeTriangulator
 				break;
 		}
 
-		// reverseArray is not passed on here, so reversal only happens through Triangulate
-		// directly.
-		return Triangulate(m_points, n, out indiceCount, false);
+		// reverseArray is passed on to Triangulate.
+		return Triangulate(m_points, n, out indiceCount, reverseArray);
 	}
 
 	/// <summary>
