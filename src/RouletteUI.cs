@@ -114,6 +114,7 @@ public class RouletteUI : MonoBehaviour
         RewardViewBase.gameObject.SetActive(false);
         StartSpinButton.transform.DOLocalMoveY(-600, 0.8f).SetRelative().SetEase(Ease.InBack).OnComplete(() => {
             StartSpinButton.gameObject.SetActive(false);
+            StartSpinButton.transform.localPosition += Vector3.up * 600;
         });
         SpinRoulette();
     }
