@@ -237,6 +237,7 @@ public class SaveSkinUI : BaseSprite
         SaveDataManager.Instance.SaveIsSkin = false;
         // Unsubscribing keeps PropUI's SetSkinState events away from this disposed view.
         EventManager.GetInstance.RemoveEventListener("SetSkinState", SetSkinState);
+        EventManager.GetInstance.RemoveEventListener("BackMenu", BackMenu);
         dispose();
     }
     /// <summary>
@@ -255,5 +256,6 @@ public class SaveSkinUI : BaseSprite
     {
         dispose();
         EventManager.GetInstance.RemoveEventListener("BackMenu", BackMenu);
+        EventManager.GetInstance.RemoveEventListener("SetSkinState", SetSkinState);
     }
 }
