@@ -195,6 +195,10 @@ public class ScoreManager : HyperCasual.SingletonMonoBehaviour<ScoreManager>
 
             currentExp = CalcExp(KillPerOneGame, playerOrder);
             AddExp(currentExp);
+            if (playerOrder == 1)
+            {
+                RPTopCount.Value++;
+            }
             SaveScore();
         });
         StateManager.Back.OnStart.Subscribe(_ =>
@@ -296,14 +300,6 @@ public class ScoreManager : HyperCasual.SingletonMonoBehaviour<ScoreManager>
             r++;
         }
         RPRank.Value = r;
-
-        // Each call made while playerOrder is 1 increments TopCount, including calls through
-        // AddExtExp.
-        if (playerOrder == 1)
-        {
-            RPTopCount.Value++;
-
-        }
     }
     public void setVip()
     {
@@ -316,9 +312,13 @@ public class ScoreManager : HyperCasual.SingletonMonoBehaviour<ScoreManager>
         store.Set(Keys.exp, Exp);
         store.Set(Keys.rank, Rank);
         store.Set(Keys.vip, isVip);
-        // The best placing is written only when the loaded BestOrder is larger than this match's
-        // order; the BestOrder property itself keeps its loaded value.
-        if (BestOrder > playerOrder) store.Set(Keys.bestOrder, playerOrder);
+        // The best placing is written when none is stored yet or BestOrder is larger than this
+        // match's order; the BestOrder property is updated to match.
+        if (playerOrder > 0 && (BestOrder == 0 || BestOrder > playerOrder))
+        {
+            BestOrder = playerOrder;
+            store.Set(Keys.bestOrder, playerOrder);
+        }
         store.Set(Keys.topCount, TopCount);
         store.Set(Keys.totalKill, TotalKillCount);
         // The per-match maximum is reset to 0 each countdown, so it replaces the stored record

@@ -269,7 +269,7 @@ namespace Game.Tests
             NewRun();
             var again = Build();
             Assert.Equal(2 * ScoreManager.CalcExp(1, 1), again.Score.Exp);
-            Assert.Equal(2, again.Score.TopCount);
+            Assert.Equal(1, again.Score.TopCount);
         }
 
         [Fact]
