@@ -154,9 +154,8 @@ public class ScreenManagerEx : MonoBehaviour
             if (Count > 0)
             {
                 T result = contentList[Count - 1];
-                // Remove deletes the first equal element, so the top is only taken when the value
-                // appears once; the push methods shown keep names unique, ChangeState does not.
-                contentList.Remove(result);
+                // RemoveAt takes the top entry even when the same value appears lower in the stack.
+                contentList.RemoveAt(Count - 1);
                 return result;
             }
             return default(T);
@@ -494,9 +493,8 @@ public class ScreenManagerEx : MonoBehaviour
             return;
         }
 
-        // Uses activeSelf, so a panel still fading out counts as open and toggling it closes it
-        // again.
-        if (panel.activeSelf)
+        // Uses the logical opened flag, so a panel still fading out counts as closed and is reopened.
+        if (IsPanelOpened(panel))
         {
             ClosePanel(panel);
         }
@@ -715,9 +713,8 @@ public class ScreenManagerEx : MonoBehaviour
     {
         StateMemento result = new StateMemento();
 
-        // Copied and reversed, so this list starts with the top of the stack.
+        // Copied in stack order, so this list starts with the bottom of the stack.
         List<string> stateList = new List<string>(stateStack.ToList());
-        stateList.Reverse();
         result.stateList = stateList;
 
         return result;
@@ -822,10 +819,11 @@ public class ScreenManagerEx : MonoBehaviour
         }
 
         MenuPanelItem topMenuPanel = null;
-        // openList is sorted by sibling index, so this takes the lowest qualifying panel in draw
-        // order, not the top one.
-        foreach (var pair in openList)
+        // openList is sorted by sibling index, so walking it backwards takes the top qualifying
+        // panel in draw order.
+        for (int i = openList.Count - 1; i >= 0; --i)
         {
+            var pair = openList[i];
             if (pair.menuPanelItem != null && pair.menuPanelItem.supportPhysicExit)
             {
                 topMenuPanel = pair.menuPanelItem;
