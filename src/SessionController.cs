@@ -134,9 +134,8 @@ public class SessionController : MonoBehaviour
     private void DoReconnect()
     {
         logger.Info("DoReconnect");
-        // startGameLoggedIn is never set in this class, so this returns before sending any
-        // reconnect request.
-        if (!startGameLoggedIn)
+        // Only a session that has logged in before sends a reconnect request.
+        if (!hasLoggedIn)
             return;
         ReconnectArgs reconnectArgs = new ReconnectArgs();
         // Sends the token from the last successful login, so it is only set after
@@ -223,6 +222,8 @@ public class SessionController : MonoBehaviour
     private void OnDisconnected()
     {
         logger.Info("OnDisconnected");
+
+        StopTimeout();
 
         // Any dropped connection invalidates the session and raises LoggedOut, but keeps
         // hasLoggedIn so a reconnect can restore the session.
@@ -340,9 +341,12 @@ public class SessionController : MonoBehaviour
     {
         logger.Info("StartTimeout");
 
-        // Only logs. The earlier task keeps running, and its reference is overwritten.
+        // Logs and stops the earlier task before its reference is overwritten.
         if (timeoutTask != null)
+        {
             logger.Error("Task is already started");
+            TimeService.Instance.StopTask(timeoutTask);
+        }
 
         timeoutTask = TimeService.Instance.CreateScheduledAction(action, TimeSpan.FromSeconds(timeout));
         TimeService.Instance.StartTask(timeoutTask);
