@@ -126,9 +126,8 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI> {
             achievementGauge.gameObject.SetActive(false);
         };
         scrollSnap.OnFinishSnap += (index) => {
-            // Snap indexes above 10 are ignored. Indexes at or below 10 are used directly, so they
-            // must stay within skinDataList.
-            if (index > 10) return;
+            // Snap indexes outside skinDataList are ignored. Other indexes are used directly.
+            if (index < 0 || index >= skinDataList.Count) return;
             Debug.Log(index+"<<<"+skinDataList.Count);
 
             var skinData = skinDataList[index];
