@@ -170,6 +170,7 @@ public class SkinUI_QQCMG : BaseSprite
 
 			CreateResultEff();
 
+			tex_skinNameCongratulateUnlock.text = list.GetChildAt(levelNeedNumIndex).asCom.GetChild("tex_skinName").text;
 			ItemIndex[levelNeedNumIndex] = 1;
 			((GLoader)congratulateUnlock.GetChild("img")).url = (((GLoader)list.GetChildAt(levelNeedNumIndex).asCom.GetChild("img")).url);
 			// Value 1 under key "itemIndexQQCMG" + index is read back by onItemRender, so the skin
@@ -351,13 +352,13 @@ public class SkinUI_QQCMG : BaseSprite
 
 		PlayerPrefs.SetInt("SkinItemClickQQCMG", index);
 		GameManager_QQCMG.itemClick = PlayerPrefs.GetInt("SkinItemClickQQCMG", index);
+		show();
 
 	}
 
 	/// <summary>
 	/// Stored skin states: 0 not owned, 1 owned, 2 and 3 as set here. An owned skin becomes 3, any
-	/// other becomes 2. onItemRender draws state 2 as owned but gives state 3 neither the owned nor
-	/// the locked look.
+	/// other becomes 2. onItemRender draws states 2 and 3 as owned.
 	/// </summary>
 	public void UnLockTempOnClick(int index, int tex_diamondNum)
 	{
@@ -542,7 +543,7 @@ public class SkinUI_QQCMG : BaseSprite
 
 		// The saved state replaces whatever is in ItemIndex. A missing key reads as 0.
 		ItemIndex[indexs] = PlayerPrefs.GetInt("itemIndexQQCMG" + indexs);
-		if (ItemIndex[indexs] == 1 || ItemIndex[indexs] == 2)
+		if (ItemIndex[indexs] == 1 || ItemIndex[indexs] == 2 || ItemIndex[indexs] == 3)
 		{
 			hasIt(child);
 		}
