@@ -46,6 +46,7 @@ public class SnowBall : MonoBehaviour
         // these are cleared on each reuse.
         rigid.velocity = Vector3.zero;
         rigid.angularVelocity = Vector3.zero;
+        rigid.useGravity = false;
         transform.rotation = Quaternion.identity;
     }
 
@@ -231,5 +232,6 @@ public class SnowBall : MonoBehaviour
         var effect = SingletonMonoBehaviour<PoolManager>.Instance.crashEffectPool.Rent();
         effect.transform.position = transform.GetChild(0).position - mainCamera.transform.forward * transform.localScale.x;
         effect.transform.localScale = transform.localScale * 0.3f;
+        effect.Play(0.7f, SingletonMonoBehaviour<PoolManager>.Instance.crashEffectPool, null);
     }
 }
