@@ -116,7 +116,7 @@ public class SnowballAchievement : SingletonMonoBehaviour<SnowballAchievement>
 
         // The ratio uses BestOrder while the condition uses playerOrder, so the bar and the unlock
         // read different values.
-        aChamp.RegisterRatioFunc(() => score.BestOrder / 1f);
+        aChamp.RegisterRatioFunc(() => score.BestOrder > 0 ? 1f / score.BestOrder : 0f);
         aChamp.RegisterRatioTextFunc(() => $"次数 {score.BestOrder}");
         aChamp.AddListenerOnAchieved(
             (Achievement a) =>
