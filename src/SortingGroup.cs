@@ -27,8 +27,12 @@ public class SortingGroup : MonoBehaviour
 
         if (applyToRenderers)
         {
-            // If applyToRenderers was switched on after Awake, renderers is null and this loop
-            // throws.
+            // If applyToRenderers was switched on after Awake, renderers is still null here,
+            // so gather them now, inactive children included.
+            if (renderers == null)
+            {
+                renderers = GetComponentsInChildren<Renderer>(true);
+            }
             foreach (Renderer renderer in renderers)
             {
                 renderer.sortingOrder = newValue;
