@@ -9,7 +9,7 @@ public class SystemUtilityDebug : MonoBehaviour
 
     void OnGUI()
     {
-        GUILayout.Window(windowID, windowRect, DebugWindow, "System Utility Debug");
+        windowRect = GUILayout.Window(windowID, windowRect, DebugWindow, "System Utility Debug");
     }
 
     private void DebugWindow(int id)
