@@ -76,10 +76,13 @@ public class TestLoadScene
             }
           
             yield return ab;
+            ab.Unload(false);
+            bundle.Dispose();
         }
         else
         {
             Debug.LogError(bundle.error);
+            bundle.Dispose();
         }
     }
     public static void SetAllMaterialShader(UnityEngine.Object obj)
