@@ -128,7 +128,11 @@ public class TitleUI : SingletonMonoBehaviour<TitleUI>
     //监听BackMenu
     void BackMenu(System.Object data)
     {
-        // The listener removes itself, so BackMenu runs at most once per registration.
+        // The listener removes itself once the back action can run, so BackMenu acts at most once per registration.
+        if (Time.timeSinceLevelLoad <= 1)
+        {
+            return;
+        }
         EventManager.GetInstance.RemoveEventListener("BackMenu", BackMenu);
         backHome();
     }
