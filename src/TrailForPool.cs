@@ -48,6 +48,7 @@ public class TrailForPool : MonoBehaviour {
     float lifetime;
     float deleteTime;
     bool isFirstStart = true;
+    CompositeDisposable disposables = new CompositeDisposable();
 
     void OnEnable() {
         var __ = isFirstStart;
@@ -61,12 +62,15 @@ public class TrailForPool : MonoBehaviour {
             if(pool != null) {
                 pool.Return(this);
             }
-        });
+        }).AddTo(disposables);
         StateManager.Game.OnStart.Subscribe(_ => {
             if(trail != null) {
                 trail.time = 5f;
             }
-        });
+        }).AddTo(disposables);
+    }
+    void OnDisable() {
+        disposables.Clear();
     }
     void Update() {
         if(trail != null) {
