@@ -85,6 +85,12 @@ public class UIManager : MonoBehaviour
         EventManager.GetInstance.RemoveEventListener("onReplay", onReplay);
         EventManager.GetInstance.RemoveEventListener("OnBackMenu", onBackMenu);
         EventManager.GetInstance.RemoveEventListener("BackMenu", BackMenu);
+        EventManager.GetInstance.RemoveEventListener("level_fail_mfzs_ready_success", addFHVideo);
+        EventManager.GetInstance.RemoveEventListener("level_fail_mfzs_ready_fail", level_fail_mfzs_ready_fail);
+        EventManager.GetInstance.RemoveEventListener("skin_ready_success", skin_ready_success);
+        EventManager.GetInstance.RemoveEventListener("skin_ready_fail", skin_ready_fail);
+        EventManager.GetInstance.RemoveEventListener("dj_mfzs_ready_success", dj_mfzs_ready_success);
+        EventManager.GetInstance.RemoveEventListener("dj_mfzs_ready_fail", dj_mfzs_ready_fail);
         hasDestroy = true;
         disposeAll();
         Destroy(this.gameObject);
