@@ -281,6 +281,11 @@ public class UIManager_QQCMG : MonoBehaviour
             guideUI.dispose();
         }
 
+        if (failUI != null)
+        {
+            failUI.dispose();
+        }
+
         EventManager.GetInstance.RemoveAllEvent();
 
     }
