@@ -39,14 +39,14 @@ namespace UnityEngine.UI.Extensions
             if(scrollSnap._scroll_rect.viewport != null)
             {
                 scrollSnap._scroll_rect.viewport.GetWorldCorners(v3);
-                // GetWorldCorners fills the bottom-left corner first, so the reference is that
-                // corner's world position and only its x is used.
-                centerPosition = v3[0];
+                // GetWorldCorners fills the bottom-left corner first and the top-right third, so the
+                // reference is the midpoint of those corners and only its x is used.
+                centerPosition = (v3[0] + v3[2]) * 0.5f;
             }
             else
             {
                 ((Component)scrollSnap._scroll_rect).GetComponent<RectTransform>().GetWorldCorners(v3);
-                centerPosition = v3[0];
+                centerPosition = (v3[0] + v3[2]) * 0.5f;
             }
             scrollSnap._scroll_rect.onValueChanged.AddListener(UpdateScroll);// add listener to update UI when ScrollView component value changed.
         }
