@@ -48,7 +48,7 @@ public class VIAnalyticsProvider : IAnalyticsProvider
             {
                 Type fieldType = fi.FieldType;
                 string name = fi.Name;
-                string content = fi.GetValue(obj).ToString();
+                string content = Convert.ToString(fi.GetValue(obj));
                 if (fieldType.IsEnum)
                 {
                     content = content.ToString();
