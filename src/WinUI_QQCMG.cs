@@ -158,6 +158,7 @@ public class WinUI_QQCMG : BaseSprite
 
 
         EventManager.GetInstance.RemoveEventListener("BackMenu", BackMenu);
+        removeEvent();
         dispose();
         ADManager.Dispose();
         AndroidManager.FinishLevel("qqcmg", "");
@@ -212,6 +213,7 @@ public class WinUI_QQCMG : BaseSprite
         GameManager_QQCMG.isPlaying = false;
         dispose();
         removeEvent();
+        EventManager.GetInstance.RemoveEventListener("BackMenu", BackMenu);
     }
 
     #region 复活视频回调
