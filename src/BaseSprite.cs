@@ -13,6 +13,8 @@ public class BaseSprite
     private System.Collections.Generic.List<TimerCallback> timeList = new List<TimerCallback>();
 
     public static BaseVo vo;
+    private static int voUsers = 0;
+    private bool usesVo = false;
    public bool hasDispose = false;        
 	public void createUIAsync(string packgeName, string uiName, 
 		CallBack callback, bool isHide = false, 
@@ -20,6 +22,11 @@ public class BaseSprite
 		if (vo == null)
         {
             vo = new BaseVo();
+        }
+        if (!usesVo)
+        {
+            usesVo = true;
+            voUsers++;
         }
         call = callback;
 		if(arr.IndexOf(packgeName) == -1){
@@ -83,7 +90,12 @@ public class BaseSprite
             mainView.Dispose();
             mainView = null;
         }
-        if (vo != null)
+        if (usesVo)
+        {
+            usesVo = false;
+            voUsers--;
+        }
+        if (vo != null && voUsers <= 0)
         {
             vo.Dispose();
             vo = null;
