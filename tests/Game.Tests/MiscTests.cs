@@ -453,7 +453,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SelectedSnapItemControllerEnlargesTheItemNearestTheLeftEdge()
+        public void SelectedSnapItemControllerEnlargesTheItemNearestTheViewsCentre()
         {
             var view = new GameObject("view");
             var scroll = view.AddComponent<ScrollRect>();
