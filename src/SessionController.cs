@@ -26,7 +26,6 @@ public class SessionController : MonoBehaviour
     IEnumerator timeoutTask = null;
 
     bool hasLoggedIn = false;
-    bool startGameLoggedIn = false;
 
     string loginToken;
 
