@@ -201,7 +201,7 @@ public class DailyRewardViewModel : BindableMonoBehaviour
     /// <summary>
     /// 第七天是否签到
     /// </summary>
-    public bool IsSeventhSign => seventhDayItem.IsCurrentSign;
+    public bool IsSeventhSign => LastDayItem.IsCurrentSign;
 
     static DailyRewardViewModel instance;
 

@@ -20,10 +20,9 @@ public class GameDataManager : MonoBehaviour
 			{
 				GameObject go = new GameObject("GameDataManager");
 				instance = go.AddComponent<GameDataManager>();
-				// Init runs only when no GameDataManager exists in the scene and one is created
-				// here.
-				instance.Init();
 			}
+			// Init runs once, for a holder found in the scene as for one created here.
+			instance.Init();
 		}
 
 		return instance;

@@ -73,6 +73,8 @@ public class JoystickBinder
 
             pointerDown = value;
             flagBinding.UpdateSource();
+            // The axis goes with the flag, so a release pushes the zero axis it has just set.
+            binding.UpdateSource();
         }
     }
 
@@ -148,6 +150,8 @@ public class JoystickBinder
     private void OnDestroy()
     {
         BindingUtility.RemoveBinding(binding, dataContext);
+        if (GameInput.Instance)
+            GameInput.Instance.CancelJoysticker -= CancelInput;
     }
 
     private void Update()

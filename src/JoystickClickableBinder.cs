@@ -67,6 +67,8 @@ public class JoystickClickableBinder
 
             pointerDown = value;
             flagBinding.UpdateSource();
+            // The axis goes with the flag, so a release pushes the zero axis it has just set.
+            binding.UpdateSource();
         }
     }
 
@@ -95,6 +97,8 @@ public class JoystickClickableBinder
     private void OnDestroy()
     {
         BindingUtility.RemoveBinding(binding, dataContext);
+        if (GameInput.Instance)
+            GameInput.Instance.CancelJoysticker -= CancelInput;
     }
 
     private void Update()
@@ -369,13 +373,8 @@ public class JoystickClickableBinder
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        if (clickButton != null &&
-            RectTransformUtility.RectangleContainsScreenPoint(clickArea,
-                eventData.position,
-                eventData.pressEventCamera))
-        {
-            clickButton.OnPointerClick(eventData);
-        }
+        // OnPointerUp has already forwarded a tap as the click; the event system's click that
+        // follows the release, tap or drag, is not forwarded again.
     }
 
     public void OnEndDrag(PointerEventData eventData)

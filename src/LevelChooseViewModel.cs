@@ -124,6 +124,11 @@ public class LevelChooseViewModel : BindableMonoBehaviour
     void OnDestroy()
     {
         BindingManager.Instance.RemoveSource(this);
+        if (BagManager.Instance.StateMsg != null)
+        {
+            BagManager.Instance.StateMsg.LevelItems.CollectionChanged -= LevelItems_CollectionChanged;
+        }
+        ClientService.Instance.ReplySetUserCurrentLevelEvent -= Instance_ReplySetUserCurrentLevelEvent;
     }
 
     private void LoadData()

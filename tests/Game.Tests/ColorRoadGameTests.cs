@@ -130,6 +130,12 @@ namespace Game.Tests
             Assert.True(input.IsJoyinput);
             Assert.Equal(new Vector2(0, 0.5f), input.JoystickInput);
 
+            stick.OnPointerUp(finger);   // let go: the stick's zero reaches the input
+            Frames(1);
+            Assert.False(input.IsJoyinput);
+            Assert.Equal(Vector2.zero, input.JoystickInput);
+            finger.position = Vector2.zero;
+            stick.OnPointerDown(finger);
             finger.position = new Vector2(300, 0);
             stick.OnDrag(finger);
             Frames(1);
@@ -138,6 +144,27 @@ namespace Game.Tests
             BindingManager.Instance.RemoveSource(input);   // the held stick lets go of what it drove
             Assert.False(input.IsJoyinput);
             Assert.Equal(Vector2.zero, input.JoystickInput);
+
+            // A stick that is also a button: a tap presses the button once.
+            var tapGo = new GameObject("Tap");
+            tapGo.transform.SetParent(panel.transform, false);
+            tapGo.SetActive(false);
+            var tap = Add<JoystickClickableBinder>(tapGo);
+            tap.path = "JoystickInput";
+            tap.flagPath = "IsJoyinput";
+            tap.container = tap.clickArea = new GameObject("Area").AddComponent<Image>().rectTransform;
+            tap.clickButton = new GameObject("Button").AddComponent<Button>();
+            int taps = 0;
+            tap.clickButton.onClick.AddListener(() => taps++);
+            tapGo.SetActive(true);
+            Frames(1);
+            Host.Click("HUD/Tap");
+            Assert.Equal(1, taps);
+
+            Object.Destroy(stickGo);   // a destroyed stick is no longer told to cancel
+            Object.Destroy(tapGo);
+            Frames(1);
+            Assert.Null(input.CancelJoysticker);
         }
         // GameLogin's offline start as its scene holds it, on a first run.
         static void OfflineServices()
@@ -313,7 +340,11 @@ namespace Game.Tests
         public void StartLoadsTheConfigLogsInOfflineAndOpensTheMainMenu() => WithOwnBag(() =>
         {
             var cdn = Cdn("{\"enableGameServer\":false,\"gameServer\":\"127.0.0.1\",\"gameServerPort\":4}");
+            var placed = new GameObject("GameDataManager").AddComponent<GameDataManager>();   // a holder the scene already has
             ToMainMenu(cdn);
+            Assert.True(GameDataManager.GetInstance() == placed);
+            var pushes = (System.Delegate)typeof(ClientService).GetField("PushInventoryDataEvent", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ClientService.Instance);
+            Assert.Contains(pushes?.GetInvocationList() ?? new System.Delegate[0], h => h.Target == BagManager.Instance);   // its bag follows the server
             var config = typeof(MasterServer).GetField("currentConfig", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(MasterServer.Instance);
             Assert.Equal(4, ((MasterServer.Config)config).gameServerPort);
             Assert.True(ScreenManagerEx.Instance.GetPanel("MainMenuPanel").activeSelf);
@@ -338,6 +369,9 @@ namespace Game.Tests
             MenuScene();
             var daily = DailyRewardViewModel.Instance;
             Assert.True(daily.CanGetAward);
+            PlayerCharacter.Instance.PlayerMsg.SignDays = 6;   // on the week's last claim
+            Assert.True(daily.IsSeventhSign);
+            PlayerCharacter.Instance.PlayerMsg.SignDays = 0;
             Assert.True(ScreenManagerEx.Instance.IsPanelOpened("DailyRewadsModel"));
             daily.SignCommand.Execute();
             Frames(2);
@@ -392,6 +426,11 @@ namespace Game.Tests
             chapter.LevelItemList[0].SelectCommand.Execute();   // a finished level is played again
             Frames(2);
             Assert.Equal("1", game.LevelNum);
+
+            Object.Destroy(game.levelChooseViewModel);   // a closed level choice no longer hears the server
+            Frames(1);
+            var replies = (System.Delegate)typeof(ClientService).GetField("ReplySetUserCurrentLevelEvent", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ClientService.Instance);
+            Assert.DoesNotContain(replies?.GetInvocationList() ?? new System.Delegate[0], h => h.Target is LevelChooseViewModel);
             Assert.Empty(EngineLoop.Errors);
         });
 
