@@ -130,6 +130,9 @@ namespace Game.Tests
             server.SetUserGold(120);
             server.UnlockItems("avatar_03", ItemType.Avatar, 1);
             server.UnlockItems("avatar_03", ItemType.Avatar, 1);
+            server.UnlockItems("track_01", ItemType.TrackAvatar, 1);    // 100 gold, 20 left
+            server.SetUserGold(100);
+            server.UnlockItems("track_01", ItemType.TrackAvatar, 1);
             server.SetUserFragments("avatar_04", 3);
             server.SetUserFragments("avatar_04", 4);
             server.UnlockItems("avatar_04", ItemType.Avatar, 1);    // 5 fragments
@@ -140,13 +143,14 @@ namespace Game.Tests
             Frames(1);
 
             Assert.Equal(new[] { "item Success", "item NotEnoughGold", "item Success", "item AlreadyBought",
-                "fragments AddNew", "fragments success", "item Success",
+                "item NotEnoughGold", "item Success", "fragments AddNew", "fragments success", "item Success",
                 "level Success", "level ALreadyUnlockChapter", "level InvalidLevelID", "termly Success trial_ball" }, replies);
             Assert.Equal(20, player.Gold);
             var inventory = BagManager.Instance.InventoryMsg;
             Assert.True(inventory.UnlockItems["avatar_02"].IsUnlock);
             Assert.True(inventory.UnlockItems["avatar_03"].IsUnlock);
             Assert.True(inventory.UnlockItems["avatar_04"].IsUnlock);
+            Assert.True(inventory.UnlockItems["track_01"].IsUnlock);
             Assert.Equal(2, inventory.AvatarFragments["avatar_04"].FragmentNum);
             Assert.Equal("00:25", BagManager.Instance.StateMsg.LevelItems[1].TimeConsume);
             var termly = DatabaseService.Instance.FindInventory().TermlyItems["trial_ball"];
@@ -181,12 +185,17 @@ namespace Game.Tests
 
             player.LastSignTime = DateTime.Now.AddDays(-1);
             player.SignDays = 6;
-            client.ServerService.ClaimDailyReward();
-            Frames(1);
+            var week = GameDataSet.Instance.GetDailyRewardData(7).Rewards;   // a week that also gives fragments and a track
+            week.Add(new Reward(ItemType.Fragment, "avatar_04", 3));
+            week.Add(new Reward(ItemType.TrackAvatar, "track_01", 1));
+            try { client.ServerService.ClaimDailyReward(); Frames(1); }
+            finally { week.RemoveRange(week.Count - 2, 2); }
             Assert.Equal(DailyRewardResult.Success, results[3]);
             Assert.Equal(7, player.SignDays);
             Assert.Contains(last.Rewards, r => r.ItemID == "avatar_05");
             Assert.True(DatabaseService.Instance.FindInventory().UnlockItems["avatar_05"].IsUnlock);
+            Assert.Equal(3, DatabaseService.Instance.FindInventory().AvatarFragments["avatar_04"].FragmentNum);
+            Assert.True(DatabaseService.Instance.FindInventory().UnlockItems["track_01"].IsUnlock);
         }
 
         [Fact]

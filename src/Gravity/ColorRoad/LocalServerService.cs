@@ -419,7 +419,8 @@ namespace Gravity.ColorRoad
         #region Inventory
         /// <summary>
         /// Items that are already unlocked are rejected before the type is checked. Avatar unlocks
-        /// check the cost, spend it, then fall through to the shared save, sync and reply.
+        /// check the cost, spend it, then fall through to the shared save, sync and reply; a track
+        /// avatar's cost, from the assets table, is checked and spent at the top of that block.
         /// </summary>
         public void UnlockItems(string itemID, ItemType itemType, int count)
         {
@@ -459,6 +460,20 @@ namespace Gravity.ColorRoad
                     }
                 case ItemType.TrackAvatar:
                     {
+                        if (itemType == ItemType.TrackAvatar)
+                        {
+                            var assets = gameData.GetAssetsData(itemID);
+                            if (assets == null)
+                            {
+                                clientService.RaiseReplyUnlockItemsEvent(InventoryResult.InvalidItemID);
+                                return;
+                            }
+                            if (!VertifyUnlock(assets.UnlockItemID, assets.UnlockType))
+                            {
+                                return;
+                            }
+                            SpendUnlockCost(assets.UnlockItemID, assets.UnlockType, itemID);
+                        }
 
                         SavePlayer();
                         SaveInventory();
@@ -725,9 +740,11 @@ namespace Gravity.ColorRoad
                         break;
 
                     case ItemType.TrackAvatar:
+                        inventory.AddUnlockItem(reward.ItemID, reward.Amount);
                         break;
 
                     case ItemType.Fragment:
+                        SetUserFragments(reward.ItemID, count);
                         break;
                 }
             }
