@@ -348,15 +348,13 @@ public class ScreenManager : MonoBehaviour
             return;
         }
 
-        if (panelStateStack.Count <= 0)
+        if (panelStateStack.Count <= 1)
         {
             // メニュースタックがない時は、処理しない
             return;
         }
 
         string pre = panelStateStack.Peek();
-        // Popping the root leaves the stack empty and the second Peek throws, so exiting from the
-        // start state is not guarded by the Count check above.
         panelStateStack.Pop();
         pre = panelStateStack.Peek();
 

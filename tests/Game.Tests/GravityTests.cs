@@ -148,6 +148,10 @@ namespace Game.Tests
             Assert.True(title.activeSelf);
             Assert.False(options.activeSelf);
             Assert.Equal("Title", screens.GetCurrentMenuName());
+
+            screens.ExitCurrentMenu();   // back on the first screen stays there
+            Assert.True(title.activeSelf);
+            Assert.Equal("Title", screens.GetCurrentMenuName());
         }
     }
 }
