@@ -113,6 +113,14 @@ namespace Game.Tests
         [Fact]
         public void UserDataCountsGamesLoginsAndScoresAcrossRuns()
         {
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");   // the device's regional format
+            try { LoginsAndScoresAcrossRuns(); }
+            finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+        }
+
+        void LoginsAndScoresAcrossRuns()
+        {
             Assert.True(User.Login());
             Assert.False(User.Login());
             StageScoreManager.Default.StartStage(0);
@@ -124,6 +132,7 @@ namespace Game.Tests
             Assert.DoesNotContain("TotalGames", PlayerPrefs.GetString("UserData"));
 
             NewRun();
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("en-US");   // changed between the runs
             Assert.Equal((3, 0, 1, 1, 50, 80, 1), (User.GetTotalGames(), User.GetCurrentGames(), User.GetTotalLoginDays(), User.GetContinuousLoginDays(), User.GetBestScore(), User.GetTotalScore(), User.GetTotalContinues()));
             Assert.True(User.GetTimeSpanFromInstall() < TimeSpan.FromMinutes(1));
             var stage = StageScoreManager.Default.GetScoreSet(0);

@@ -2,6 +2,7 @@ using HyperCasual.Settings;
 using IOUtility = HyperCasual.User.Platforms.IOUtility;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
@@ -298,17 +299,17 @@ namespace HyperCasual.User
 			[SerializeField] private string firstLongDateString;
 			public DateTime FirstLoginDate
 			{
-				// Stored as text in the current culture's format, so reading it back depends on
-				// parsing in a compatible culture.
-				get => DateTime.Parse(firstLongDateString);
-				set => firstLongDateString = value.ToString();
+				// Stored as text in the invariant culture's format, so a change of the device's
+				// regional format reads it back the same.
+				get => DateTime.Parse(firstLongDateString, CultureInfo.InvariantCulture);
+				set => firstLongDateString = value.ToString(CultureInfo.InvariantCulture);
 			}
 
 			[SerializeField] private string lastLongDateString;
 			public DateTime LastLoginDate
 			{
-				get => DateTime.Parse(lastLongDateString);
-				set => lastLongDateString = value.ToString();
+				get => DateTime.Parse(lastLongDateString, CultureInfo.InvariantCulture);
+				set => lastLongDateString = value.ToString(CultureInfo.InvariantCulture);
 			}
 
 			public int BestScore;
