@@ -163,8 +163,8 @@ public class GameManager_QQCMG : MonoBehaviour {
             GameObject.Find("Stage").transform.position = -Vector3.forward * 28f;
         }
         yield return new WaitForSeconds(0.01f);
-        setOriginBallcolor();
         changePathColor();
+        setOriginBallcolor();
         setInnerWall();
 
         CreateSpotLight();//创建聚光灯
@@ -286,8 +286,8 @@ public class GameManager_QQCMG : MonoBehaviour {
     }
 
     /// <summary>
-    /// This writes to sharedMaterial, so every renderer using that material asset turns white, not
-    /// just this tile.
+    /// Runs after changePathColor has given each tile its own material, so sharedMaterial is this
+    /// tile's copy and only the start tile turns white.
     /// </summary>
     void setOriginBallcolor() {//设置小球的初始颜色
         Gobj[0].transform.GetChild(0).GetComponent<MeshRenderer>().sharedMaterial.color = new Color(255f / 255f, 255f / 255f, 255f / 255f, 1);

@@ -150,6 +150,9 @@ namespace Game.Tests
             Assert.Equal("3", Ui("GameUI/LevelInfo/Tex_levelNum").text);
             Assert.Equal("20", Ui("GameUI/comRemainStep/tex_remainStep").text);
             Assert.True(GameManager_QQCMG.isPlaying);
+            var tiles = UnityEngine.Object.FindObjectOfType<GameManager_QQCMG>().Gobj;   // the start tile white, the path grey
+            Assert.Equal(Color.white, tiles[0].transform.GetChild(0).GetComponent<MeshRenderer>().material.color);
+            Assert.NotEqual(Color.white, tiles[1].transform.GetChild(0).GetComponent<MeshRenderer>().material.color);
             Assert.Empty(EngineLoop.Errors);
         }
 
