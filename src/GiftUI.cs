@@ -22,6 +22,8 @@ public class GiftUI : BaseSprite
     private Achievement achievement;
     private Achievement vipAchievement;
 
+    private Tweener tween;
+
 	public GiftUI()
 	{
 		// Matches the 800x1600 design height so the wheel lays out the same as the main interface.
@@ -151,7 +153,7 @@ public class GiftUI : BaseSprite
             {
                 isRotate = false;
                 var Num = 360 * 16 + (int)finalRotation;
-                var tween = DOTween.To(() => rotationValue, (float x) => rotationValue = x, Num, 2f);
+                tween = DOTween.To(() => rotationValue, (float x) => rotationValue = x, Num, 2f);
                 tween.OnUpdate(() =>
                 {
                     UpdateTween(rotationValue);
@@ -172,6 +174,8 @@ public class GiftUI : BaseSprite
     {
         EventManager.GetInstance.RemoveEventListener("rotarySuccess", zhuanGift);
         EventManager.GetInstance.DispatchEvent("CloseFGUI", null);
+        // A spin still easing out stops with the view, so it neither turns nor pays a closed wheel.
+        tween.Kill();
         dispose();
     }
 }

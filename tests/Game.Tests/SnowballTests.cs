@@ -324,6 +324,18 @@ namespace Game.Tests
             ADManager.Instance.VideoCallBack("rotary_mfzs_video_success");
             Frames(60 * 6);
             Assert.Equal(1, w.Player.LifeCount);
+
+            // Closed while the wheel eases out: it neither turns on nor pays.
+            Play.Host.Click("GiftUI/closeBtn");
+            w.Result.openGift();
+            Play.Host.Click("GiftUI/n0/btn");
+            UnityEngine.Random.InitState(1);
+            ADManager.Instance.VideoCallBack("rotary_mfzs_video_success");
+            Frames(150);
+            Play.Host.Click("GiftUI/closeBtn");
+            Frames(60 * 3);
+            Assert.Equal(1, w.Player.LifeCount);
+            Assert.Empty(EngineLoop.Errors);
         }
 
         [Fact]
