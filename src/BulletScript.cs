@@ -182,8 +182,8 @@ public class BulletScript : MonoBehaviour
             if (FindObjectOfType<LevelScript>().objs[i].transform.localEulerAngles.y - lastObj.transform.localEulerAngles.y > -20)
             {
                 BengbengObj.Add(FindObjectOfType<LevelScript>().objs[i]);
-                FindObjectOfType<LevelScript>().objs.RemoveAt(i);
                 lastObj = FindObjectOfType<LevelScript>().objs[i];
+                FindObjectOfType<LevelScript>().objs.RemoveAt(i);
             }
         }
         for (int i = index; i < FindObjectOfType<LevelScript>().objs.Count; i++)
@@ -191,12 +191,12 @@ public class BulletScript : MonoBehaviour
             if (FindObjectOfType<LevelScript>().objs[i].transform.localEulerAngles.y - nextObj.transform.localEulerAngles.y < 20)
             {
                 BengbengObj.Add(FindObjectOfType<LevelScript>().objs[i]);
-                FindObjectOfType<LevelScript>().objs.RemoveAt(i);
                 nextObj = FindObjectOfType<LevelScript>().objs[i];
+                FindObjectOfType<LevelScript>().objs.RemoveAt(i);
             }
         }
         BengbengObj.Add(incoming.gameObject);
-        FindObjectOfType<LevelScript>().objs.RemoveAt(index);
+        FindObjectOfType<LevelScript>().objs.Remove(incoming.gameObject);
         foreach (GameObject obj in BengbengObj)
         {
             obj.AddComponent<StopDestroy>();

@@ -17,10 +17,10 @@ public class TipMusic : BaseSprite
     public TipMusic() : base()
     {
         game = GameObject.Find("Stage Camera");
-        game.AddComponent<CountDown>();
 
         if (game)
         {
+            game.AddComponent<CountDown>();
             game.GetComponent<Camera>().depth = 10;
         }
         Debug.Log("ssssssssssssssssssssssssssssssss");
