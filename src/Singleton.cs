@@ -1,15 +1,15 @@
 using UnityEngine;
 /// <summary>
-/// Generic instance holder; Instance creates one on first access when none is set.
+/// Generic component holder; Instance adds one on a new GameObject on first access when none is set.
 /// </summary>
-public class Singleton<T> where T : MonoBehaviour {
-    private static Singleton<T> _instance;
-    public static Singleton<T> Instance
+public class Singleton<T> : MonoBehaviour where T : MonoBehaviour {
+    private static T _instance;
+    public static T Instance
     {
 get {
             if (_instance == null)
             {
-                Singleton<T>._instance = new Singleton<T>();
+                Singleton<T>._instance = new GameObject(typeof(T).Name).AddComponent<T>();
             }
             return Singleton<T>._instance;
         }
@@ -19,6 +19,6 @@ get {
     /// Awake overwrites any lazily created instance with this one.
     /// </summary>
     private void Awake() {
-        Singleton<T>._instance = this;
+        Singleton<T>._instance = this as T;
     }
 }
