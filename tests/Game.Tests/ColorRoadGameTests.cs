@@ -177,12 +177,10 @@ namespace Game.Tests
         // test's holder, and pushes reach only this test's listeners.
         static void WithOwnBag(System.Action body)
         {
-            FieldInfo Push(string name) => typeof(ClientService).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
-            var pushes = (System.Delegate)Push("PushInventoryDataEvent").GetValue(ClientService.Instance);
-            bool bagMade = pushes != null && System.Array.Exists(pushes.GetInvocationList(), h => h.Target == BagManager.Instance);
+            bool bagMade = System.Array.Exists(Listeners("PushInventoryDataEvent"), h => h.Target == BagManager.Instance);
             if (bagMade) BagManager.Instance.ClearInstance();
             foreach (var name in new[] { "PushPlayerDataEvent", "PushInventoryDataEvent", "PushStateDataEvent" })
-                Push(name).SetValue(ClientService.Instance, null);
+                ClientEvent(name).SetValue(ClientService.Instance, null);
             try { body(); }
             finally
             {
@@ -192,6 +190,11 @@ namespace Game.Tests
                 if (bagMade) BagManager.Instance.CreateInstance();
             }
         }
+
+        static FieldInfo ClientEvent(string name) => typeof(ClientService).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+        // Who listens to one of ClientService's events.
+        static System.Delegate[] Listeners(string name) =>
+            ((System.Delegate)ClientEvent(name).GetValue(ClientService.Instance))?.GetInvocationList() ?? new System.Delegate[0];
 
         static GameObject Child(string name, Transform parent)
         {
@@ -343,8 +346,7 @@ namespace Game.Tests
             var placed = new GameObject("GameDataManager").AddComponent<GameDataManager>();   // a holder the scene already has
             ToMainMenu(cdn);
             Assert.True(GameDataManager.GetInstance() == placed);
-            var pushes = (System.Delegate)typeof(ClientService).GetField("PushInventoryDataEvent", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ClientService.Instance);
-            Assert.Contains(pushes?.GetInvocationList() ?? new System.Delegate[0], h => h.Target == BagManager.Instance);   // its bag follows the server
+            Assert.Contains(Listeners("PushInventoryDataEvent"), h => h.Target == BagManager.Instance);   // its bag follows the server
             var config = typeof(MasterServer).GetField("currentConfig", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(MasterServer.Instance);
             Assert.Equal(4, ((MasterServer.Config)config).gameServerPort);
             Assert.True(ScreenManagerEx.Instance.GetPanel("MainMenuPanel").activeSelf);
@@ -429,8 +431,7 @@ namespace Game.Tests
 
             Object.Destroy(game.levelChooseViewModel);   // a closed level choice no longer hears the server
             Frames(1);
-            var replies = (System.Delegate)typeof(ClientService).GetField("ReplySetUserCurrentLevelEvent", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ClientService.Instance);
-            Assert.DoesNotContain(replies?.GetInvocationList() ?? new System.Delegate[0], h => h.Target is LevelChooseViewModel);
+            Assert.DoesNotContain(Listeners("ReplySetUserCurrentLevelEvent"), h => h.Target is LevelChooseViewModel);
             Assert.Empty(EngineLoop.Errors);
         });
 
